@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no behaviour to Block.
+/// </summary>
+public class BlockDirt : Block
+{
+}

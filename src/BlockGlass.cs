@@ -1,0 +1,5 @@
+/// <summary>
+/// Adds no behaviour to Block.
+/// </summary>
+public class BlockGlass : Block {
+}

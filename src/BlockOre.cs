@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BlockOre : Block
+{
+	public BlockOre()
+	{
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class BlockShapeLeaves : BlockShapeBillboardAbstract
+{
+	/// <summary>
+	/// Holds four variants, one for each value of the 0–3 pattern index computed in renderFull.
+	/// </summary>
+	private BlockPath[] leafShapes = new BlockPath[]
+	{
+		new BlockShapeBillboardLeaves1(0.5f),
+		new BlockShapeBillboardLeaves1(0.5f),
+		new BlockShapeBillboardLeaves1(),
+		new BlockShapeBillboardLeaves1(0.2f)
+	};
+
+	public BlockShapeLeaves()
+	{
+		this.bxh = 0;
+	}
+
+	public override void Init(Block _block)
+	{
+		base.Init(_block);
+		for (int i = 0; i < this.leafShapes.Length; i++)
+		{
+			// The variants must share this block's mesh index before Init, so they render into the
+			// same mesh.
+			this.leafShapes[i].bxi = this.bxi;
+		}
+		foreach (BlockPath shape in this.leafShapes)
+		{
+			shape.Init(_block);
+		}
+	}
+
+	public override void renderFull(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
+	{
+		int num = (int)_drawPos.x;
+		int num2 = (int)_drawPos.y;
+		int num3 = (int)_drawPos.z;
+		// "+" binds before "&", so the sum of the three coordinate remainders is masked into the
+		// range 0–3, even for negative coordinates. Example: x=4, y=1, z=5 gives 1+1+2=4, and 4&3
+		// is 0.
+		uint num4 = (uint)(num % 3 + num3 % 3 + num2 % 3 & 3);
+		_blockValue.Texture = (byte)num4;
+		this.leafShapes[(int)num4].renderFull(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
+	}
+}

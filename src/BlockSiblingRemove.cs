@@ -1,0 +1,85 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Removing one half of a paired block also removes the other half.
+/// </summary>
+public class BlockSiblingRemove : Block
+{
+	protected Vector3i siblingDirection = Vector3i.zero;
+
+	public BlockSiblingRemove()
+	{
+	}
+
+	public override void Init()
+	{
+		base.Init();
+		if (Properties.Values.ContainsKey("SiblingDirection"))
+		{
+			siblingDirection = new Vector3i(Helpers.ParseVector3(Properties.Values["SiblingDirection"]));
+        }
+    }
+
+	public override void OnBlockRemoved(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+	{
+		base.OnBlockRemoved(_world, _chunk, _blockPos, _blockValue);
+		Vector3i zero = siblingDirection;
+		Vector3i position = _blockPos;
+		// With no configured direction, the neighbours +x, +z, -x, -z are tried in that order for
+		// this block's default value.
+		if (zero.Equals(Vector3i.zero))
+		{
+			if (_world.GetBlock(new Vector3i(_blockPos.x + 1, _blockPos.y, _blockPos.z)).Equals(defaultBlockValue))
+			{
+				zero = new Vector3i(1, 0, 0);
+			}
+			else if (_world.GetBlock(new Vector3i(_blockPos.x, _blockPos.y, _blockPos.z + 1)).Equals(defaultBlockValue))
+			{
+				zero = new Vector3i(0, 0, 1);
+			}
+			else if (_world.GetBlock(new Vector3i(_blockPos.x - 1, _blockPos.y, _blockPos.z)).Equals(defaultBlockValue))
+			{
+				zero = new Vector3i(-1, 0, 0);
+			}
+			else if (_world.GetBlock(new Vector3i(_blockPos.x, _blockPos.y, _blockPos.z - 1)).Equals(defaultBlockValue))
+			{
+				zero = new Vector3i(0, 0, -1);
+			}
+			((World)_world).SetBlock(position + zero, BlockValue.Empty, false, true);
+		}
+		else
+		{
+			Vector3 toRotate = zero.ToVector3();
+			// The configured direction turns with the block around y. At rotation 0, (0,0,1)
+			// becomes (0,0,-1).
+			switch (_blockValue.rotation)
+			{
+				case 0:
+					toRotate = Quaternion.AngleAxis(180F, Vector3.up) * toRotate;
+					break;
+				case 1:
+					toRotate = Quaternion.AngleAxis(270F, Vector3.up) * toRotate;
+					break;
+				case 2:
+					//no rotation needed
+					break;
+				case 3:
+					toRotate = Quaternion.AngleAxis(90F, Vector3.up) * toRotate;
+					break;
+			}
+			// Rounding clears float error from the rotation, so -0.9999 becomes -1.
+			zero = new Vector3i();
+			zero.RoundToInt(toRotate);
+			if (!zero.Equals(Vector3i.zero))
+			{
+				// The sibling is cleared only while it still holds the default value, so a
+				// different block there is left alone.
+				if (_world.GetBlock(position + zero).Equals(defaultBlockValue))
+				{
+					((World)_world).SetBlock(position + zero, BlockValue.Empty, false, true);
+				}
+			}
+		}
+	}
+}

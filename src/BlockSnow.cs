@@ -1,0 +1,6 @@
+public class BlockSnow : Block
+{
+	public BlockSnow()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class BlockStone : Block
+{
+	public BlockStone()
+	{
+	}
+}

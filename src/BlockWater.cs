@@ -1,0 +1,6 @@
+public class BlockWater : Block
+{
+	public BlockWater()
+	{
+	}
+}

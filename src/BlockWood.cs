@@ -1,0 +1,6 @@
+public class BlockWood : Block
+{
+	public BlockWood()
+	{
+	}
+}

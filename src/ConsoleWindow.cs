@@ -1,0 +1,348 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using UnityEngine;
+
+/// <summary>
+/// In-game console that collects log messages, shows them, and runs typed, queued or repeating
+/// commands.
+/// </summary>
+public class ConsoleWindow : BaseWindow
+{
+	public ConsoleWindow() : base(new Rect(0f, 0f, (float)Screen.width, (float)(Screen.height / 3)))
+	{
+		this.sw.Start();
+		// The threaded registration delivers log messages from any thread. Passing null later
+		// removes the callback.
+		Application.RegisterLogCallbackThreaded(new Application.LogCallback(this.OnLogMessage));
+	}
+
+	public void UnregisterLogCallback()
+	{
+		Application.RegisterLogCallbackThreaded(null);
+	}
+
+	public void SetTelnetServer(NetTelnetServer _listener)
+	{
+		this.telnetServer = _listener;
+	}
+
+	private void OnLogMessage(string _message, string _stackTrace, LogType _type)
+	{
+		string text = string.Empty;
+		switch (_type)
+		{
+		case LogType.Log:
+			text = "LOG: " + _message;
+			break;
+		case LogType.Error:
+			text = "ERR: " + _message;
+			this.OpenOnError(_message);
+			break;
+		case LogType.Assert:
+			text = "AST: " + _message;
+			this.OpenOnError(_message);
+			break;
+		case LogType.Warning:
+			text = "WNG: " + _message;
+			break;
+		case LogType.Exception:
+			text = "EXC: " + _message;
+			this.OpenOnError(_message);
+			break;
+		}
+		this.AddEntry(new ConsoleWindow.LogEntry(text, _stackTrace, _type));
+	}
+
+	private void OpenOnError(string _message)
+	{
+		// These two error prefixes are logged but never pop the console open.
+		if (_message.StartsWith("Can't send RPC"))
+		{
+			return;
+		}
+		if (_message.StartsWith("You are trying to load data from"))
+		{
+			return;
+		}
+		if (!this.aio.IsWindowOpen(ConsoleWindow.WindowName))
+		{
+			this.aio.Open(this, true);
+		}
+	}
+
+	private void AddEntry(ConsoleWindow.LogEntry _entry)
+	{
+		this.logEntries.Add(_entry);
+		// The log is capped at 700 entries, dropping the oldest first.
+		if (this.logEntries.Count > 700)
+		{
+			this.logEntries.RemoveAt(0);
+		}
+		if (this.telnetServer != null)
+		{
+			// Every entry, including echoed commands, is also forwarded to the telnet client.
+			this.telnetServer.WriteToClient(_entry.Text);
+		}
+	}
+
+	public override void DrawWindow(bool _inputActive)
+	{
+		int num = 0;
+		int num2 = 0;
+		int num3 = Screen.width;
+		int num4 = Screen.height / 3;
+		GUI.Box(new Rect((float)num, (float)num2, (float)num3, (float)num4), string.Empty);
+		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
+		{
+			GUILayout.Width((float)num3),
+			GUILayout.Height((float)num4)
+		});
+		foreach (ConsoleWindow.LogEntry current in this.logEntries)
+		{
+			switch (current.Type)
+			{
+			case LogType.Error:
+			case LogType.Assert:
+			case LogType.Exception:
+				GUI.color = Color.red;
+				break;
+			case LogType.Warning:
+				GUI.color = Color.yellow;
+				break;
+			case LogType.Log:
+				GUI.color = Color.white;
+				break;
+			}
+			GUILayout.Label(current.Text, new GUILayoutOption[0]);
+			// The negative space pulls consecutive lines closer together.
+			GUILayout.Space(-10f);
+		}
+		GUILayout.Space(10f);
+		GUILayout.EndScrollView();
+		GUI.color = Color.white;
+		GUI.SetNextControlName("CommandField");
+		this.commandText = GUI.TextField(new Rect((float)num, (float)num4, (float)(num3 - 50), 23f), this.commandText);
+		if (this.focusRequested)
+		{
+			this.focusRequested = false;
+			GUI.FocusControl("CommandField");
+		}
+		if (GUI.Button(new Rect((float)(num + num3 - 50), (float)num4, 50f, 23f), "Close"))
+		{
+			this.ail = false;
+		}
+		else
+		{
+			if (Event.current.isKey)
+			{
+				if (Event.current.keyCode == KeyCode.Escape)
+				{
+					this.aio.Close(this);
+				}
+				if (Event.current.keyCode == KeyCode.Return && this.commandText.Length > 0)
+				{
+					this.Print("> " + this.commandText);
+					this.ExecuteCommand(this.commandText);
+					// A command is added to history only if it differs from the last one. The
+					// index then points past the end, so Up recalls the newest.
+					if (this.commandHistory.Count == 0 || !this.commandHistory[this.commandHistory.Count - 1].Equals(this.commandText))
+					{
+						this.commandHistory.Add(this.commandText);
+						this.historyIndex = this.commandHistory.Count;
+					}
+					this.commandText = string.Empty;
+				}
+				if (Event.current.keyCode == KeyCode.UpArrow && this.commandHistory.Count > 0)
+				{
+					this.historyIndex = Mathf.Max(0, this.historyIndex - 1);
+					this.commandText = this.commandHistory[this.historyIndex];
+				}
+				if (Event.current.keyCode == KeyCode.DownArrow && this.commandHistory.Count > 0)
+				{
+					this.historyIndex = Mathf.Min(this.commandHistory.Count - 1, this.historyIndex + 1);
+					this.commandText = this.commandHistory[this.historyIndex];
+				}
+			}
+		}
+	}
+
+	public override void Tick()
+	{
+		// A looped command reruns with no parameters each time its interval in milliseconds has
+		// passed.
+		if (this.loopCommand != null && this.sw.ElapsedMilliseconds - this.lastLoopTime > (long)this.loopCommand.BH1AA())
+		{
+			this.Print(string.Empty + ++this.loopCount + " ===");
+			this.lastLoopTime = this.sw.ElapsedMilliseconds;
+			this.loopCommand.Execute(new string[0]);
+		}
+		if (this.pendingCommands.Count > 0)
+		{
+			// Only one queued command runs per tick, oldest first. The lock guards against
+			// EnqueueCommand running on other threads.
+			lock (this.pendingCommands)
+			{
+				this.ExecuteCommand(this.pendingCommands[0]);
+				this.pendingCommands.RemoveAt(0);
+			}
+		}
+	}
+
+	public void Print(string _line)
+	{
+		this.AddEntry(new ConsoleWindow.LogEntry(_line, string.Empty, LogType.Log));
+		// A large y scrolls the view to the bottom.
+		this.scrollPosition.y = 100000f;
+	}
+
+	public void ClearLog()
+	{
+		this.logEntries.Clear();
+	}
+
+	public void PrintHelp()
+	{
+		this.AddEntry(new ConsoleWindow.LogEntry("*** Commands ***", string.Empty, LogType.Log));
+		foreach (ConsoleCommand current in this.commands)
+		{
+			current.CH1AA(this);
+		}
+	}
+
+	public void RegisterCommand(ConsoleCommand _cmd)
+	{
+		this.commands.Add(_cmd);
+	}
+
+	public void EnqueueCommand(string _command)
+	{
+		lock (this.pendingCommands)
+		{
+			this.pendingCommands.Add(_command);
+		}
+	}
+
+	/// <summary>
+	/// Any new command stops a running loop. The "loop " prefix stores the command to repeat rather
+	/// than running it now.
+	/// </summary>
+	private void ExecuteCommand(string _command)
+	{
+		if (_command.Length == 0)
+		{
+			return;
+		}
+		this.loopCommand = null;
+		this.loopCount = 0;
+		bool flag = false;
+		if (_command.StartsWith("loop "))
+		{
+			flag = true;
+			_command = _command.Substring(5);
+		}
+		// The command is split on single spaces, so repeated spaces give empty parameters.
+		string[] array = _command.Split(new char[]
+		{
+			' '
+		});
+		if (array.Length == 0)
+		{
+			return;
+		}
+		// "clear" and "help" are handled before registered commands and cannot be overridden.
+		if (array[0].Equals("clear"))
+		{
+			this.ClearLog();
+		}
+		else if (array[0].Equals("help"))
+		{
+			this.PrintHelp();
+		}
+		else
+		{
+			bool flag2 = false;
+			foreach (ConsoleCommand current in this.commands)
+			{
+				string[] array2 = current.GetAliases();
+				foreach (string text in array2)
+				{
+					// Empty aliases never match. The break leaves only this command's alias list,
+					// so every command sharing the alias runs.
+					if (text.Length > 0 && text.Equals(array[0]))
+					{
+						if (!flag)
+						{
+							// Parameters passed on exclude the command name.
+							string[] array4 = new string[array.Length - 1];
+							for (int j = 1; j < array.Length; j++)
+							{
+								array4[j - 1] = array[j];
+							}
+							current.Execute(array4);
+						}
+						else
+						{
+							this.loopCommand = current;
+						}
+						flag2 = true;
+						break;
+					}
+				}
+			}
+			if (!flag2)
+			{
+				this.Print("*** ERROR: unknown command '" + array[0] + "'");
+			}
+		}
+	}
+
+	public override void RequestFocus()
+	{
+		this.focusRequested = true;
+	}
+
+	private Vector2 scrollPosition = new Vector2(0f, float.MaxValue);
+
+	private List<ConsoleWindow.LogEntry> logEntries = new List<ConsoleWindow.LogEntry>();
+
+	protected Stopwatch sw = new Stopwatch();
+
+	private List<ConsoleCommand> commands = new List<ConsoleCommand>();
+
+	private List<string> commandHistory = new List<string>();
+
+	private string commandText = string.Empty;
+
+	private List<string> pendingCommands = new List<string>();
+
+	private long lastLoopTime;
+
+	private int loopCount;
+
+	private int historyIndex;
+
+	private ConsoleCommand loopCommand;
+
+	private bool focusRequested;
+
+	private NetTelnetServer telnetServer;
+
+	private struct LogEntry
+	{
+		public LogEntry(string _text, string _stackTrace, LogType _type)
+		{
+			this.Text = _text;
+			this.StackTrace = _stackTrace;
+			this.Type = _type;
+		}
+
+		public string Text;
+
+		public LogType Type;
+
+		public string StackTrace;
+	}
+
+	public static string WindowName = "GUIWindowConsole";
+}

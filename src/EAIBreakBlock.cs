@@ -1,0 +1,256 @@
+using UnityEngine;
+
+/// <summary>
+/// AI Task for block attacks on zombiesteve  
+/// </summary>
+public class EAIBreakBlock : EAIBase
+{
+	private int breakBlockTime;
+
+	private int updateTimeLimit;
+
+	/// <summary>
+	/// The angle when hit the target block.
+	/// </summary>
+	private float angle;
+
+	private int blockAttackTimeOut;
+
+	private BlockValue foundBlock;
+
+	private int noTargetTimeout;
+
+	private Vector3i blockAddPos;
+
+	public EAIBreakBlock()
+	{
+		this.MutexBits = 8;
+		this.updateTimeLimit = 30;
+	}
+
+	private static bool CheckForBreakBlockAt(EntityAlive par0EntityLiving, int par1, int par2, int par3, out BlockValue foundBlockValue)
+	{
+		foundBlockValue = par0EntityLiving.world.GetBlock(par1, par2, par3);
+		int type = foundBlockValue.type;
+		// Only faces turned toward the entity are tested, so blocks are judged from the side it
+		// stands on.
+		BlockFaceFlag front = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(par1, par2, par3), par0EntityLiving.GetPosition());
+		return type > 0 && Block.list[type].CanGrowByAttack(foundBlockValue, front) > 0.5f;
+	}
+
+	public static bool CheckForFoundBreakBlock(EntityAlive theEntity)
+	{
+		float num;
+		Vector3i vector3i;
+		BlockValue blockValue;
+		return EAIBreakBlock.CheckForFoundBreakBlock(theEntity, EAIBreakBlock.GetYawAngle(theEntity), out num, out vector3i, out blockValue);
+	}
+
+	public static bool CheckForFoundBreakBlock(EntityAlive theEntity, float yawAngle, out float attackAngle, out Vector3i attackAddPos, out BlockValue attackBlockValue)
+	{
+		int num = Helpers.Fastfloor(theEntity.position.x);
+		// The 0.5 bias puts the foot block at the block the body stands in, not the one beneath on
+		// slopes.
+		int num2 = Helpers.Fastfloor(theEntity.position.y + 0.5f);
+		int num3 = Helpers.Fastfloor(theEntity.position.z);
+		// Probe order: head height then foot height at the own cell, then cells ahead along the
+		// yaw; the first hit wins and sets the angle.
+		attackAddPos = new Vector3i(0, 1, 0);
+		bool flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2 + 1, num3, out attackBlockValue);
+		attackAngle = 0f;
+		if (!flag)
+		{
+			attackAddPos = new Vector3i(0, 0, 0);
+			flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2, num3, out attackBlockValue);
+			// Foot-level blocks are struck with a downward pitch, head-level ones at 0.
+			attackAngle = -65f;
+		}
+		if (!flag)
+		{
+			int num4 = 0;
+			int num5 = 0;
+			// 0.0175 approximates degrees to radians; the pi shift flips the facing so yaw 0 gives
+			// a step of (0, +1) in x and z.
+			float num6 = -Mathf.Sin(yawAngle * 0.0175f - 3.14159274f);
+			float num7 = -Mathf.Cos(yawAngle * 0.0175f - 3.14159274f);
+			// Components under 0.1 count as zero, so near-axis yaws probe a single column and
+			// diagonals probe both.
+			if (Mathf.Abs(num6) > 0.1f)
+			{
+				num4 = (int)Mathf.Sign(num6);
+			}
+			if (Mathf.Abs(num7) > 0.1f)
+			{
+				num5 = (int)Mathf.Sign(num7);
+			}
+			attackAddPos = new Vector3i(num4, 1, num5);
+			flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2 + 1, num3 + num5, out attackBlockValue);
+			attackAngle = 0f;
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(num4, 0, num5);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2, num3 + num5, out attackBlockValue);
+				attackAngle = -45f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(2 * num4, 1, 2 * num5);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2 + 1, num3 + 2 * num5, out attackBlockValue);
+				attackAngle = 0f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(2 * num4, 0, 2 * num5);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2, num3 + 2 * num5, out attackBlockValue);
+				attackAngle = -45f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(num4, 0, 0);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2, num3, out attackBlockValue);
+				attackAngle = -45f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(2 * num4, 1, 0);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2 + 1, num3, out attackBlockValue);
+				attackAngle = 0f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(0, 0, num5);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2, num3 + num5, out attackBlockValue);
+				attackAngle = -45f;
+			}
+			if (!flag)
+			{
+				attackAddPos = new Vector3i(0, 1, 2 * num5);
+				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2 + 1, num3 + 2 * num5, out attackBlockValue);
+				attackAngle = 0f;
+			}
+		}
+		return flag;
+	}
+
+	private static float GetYawAngle(EntityAlive theEntity)
+	{
+		if (theEntity.GetAttackTarget() != null)
+		{
+			return theEntity.YawForTarget(theEntity.GetAttackTarget());
+		}
+		return theEntity.YawForTarget(EAIBase.GetTargetPos(theEntity));
+	}
+
+	/// <summary>
+	/// Returns whether the EntityAIBase should begin execution.
+	/// </summary>
+	public override bool CanExecute()
+	{
+		if (!EAIBase.EntityHasTarget(this.theEntity) || !this.theEntity.navigatesByPath)
+		{
+			return false;
+		}
+		Legacy.PathEntity path = this.theEntity.getNavigator().getPath();
+		if (path != null && !path.isFinished() && !this.theEntity.CodeBreakDoors)
+		{
+			return false;
+		}
+		// Moving entities skip the check, so blocks are only attacked when stuck.
+		if (Mathf.Abs(this.theEntity.moveForward) > 0.01f || Mathf.Abs(this.theEntity.moveStrafing) > 0.01f)
+		{
+			return false;
+		}
+		// The scan runs at most once every 31 calls while nothing is found.
+		if (this.updateTimeLimit > 0)
+		{
+			this.updateTimeLimit--;
+			return false;
+		}
+		this.updateTimeLimit = 30;
+		float yawAngle = EAIBreakBlock.GetYawAngle(this.theEntity);
+		bool flag = EAIBreakBlock.CheckForFoundBreakBlock(this.theEntity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
+		if (flag)
+		{
+			// Zero lets the next CanExecute scan again at once while a block keeps being found.
+			this.updateTimeLimit = 0;
+			this.theEntity.SeekYaw(yawAngle, 0.2f, false);
+		}
+		return flag;
+	}
+
+	/// <summary>
+	/// Returns whether an in-progress EntityAIBase should continue executing
+	/// </summary>
+	public override bool Continue()
+	{
+		// Between swings the 25-tick cooldown keeps the task alive without rescanning.
+		return this.theEntity.navigatesByPath && (this.blockAttackTimeOut > 0 || this.CanExecute());
+	}
+
+	/// <summary>
+	/// Updates the task
+	/// </summary>
+	public override void Update()
+	{
+		if (this.blockAttackTimeOut > 0)
+		{
+			this.blockAttackTimeOut--;
+			return;
+		}
+		this.blockAttackTimeOut = 25;
+		this.theEntity.SetLookPosition(Vector3.zero);
+		this.theEntity.rotation.y = this.angle;
+		this.theEntity.IsBreakingBlocks = true;
+		this.theEntity.Attack(false);
+		this.theEntity.Attack(true);
+	}
+
+	/// <summary>
+	/// Returns whether the EntityAIBase target is still valid.
+	/// </summary>
+	public override bool TargetValid(Legacy.PathEntity _path)
+	{
+		if (!EAIBase.EntityHasTarget(this.theEntity))
+		{
+			return false;
+		}
+		Vector3 targetPos = EAIBase.GetTargetPos(this.theEntity);
+		Vector3i vector3i = World.worldToBlockPos(targetPos);
+		float num = _path.getFinalPathPoint().distanceSquaredTo(vector3i.x, vector3i.y, vector3i.z);
+		// A path ending within about 1.45 blocks of the target means the way is open, so no block
+		// breaking is needed.
+		if (num < 2.1f)
+		{
+			return false;
+		}
+		float num2 = this.theEntity.GetDistanceSq(targetPos);
+		// With no attack target or one 16 or more units away, the path only counts if its end is
+		// farther from the target than the entity is.
+		if (this.theEntity.GetAttackTarget() == null || this.theEntity.GetDistanceSq(targetPos) >= 256f)
+		{
+			return num > num2;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Resets the task
+	/// </summary>
+	public override void Reset()
+	{
+		this.updateTimeLimit = 30;
+		this.theEntity.IsBreakingBlocks = false;
+	}
+
+	public virtual string GetDebug()
+	{
+		return string.Concat(new object[]
+		{
+			base.ToString(),
+			": (",
+			this.blockAddPos,
+			") ",
+			this.foundBlock
+		});
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// AI task for swimming
+/// </summary>
+public class EAISwim : EAIBase
+{
+	/// <summary>
+	/// Constructor for the EntityAISwim
+	/// </summary>
+	public EAISwim()
+	{
+		this.MutexBits = 4;
+	}
+
+	/// <summary>
+	/// Sets the entity and configures its navigator for water
+	/// </summary>
+	public override void SetEntity(EntityAlive _theEntity)
+	{
+		base.SetEntity(_theEntity);
+		// Navigator is set to allow planning through water so paths are not cut off at its edge.
+		theEntity.getNavigator().setCanDrown(true);
+		theEntity.getNavigator().setInWater(true);
+	}
+
+	/// <summary>
+	/// Returns whether the EntityAIBase should begin execution.
+	/// </summary>
+	public override bool CanExecute()
+	{
+		return theEntity.IsInWater() || theEntity.IsInLava();
+	}
+
+	/// <summary>
+	/// Updates the task
+	/// </summary>
+	/// <remarks>This causes the zombie to flail around.</remarks>
+	public override void Update()
+	{
+		// Jumps on about 80% of ticks to stay near the surface in water or lava.
+		if (theEntity.GetRandom().NextDouble() < 0.8f)
+		{
+			theEntity.GetJumpHelper().Jump();
+		}
+	}
+}

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+/// <summary>
+/// Base task for dealing with a door or window that blocks the current path.
+/// </summary>
+public abstract class EntityAIDoorInteract : EntityAITask
+{
+	protected int doorPosX;
+
+	protected int doorPosY;
+
+	protected int doorPosZ;
+
+	protected BlockDoor targetDoor;
+
+	private bool isDoorOpen;
+
+	private float entityPositionX;
+
+	private float entityPositionZ;
+
+	public EntityAIDoorInteract()
+	{
+	}
+
+	public override bool ShouldExecute()
+	{
+		// Runs only while the entity is pushing against something horizontally.
+		if (!this.entity.CollidedHorizontally)
+		{
+			return false;
+		}
+		PathNavigator navigator = this.entity.getNavigator();
+		PathFollower path = navigator.GetCurrentPath();
+		// Stops here if navigator.GetCanSwim() returns false.
+		if ((path == null) || (path.IsFinished()) || !navigator.GetCanSwim())
+		{
+			return false;
+		}
+		// Checks path nodes up to two beyond the current index, capped by the number of nodes.
+		for (int i = 0; i < Mathf.Min(path.GetIndex() + 2, path.GetPointCount()); ++i)
+		{
+			PathNode point = path.GetPoint(i);
+			this.doorPosX = point.X;
+			// The door is checked one block above the path node.
+			this.doorPosY = point.Y + 1;
+			this.doorPosZ = point.Z;
+			
+			//zombies should only try to attack doors when they are near them
+			if (this.entity.DistanceSqrTo(this.doorPosX, this.entity.PosY, this.doorPosZ) > 1.5F*1.5F)
+			{
+				continue;
+			}
+
+			this.targetDoor = getInteractableDoor(this.doorPosX, this.doorPosY, this.doorPosZ);
+			if (this.targetDoor != null)
+			{
+				return true;
+			}
+		}
+		// When no path node works, the block at the entity's own column, one block above its feet,
+		// is tried.
+		this.doorPosX = MathUtil.FloorToInt(this.entity.PosX);
+		this.doorPosY = MathUtil.FloorToInt(this.entity.PosY + 1.0F);
+		this.doorPosZ = MathUtil.FloorToInt(this.entity.PosZ);
+		this.targetDoor = getInteractableDoor(this.doorPosX, this.doorPosY, this.doorPosZ);
+		
+		return this.targetDoor != null;
+	}
+
+	public override bool CanUse()
+	{
+		return !this.isDoorOpen;
+	}
+
+	public override void StartExecuting()
+	{
+		this.isDoorOpen = false;
+		// Stores the starting offset from the entity to the centre of the door block; UpdateTask
+		// compares later offsets with it.
+		this.entityPositionX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
+		this.entityPositionZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+	}
+
+	public override void UpdateTask()
+	{
+		float dirX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
+		float dirZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		// A negative dot product means the offset has flipped direction, so the entity has passed
+		// through the door and the task ends.
+		float dot = this.entityPositionX * dirX + this.entityPositionZ * dirZ;
+		if (dot < 0.0F)
+		{
+			this.isDoorOpen = true;
+		}
+	}
+
+	private BlockDoor getInteractableDoor(int x, int y, int z)
+	{
+		int blockId = this.entity.GameWorld.GetBlock(x, y, z).type;
+		if ((Block.Blocks[blockId].HasTag(BlockTags.Door) == false) && (Block.Blocks[blockId].HasTag(BlockTags.Window) == false))
+		{
+			return null;
+		}
+		
+		// A block tagged as Window is cast to BlockDoor as well, so window blocks must also be
+		// BlockDoor instances.
+		return (BlockDoor)Block.Blocks[blockId];
+	}
+}

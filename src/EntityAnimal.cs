@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class EntityAnimal : LivingEntity
+{
+	protected EntityAnimal()
+	{
+	}
+}

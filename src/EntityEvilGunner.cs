@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EntityEvilGunner : EntityHumanoid
+{
+	public EntityEvilGunner()
+	{
+	}
+}

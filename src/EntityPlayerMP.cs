@@ -1,0 +1,727 @@
+using UnityEngine;
+
+/// <summary>
+/// Local player entity: owns the scene camera, switches first/third person view, runs stamina, food
+/// and drink drain, jetpack fuel and biome ambience cross-fades.
+/// </summary>
+public class EntityPlayerMP : EntityPlayer
+{
+    public const float DEFAULT_CAMERA_TPV_DISTANCE = 1.6f;
+    public static Vector3 DEFAULT_TPV_CAMERA_POS = new Vector3(0.15f, 1.75f, 0f);
+    protected Vector3 cameraContainerDefaultTPVPos = DEFAULT_TPV_CAMERA_POS;
+    protected Vector3 cameraContainerCrouchingTPVPos = DEFAULT_TPV_CAMERA_POS - new Vector3(0f, 0.65f, 0f);
+    protected Transform cameraContainerTransform;
+    protected Transform cameraContainerDefaultTPVParent;
+    public Transform cameraTransform;
+    public Transform gunCameraTransform;
+    public bool bFirstPersonView = true;
+    protected float lastTimeJetpackDecreased;
+    public MovementInput movementInput = new MovementInput();
+    private float tpvCameraYaw;
+    private float tpvCameraPitch;
+    private bool staminaSoundArmed = true;
+    private Vector3[] cameraProbeHitPoints = new Vector3[4];
+    private bool[] cameraProbeHits = new bool[4];
+    private float[] cameraProbeDistances = new float[4];
+    private float lastRotationYaw;
+    private float lastRotationPitch;
+    private float crosshairKick;
+    private float crosshairOpenArea;
+    private bool restoreFirstPersonOnRespawn;
+    private bool aimingBeforeReload;
+    private bool switchedToFirstPersonForAiming;
+    public bool bExhausted;
+    public GamePaths.HitDirection lastHitDirection = GamePaths.HitDirection.None;
+    private MonoBehaviour antialiasingEffect;
+    private MonoBehaviour bloomEffect;
+    private int staminaTickCounter;
+    private bool cameraBlendActive;
+    private float cameraBlendProgress;
+    private Vector3 cameraBlendStartPos;
+    private Vector3 cameraBlendEndPos;
+    private float cameraBlendStartFov;
+    private float cameraBlendEndFov;
+    private AudioSource biomeAudioCurrent;
+    private AudioSource biomeAudioFading;
+    public EntityPlayerMP()
+        : base()
+    {
+    }
+    protected override void Awake()
+    {
+        base.Awake();
+        Transform child = modelTransform.GetChild(0);
+        for (int i = 0; i < child.childCount; i++)
+            if (child.GetChild(i).renderer is SkinnedMeshRenderer)
+                ((SkinnedMeshRenderer)child.GetChild(i).renderer).updateWhenOffscreen = true;
+        cameraContainerTransform = transform.Find("Graphics/MainCamera");
+        cameraTransform = GameObject.Find("Camera").transform;
+        cameraTransform.parent = cameraContainerTransform;
+        cameraTransform.localPosition = Vector3.zero;
+        gunCameraTransform = cameraTransform.Find("GunCamera");
+        cameraContainerDefaultTPVParent = cameraContainerTransform.parent;
+        cameraTransform.Find("GunCamera").camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
+        cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
+        biomeAudioCurrent = cameraTransform.gameObject.AddComponent< AudioSource>();
+        biomeAudioFading = cameraTransform.gameObject.AddComponent< AudioSource>();
+        AudioListener.volume = System.Math.Min(GamePrefs.GetFloat(GamePrefsEnum.OptionsOverallAudioVolumeLevel), 1f);
+        antialiasingEffect = cameraTransform.camera.GetComponent<AntialiasingAsPostEffect>();
+        bloomEffect = cameraTransform.camera.GetComponent<Bloom>();
+        bool b = GamePrefs.GetBool(GamePrefsEnum.OptionsImageEffects);
+        if (antialiasingEffect != null)
+            antialiasingEffect.enabled = b;
+        if (bloomEffect != null)
+            bloomEffect.enabled = b;
+        setFirstPersonView(true);
+    }
+    protected override void onNewBiomeEntered(BiomeDefinition _biome)
+    {
+        // The two sources swap roles so the one that was playing becomes the fading one and the
+        // idle one takes the new clip from volume zero.
+        AudioSource audioSource = biomeAudioFading;
+        biomeAudioFading = biomeAudioCurrent;
+        biomeAudioCurrent = audioSource;
+        if (_biome != null)
+        {
+            // Clip name is built from the biome name; if the resource is missing the clip is null
+            // and Play has nothing to play.
+            biomeAudioCurrent.clip = Resources.Load("Sounds/Biomes/biome_" + _biome.m_sBiomeName + "_lp", typeof(AudioClip)) as AudioClip;
+            biomeAudioCurrent.volume = 0f;
+            biomeAudioCurrent.loop = true;
+            biomeAudioCurrent.Play();
+        }
+        else
+        {
+            biomeAudioCurrent.clip = null;
+            biomeAudioCurrent.Stop();
+        }
+    }
+    public override float GetStaminaMultiplier()
+    {
+        // Stamina is measured against half the maximum, so the multiplier reaches 1 at half
+        // stamina and 2 when full; e.g. max 100 and stamina 75 gives 1.5.
+        return stamina / ((float)GetMaxStamina() * 0.5f);
+    }
+    public void SetCameraAttachedToPlayer(bool _b)
+    {
+        if (_b)
+        {
+            cameraTransform.parent = cameraContainerTransform;
+            cameraTransform.localPosition = Vector3.zero;
+            cameraTransform.localEulerAngles = Vector3.zero;
+            movementInput.bFreeCameraMove = false;
+        }
+        else
+            cameraTransform.parent = null;
+    }
+    public bool IsCameraAttachedToPlayerOrScope()
+    {
+        return cameraTransform.parent != null;
+    }
+    public override void OnUpdateLive()
+    {
+        base.OnUpdateLive();
+        foodStat.AddExhaustion(0.0008f);
+        drinkStat.AddExhaustion(0.0008f);
+        foodStat.OnUpdate(this);
+        drinkStat.OnUpdate(this);
+        if (!MovementRunning)
+        {
+            // Stamina changes on a tick counter rather than every update: one point regained per 8
+            // updates while not running, one lost per 10 while running and moving.
+            if (--staminaTickCounter <= 0)
+            {
+                staminaTickCounter = 8;
+                // Regeneration is capped by the drink stat's life level, so a thirsty player
+                // cannot refill stamina to its maximum.
+                if (stamina < GetMaxStamina() && (float)stamina < drinkStat.GetLifeLevel())
+                    stamina++;
+            }
+        }
+        else if (movementInput.IsMoving() && !rv)
+            if (--staminaTickCounter <= 0)
+            {
+                staminaTickCounter = 10;
+                stamina--;
+            }
+        // Exhaustion clears only once stamina climbs above 20% of the drink life level, giving
+        // hysteresis so running does not flicker on and off at zero.
+        if (bExhausted && (float)stamina > drinkStat.GetLifeLevel() * 0.2f)
+            bExhausted = false;
+        if (stamina <= 0)
+        {
+            bExhausted = true;
+            stamina = 0;
+        }
+        // The out-of-stamina sound is re-armed by the same 20% threshold, so it plays once per
+        // exhaustion rather than every update at zero.
+        if (!bExhausted && (float)stamina > drinkStat.GetLifeLevel() * 0.2f)
+            staminaSoundArmed = true;
+        if (stamina <= 0 && staminaSoundArmed)
+        {
+            qh.GetGameManager().PlaySoundAtEntity(qi, soundStamina, EnumSoundPlayMode.OneShot, false);
+            staminaSoundArmed = false;
+        }
+    }
+    protected override void moveFree(float _mStrafe, float _mForward, float _factor)
+    {
+        base.moveFree(_mStrafe, _mForward, _factor);
+        if (!rv)
+        {
+            foodStat.AddExhaustion(0.01f * (ry + C31AA));
+            drinkStat.AddExhaustion(0.01f * (ry + C31AA));
+        }
+    }
+    public override void SetAlive()
+    {
+        base.SetAlive();
+        foodStat.Reset();
+        drinkStat.Reset();
+    }
+    protected override void Update()
+    {
+        base.Update();
+        float b = GamePrefs.GetFloat(GamePrefsEnum.OptionsMusicVolumeLevel);
+        // The fade-in targets the music volume setting; Lerp by deltaTime never quite reaches the
+        // target, so it snaps once within 95% of it.
+        if (biomeAudioCurrent.isPlaying && (double)biomeAudioCurrent.volume < (double)b * 0.949999988079071)
+        {
+            biomeAudioCurrent.volume = Mathf.Lerp(biomeAudioCurrent.volume, b, (Time.deltaTime));
+            if ((double)biomeAudioCurrent.volume > (double)b * 0.949999988079071)
+                biomeAudioCurrent.volume = b;
+        }
+        // The previous biome loop fades toward zero and is stopped once below 0.05, which also
+        // stops this branch from running again.
+        if (biomeAudioFading.isPlaying && (double)biomeAudioFading.volume > 0.0500000007450581)
+        {
+            biomeAudioFading.volume = Mathf.Lerp(biomeAudioFading.volume, 0f, (Time.deltaTime));
+            if ((double)biomeAudioFading.volume < 0.0500000007450581)
+            {
+                biomeAudioFading.clip = null;
+                biomeAudioFading.Stop();
+            }
+        }
+        // At game over the view is forced to third person; leaveFirstPersonView flags it so
+        // respawn switches back.
+        if (gameManager.gameState == EnumGameState.Over && bFirstPersonView)
+            leaveFirstPersonView();
+        if (!bFirstPersonView && !bAimingGun && IsCameraAttachedToPlayerOrScope())
+        {
+            updateThirdPersonCamera();
+            cameraTransform.LookAt(cameraContainerTransform.position);
+        }
+        if (Spawned && (ri || gameManager.gameState == EnumGameState.Over))
+        {
+            movementInput.cameraRotationX++;
+            // Assignment inside Max lowers the pitch by one each frame, floored at -45 degrees,
+            // for the orbiting game-over and death camera.
+            movementInput.cameraRotationY = Mathf.Max(-45f, movementInput.cameraRotationY -= 1f);
+            Move();
+        }
+        if (cameraBlendActive)
+        {
+            cameraBlendProgress += Time.deltaTime * 4f;
+            if (cameraBlendProgress >= 1f)
+            {
+                cameraBlendActive = false;
+                cameraTransform.localPosition = cameraBlendEndPos;
+                cameraTransform.camera.fieldOfView = cameraBlendEndFov;
+            }
+            else
+            {
+                cameraTransform.localPosition = Vector3.Lerp(cameraBlendStartPos, cameraBlendEndPos, cameraBlendProgress);
+                cameraTransform.camera.fieldOfView = Mathf.Lerp(cameraBlendStartFov, cameraBlendEndFov, cameraBlendProgress);
+            }
+        }
+        if (gameManager.gameState != EnumGameState.Running)
+            return;
+        if (inventory.isHoldingGun())
+        {
+            // Spread input is the largest of the three motion components, with the second scaled
+            // down by three.
+            float a = Mathf.Max(Mathf.Max(Mathf.Abs(qy), Mathf.Abs(qz / 3f)), Mathf.Abs(ra));
+            lastRotationYaw = qm;
+            lastRotationPitch = qn;
+            // Target spread is 400 times motion or 10 times recoil kick, clamped into the gun's
+            // min and max area; kick then decays by 6% per frame.
+            float b1 = Mathf.Max(inventory.GetHoldingGun().CrosshairMinArea, Mathf.Min(Mathf.Max(400f * a, 10f * crosshairKick), inventory.GetHoldingGun().CrosshairMaxArea));
+            crosshairKick *= 0.94f;
+            crosshairOpenArea = Mathf.Lerp(crosshairOpenArea, b1, Time.deltaTime * 4f);
+        }
+    }
+    public override void OnFired()
+    {
+        base.OnFired();
+        crosshairOpenArea = Mathf.Clamp(crosshairOpenArea * 1.5f, (float)inventory.GetHoldingGun().CrosshairMinArea, (float)inventory.GetHoldingGun().CrosshairMaxArea);
+        switch(inventory.holdingItem.GetCameraShakeType(inventory.holdingItemData))
+        {
+            case EnumCameraShake.Big:
+                cameraTransform.SendMessage("ShakeBig");
+                break;
+            case EnumCameraShake.Small:
+                cameraTransform.SendMessage("Shake");
+                break;
+            case EnumCameraShake.Tiny:
+                cameraTransform.SendMessage("ShakeTiny");
+                break;
+        }
+        if (bFirstPersonView && !AimingGun)
+            movementInput.rotationY++;
+    }
+    public override void OnReloadStart()
+    {
+        base.OnReloadStart();
+        aimingBeforeReload = AimingGun;
+        if (AimingGun)
+            AimingGun = false;
+    }
+    public override void OnReloadEnd()
+    {
+        AimingGun = aimingBeforeReload;
+    }
+    public int GetCrosshairOpenArea()
+    {
+        return (int)crosshairOpenArea;
+    }
+    public Vector3 GetShotStartPositionRandom(float _z)
+    {
+        // The scatter range is the square of 80% of the open area, so e.g. an area of 10 gives a
+        // random pixel offset in [-64, 64) on each axis; Range with ints excludes the upper bound.
+        float a = (float)((double)crosshairOpenArea * 0.800000011920929 * ((double)crosshairOpenArea * 0.800000011920929));
+        int x = UnityEngine.Random.Range((int)-a, (int)a);
+        int y = UnityEngine.Random.Range((int)-a, (int)a);
+        Vector2 crosshairPosition2D = GetCrosshairPosition2D();
+        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x + (float)x, crosshairPosition2D.y + (float)y, _z));
+        // In third person the point is pushed forward by the camera distance so shots originate
+        // near the player rather than at the orbiting camera.
+        if (!bFirstPersonView)
+            vector3 += GetLookRay().direction * movementInput.cameraDistance;
+        return vector3;
+    }
+    public Vector2 GetCrosshairPosition2D()
+    {
+        // Integer division keeps the crosshair on whole pixels; odd screen sizes round down.
+        return new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+    }
+    public Vector3 GetCrosshairPosition3D(float _z)
+    {
+        Vector2 crosshairPosition2D = GetCrosshairPosition2D();
+        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x, crosshairPosition2D.y, _z));
+        if (!bFirstPersonView)
+            vector3 += GetLookRay().direction * movementInput.cameraDistance;
+        return vector3;
+    }
+    private void updateThirdPersonCamera()
+    {
+        if (Crouching)
+            cameraContainerTransform.localPosition = Vector3.Lerp(cameraContainerTransform.localPosition, cameraContainerCrouchingTPVPos, (4f * Time.deltaTime));
+        else
+            cameraContainerTransform.localPosition = Vector3.Lerp(cameraContainerTransform.localPosition, cameraContainerDefaultTPVPos, (4f * Time.deltaTime));
+        Vector3 vector3_1 = GetCameraLook(1f);
+        // Probes start half a unit behind the container toward the camera, and four of them are
+        // offset 0.3 sideways and vertically so the camera keeps clear of walls on every edge, not
+        // only along the centre line.
+        Vector3 vector3_2 = cameraContainerTransform.position - vector3_1 * 0.5f;
+        // Perpendicular to the look direction in the XY plane; it degenerates when the look vector
+        // has no X or Y part, which normalized then leaves as zero.
+        Vector3 b1 = new Vector3(-vector3_1.y, vector3_1.x, 0.0f).normalized;
+        Vector3 vector3_3 = Vector3.Cross(b1, vector3_1).normalized;
+        Vector3 b2 = b1 * 0.3f;
+        Vector3 b3 = vector3_3 * 0.3f;
+        Vector3[] vector3Array = new Vector3[4] { vector3_2 + b2, vector3_2 - b2, vector3_2 + b3, vector3_2 - b3 };
+        for (int index = 0; index < 4; ++index)
+        {
+            cameraProbeHits[index] = Voxel.Raycast(qh, vector3Array[index], -vector3_1, movementInput.cameraDistance, true, false);
+            // The hit point is read from shared static state on Voxel, so it must be copied right
+            // after each raycast before the next probe overwrites it.
+            cameraProbeHitPoints[index] = Voxel.voxelRayHitInfo.point;
+            cameraProbeDistances[index] = Vector3.Distance(cameraProbeHitPoints[index], vector3_2);
+        }
+        Vector3 b4;
+        if (!cameraProbeHits[0] && !cameraProbeHits[1]&& !cameraProbeHits[2] && !cameraProbeHits[3])
+            b4 = cameraContainerTransform.position - vector3_1 * movementInput.cameraDistance;
+        else
+        {
+            // The nearest hit wins; the camera is pulled back by that probe's offset so it sits on
+            // the centre line behind the blocker.
+            if ((double)cameraProbeDistances[0] <= (double)cameraProbeDistances[1] && (double)cameraProbeDistances[0] <= (double)cameraProbeDistances[2] && (double)cameraProbeDistances[0] <= (double)cameraProbeDistances[3])
+                b4 = cameraProbeHitPoints[0] - b2;
+            else if ((double)cameraProbeDistances[1] <= (double)cameraProbeDistances[0] && (double)cameraProbeDistances[1] <= (double)cameraProbeDistances[2] && (double)cameraProbeDistances[1] <= (double)cameraProbeDistances[3])
+                b4 = cameraProbeHitPoints[1] + b2;
+            else if ((double)cameraProbeDistances[2] <= (double)cameraProbeDistances[0] && (double)cameraProbeDistances[2] <= (double)cameraProbeDistances[1] && (double)cameraProbeDistances[2] <= (double)cameraProbeDistances[3])
+                b4 = cameraProbeHitPoints[2] - b3;
+            else
+                b4 = cameraProbeHitPoints[3] + b3;
+            // Nudge the camera 0.15 toward the player so the near plane does not clip into the hit
+            // surface.
+            b4 += vector3_1 * 0.15f;
+        }
+        // Moving outward (wall cleared) is smoothed, but moving inward snaps at once so the camera
+        // never passes through geometry for a frame.
+        if ((double)Vector3.Distance(cameraContainerTransform.position, b4) > (double)Vector3.Distance(cameraContainerTransform.position, cameraTransform.position))
+            cameraTransform.position = Vector3.Lerp(cameraTransform.position, b4, (Time.deltaTime * 4f));
+        else
+            cameraTransform.position = b4;
+    }
+    public override void OnHoldingItemChanged()
+    {
+        if (bFirstPersonView)
+            SetModelLayer(Constants.cLayerHoldingItem);
+        else
+            SetModelLayer(Constants.cLayerDefault);
+    }
+    public void Move()
+    {
+        bool flag = false;
+        EntityPlayerMP entityPlayerMp = this;
+        int num;
+        // Running needs both the run input and not being exhausted.
+        if (movementInput.running)
+            num = !bExhausted ? 1 : 0;
+        else
+            num = 0;
+        entityPlayerMp.MovementRunning = num != 0;
+        if ((double)movementInput.moveForward != 0.0)
+        {
+            moveForward = movementInput.moveForward;
+            flag = true;
+        }
+        else
+            moveForward = 0.0f;
+        if ((double)movementInput.moveStrafe != 0.0)
+        {
+            moveStrafe = movementInput.moveStrafe;
+            flag = true;
+        }
+        else
+            moveStrafe = 0.0f;
+        qm = movementInput.rotationX;
+        qn = 1f * movementInput.rotationY;
+        tpvCameraYaw = movementInput.cameraRotationX;
+        tpvCameraPitch = 1f * movementInput.cameraRotationY;
+        if (!AimingGun)
+        {
+            if (!rv)
+            {
+                if (!JetpackWearing)
+                {
+                    Jumping = movementInput.jump;
+                    Crouching = movementInput.down;
+                }
+                else
+                {
+                    if (movementInput.jump)
+                    {
+                        // With a jetpack, jump and crouch thrust up or down instead of jumping or
+                        // crouching, and upward thrust counts as movement for fuel use.
+                        qz += 0.1499f;
+                        flag = true;
+                    }
+                    if (movementInput.down)
+                        qz -= 0.1499f;
+                }
+            }
+            else
+            {
+                // Fixed vertical speed of 0.3 per input, tripled while running; down overrides up
+                // when both are held.
+                if (movementInput.jump)
+                    qz = 0.3f;
+                if (movementInput.down)
+                    qz = -0.3f;
+                if (MovementRunning)
+                    qz *= 3f;
+            }
+        }
+        if (JetpackWearing && flag)
+        {
+            qh.GetGameManager().PlaySoundAtEntity(qi, EnumAudioClip.Duct, false);
+            if (!qh.aeo)
+            {
+                EntityPlayerMP entityPlayerMp1 = this;
+                // Post-decrement: the countdown drops one per moving update, and when it was
+                // already below zero it resets to 120 and burns one fuel unit from the back item's
+                // meta.
+                float lastTimeJetpackDecreased = this.lastTimeJetpackDecreased;
+                float num1 = lastTimeJetpackDecreased;
+                entityPlayerMp1.lastTimeJetpackDecreased = lastTimeJetpackDecreased - 1f;
+                if ((double)num1 < 0.0)
+                {
+                    this.lastTimeJetpackDecreased = 120f;
+                    ref ItemValue local = ref inventory.itemOnBack.itemValue;
+                    local.meta = (byte)(local.meta - 1);
+                    // An empty jetpack is removed from the back slot when its meta reaches zero.
+                    if (local.meta == (byte)0)
+                        inventory.itemOnBack.Clear();
+                }
+            }
+        }
+        EntityPlayerMP entityPlayerMp2 = this;
+        int num3;
+        if (JetpackWearing)
+            num3 = flag ? 1 : 0;
+        else
+            num3 = 0;
+        entityPlayerMp2.JetpackActive = num3 != 0;
+    }
+    public void SwitchFirstPersonView()
+    {
+        setFirstPersonView(!bFirstPersonView);
+    }
+    private void setFirstPersonView(bool a)
+    {
+        bFirstPersonView = a;
+        if (bFirstPersonView)
+        {
+            gameObjectEntity.SwitchModelAndView(GetModelName(), bFirstPersonView, IsMale);
+            SetModelLayer(Constants.cLayerHoldingItem);
+            cameraContainerTransform.parent = gameObjectEntity.GetHead();
+            cameraContainerTransform.localPosition = Vector3.zero;
+            // Fixed local rotation that aligns the camera container with the head bone's axes.
+            cameraContainerTransform.localEulerAngles = new Vector3(270f, 90f, 0.0f);
+        }
+        else
+        {
+            cameraContainerTransform.parent = cameraContainerDefaultTPVParent;
+            cameraContainerTransform.localPosition = Crouching ? cameraContainerCrouchingTPVPos : cameraContainerDefaultTPVPos;
+            SetModelLayer(Constants.cLayerDefault);
+            gameObjectEntity.SwitchModelAndView(GetModelName(), bFirstPersonView, IsMale);
+        }
+        updateCameraPosition();
+    }
+    public void BeforePlayerRespawn(RespawnType _type)
+    {
+        switch(_type)
+        {
+            case RespawnType.NewGame:
+            case RespawnType.LoadedGame:
+                break;
+            case RespawnType.KilledByShot:
+            case RespawnType.KilledByMonster:
+            case RespawnType.FallenDown:
+                break;
+            case RespawnType.RepositionPlayer:
+            case RespawnType.ChangedTeam:
+                break;
+        }
+    }
+    public void AfterPlayerRespawn(RespawnType _type, int _selectedCharacterIndex)
+    {
+        movementInput.rotationX = qm;
+        movementInput.rotationY = qn;
+        if (restoreFirstPersonOnRespawn)
+        {
+            restoreFirstPersonOnRespawn = false;
+            SwitchFirstPersonView();
+        }
+        if (hasRagdoll() && isRagdollActive())
+            ragdoll.DisableRagdoll(0f);
+        switch(_type)
+        {
+            case RespawnType.NewGame:
+                Score = 200;
+                if (qh.IsEditor())
+                {
+                    inventory.SetItem(1, new ItemValue().set(1), 999);
+                    inventory.SetHoldingItemIdx(0);
+                }
+                // New games keep the health and food/drink stats held before the respawn; SetAlive
+                // would otherwise reset them, so copies are taken first and put back after.
+                int health = Health;
+                LiveStats foodStat = this.foodStat.Clone();
+                LiveStats drinkStat = this.drinkStat.Clone();
+                SetAlive();
+                Health = health;
+                this.foodStat = foodStat;
+                this.drinkStat = drinkStat;
+                break;
+            case RespawnType.LoadedGame:
+                break;
+            case RespawnType.KilledByShot:
+            case RespawnType.KilledByMonster:
+            case RespawnType.FallenDown:
+                SetAlive();
+                break;
+            case RespawnType.RepositionPlayer:
+            case RespawnType.ChangedTeam:
+                SetAlive();
+                break;
+        }
+    }
+    public override Vector3 GetCameraLook(float _t)
+    {
+        if (!bFirstPersonView)
+        {
+            // Yaw is offset by pi so the returned vector points from the orbiting camera toward
+            // the player; pitch is negated through the cosine term.
+            float num1 = Mathf.Cos(tpvCameraYaw * ((float)System.Math.PI / 180f) - (float)System.Math.PI);
+            float num2 = Mathf.Sin(tpvCameraYaw * ((float)System.Math.PI / 180f) - (float)System.Math.PI);
+            float num3 = -Mathf.Cos(tpvCameraPitch * ((float)System.Math.PI / 180f));
+            float num4 = Mathf.Sin(tpvCameraPitch * ((float)System.Math.PI / 180f));
+            return new Vector3(num2 * num3, num4, num1 * num3);
+        }
+        return base.GetCameraLook(_t);
+    }
+    public override Ray GetLookRay()
+    {
+        Ray ray = cameraTransform.camera.ScreenPointToRay(new Vector3(Screen.width / 2f,Screen.height / 2f,0.0f));
+        if (bFirstPersonView)
+            return ray;
+        // In third person the ray starts ahead by the camera distance so hits behind the player
+        // from the orbit position are not reported.
+        ray.origin += ray.direction * movementInput.cameraDistance;
+        return ray;
+    }
+    public override Vector3 GetLook(float _t)
+    {
+        // A zero vector is returned while the main camera is disabled, so callers must handle a
+        // zero look direction.
+        if (!cameraTransform.camera.enabled)
+            return Vector3.zero;
+        return cameraTransform.forward;
+    }
+    private void leaveFirstPersonView()
+    {
+        if (!bFirstPersonView)
+            return;
+        restoreFirstPersonOnRespawn = true;
+        SwitchFirstPersonView();
+    }
+    public override void OnEntityDeath()
+    {
+        // Aiming is cleared before death handling so the scope camera is released before the view
+        // is switched.
+        AimingGun = false;
+        base.OnEntityDeath();
+        leaveFirstPersonView();
+    }
+    public override void OnDeathUpdate()
+    {
+        base.OnDeathUpdate();
+        if (!Spawned || zq() < (double)maxDeathTime)
+            return;
+        Respawn(RespawnType.RepositionPlayer);
+    }
+    protected override void updateCameraPosition()
+    {
+        if (!cameraTransform.camera.enabled)
+            return;
+        if (!bAimingGun && !gunCameraTransform.camera.enabled)
+            gunCameraTransform.camera.enabled = true;
+        if (!IsCameraAttachedToPlayerOrScope())
+            return;
+        // Aiming in third person first switches to first person, which re-enters this method; the
+        // flag lets the view switch back when aiming ends.
+        if (bAimingGun)
+        {
+            if (!bFirstPersonView)
+            {
+                switchedToFirstPersonForAiming = true;
+                SwitchFirstPersonView();
+            }
+            else
+            {
+                // The scope's zoom FOV comes out through cameraBlendEndFov; zero or less keeps the
+                // current FOV.
+                Transform scope = inventory.holdingItem.GetScope(inventory.holdingItemData, out cameraBlendEndFov);
+                if (scope != null)
+                {
+                    // The camera is moved onto the scope and blended to its origin over a quarter
+                    // second (progress advances 4 per second in Update).
+                    cameraTransform.parent = scope;
+                    cameraBlendActive = true;
+                    cameraBlendProgress = 0f;
+                    cameraBlendStartPos = cameraTransform.localPosition;
+                    cameraBlendEndPos = Vector3.zero;
+                    cameraBlendStartFov = cameraTransform.camera.fieldOfView;
+                    cameraBlendEndFov = cameraBlendEndFov > 0f ? cameraBlendEndFov : cameraTransform.camera.fieldOfView;
+                }
+                else
+                {
+                    cameraTransform.parent = cameraContainerTransform;
+                    cameraTransform.localPosition = Vector3.zero;
+                }
+                cameraTransform.localEulerAngles = Vector3.zero;
+            }
+        }
+        else
+        {
+            // Ending aim that forced first person only switches back; that switch calls this
+            // method again to place the camera.
+            if (bFirstPersonView && switchedToFirstPersonForAiming)
+            {
+                switchedToFirstPersonForAiming = false;
+                SwitchFirstPersonView();
+                return;
+            }
+            cameraTransform.parent = cameraContainerTransform;
+            if (bFirstPersonView)
+            {
+                cameraBlendActive = true;
+                cameraBlendProgress = 0f;
+                cameraBlendStartPos = cameraTransform.localPosition;
+                cameraBlendEndPos = Vector3.zero;
+                cameraBlendStartFov = cameraTransform.camera.fieldOfView;
+                cameraBlendEndFov = (float)Constants.cDefaultCameraFieldOfView;
+            }
+            else
+            {
+                cameraTransform.localPosition = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
+                cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
+            }
+            cameraTransform.localEulerAngles = Vector3.zero;
+        }
+    }
+    public override bool DamageEntity(DamageSource _damageSource, int _strength, bool _bOnlyLocal)
+    {
+        // Shake strength grows with damage: above 20 very big, above 5 big, otherwise normal, and
+        // it plays even if the base call rejects the damage.
+        if (_strength > 20)
+            cameraTransform.SendMessage("ShakeVeryBig");
+        else if (_strength > 5)
+            cameraTransform.SendMessage("ShakeBig");
+        else
+            cameraTransform.SendMessage("Shake");
+        if (base.DamageEntity(_damageSource, _strength, _bOnlyLocal))
+        {
+            // This damage source always reports a hit from behind; others derive the direction
+            // from the look vector and the source's position.
+            if (_damageSource.Equals(DamageSource.aqz))
+                lastHitDirection = GamePaths.HitDirection.Back;
+            else
+                lastHitDirection = GamePaths.mh(GetLook(1f), _damageSource.__n29dff1a94f87c2642e30fb44(), Vector3.up);
+            return true;
+        }
+        return false;
+    }
+    override protected bool isRagdollActive() { return false; }
+    public override void Respawn(RespawnType _reason)
+    {
+        SetControllable(false);
+        transform.GetComponent<PlayerMoveController>().Respawn(_reason);
+    }
+    public override void SetControllable(bool _b)
+    {
+        transform.GetComponent<PlayerMoveController>().SetControllable(_b);
+    }
+    public override void EnableCamera(bool _b)
+    {
+        cameraTransform.camera.enabled = _b;
+        gunCameraTransform.camera.enabled = _b;
+        // The controller is marked active whatever the argument; only the cameras follow it.
+        transform.GetComponent<PlayerMoveController>().SetActivePlayer(true);
+    }
+    public override bool IsAttackValid()
+    {
+        return true;
+    }
+    protected override bool isAimingGunPossible()
+    {
+        return inventory.holdingItem.AttackAction.IsAimingGunPossible(inventory.holdingItemData.attackActionData) && inventory.holdingItem.UseAction.IsAimingGunPossible(inventory.holdingItemData.useActionData);
+    }
+    protected override void onSpawnStateChanged()
+    {
+        base.onSpawnStateChanged();
+        Debug.Log((object)("onSpawnStateChanged: fpv=" + bFirstPersonView));
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class EntitySkeleton : EntityHumanoid
+{
+	public EntitySkeleton() : base()
+	{
+	}
+}
+
+public class EntitySoldier : EntityHumanoid
+{
+	public EntitySoldier() : base()
+	{
+	}
+}

@@ -1,0 +1,90 @@
+using UnityEngine;
+using System.IO;
+
+/// <summary>
+/// Server->Client package for entity teleportation.
+/// </summary>
+public class EntityTeleportPacket : C23AA
+{
+	public int EntityId;
+	public float PosX;
+	public float PosY;
+	public float PosZ;
+	public float Yaw;
+	public float Pitch;
+	public bool OnGround;
+
+	public EntityTeleportPacket()
+	{
+
+	}
+	
+	public EntityTeleportPacket(EntityBase _entity)
+	{
+		EntityId = _entity.EntityId;
+		PosX = _entity.PosX;
+		PosY = _entity.PosY;
+		PosZ = _entity.PosZ;
+		Yaw = _entity.RotationPitch;
+		Pitch = _entity.RotationYaw;
+		OnGround = _entity.OnGround;
+	}
+	
+	public override NetPackageType GetPackageType()
+	{
+		return NetPackageType.EntityTeleport;
+	}
+	
+	public override void Read(BinaryReader _reader)
+	{
+		EntityId = _reader.ReadInt32();
+		PosX = _reader.ReadSingle();
+		PosY = _reader.ReadSingle();
+		PosZ = _reader.ReadSingle();
+		Yaw = _reader.ReadSingle();
+		Pitch = _reader.ReadSingle();
+		OnGround = _reader.ReadBoolean();
+	}
+	
+	public override void Write(BinaryWriter _writer)
+	{
+		base.Write(_writer);
+		_writer.Write(EntityId);
+		_writer.Write(PosX);
+		_writer.Write(PosY);
+		_writer.Write(PosZ);
+		_writer.Write(Yaw);
+		_writer.Write(Pitch);
+		_writer.Write(OnGround);
+	}
+	
+	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
+	{	
+		EntityBase entity = _world.GetEntity(EntityId);
+
+		if (entity != null)
+		{
+			entity.SpawnTicks = (int)(PosX*32);
+			entity.LifeTicks = (int)(PosY*32);
+			entity.Variant = (int)(PosZ*32);
+
+			entity.setPosition(PosX, PosY, PosZ);
+			entity.setRotation(Pitch, Yaw);
+			entity.OnGround = OnGround;
+
+			//remove the delay after forcefull sync of position
+			if (entity is LivingEntity)
+				((LivingEntity)entity).networkIncrements = 0;
+		}
+		else
+		{
+			Debug.Log("Discarding 'EntityTeleportPacket' for entity Id=" + EntityId);
+		}
+	}
+	
+	//defines the max package size
+	public override int GetPacketSize()
+	{
+		return 20;
+	}
+}

@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// class that manages keeping track of entities and syncing that info to the client.
+/// </summary>
+public class EntityTracker
+{
+	public const int DefaultUpdateFrequency = 3;
+
+	/// <summary>
+	/// all tracker entries.
+	/// </summary>
+	private HashSet<EntityTrackerEntry> trackedEntries;
+	
+	private List<TrackingInfo> trackingInfos = new List<TrackingInfo>()
+	{
+		new TrackingInfo(typeof(EntityPlayer),		System.Int32.MaxValue, 3, true),
+		new TrackingInfo(typeof(EntityHumanoid),	80,3, true),
+		new TrackingInfo(typeof(EntityItem),			64,3, true),
+		new TrackingInfo(typeof(EntityFallingBlock),	64,3, true),
+		new TrackingInfo(typeof(EntityAnimalStag),	80,3, true),	
+		new TrackingInfo(typeof(EntityAnimalRabbit),	64,3, true),	
+		new TrackingInfo(typeof(EntityCar),			100,3, true),	
+	};
+	
+	/// <summary>
+	/// entityId -> EntityTrackerEntry
+	/// </summary>
+	IntObjectMap entriesById = new IntObjectMap();
+	
+	int trackingParameter;
+	World world;
+
+	public EntityTracker(World _world, int _v)
+	{
+		trackedEntries = new HashSet<EntityTrackerEntry>();
+		world = _world;
+		trackingParameter = _v;
+	}
+	
+	public void TrackEntity(EntityBase _entity)
+	{	
+		// sets the viewDistanceMax, and how often to send updates
+		foreach(TrackingInfo info in trackingInfos)
+		{
+			if(info.eType.IsAssignableFrom(_entity.GetType()))
+			{
+				TrackEntity(_entity, info.distance, info.update, info.motion);
+			}
+		
+			if(_entity is EntityPlayer)
+			{
+				EntityPlayer entityPlayer = (EntityPlayer)_entity;
+				foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
+				{
+					if (entitytrackerentry.TrackedEntity != entityPlayer)
+					{
+						entitytrackerentry.UpdateViewer(entityPlayer);
+					}
+				}
+			}
+		} //for entityTrackPairs
+	}
+	
+	public void TrackEntity(EntityBase _entity, int par2, int par3)
+	{
+		TrackEntity(_entity, par2, par3, false);
+	}
+
+	
+	public void TrackEntity(EntityBase _entity, int par2, int par3, bool par4)
+	{
+		// do not add the same entity twice
+		if (entriesById.ContainsKey(_entity.EntityId))
+		{
+			Debug.LogError("Duplicate entity!");
+		}
+		else
+		{
+			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, par2, par3, par4);
+			trackedEntries.Add(entitytrackerentry);
+			entriesById.Put(_entity.EntityId, entitytrackerentry);
+			entitytrackerentry.UpdateAllViewers(world.aej);
+		}
+	}
+	
+	public void UntrackEntity(EntityBase par1Entity)
+	{
+		if (par1Entity is EntityPlayer)
+		{
+			EntityPlayer player = (EntityPlayer) par1Entity;
+
+			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
+			{
+				entitytrackerentry.RemoveViewer(player);
+			}
+		}
+
+		EntityTrackerEntry entitytrackerentry1 = (EntityTrackerEntry)entriesById.Remove(par1Entity.EntityId);
+		
+		if (entitytrackerentry1 != null)
+		{
+			trackedEntries.Remove(entitytrackerentry1);
+			entitytrackerentry1.NotifyDestroyed();
+		}
+	}
+
+	public void UpdateTrackers()
+	{
+		List<EntityPlayer> arraylist = new List<EntityPlayer>();
+
+		foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
+		{
+			entitytrackerentry.Tick(world.aej);
+			
+			if (entitytrackerentry.PositionChanged && entitytrackerentry.TrackedEntity is EntityPlayer)
+			{
+				arraylist.Add((EntityPlayer)entitytrackerentry.TrackedEntity);
+			}
+		}
+		
+		for (int j = 0; j < arraylist.Count; j++)
+		{
+			EntityPlayer entityplayer = (EntityPlayer)arraylist[j];
+			
+			foreach (EntityTrackerEntry entitytrackerentry3 in trackedEntries)
+			{
+				if (entitytrackerentry3.TrackedEntity != entityplayer)
+				{
+					entitytrackerentry3.UpdateViewer(entityplayer);
+				}
+			}
+		}
+	}
+
+	public void SendToTrackers(int _entityId, int _excludePlayer, C23AA par2Packet)
+	{
+		EntityTrackerEntry etEntry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
+
+		if (etEntry != null)
+		{
+			etEntry.SendToViewers(par2Packet, _excludePlayer);
+		}
+	}
+	
+	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, C23AA par2Packet)
+	{
+		EntityTrackerEntry entitytrackerentry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
+		
+		if (entitytrackerentry != null)
+		{
+			entitytrackerentry.SendToViewersAndSelf(par2Packet, _excludePlayer);
+		}
+	}
+	
+	public void RemoveTrackedPlayer(EntityPlayer _player)
+	{
+		// removes all player references for the tracker entry
+		foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
+		{
+			entitytrackerentry.DespawnFor(_player);
+		}
+	}
+
+	private struct TrackingInfo
+	{
+		public System.Type eType;
+		public int distance;
+		public int update;
+		public bool motion;
+
+		public TrackingInfo(System.Type _eType, int _distance, int _update, bool _motion)
+		{
+			eType = _eType;
+			distance = _distance;
+			update = _update;
+			motion = _motion;
+		}
+	}
+}

@@ -1,0 +1,297 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The object that determines how entities (and players) are synced
+/// This handles syncing positions from the server and client updates
+/// </summary>
+public class EntityTrackerEntry
+{
+	/// <summary>
+	/// the tracked entity.
+	/// </summary>
+	public EntityBase TrackedEntity;
+	
+	/// <summary>
+	/// How close the player needs to be to see the entity
+	/// I.E. how many blocks away to spawn the entity on the client
+	/// Bigger entities will probably have a bigger distance
+	/// </summary>
+	public int TrackingRange;
+	
+	public int UpdateFrequency;
+	public int LastSentX;
+	public int LastSentY;
+	public int LastSentZ;
+	public int LastSentYaw;
+	public int LastSentPitch;
+	private int lastSentBodyYaw;
+	public double LastMotionX;
+	public double LastMotionY;
+	public double LastMotionZ;
+
+	/// <summary>
+	/// the amount of ticks since the last update (the check to see if we need to even bother)
+	/// </summary>
+	public int UpdateCounter;
+	private double lastCheckedX;
+	private double lastCheckedY;
+	private double lastCheckedZ;
+	/// <summary>
+	/// used to tell if it has been moved (which it performs an update only if it has moved)
+	/// </summary>
+	private bool positionChecked;
+	/// <summary>
+	/// whether velocity updates are sent to the viewers
+	/// </summary>
+	private bool sendVelocity;
+	public bool PositionChanged;
+	public HashSet<EntityPlayer> Viewers;
+	private int forceTeleportCounter = 380;
+
+	/// <summary>
+	/// Constructor for TrackerEntry
+	/// </summary>>
+	public EntityTrackerEntry(EntityBase _entity, int par2, int par3, bool par4)
+	{
+		UpdateCounter = 0;
+		positionChecked = false;
+		forceTeleportCounter = 0;
+		PositionChanged = false;
+		Viewers = new HashSet<EntityPlayer>();
+		TrackedEntity = _entity;
+		TrackingRange = par2;
+		UpdateFrequency = par3;						//sets how often to send updates..
+		sendVelocity = par4;
+		LastSentX = MathUtil.FloorToInt(_entity.PosX * 32.0);
+		LastSentY = MathUtil.FloorToInt(_entity.PosY * 32.0);
+		LastSentZ = MathUtil.FloorToInt(_entity.PosZ * 32.0);
+		LastSentYaw = MathUtil.FloorToInt(_entity.RotationYaw * 256.0F / 360.0F);
+		LastSentPitch = MathUtil.FloorToInt(_entity.RotationPitch * 256.0F / 360.0F);
+		lastSentBodyYaw = MathUtil.FloorToInt(_entity.GetMovementSpeed() * 256.0F / 360.0F);
+	}
+	public override bool Equals(System.Object _other)
+	{
+		if(_other is EntityTrackerEntry)
+		{
+			return ((EntityTrackerEntry)_other).TrackedEntity.EntityId == TrackedEntity.EntityId;
+		}
+		return false;
+	}
+	
+	public override int GetHashCode()
+	{
+		return TrackedEntity.EntityId;
+	}
+
+	/// <summary>
+	/// Update the tracked Entity's pos and motion and send the pose back to the client
+	/// </summary>
+	public void Tick(Dictionary<int, EntityPlayer> _playerList)
+	{
+		PositionChanged = false;
+		if (!positionChecked || TrackedEntity.DistanceSqrTo((float)lastCheckedX, (float)lastCheckedY, (float)lastCheckedZ) > 16D)
+		{
+			lastCheckedX = TrackedEntity.PosX;
+			lastCheckedY = TrackedEntity.PosY;
+			lastCheckedZ = TrackedEntity.PosZ;
+			positionChecked = true;
+			PositionChanged = true;
+			UpdateAllViewers(_playerList);
+		}
+		
+		forceTeleportCounter++;
+		
+		if (UpdateCounter++ % UpdateFrequency == 0 || TrackedEntity.VelocityChanged)
+		{
+			int i = MathUtil.FloorToInt(TrackedEntity.PosX * 32.0);
+			int j = MathUtil.FloorToInt(TrackedEntity.PosY * 32.0);
+			int k = MathUtil.FloorToInt(TrackedEntity.PosZ * 32.0);
+			int l = MathUtil.FloorToInt(TrackedEntity.RotationYaw * 256.0F / 360.0F);
+			int i1 = MathUtil.FloorToInt(TrackedEntity.RotationPitch * 256.0F / 360.0F);
+			int j1 = i - LastSentX;
+			int k1 = j - LastSentY;
+			int l1 = k - LastSentZ;
+			C23AA packet297 = null;
+			bool flag = (Mathf.Abs(j1) >= 2) || (Mathf.Abs(k1) >= 2) || (Mathf.Abs(l1) >= 2);
+			bool flag1 = (Mathf.Abs(l - LastSentYaw) >= 4) || (Mathf.Abs(i1 - LastSentPitch) >= 4);
+			
+			if (j1 < -128 || j1 >= 128 || k1 < -128 || k1 >= 128 || l1 < -128 || l1 >= 128 || forceTeleportCounter > 400)
+			{
+				forceTeleportCounter = 0;
+				packet297 = new EntityTeleportPacket(TrackedEntity);
+			}
+            else if (flag && flag1)
+            {
+                packet297 = new EntityRelMovePacket(TrackedEntity.EntityId, j1, k1, l1, l, i1);
+            }
+            else if (flag)
+            {
+                packet297 = new EntityRelMovePacket(TrackedEntity.EntityId, j1, k1, l1, l, i1);
+            }
+            else if (flag1)
+            {
+                packet297 = new bu(TrackedEntity.EntityId, l, i1);
+            }
+
+			if (sendVelocity)
+			{
+				double d2 = TrackedEntity.MotionX - LastMotionX;
+				double d = TrackedEntity.MotionY - LastMotionY;
+				double d1 = TrackedEntity.MotionZ - LastMotionZ;
+				double d3 = 0.02D;
+				double d4 = d2 * d2 + d * d + d1 * d1;
+				
+				if (d4 > d3 * d3 || (d4 > 0.0D && TrackedEntity.MotionX == 0.0D && TrackedEntity.MotionY == 0.0D && TrackedEntity.MotionZ == 0.0D))
+				{
+					LastMotionX = TrackedEntity.MotionX;
+					LastMotionY = TrackedEntity.MotionY;
+					LastMotionZ = TrackedEntity.MotionZ;
+					SendToViewers(new bw(TrackedEntity.EntityId, (float)LastMotionX, (float)LastMotionY, (float)LastMotionZ), -1);
+				}
+			}
+
+			if (packet297 != null)
+			{
+				SendToViewers(packet297, -1);
+			}
+
+			//player server-client dirty
+			if(TrackedEntity is LivingEntity && ((LivingEntity)TrackedEntity).bPlayerStatsChanged)
+			{	
+				C23AA playerStats = new bx((LivingEntity)TrackedEntity);
+				playerStats.wz = TrackedEntity.EntityId;
+				SendToViewers(playerStats, -1);
+
+				((LivingEntity)TrackedEntity).bPlayerStatsChanged = false;
+			}
+			
+			int j2 = MathUtil.FloorToInt(TrackedEntity.GetMovementSpeed() * 256.0F / 360.0F);
+			
+			if (Mathf.Abs(j2 - lastSentBodyYaw) >= 4)
+			{
+				lastSentBodyYaw = j2;
+			}
+
+			if (flag)
+			{
+				LastSentX = i;
+				LastSentY = j;
+				LastSentZ = k;
+			}
+			
+			if (flag1)
+			{
+				LastSentYaw = l;
+				LastSentPitch = i1;
+			}
+		}
+
+		TrackedEntity.VelocityChanged = false;
+		
+		if (TrackedEntity.BeenAttacked)
+		{
+			TrackedEntity.BeenAttacked = false;
+		}
+	}
+	
+	/// <summary>
+	/// Sends packet to every client
+	/// </summary>
+	public void SendToViewers(C23AA _packet, int _excludePlayer)
+	{
+		foreach(EntityPlayer player in Viewers)
+		{
+			if(player.EntityId != _excludePlayer)
+				player.netConnection.AddToSendQueue(_packet);
+		}
+	}
+	
+	/// <summary>
+	/// Sends packet only to all clients that track this entity and the entity (if it's a player).
+	/// </summary>
+	public void SendToViewersAndSelf(C23AA _packet, int _excludePlayer)
+	{
+		SendToViewers(_packet,_excludePlayer);
+
+		if (TrackedEntity is EntityPlayer)
+		{
+			((EntityPlayer)TrackedEntity).netConnection.AddToSendQueue(_packet);
+		}
+	}
+	
+	public void NotifyDestroyed()
+	{
+		SendToViewers(new EntityDestroyPacket(TrackedEntity.EntityId), -1);
+	}
+	
+	public void RemoveViewer(EntityPlayer _entity)
+	{
+		if (Viewers.Contains(_entity))
+		{
+			Viewers.Remove(_entity);
+		}
+	}
+	
+	public void UpdateViewer(EntityPlayer _entityPlayer)
+	{
+		// do not track yourself...stupid!
+		if (_entityPlayer == TrackedEntity)
+		{
+			return;
+		}
+		
+		double d = _entityPlayer.PosX - (double)(LastSentX / 32);
+		double d1 = _entityPlayer.PosZ - (double)(LastSentZ / 32);
+		
+		if (d >= (double)(-TrackingRange) && d <= (double)TrackingRange && d1 >= (double)(-TrackingRange) && d1 <= (double)TrackingRange)
+		{
+			if (!Viewers.Contains(_entityPlayer))
+			{
+				Viewers.Add(_entityPlayer);
+				_entityPlayer.netConnection.AddToSendQueue(CreateSpawnPacket());
+				
+				if (TrackedEntity is LivingEntity)
+				{
+					_entityPlayer.netConnection.AddToSendQueue(new bx((LivingEntity)TrackedEntity));
+				}
+				
+				//if we are sending the velocity too, send it...
+				if (sendVelocity)
+				{
+					_entityPlayer.netConnection.AddToSendQueue(new bw(TrackedEntity.EntityId, TrackedEntity.MotionX, TrackedEntity.MotionY, TrackedEntity.MotionZ));
+				}
+			} //if its not in list, add it
+			
+		}
+		else if (Viewers.Contains(_entityPlayer))
+		{
+			Viewers.Remove(_entityPlayer);
+			_entityPlayer.netConnection.AddToSendQueue(new EntityDestroyPacket(TrackedEntity.EntityId));
+		}
+	}
+	
+	public void UpdateAllViewers(Dictionary<int, EntityPlayer> _list)
+	{
+		foreach(EntityPlayer player in _list.Values)
+		{
+			UpdateViewer(player);
+		}
+	}
+	
+	private C23AA CreateSpawnPacket()
+	{
+		return new EntitySpawnPacket(new EntityCreationData(TrackedEntity));
+	}
+	
+	public void DespawnFor(EntityPlayer _player)
+	{
+		// remove player from tracker if still in list
+		if (Viewers.Contains(_player))
+		{
+			Viewers.Remove(_player);
+			_player.netConnection.AddToSendQueue(new EntityDestroyPacket(TrackedEntity.EntityId));
+		}
+	}
+}

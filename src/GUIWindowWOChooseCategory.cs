@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Lists selection categories whose callback reports them available, one row each, and sizes the
+/// window to fit.
+/// </summary>
+public abstract class GUIWindowWOChooseCategory : BaseWindow
+{
+    protected abstract EnumSelectionBoxAvailabilities getProp();
+    protected abstract string getTitleLine();
+    protected abstract void showActionLine(SelectionCategory _cat);
+
+
+
+    /// <summary>
+    /// Size is zero here; OnOpen sets it from the category count.
+    /// </summary>
+    public GUIWindowWOChooseCategory() : base(0, 0, true) {}
+
+    public virtual void OnGUI( bool _inputActive )
+    {
+        base.OnGUI(_inputActive);
+        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.Space(10f);
+        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+        GUILayout.Space(10f);
+        GUILayout.Label(new GUIContent(this.getTitleLine()), new GUILayoutOption[0]);
+        GUILayout.EndHorizontal();
+        GUILayout.Space(10f);
+        DictionarySave<string, SelectionCategory> a = SelectionBoxManager.Instance.GetCategories();
+        foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
+        {
+            // Rows are filtered by CanSetInvisible, not by getProp, so the drawn rows can differ
+            // from the count used for sizing.
+            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, EnumSelectionBoxAvailabilities.CanSetInvisible))
+            {
+                continue;
+            }
+            GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+            GUILayout.Space(20f);
+            this.showActionLine(b);
+            GUILayout.EndHorizontal();
+        }
+        GUILayout.EndVertical();
+    }
+
+    public virtual void OnOpen()
+    {
+        int a = 0;
+        foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
+        {
+            // Categories without a callback are never counted.
+            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, this.getProp()))
+            {
+                continue;
+            }
+            a++;
+        }
+        // 50 pixels base plus 30 per category; three categories give 180 by 140.
+        this.aiy(180f, 50 + (a * 30));
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// World property window of 480 by 70; draws only spacing for now.
+/// </summary>
+public class GUIWindowWorldProperties : BaseWindow
+{
+    public static string ID = "GUIWindowWorldProperties";
+
+    private GameManager gameManager;
+
+    /// <summary>
+    /// The game manager is stored for later use.
+    /// </summary>
+    public GUIWindowWorldProperties(GameManager _gameManager) : base(480, 70, true)
+    {
+        this.gameManager = _gameManager;
+    }
+
+    public virtual void OnGUI( bool _inputActive )
+    {
+        base.OnGUI(_inputActive);
+        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.Space(10f);
+        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+        GUILayout.Space(10f);
+        GUILayout.EndHorizontal();
+        GUILayout.EndVertical();
+    }
+
+    public virtual void OnOpen()
+    {
+        base.OnOpen();
+    }
+}

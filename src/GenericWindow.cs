@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GenericWindow : BaseWindow
+{
+	protected EnumNGUIWindow nguiEnum;
+
+	/// <summary>
+	/// The rect stays empty; Open and Close only hand nguiEnum to NGUIWindowManager.
+	/// </summary>
+	public GenericWindow(EnumNGUIWindow _nguiEnum) : base(new Rect()) {
+		nguiEnum = _nguiEnum;
+	}
+
+	public override void Open()
+	{
+		NGUIWindowManager.Instance.Open(nguiEnum);
+	}
+
+	public override void Close()
+	{
+		NGUIWindowManager.Instance.Close(nguiEnum);
+	}
+}

@@ -1,0 +1,31 @@
+using System.Xml;
+using UnityEngine;
+
+
+/// <summary>
+/// Use action read from XML with an optional delay and start sound.
+/// </summary>
+public abstract class ItemActionUse : ItemAction
+{
+    protected string soundStart;
+
+    public override void ReadFromXml( XmlElement elementAttack )
+    {
+        if(!elementAttack.HasAttribute("delay"))
+        {
+            // A missing delay means none.
+            this.Delay = 0f;
+        }
+        else
+        {
+            // float.Parse uses the current culture, so a comma decimal separator can change how
+            // the value is read.
+            this.Delay = float.Parse(elementAttack.GetAttribute("delay"));
+        }
+        // A missing attribute leaves soundStart unchanged.
+        if(elementAttack.HasAttribute("sound_start"))
+        {
+            this.soundStart = elementAttack.GetAttribute("sound_start");
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MathUtil
+{
+	public MathUtil ()
+	{
+	}
+
+	public static int FloorToInt(double x)
+	{ 
+		return GamePaths.lu(x);
+	}
+
+	public static float SquareRoot(float _v)
+	{
+		return Mathf.Sqrt(_v);
+	}
+
+	public static int FloorToInt(float x)
+	{
+		return GamePaths.lu(x);
+	}
+}

@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+ 
+/// <summary>
+/// Zoomable map window. mapMiddlePos holds the world X/Z at the view centre, and factorScale runs
+/// from 0.1 (closest zoom) to 0.6 (whole map).
+/// </summary>
+public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
+{
+	public Texture2D MaskTexture;
+	public Transform transformSpritesParent;
+	public Transform spriteSelected;
+	public Transform btnZoomIn;
+	public Transform btnZoomOut;
+	public Transform prefabMapSpritePlayer;
+	public Transform prefabMapSpriteOther;
+	public Transform prefabMapSpriteSleepingBagPlayer;
+	public Transform prefabMapSpriteSleepingBagOther;
+	public Transform NGUICamera;
+	protected GameManager gameManager;
+	protected EntityPlayer localPlayer;
+	protected World world;
+	private float textureToWorldRatio;
+	private float screenToTextureRatio;
+	private float screenToWorldRatio;
+	private float textureToScreenRatio;
+	private UITexture uiMapTexture;
+	private DictionarySave<long, MapSpriteEntry> mapSprites = new DictionarySave<System.Int64, MapSpriteEntry>();
+	private System.Collections.Generic.HashSet<long> activeSpriteKeys = new System.Collections.Generic.HashSet<System.Int64>();
+	private bool bInitialized;
+	protected float MapOnScreenSize = 1124f;
+	protected float MapTextureSize = 1280f;
+	protected float MapDTMSize = 2580f;
+	protected float factorScale = 0.6f;
+	protected Vector2 mapMiddlePos = Vector2.zero;
+	protected bool bDrawPlayer = true;
+	protected bool bAllowSelecting = true;
+    
+    protected virtual void Awake()
+    {
+    }
+ 
+    protected void Start()
+    {
+        // init can fail while the world, local player or map texture is missing. Every caller
+        // checks bInitialized again and retries later.
+        if (!this.bInitialized)
+            this.init();
+        if (!this.bInitialized)
+            return;
+        this.clampMapView();
+    }
+ 
+    protected void OnEnable()
+    {
+        if (!this.bInitialized)
+            this.init();
+        if (!this.bInitialized)
+            return;
+        // Each time the window opens, the view is centred on the local player.
+        this.mapMiddlePos = (Vector2) new Vector3(((Component) this.gameManager.World.GetLocalPlayer()).transform.position.x, ((Component) this.gameManager.World.GetLocalPlayer()).transform.position.z, 0.0f);
+    }
+ 
+    protected virtual void Update()
+    {
+        if (this.gameManager.World == null || (UnityEngine.Object) this.gameManager.World.GetLocalPlayer() == (UnityEngine.Object) null || (UnityEngine.Object) this.gameManager.MapTexture == (UnityEngine.Object) null)
+            return;
+        // Update checks the same preconditions as init, so by this point init is expected to
+        // succeed.
+        if (!this.bInitialized)
+            this.init();
+        this.clampMapView();
+        this.updateSprites();
+        if (this.bAllowSelecting && Input.GetKeyDown(KeyCode.Mouse0))
+        {
+            Vector3 mousePos = this.screenToMapPos(Input.mousePosition);
+            foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.aej)
+            {
+                for (int index = 0; index < entityPlayer.Value.SpawnPoints.Count; ++index)
+                {
+                    // Bed keys put the spawn point hash in the high 32 bits and the player ID in
+                    // the low 32 bits, so they stay apart from plain player-ID keys. This must
+                    // match updateSprites.
+                    long key = (long) entityPlayer.Value.SpawnPoints[index].GetHashCode() << 32 | (long) (uint) entityPlayer.Value.EntityId;
+                    // This indexes the key directly and relies on updateSprites, called above,
+                    // having just made a sprite for every spawn point.
+                    Vector3 localPosition = this.mapSprites[key].sprite.transform.localPosition;
+                    // A click within 20 map units on both axes selects that bed.
+                    if ((double) Mathf.Abs(localPosition.x - mousePos.x) < 20.0 && (double) Mathf.Abs(localPosition.y - mousePos.y) < 20.0)
+                    {
+                        this.localPlayer.selectedSpawnPointKey = key;
+                        break;
+                    }
+                }
+            }
+        }
+        // In debug only, a right click teleports the player to the clicked world point. The point
+        // is clamped to ±MapDTMSize/2 and placed at height 180.
+        if (!this.bAllowSelecting || !GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) || !Input.GetKeyUp(KeyCode.Mouse1))
+            return;
+        Vector3 vector3_1 = this.screenToWorldPos(Input.mousePosition);
+        if ((double) vector3_1.x < -(double) this.MapDTMSize / 2.0)
+            vector3_1.x = -this.MapDTMSize / 2f;
+        if ((double) vector3_1.x > (double) this.MapDTMSize / 2.0)
+            vector3_1.x = this.MapDTMSize / 2f;
+        if ((double) vector3_1.z < -(double) this.MapDTMSize / 2.0)
+            vector3_1.z = -this.MapDTMSize / 2f;
+        if ((double) vector3_1.z > (double) this.MapDTMSize / 2.0)
+            vector3_1.z = this.MapDTMSize / 2f;
+        this.localPlayer.setPosition(vector3_1.x, 180f, vector3_1.z);
+        this.localPlayer.Respawn(RespawnType.Teleport);
+    }
+ 
+    private void init()
+    {
+        // The ratios below are computed from the size fields once, so changes to MapOnScreenSize,
+        // MapTextureSize or MapDTMSize after init have no effect.
+        this.gameManager = (GameManager) UnityEngine.Object.FindObjectOfType(typeof (GameManager));
+        if (this.gameManager.World == null || (UnityEngine.Object) this.gameManager.World.GetLocalPlayer() == (UnityEngine.Object) null || (UnityEngine.Object) this.gameManager.MapTexture == (UnityEngine.Object) null)
+            return;
+        this.world = this.gameManager.World;
+        this.localPlayer = this.world.GetLocalPlayer();
+        this.uiMapTexture = ((Component) this.transform.Find("Map")).GetComponent<UITexture>();
+        this.uiMapTexture.material.SetTexture("_MaskTex", (Texture) this.MaskTexture);
+        this.uiMapTexture.material.SetTexture("_MainTex", (Texture) this.gameManager.MapTexture);
+        if ((UnityEngine.Object) this.btnZoomIn != (UnityEngine.Object) null && (UnityEngine.Object) ((Component) this.btnZoomIn).GetComponent<NGuiButtonOnClickHandler>() != (UnityEngine.Object) null)
+            ((Component) this.btnZoomIn).GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = (INGuiButtonOnClick) this;
+        if ((UnityEngine.Object) this.btnZoomOut != (UnityEngine.Object) null && (UnityEngine.Object) ((Component) this.btnZoomOut).GetComponent<NGuiButtonOnClickHandler>() != (UnityEngine.Object) null)
+            ((Component) this.btnZoomOut).GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = (INGuiButtonOnClick) this;
+        this.screenToTextureRatio = this.MapOnScreenSize / this.MapTextureSize;
+        this.screenToWorldRatio = this.MapOnScreenSize / this.MapDTMSize;
+        this.textureToWorldRatio = this.MapTextureSize / this.MapDTMSize;
+        this.textureToScreenRatio = this.MapTextureSize / this.MapOnScreenSize;
+        this.bInitialized = true;
+    }
+ 
+    private void clampMapView()
+    {
+        // num1 is half the visible span in world units, and num2 is the visible fraction of the
+        // texture, which is factorScale because the ratios cancel. The UV rect origin is (middle -
+        // num1) mapped into 0..1. Each axis is pushed back so that origin >= 0 and origin + num2
+        // <= 1.
+        float num1 = this.MapOnScreenSize * 0.5f * (1f / this.screenToWorldRatio) * this.factorScale;
+        float num2 = this.MapOnScreenSize * this.textureToScreenRatio * this.factorScale / this.MapTextureSize;
+        if ((double) (this.mapMiddlePos.x - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 < 0.0)
+        {
+            this.mapMiddlePos = (Vector2) new Vector3(-0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y, 0.0f);
+        }
+        else
+        {
+            if ((double) (this.mapMiddlePos.x - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 + (double) num2 > 1.0)
+                this.mapMiddlePos = (Vector2) new Vector3((0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y, 0.0f);
+        }
+        if ((double) (this.mapMiddlePos.y - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 < 0.0)
+        {
+            this.mapMiddlePos = (Vector2) new Vector3(this.mapMiddlePos.x, -0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, 0.0f);
+        }
+        else
+        {
+            if ((double) (this.mapMiddlePos.y - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 + (double) num2 > 1.0)
+                this.mapMiddlePos = (Vector2) new Vector3(this.mapMiddlePos.x, (0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, 0.0f);
+        }
+        // Square UV window into the map texture, num2 wide.
+        this.uiMapTexture.uvRect = new Rect((this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, num2, num2);
+    }
+ 
+    protected virtual Vector3 getSpriteScale()
+    {
+        return new Vector3(30f, 30f, 1f);
+    }
+ 
+    private void updateSprites()
+    {
+        this.activeSpriteKeys.Clear();
+        foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.aej)
+        {
+            int playerId = entityPlayer.Value.EntityId;
+            GameObject gameObject1 = (GameObject) null;
+            // Player sprites are keyed by entity ID widened to long. When bDrawPlayer is false the
+            // local player gets no sprite, and creation is tried again every frame.
+            if (!this.mapSprites.ContainsKey(playerId))
+            {
+                if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId && this.bDrawPlayer)
+                {
+                    gameObject1 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpritePlayer).gameObject);
+                    // Depth order: local player 20, other players 2, own beds 1, other beds 0.
+                    gameObject1.GetComponent<UISprite>().depth = 20;
+                }
+                if (entityPlayer.Value.EntityId != this.gameManager.ss.myPlayerId)
+                {
+                    gameObject1 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteOther).gameObject);
+                    ((Component) gameObject1.transform).GetComponent<UISprite>().depth = 2;
+                }
+                if ((bool) (UnityEngine.Object) gameObject1)
+                {
+                    gameObject1.transform.localScale = this.getSpriteScale();
+                    this.mapSprites[playerId] = new NGuiMap.MapSpriteEntry(gameObject1, false, Vector3i.zero, entityPlayer.Value.EntityId);
+                }
+            }
+            else
+                gameObject1 = this.mapSprites[playerId].sprite;
+            if ((UnityEngine.Object) gameObject1 != (UnityEngine.Object) null)
+            {
+                gameObject1.transform.localPosition = this.worldToMapPos(((Component) entityPlayer.Value).transform.position);
+                // The icon is rotated against the yaw so it points the way the player faces.
+                gameObject1.transform.localEulerAngles = new Vector3(0.0f, 0.0f, -entityPlayer.Value.RotationYaw);
+                this.activeSpriteKeys.Add((long) playerId);
+            }
+            for (int index = 0; index < entityPlayer.Value.SpawnPoints.Count; ++index)
+            {
+                long spawnPointKey = (long) entityPlayer.Value.SpawnPoints[index].GetHashCode() << 32 | (long) (uint) entityPlayer.Value.EntityId;
+                if (!this.mapSprites.ContainsKey(spawnPointKey))
+                {
+                    GameObject gameObject2 = (GameObject) null;
+                    if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId)
+                    {
+                        gameObject2 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteSleepingBagPlayer).gameObject);
+                        gameObject2.GetComponent<UISprite>().depth = 1;
+                    }
+                    else
+                    {
+                        gameObject2 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteSleepingBagOther).gameObject);
+                        gameObject2.GetComponent<UISprite>().depth = 0;
+                    }
+                    gameObject2.transform.localScale = this.getSpriteScale();
+                    this.mapSprites[spawnPointKey] = new NGuiMap.MapSpriteEntry(gameObject2, true, entityPlayer.Value.SpawnPoints[index], -1);
+                }
+                this.mapSprites[spawnPointKey].sprite.transform.localPosition = this.worldToMapPos(entityPlayer.Value.SpawnPoints[index].ToVector3());
+                this.activeSpriteKeys.Add(spawnPointKey);
+            }
+        }
+        // Entries not seen this frame are only marked here and removed after the loop, so the
+        // dictionary is not changed while its keys are being enumerated.
+        foreach (long index in this.mapSprites.Keys)
+        {
+            if (!this.activeSpriteKeys.Contains(index))
+                this.mapSprites.MarkToRemove(index);
+        }
+        this.mapSprites.RemoveAllMarked(new DictionarySave<long, NGuiMap.MapSpriteEntry>.DictionaryRemoveCallback((long _key) =>
+        {
+            UnityEngine.Object.Destroy((UnityEngine.Object) this.mapSprites[_key].sprite);
+            this.mapSprites.Remove(_key);
+        }));
+        // A selection whose bed sprite no longer exists is reset to -1, and the marker is hidden.
+        bool active = this.localPlayer.selectedSpawnPointKey != -1L && this.mapSprites.ContainsKey(this.localPlayer.selectedSpawnPointKey);
+        if (active)
+        {
+            this.spriteSelected.position = this.mapSprites[this.localPlayer.selectedSpawnPointKey].sprite.transform.position;
+        }
+        else
+        {
+            this.localPlayer.selectedSpawnPointKey = -1L;
+        }
+        ((Component) this.spriteSelected).gameObject.SetActive(active);
+    }
+ 
+    private Vector3 worldToMapPos(Vector3 a)
+    {
+        // World X/Z relative to the view centre, scaled by zoom. Z sits at -0.5 in front of the
+        // map.
+        return new Vector3((a.x - this.mapMiddlePos.x) * this.screenToWorldRatio / this.factorScale, (a.z - this.mapMiddlePos.y) * this.screenToWorldRatio / this.factorScale, -0.5f);
+    }
+ 
+    private Vector3 screenToMapPos(Vector3 a)
+    {
+        // Converts a mouse position into the map window's local units using the UI pixel ratio.
+        // Screen Y is flipped because NGUI has Y increasing upward.
+        Vector3 screenPoint1 = this.NGUICamera.camera.WorldToScreenPoint(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).parent.position);
+        Vector3 localPosition = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).localPosition;
+        float pixelRatioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
+        return new Vector3((a.x - screenPoint1.x) * pixelRatioFactor - localPosition.x, -1f * ((float) Screen.height - a.y - screenPoint1.y) * pixelRatioFactor - localPosition.y, 0.0f);
+    }
+ 
+    private Vector3 screenToWorldPos(Vector3 a)
+    {
+        Vector3 vector3 = this.screenToMapPos(a);
+        // Inverse of worldToMapPos. The world Y is always 0.
+        return new Vector3(vector3.x / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.x, 0.0f, vector3.y / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.y);
+    }
+ 
+    public void NGuiButtonOnClick(Transform _t)
+    {
+        if ((UnityEngine.Object) _t == (UnityEngine.Object) this.btnZoomOut)
+            this.factorScale = Mathf.Min(this.factorScale + 0.1f, 0.6f);
+        if (!((UnityEngine.Object) _t == (UnityEngine.Object) this.btnZoomIn))
+            return;
+        this.factorScale = Mathf.Max(this.factorScale - 0.1f, 0.1f);
+    }
+ 
+    protected void OnDrag(Vector2 delta)
+    {
+        float ratioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
+        // Dragging moves the centre against the drag, scaled by the UI pixel ratio. Clamping
+        // happens in the next clampMapView.
+        this.mapMiddlePos -= delta * ratioFactor;
+    }
+ 
+    /// <summary>
+    /// Returns the selected bed, or else the player's first spawn point, or else Vector3.zero. The
+    /// 0.5 offsets centre the result on the block.
+    /// </summary>
+    public Vector3 GetSpawnPoint()
+    {
+        if (!this.bInitialized)
+        {
+            this.init();
+            // Sprites are filled in here so that the selected key can be resolved before the first
+            // Update.
+            if (this.bInitialized)
+                this.updateSprites();
+        }
+        if ((UnityEngine.Object) this.localPlayer == (UnityEngine.Object) null)
+            return Vector3.zero;
+        if (this.localPlayer.selectedSpawnPointKey == -1L && this.localPlayer.SpawnPoints.Count == 0 || !this.mapSprites.ContainsKey(this.localPlayer.selectedSpawnPointKey) && this.localPlayer.SpawnPoints.Count == 0)
+            return Vector3.zero;
+        if (this.mapSprites.ContainsKey(this.localPlayer.selectedSpawnPointKey))
+            return this.mapSprites[this.localPlayer.selectedSpawnPointKey].sleepingBagPosition.ToVector3() + new Vector3(0.5f, 0.0f, 0.5f);
+        return this.localPlayer.SpawnPoints[0].ToVector3() + new Vector3(0.5f, 0.0f, 0.5f);
+    }
+    /// <summary>
+    /// Sprite plus its source. Bed entries carry the block position and playerId -1.
+    /// </summary>
+    private class MapSpriteEntry
+    {
+        public GameObject sprite;
+        public bool bSleepingBag;
+        public Vector3i sleepingBagPosition;
+        public int playerId;
+ 
+        public MapSpriteEntry(GameObject _sprite, bool _bSleepingBag, Vector3i _sleepingBagPosition, int _playerId)
+        {
+            this.sprite = _sprite;
+            this.bSleepingBag = _bSleepingBag;
+            this.sleepingBagPosition = _sleepingBagPosition;
+            this.playerId = _playerId;
+        }
+    }
+}

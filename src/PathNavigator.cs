@@ -1,0 +1,442 @@
+using UnityEngine;
+using System;
+
+public class PathNavigator
+{
+	private LivingEntity entity;
+	private World world;
+	private PathFollower currentPath;
+	private float speed;
+	private float maxPathLengthSqr;
+	private float maxPathLength;
+	private bool recalculateOnSight;
+	private int totalTicks;
+	private int ticksAtLastPos;
+	private Vector3 lastPosCheck;
+	private bool canOpenDoors;
+	private bool canSwim;
+	private bool avoidSun;
+	private bool canBreakBlocks;
+
+	public PathNavigator(LivingEntity _entityAlive, World _world, float _maxPathLength)
+	{
+		recalculateOnSight = false;
+		lastPosCheck = new Vector3(0f, 0f, 0f);
+		canOpenDoors = true;
+		canSwim = false;
+		avoidSun = false;
+		canBreakBlocks = false;
+		entity = _entityAlive;
+		world = _world;
+		maxPathLength = _maxPathLength;
+		maxPathLengthSqr = _maxPathLength * _maxPathLength;
+	}
+
+	public void SetAvoidSun(bool _b)
+	{
+		avoidSun = _b;
+	}
+
+	public bool GetAvoidSun()
+	{
+		return avoidSun;
+	}
+
+	public void SetCanSwim(bool _b)
+	{
+		canSwim = _b;
+	}
+
+	public void SetCanOpenDoors(bool _b)
+	{
+		canOpenDoors = _b;
+	}
+
+	public bool GetCanSwim()
+	{
+		return canSwim;
+	}
+
+	public void SetRecalculateOnSight(bool _b)
+	{
+		recalculateOnSight = _b;
+	}
+
+	public void SetPathSpeed(float _b)
+	{
+		speed = _b;
+	}
+
+	public void SetCanBreakBlocks(bool _b)
+	{
+		canBreakBlocks = _b;
+	}
+
+	public PathFollower CreatePathTo(float _x, float _y, float _z)
+	{
+		if (!CanNavigate())
+		{
+			return null;
+		}
+
+		int x = GamePaths.WorldToBlock(_x);
+		int z = GamePaths.WorldToBlock(_z);
+
+		PathFollower pathEntity;
+        if (entity.DistanceSqrTo(_x, _y, _z) >= maxPathLengthSqr)
+		{
+            pathEntity = CreatePathTowards(new Vector3(_x, _y, _z));
+		}
+		else 
+        {
+			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+		}
+		return pathEntity;
+	}
+
+	public bool SetPath(PathFollower _pe, float _speed)
+    {
+		if (_pe == null)
+		{
+			currentPath = null;
+			return false;
+		}
+
+		if (!_pe.Equals(currentPath))
+		{
+			currentPath = _pe;
+		}
+		if (recalculateOnSight)
+		{
+			RemoveSunnyPath();
+		}
+		WorldHelpers.DrawPathDebug(entity, currentPath, Color.yellow);
+
+		if (currentPath.GetPointCount() == 0)
+		{
+			return false;
+		}
+
+		speed = _speed;
+		Vector3 posVec = GetEntityPosition();
+		ticksAtLastPos = totalTicks;
+		lastPosCheck.x = posVec.x;
+		lastPosCheck.y = posVec.y;
+		lastPosCheck.z = posVec.z;
+		return true;
+	}
+
+	public PathFollower CreatePathToEntity(LivingEntity _entity)
+    {
+		if (!CanNavigate())
+		{
+			return null;
+		}
+
+        PathFollower pathEntity;
+        if (_entity.DistanceSqrTo(entity) >= maxPathLengthSqr)
+		{
+			pathEntity = CreatePathTowards(_entity.transform.position);
+		}
+		else
+		{
+			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+		}
+		return pathEntity;
+	}
+
+    private PathFollower CreatePathTowards(Vector3 _target)
+    {
+        Vector3 start = new Vector3(entity.PosX, entity.PosY, entity.PosZ);
+        Vector3 end = start + (_target - start).normalized * 10f;
+        Vector3i blockPos = World.worldToBlockPos(end);
+        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+    }
+
+	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
+	{
+		PathFollower pathEntity = CreatePathTo(MathUtil.FloorToInt(_x), (int)_y, MathUtil.FloorToInt(_z));
+		return SetPath(pathEntity, _speed);
+	}
+
+	public bool TryMoveToEntity(LivingEntity _entity, float _speed)
+	{
+		PathFollower pathEntity = CreatePathToEntity(_entity);
+		if (pathEntity != null)
+		{
+			return SetPath(pathEntity, _speed);
+		}
+		return false;
+	}
+
+    public PathFollower GetCurrentPath()
+    {
+        return currentPath;
+    }
+
+	public void OnUpdateNavigation()
+	{
+        totalTicks++;
+        if (IsPathDone())
+		{
+			return;
+		}
+
+		if (CanNavigate())
+		{
+			PathFollow();
+		}
+		if (IsPathDone())
+		{
+			return;
+		}
+
+        Vector3 posVec = currentPath.GetPosition(entity);
+		entity.GetMoveHelper().SetMoveTo(posVec.x, posVec.y, posVec.z, speed);
+	}
+
+	private void PathFollow()
+	{
+		Vector3 end1 = GetEntityPosition();
+        int pathLength = currentPath.GetPointCount();
+        int index = currentPath.GetIndex();
+        while (true)
+        {
+            if (index >= currentPath.GetPointCount())
+                break;
+            int pointY = currentPath.GetPoint(index).Y;
+            if (pointY != (int)end1.y)
+            {
+                pathLength = index;
+                break;
+            }
+
+            index++;
+        }
+
+         float widthSqr = entity.width * entity.width;
+         for (int i = currentPath.GetIndex(); i < pathLength; i++)
+         {
+             Vector3 end2 = currentPath.GetPositionAt(entity, i);
+             if ((end2 - end1).sqrMagnitude < widthSqr)
+             {
+                 currentPath.SetIndex(i + 1);
+             }
+         }
+
+         int width = (int)Mathf.Ceil(entity.width);
+         int height = (int)entity.height + 1;
+         int depth = width;
+         for (int j = pathLength - 1; j >= currentPath.GetIndex(); j--)
+         {
+             if (IsDirectPathClear(end1, currentPath.GetPositionAt(entity, j), width, height, depth))
+             {
+                 currentPath.SetIndex(j);
+                 break;
+             }
+         }
+
+         if (totalTicks - ticksAtLastPos > 100)
+         {
+             if ((lastPosCheck - end1).sqrMagnitude < 2.25)
+             {
+                 ClearPath();
+             }
+
+             ticksAtLastPos = totalTicks;
+             lastPosCheck.x = end1.x;
+             lastPosCheck.y = end1.y;
+             lastPosCheck.z = end1.z;
+         }
+	}
+
+	public bool IsPathDone()
+	{
+		return currentPath == null || currentPath.IsFinished();
+	}
+
+	public bool IsIdle()
+	{
+        return IsPathDone() && !PathFinderThread.Instance.IsCalculatingPath(entity.EntityId);
+	}
+
+	public void ClearPath()
+	{
+		currentPath = null;
+	}
+					
+    private Vector3 GetEntityPosition()
+    {
+        return new Vector3(entity.PosX, GetPathableYPos(), entity.PosZ);
+    }
+
+    private int GetPathableYPos()
+    {
+        if (!entity.IsInWater() || !canBreakBlocks)
+        {
+            return (int)(entity.EntityBox.MinY + 0.5);
+        }
+
+        int y = (int)entity.EntityBox.MinY;
+        int blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).type;
+        int count = 0;
+        while (Block.Blocks[blockID].Material.IsLiquid)
+        {
+            y++;
+            blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).type;
+            if (++count > 16)
+            {
+                return (int)entity.EntityBox.MinY;
+            }
+        }
+        return y;
+    }
+
+	private bool CanNavigate()
+	{
+		return entity.OnGround || canBreakBlocks && IsInLiquid();
+	}
+
+	private bool IsInLiquid()
+	{
+		return entity.IsInWater() || entity.IsInLava();
+	}
+
+	private void RemoveSunnyPath()
+	{
+		if (world.CanBlockSeeTheSky(MathUtil.FloorToInt(entity.PosX), (int)(entity.EntityBox.MinY + 0.5), MathUtil.FloorToInt(entity.PosZ)))
+		{
+			return;
+		}
+		for (int i = 0; i < currentPath.GetPointCount(); i++)
+		{
+			PathNode pathPoint = currentPath.GetPoint(i);
+			if (world.CanBlockSeeTheSky(pathPoint.X, pathPoint.Y, pathPoint.Z))
+			{
+				currentPath.SetPointCount(i - 1);
+				break;
+			}
+		}
+	}
+
+    private bool IsDirectPathClear(Vector3 _start, Vector3 _end, int _sizeX, int _sizeY, int _sizeZ)
+    {
+        int x = MathUtil.FloorToInt(_start.x);
+        int z = MathUtil.FloorToInt(_start.z);
+
+        double dirX = _end.x - _start.x;
+        double dirZ = _end.z - _start.z;
+        double lengthSqr = dirX * dirX + dirZ * dirZ;
+        if (lengthSqr < 9.9999999999999995E-09)
+        {
+            return false;
+        }
+
+        double invLength = 1.0 / Math.Sqrt(lengthSqr);
+        dirX *= invLength;
+        dirZ *= invLength;
+
+        _sizeX += 2;
+        _sizeZ += 2;
+        if (!IsSafeToStandOn(x, (int)_start.y, z, _sizeX, _sizeY, _sizeZ, _start, dirX, dirZ))
+        {
+            return false;
+        }
+        else
+        {
+            _sizeX -= 2;
+            _sizeZ -= 2;
+            double stepX = 1.0 / Math.Abs(dirX);
+            double stepZ = 1.0 / Math.Abs(dirZ);
+            double distX = x * 1 - _start.x;
+            double distZ = z * 1 - _start.z;
+            if (dirX >= 0.0)
+                ++distX;
+            if (dirZ >= 0.0)
+                ++distZ;
+            double nextX = distX / dirX;
+            double nextZ = distZ / dirZ;
+            sbyte signX = (sbyte)(dirX >= 0.0 ? 1 : -1);
+            sbyte signZ = (sbyte)(dirZ >= 0.0 ? 1 : -1);
+            int endX = MathUtil.FloorToInt(_end.x);
+            int endZ = MathUtil.FloorToInt(_end.z);
+            int remainX = endX - x;
+            int remainZ = endZ - z;
+            while (remainX * signX > 0 || remainZ * signZ > 0)
+            {
+                if (nextX < nextZ)
+                {
+                    nextX += stepX;
+                    x += signX;
+                    remainX = endX - x;
+                }
+                else
+                {
+                    nextZ += stepZ;
+                    z += signZ;
+                    remainZ = endZ - z;
+                }
+                if (!IsSafeToStandOn(x, (int)_start.y, z, _sizeX, _sizeY, _sizeZ, _start, dirX, dirZ))
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    private bool IsSafeToStandOn(int _x, int _y, int _z, int _sizeX, int _sizeY, int _sizeZ, Vector3 _origin, double _dirX, double _dirZ)
+    {
+        int startX = _x - _sizeX / 2;
+        int startZ = _z - _sizeZ / 2;
+        if (!IsPositionClear(startX, _y, startZ, _sizeX, _sizeY, _sizeZ, _origin, _dirX, _dirZ))
+        {
+            return false;
+        }
+        for (int x = startX; x < startX + _sizeX; x++)
+        {
+            for (int z = startZ; z < startZ + _sizeZ; z++)
+            {
+                double dx = (double)x + 0.5 - _origin.x;
+                double dz = (double)z + 0.5 - _origin.z;
+                if (dx * _dirX + dz * _dirZ < 0.0)
+                {
+                    continue;
+                }
+                int blockId = (int)world.GetBlock(x, _y - 1, z).type;
+                if (blockId <= 0)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    private bool IsPositionClear(int _x, int _y, int _z, int _sizeX, int _sizeY, int _sizeZ, Vector3 _origin, double _dirX, double _dirZ)
+    {
+        for (int x = _x; x < _x + _sizeX; x++)
+        {
+            for (int y = _y; y < _y + _sizeY; y++)
+            {
+                for (int z = _z; z < _z + _sizeZ; z++)
+                {
+                    double dx = (double)x + 0.5 - _origin.x;
+                    double dz = (double)z + 0.5 - _origin.z;
+                    if (dx * _dirX + dz * _dirZ < 0.0)
+                    {
+                        continue;
+                    }
+                    BlockValue blockValue = world.GetBlock(x, y, z);
+                    int key = blockValue.type;
+                    Block block = Block.Blocks[key];
+                    if (key > 0 && block.IsMovementBlocked(new Vector3i(x, y, z), blockValue, entity))
+                    {
+                        return false;
+                    }
+                }
+            }
+        }
+        return true;
+    }
+}

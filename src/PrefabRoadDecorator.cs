@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Places one cached model, levelled to the mean terrain height under its footprint and backfilled
+/// with the biome's first ground layer.
+/// </summary>
+public class PrefabRoadDecorator
+{
+	public PrefabRoadDecorator(World _worldData, WorldBiomeProviderFromImage _biomeprovider, WorldBiomes _genrules, PoiMapElement _poielement, System.Random _rand, ArrayWithOffset<byte> _heightmap)
+	{
+		this.world = _worldData;
+		this.biomes = _genrules;
+		this.poiElement = _poielement;
+		this.biomeProvider = _biomeprovider;
+		this.heightMap = _heightmap;
+		this.random = _rand;
+		try
+		{
+			// Each model name is loaded once under the lock, and all instances with that name
+			// share one Prefab, so any RotateY on it is seen by all of them.
+			lock (PrefabRoadDecorator.prefabCache)
+			{
+				if (!PrefabRoadDecorator.prefabCache.ContainsKey(_poielement.m_sModelName))
+				{
+					this.prefab = new Prefab();
+					this.prefab.Load(_poielement.m_sModelName);
+					this.prefab.RotateY(true);
+					PrefabRoadDecorator.prefabCache.Add(_poielement.m_sModelName, this.prefab);
+				}
+				else
+				{
+					PrefabRoadDecorator.prefabCache.TryGetValue(_poielement.m_sModelName, out this.prefab);
+				}
+			}
+		}
+		catch (Exception exception)
+		{
+			UnityEngine.Debug.LogError(exception.ToString());
+			UnityEngine.Debug.LogError(exception.StackTrace);
+		}
+		// Collects the distinct non-zero block types of the model, which decide later which
+		// existing blocks may be overwritten.
+		for (int i = 0; i < this.prefab.size.y; i++)
+		{
+			for (int j = 0; j < this.prefab.size.x; j++)
+			{
+				for (int k = 0; k < this.prefab.size.z; k++)
+				{
+					int type = this.prefab.m_Blocks[j, i, k].Type;
+					if (type != 0 && !this.prefabBlockTypes.Contains(type))
+					{
+						this.prefabBlockTypes.Add(type);
+					}
+				}
+			}
+		}
+	}
+
+	public Vector3i getBoundingBox()
+	{
+		return new Vector3i(this.prefab.size.x, this.prefab.size.y, this.prefab.size.z);
+	}
+
+	public Vector3i BlockSize
+	{
+		get
+		{
+			return this.prefab.size;
+		}
+	}
+
+	/// <summary>
+	/// Returns the base height truncated to a byte, or 0 when no footprint column lies in the
+	/// height map.
+	/// </summary>
+	public byte Decorate(Chunk chunk, int blockX, int blockZ, int iLastY, int iDirection)
+	{
+		int num = chunk.getBlockWorldPosX(blockX);
+		int num2 = chunk.getBlockWorldPosZ(blockZ);
+		int num3 = 0;
+		int num4 = 255;
+		int num5 = 0;
+		for (int i = num; i < num + this.prefab.size.x; i++)
+		{
+			for (int j = num2; j < num2 + this.prefab.size.z; j++)
+			{
+				if (!this.heightMap.Contains(i, j))
+				{
+					// This only leaves the z loop, so later x columns are still sampled.
+					break;
+				}
+				num3 += (int)this.heightMap[i, j];
+				num4 = (((int)this.heightMap[i, j] >= num4) ? num4 : ((int)this.heightMap[i, j]));
+				num5++;
+			}
+		}
+		if (num5 != 0)
+		{
+			// Example: heights 10, 12 and 14 with offset 2 give 12 + 1 + 2 = 15.
+			num3 /= num5;
+			num3 = num3 + 1 + this.poiElement.m_iSurfaceOffset;
+			this.CreateDecorationAt(chunk, blockX, num3, blockZ, num4, iDirection);
+		}
+		return (byte)num3;
+	}
+
+	protected void CreateDecorationAt(Chunk c, int blockX, int blockY, int blockZ, int groundYmin, int iDirection)
+	{
+		// Directions 3, 5 and 7 rotate the shared model, and the rotations add up across calls.
+		switch (iDirection)
+		{
+		case 3:
+			this.prefab.RotateY(true);
+			break;
+		case 5:
+			this.prefab.RotateY(false);
+			break;
+		case 7:
+			this.prefab.RotateY(false);
+			this.prefab.RotateY(false);
+			break;
+		default:
+			break;
+		}
+		int num = 0;
+		int num2 = 0;
+		// Rows from groundYmin up to the model's bottom are filled with ground, model rows fill up
+		// to blockY, and rows above that are left alone.
+		int num3 = blockY - this.prefab.size.y;
+		int num4 = blockY + 5;
+		for (int i = groundYmin; i < num4; i++)
+		{
+			for (int j = 0; j < this.prefab.size.x; j++)
+			{
+				for (int k = 0; k < this.prefab.size.z; k++)
+				{
+					if (i < num3)
+					{
+						int blockX2 = c.getBlockWorldPosX(j + blockX - num2);
+						int blockZ2 = c.getBlockWorldPosZ(k + blockZ - num);
+						uint key = this.biomeProvider.getBiomeAt(blockX2, blockZ2);
+						BiomeDefinition biomeDefinition;
+						this.biomes.GetBiomeMap().TryGetValue(key, out biomeDefinition);
+						if (biomeDefinition == null)
+						{
+							// This column is left as it is, and the biome key is logged in hex.
+							UnityEngine.Debug.LogWarning(string.Format("Invalid biomecolor {0:X} at position {1},{2}", key, blockX2, blockZ2));
+						}
+						else
+						{
+							Decoration.SetDecorationBlock(this.world, c, j + blockX - num2, i, k + blockZ - num, biomeDefinition.m_Layers[0].m_Block.m_BlockValue);
+						}
+					}
+					else if (i < blockY)
+					{
+						BlockValue blockValue = this.prefab.m_Blocks[j, i - num3, k];
+						int decorationBlockType = Decoration.GetDecorationBlockType(this.world, c, j + blockX - num2, i, k + blockZ - num);
+						// Overwrite when the existing type is not one the model uses, or when the
+						// model block is non-zero and not above the existing type.
+						if (!this.prefabBlockTypes.Contains(decorationBlockType) || (blockValue.Type <= decorationBlockType && blockValue.Type != 0))
+						{
+							Decoration.SetDecorationBlock(this.world, c, j + blockX - num2, i, k + blockZ - num, blockValue);
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public override string ToString()
+	{
+		return "A prefab decorator";
+	}
+
+	private Prefab prefab;
+
+	private System.Random random;
+
+	private ArrayWithOffset<byte> heightMap;
+
+	private WorldBiomeProviderFromImage biomeProvider;
+
+	private WorldBiomes biomes;
+
+	private PoiMapElement poiElement;
+
+	private World world;
+
+	private List<int> prefabBlockTypes = new List<int>();
+
+	private static Dictionary<string, Prefab> prefabCache = new Dictionary<string, Prefab>();
+}

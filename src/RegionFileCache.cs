@@ -1,0 +1,414 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Core;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+
+public class RegionFileCache : WorldChunkCache
+{
+    public const string cChunkFileExt = ".ttc";
+
+    private RegionFileAccessAbstract regionFileAccess;
+
+    private string saveDirectory;
+
+    private string loadDirectory;
+
+    private int maxChunksInCache;
+
+    private List<long> chunkKeysInCache = new List<long>();
+
+    private HashSet<long> loadDirectoryKeys = new HashSet<long>();
+
+    private HashSet<long> saveDirectoryKeys = new HashSet<long>();
+
+    private List<Chunk> chunksToSave = new List<Chunk>();
+
+    private AutoResetEvent saveEvent = new AutoResetEvent(false);
+
+    private bool isSaveThreadRunning;
+
+    private Chunk chunkBeingSaved;
+
+    private bool autoSaveOnChunkDrop;
+
+    public RegionFileCache(string _loadDirectory, string _saveDirectory, int _maxChunksInCache, bool _bAutoSaveOnChunkDrop)
+    {
+        regionFileAccess = new RegionFileAccessSingleChunks();
+        autoSaveOnChunkDrop = _bAutoSaveOnChunkDrop;
+        loadDirectory = _loadDirectory;
+        // Both key sets are read once here, so lookups answer from them without touching files.
+        regionFileAccess.ReadDirectory(_loadDirectory, loadDirectoryKeys);
+        saveDirectory = _saveDirectory;
+        regionFileAccess.ReadDirectory(_saveDirectory, saveDirectoryKeys);
+        maxChunksInCache = _maxChunksInCache;
+        isSaveThreadRunning = true;
+        Thread thrRegionSaveThread = ThreadMaster.Create("thread_SaveChunks", new ThreadStart(thread_SaveChunks));
+        thrRegionSaveThread.Priority = ThreadPriority.Lowest;
+        thrRegionSaveThread.Start();
+    }
+
+    public void Cleanup()
+    {
+        isSaveThreadRunning = false;
+        saveEvent.Set();
+        Thread.Sleep(20);
+        regionFileAccess.Close();
+    }
+
+    private void thread_SaveChunks()
+    {
+        try
+        {
+            // While running, this waits for the event whenever the queue is empty. After Cleanup
+            // it drains the rest without waiting. Chunks are taken from the end, so the latest
+            // queued is written first.
+            while (isSaveThreadRunning || chunksToSave.Count > 0)
+            {
+                if (isSaveThreadRunning)
+                {
+                    Thread.Sleep(10);
+                    if (chunksToSave.Count == 0)
+                    {
+                        saveEvent.WaitOne();
+                    }
+                }
+                lock (chunksToSave)
+                {
+                    if (chunksToSave.Count > 0)
+                    {
+                        chunkBeingSaved = chunksToSave[chunksToSave.Count - 1];
+                        chunksToSave.RemoveAt(chunksToSave.Count - 1);
+                    }
+                }
+                if (chunkBeingSaved != null)
+                {
+                    SaveChunk(chunkBeingSaved);
+                    Chunk.B40AA.FreeSync(chunkBeingSaved);
+                    lock (chunksToSave)
+                    {
+                        chunkBeingSaved = null;
+                    }
+                }
+            }
+        }
+        catch (System.Exception e)
+        {
+            // SaveChunk catches its own errors, so only a failure outside it ends this thread.
+            Debug.LogError("ERROR: " + e);
+        }
+        Debug.Log("Exited thread_SaveChunks");
+    }
+
+    public override Chunk GetChunk(long _key)
+    {
+        lock (GetSyncRoot())
+        {
+            Chunk result = null;
+            if (base.ContainsChunk(_key))
+            {
+                result = base.GetChunk(_key);
+            }
+            else
+            {
+                // Waits in 10 ms steps while this key is the chunk being written, so its file is
+                // read only once complete. The cache lock stays held meanwhile.
+                while (true)
+                {
+                    bool equal;
+                    lock (chunksToSave)
+                    {
+                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.dns, chunkBeingSaved.dnu) == _key;
+                    }
+                    if (!equal)
+                    {
+                        break;
+                    }
+                    Thread.Sleep(10);
+                }
+                // The save directory wins over the load directory. A loaded chunk is returned
+                // without being added to this cache.
+                if (IsInSaveDirectory(_key))
+                {
+                    lock (saveDirectoryKeys)
+                    {
+                        result = LoadChunk(saveDirectory, _key, saveDirectoryKeys);
+                    }
+                }
+                else
+                {
+                    if (IsInLoadDirectory(_key))
+                    {
+                        result = LoadChunk(loadDirectory, _key, loadDirectoryKeys);
+                    }
+                }
+            }
+            return result;
+        }
+    }
+
+    public override void AddChunk(Chunk _chunk)
+    {
+        // Such chunks are freed at once and never cached.
+        if (_chunk.C30AA)
+        {
+            Chunk.B40AA.FreeSync(_chunk);
+            return;
+        }
+        lock (GetSyncRoot())
+        {
+            base.AddChunk(_chunk);
+            chunkKeysInCache.Add(WorldChunkCache.makeKey(_chunk.dns, _chunk.dnu));
+            // RemoveChunk also drops the key from chunkKeysInCache, which shrinks the count and
+            // ends this loop.
+            while (chunkKeysInCache.Count > maxChunksInCache)
+            {
+                long num = chunkKeysInCache[0];
+                Chunk chunk = base.GetChunk(num);
+                // A changed chunk goes to the save thread, which passes it to Chunk.B40AA.FreeSync
+                // after writing; an unchanged one is handed there at once.
+                if (autoSaveOnChunkDrop && chunk.doe)
+                {
+                    QueueChunkForSave(chunk);
+                    saveEvent.Set();
+                    RemoveChunk(num);
+                }
+                else
+                {
+                    RemoveChunk(num);
+                    Chunk.B40AA.FreeSync(chunk);
+                }
+            }
+        }
+    }
+
+    public override bool ContainsChunk(long key)
+    {
+        lock (GetSyncRoot())
+        {
+            if (base.ContainsChunk(key))
+            {
+                return true;
+            }
+            // True also for chunks only on disk; GetChunk can still return null if that file fails
+            // to load.
+            return IsInSaveDirectory(key) || IsInLoadDirectory(key);
+        }
+    }
+
+    public override void RemoveChunk(long key)
+    {
+        lock (GetSyncRoot())
+        {
+            if (base.ContainsChunk(key))
+            {
+                base.RemoveChunk(key);
+                chunkKeysInCache.Remove(key);
+            }
+        }
+    }
+
+    public void MakePersistent(WorldChunkCache _mainCache, bool _bSaveEvenIfUnchanged)
+    {
+        lock (GetSyncRoot())
+        {
+            if (saveDirectory == null)
+            {
+                return;
+            }
+            foreach (Chunk chunk in chunks.Values)
+            {
+                if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                {
+                    QueueChunkForSave(chunk);
+                }
+            }
+            // Takes this cache's lock and then the main cache's; taking them in the other order
+            // elsewhere can deadlock.
+            lock (_mainCache.GetSyncRoot())
+            {
+                foreach (Chunk chunk in _mainCache.GetChunkArray())
+                {
+                    if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                    {
+                        QueueChunkForSave(chunk);
+                    }
+                }
+            }
+        }
+        // One wake-up after everything is queued, outside both locks.
+        saveEvent.Set();
+    }
+
+    public void WaitSaveDone()
+    {
+        int num = 0;
+        do
+        {
+            lock (chunksToSave)
+            {
+                num = chunksToSave.Count;
+            }
+            Thread.Sleep(20);
+        }
+        while (num > 0);
+    }
+
+    private void QueueChunkForSave(Chunk a)
+    {
+        lock (chunksToSave)
+        {
+            chunksToSave.Add(a);
+        }
+    }
+
+    private bool IsInLoadDirectory(long a)
+    {
+        return loadDirectoryKeys.Contains(a);
+    }
+
+    private bool IsInSaveDirectory(long a)
+    {
+        lock (saveDirectoryKeys)
+        {
+            return saveDirectoryKeys.Contains(a);
+        }
+    }
+
+    private Chunk LoadChunk(string a, long b, HashSet<long> c)
+    {
+        if (saveDirectory == null)
+        {
+            return null;
+        }
+        int num = WorldChunkCache.extractX(b);
+        int num2 = WorldChunkCache.extractZ(b);
+        Stream input = null;
+        try
+        {
+            input = regionFileAccess.GetInputStream(a, num, num2);
+            if (input == null)
+            {
+                return null;
+            }
+            BinaryReader binaryReader = new BinaryReader(input);
+            // The header and version must consume exactly what SaveChunk writes before the zip
+            // data. A mismatch throws, and the file is removed below.
+            if ((int)binaryReader.ReadChar() != 116 || (int)binaryReader.ReadChar() != 116 || (int)binaryReader.ReadChar() != 99 || (int)binaryReader.ReadChar() != 0)
+            {
+                throw new System.Exception("Wrong chunk header!");
+            }
+            uint fileVersion = binaryReader.ReadUInt32();
+            // The whole entry is unpacked into memory before the chunk reads it.
+            ZipInputStream zipInputStream = new ZipInputStream(input);
+            ZipEntry nextEntry = zipInputStream.GetNextEntry();
+            MemoryStream memoryStream = new MemoryStream();
+            byte[] buffer = new byte[4096];
+            StreamUtils.Copy(zipInputStream, memoryStream, buffer);
+            memoryStream.Position = 0L;
+            BinaryReader _br = new BinaryReader(memoryStream);
+            Chunk chunk = Chunk.B40AA.AllocSync(true);
+            chunk.load(_br, fileVersion);
+            chunk.dnw = true;
+            input.Close();
+            return chunk;
+        }
+        catch (System.Exception ex)
+        {
+            Debug.LogError("EXCEPTION:  In load chunk (chunkX=" + num + " chunkZ=" + num2 + "):" + ex.Message);
+            Debug.LogError("StackTrace: " + ex.StackTrace);
+            if (input != null)
+            {
+                input.Close();
+            }
+        }
+        // Reached only after a failed load. The file is deleted and its key dropped, so it is not
+        // tried again.
+        try
+        {
+            regionFileAccess.Remove(a, num, num2);
+            lock (c)
+            {
+                c.Remove(b);
+            }
+        }
+        catch (System.Exception ex2)
+        {
+            Debug.LogError("In remove chunk (chunkX=" + num + " chunkZ=" + num2 + "):" + ex2.Message);
+        }
+        return null;
+    }
+
+    private void SaveChunk(Chunk a)
+    {
+        if (saveDirectory == null)
+        {
+            return;
+        }
+        try
+        {
+            Stream outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.dns, a.dnu);
+            if (outputStream == null)
+            {
+                return;
+            }
+            BinaryWriter binaryWriter = new BinaryWriter(outputStream);
+            binaryWriter.Write('t');
+            binaryWriter.Write('t');
+            binaryWriter.Write('c');
+            binaryWriter.Write((byte)0);
+            binaryWriter.Write((uint)Chunk.C10AA);
+            MemoryStream memoryStream = new MemoryStream();
+            BinaryWriter bw = new BinaryWriter(memoryStream);
+            a.save(bw);
+            memoryStream.Position = 0L;
+            ZipOutputStream zipOutputStream = new ZipOutputStream(outputStream);
+            zipOutputStream.SetLevel(3);
+            ZipEntry entry = new ZipEntry(string.Empty + a);
+            zipOutputStream.PutNextEntry(entry);
+            byte[] buffer = new byte[4096];
+            StreamUtils.Copy(memoryStream, zipOutputStream, buffer);
+            // Lets Close finish the zip data without closing outputStream, which is closed next.
+            zipOutputStream.IsStreamOwner = false;
+            zipOutputStream.Close();
+            outputStream.Close();
+            // The key is added only after the file is closed; a failed or skipped save leaves the
+            // set unchanged.
+            lock (saveDirectoryKeys)
+            {
+                saveDirectoryKeys.Add(WorldChunkCache.makeKey(a.dns, a.dnu));
+            }
+        }
+        catch (System.Exception ex)
+        {
+            Debug.LogError("In saveChunk: " + ex.Message);
+        }
+    }
+
+    public static string MakeSaveDirName(string levelName, string gameName)
+    {
+        // levelName "L" and gameName "G" give mk("Data/Worlds") + "/L/Saves/G/Region".
+        return GamePaths.mk("Data/Worlds") + "/" + levelName + "/Saves/" + gameName + "/Region";
+    }
+
+    public long[] GetAllChunkKeys()
+    {
+        // Keys found in both directories appear once; order is unspecified.
+        HashSet<long> hashSet = new HashSet<long>();
+        foreach (long current in this.loadDirectoryKeys)
+        {
+            hashSet.Add(current);
+        }
+        lock (this.saveDirectoryKeys)
+        {
+            foreach (long current2 in this.saveDirectoryKeys)
+            {
+                hashSet.Add(current2);
+            }
+        }
+        long[] array = new long[hashSet.Count];
+        hashSet.CopyTo(array);
+        return array;
+    }
+}

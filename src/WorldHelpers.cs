@@ -1,0 +1,171 @@
+public class WorldHelpers {
+    public WorldHelpers(
+    ) {
+    }
+    /// <summary>
+    /// Builds a mesh collider from the chunk blocks within _radius of _position. When _gameObject
+    /// is null a new object is made at _position; a positive _lifetime adds a TemporaryObject so
+    /// the object is short-lived.
+    /// </summary>
+    public static UnityEngine.GameObject BuildChunkColliderObject(
+      Chunk2 _world,
+      UnityEngine.Vector3 _position,
+      int _radius,
+      float _lifetime,
+      UnityEngine.GameObject _gameObject)
+    {
+        if ((UnityEngine.Object)_gameObject == (UnityEngine.Object)null)
+        {
+            _gameObject = new UnityEngine.GameObject();
+            _gameObject.transform.position = _position;
+        }
+        if ((double)_lifetime > 0.0)
+        {
+            TemporaryObject temporaryObject = _gameObject.AddComponent<TemporaryObject>();
+            temporaryObject.life = _lifetime;
+        }
+        UnityEngine.MeshCollider meshCollider = _gameObject.AddComponent<UnityEngine.MeshCollider>();
+        ChunkMesh chunkMesh1 = new ChunkMesh();
+        ChunkMesh chunkMesh2 = new ChunkMesh();
+        ChunkMesh[] chunkMeshArray = new ChunkMesh[BlockDescriptions.MESH_TOTAL];
+        // Grass, leaves, decals and water go into chunkMesh2, which is thrown away, so only the
+        // remaining solid meshes in chunkMesh1 end up in the collider.
+        for (int index = 0; index < chunkMeshArray.Length; ++index)
+            chunkMeshArray[index] = index != BlockDescriptions.MESH_GRASS && index != BlockDescriptions.MESH_LEAVES && (index != BlockDescriptions.MESH_DECALS && index != BlockDescriptions.MESH_WATER) ? chunkMesh1 : chunkMesh2;
+        new ChunkMeshBuilder(_world).BuildMeshesAroundPosition(_position, _radius, chunkMeshArray, false);
+        UnityEngine.Mesh mesh = new UnityEngine.Mesh();
+        mesh.vertices = chunkMesh1.Vertices.ToArray();
+        mesh.triangles = chunkMesh1.Indices.ToArray();
+        meshCollider.sharedMesh = mesh;
+        // Puts the collider object on the ignore-raycast layer.
+        GamePaths.ll(_gameObject, Constants.cLayerIgnoreRaycast);
+        return _gameObject;
+    }
+    public static void SetRigidbodiesEnabled(
+      UnityEngine.GameObject _model,
+      bool _bEnable,
+      bool _bUseGravity)
+    {
+        foreach (UnityEngine.Rigidbody componentsInChild in _model.GetComponentsInChildren<UnityEngine.Rigidbody>()) {
+            componentsInChild.isKinematic = !_bEnable;
+            componentsInChild.useGravity = _bUseGravity;
+        }
+        foreach (UnityEngine.Collider componentsInChild in _model.GetComponentsInChildren<UnityEngine.Collider>())
+            componentsInChild.enabled = _bEnable;
+    }
+    public static UnityEngine.Transform ResolveHitTransform(
+      string _tag,
+      UnityEngine.Transform _hitTransform)
+    {
+        // Only tags starting with "E_BP_" are redirected to a root transform; every other hit is
+        // returned as it is.
+        if (!_tag.StartsWith("E_BP_"))
+            return _hitTransform;
+        RootTransformReference component = ((UnityEngine.Component)_hitTransform).GetComponent<RootTransformReference>();
+        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+            return component.RootTransform;
+        // With no RootTransformReference the root is taken as four parents up, so the hierarchy
+        // must be at least that deep or this throws.
+        return _hitTransform.parent.parent.parent.parent;
+    }
+    public static bool IsBlockObstructed(
+      Vector3i _focusedPos)
+    {
+        // Tests a 0.4 radius sphere half a block above the block position. Any collider other than
+        // world mesh or items counts as an obstruction.
+        UnityEngine.Vector3 pos = World.blockToTransformPos(_focusedPos) + new UnityEngine.Vector3(0.0f, 0.5f, 0.0f);
+        foreach (UnityEngine.Collider collider in UnityEngine.Physics.OverlapSphere(pos, 0.4f)) {
+            if (!((UnityEngine.Component)collider).CompareTag("WorldMesh") && !((UnityEngine.Component)collider).CompareTag("Item"))
+                return true;
+        }
+        return false;
+    }
+    public static void DrawPathDebug(
+      EntityBase _entity,
+      PathFollower _path,
+      UnityEngine.Color _color) {
+        if (_path == null)
+            return;
+        if (Constants.IS_RELEASE)
+            return;
+        UnityEngine.Vector3 start = new UnityEngine.Vector3(_entity.PosX, _entity.PosY, _entity.PosZ);
+        for (int index = 0; index < _path.GetPointCount(); ++index) {
+            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).bvr + 0.5f, (float)_path.GetPoint(index).bvs, _path.GetPoint(index).bvt + 0.5f);
+            UnityEngine.Debug.DrawLine(start, end, _color, 5f);
+            start = end;
+        }
+    }
+    public static void PrepareWorldSave(
+      string _levelName,
+      string _gameName,
+      bool _bSpawnBiomeEntities,
+      bool _bSpawnPOIEntites,
+      bool _bSpawnDynamicEntities) {
+        // The template world lives in str1 and this save in str2 under its Saves folder. An
+        // existing save is deleted outright before a fresh header is written.
+        string str1 = GamePaths.mk("Data/Worlds") + "/" + _levelName;
+        string str2 = str1 + "/Saves/" + _gameName;
+        if (System.IO.Directory.Exists(str2)) {
+            System.IO.Directory.Delete(str2, true);
+            // Short pause after the recursive delete before the folder is created again.
+            System.Threading.Thread.Sleep(500);
+        }
+        if (!System.IO.Directory.Exists(str1))
+            System.IO.Directory.CreateDirectory(str1);
+        if (!System.IO.Directory.Exists(str2))
+            System.IO.Directory.CreateDirectory(str2);
+        WorldFileHeader worldFileHeader = new WorldFileHeader();
+        // Reads the world's own main.ttw and writes a copy with the spawn flags and entity ID
+        // counter reset into the save folder.
+        worldFileHeader.Load(str1 + "/main.ttw");
+        worldFileHeader.bSpawnBiomeEntities = _bSpawnBiomeEntities;
+        worldFileHeader.bSpawnPOIEntites = _bSpawnPOIEntites;
+        worldFileHeader.bSpawnDynamicEntites = _bSpawnDynamicEntities;
+        worldFileHeader.nextEntityID = 270;
+        worldFileHeader.Save(str2 + "/main.ttw");
+    }
+    public static void GenerateFlatWorld(
+      string sLevelName,
+      int dim)
+    {
+        World _world = new World((GameManager)null, new WorldChunkCache(), (IGameStateManager)null, true);
+        // Bounds are in chunks and centred on zero. For example, dim 8 gives -4..4 on each axis,
+        // and the loops below include both ends, so 9 x 9 chunks are made.
+        _world.aea.x = -dim / 2;
+        _world.aea.y = -dim / 2;
+        _world.CG4AA.x = dim / 2;
+        _world.CG4AA.y = dim / 2;
+        IChunkProvider chunkProvider = (IChunkProvider)new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
+        chunkProvider.Init(_world);
+        WorldFileHeader worldFileHeader = new WorldFileHeader();
+        // The header is taken from the world and provider before any chunk is generated.
+        worldFileHeader.SetFrom(_world, chunkProvider);
+        worldFileHeader.Save(GamePaths.mk("Data/Worlds") + "/" + sLevelName + "/main.ttw");
+        for (int _x = _world.aea.x; _x <= _world.CG4AA.x; ++_x) {
+            for (int _z = _world.aea.y; _z <= _world.CG4AA.y; ++_z)
+                chunkProvider.GetChunk(_x, _z);
+        }
+        // Generates every chunk inside the bounds and then persists them.
+        chunkProvider.MakePersistent();
+    }
+    public static int GetWorldDay(
+      ulong _worldTime)
+    {
+        // A day is 24000 ticks and time is offset by 8000, so tick 0 is day 1, hour 8. Tick 16000
+        // gives 24000/24000+1 = day 2.
+        return (int)(((long)_worldTime + 8000L) / 24000L + 1L);
+    }
+    public static int GetWorldHour(
+      ulong _worldTime)
+    {
+        // 1000 ticks make one hour. For example, tick 5000 gives 13000 % 24000 / 1000 = 13.
+        return (int)(((long)_worldTime + 8000L) % 24000L / 1000L);
+    }
+    public static int GetWorldMinute(
+      ulong _worldTime)
+    {
+        // The last 1000 ticks of the hour are scaled to 0..59. For example, tick 500 gives 8500 %
+        // 1000 = 500, which is minute 30.
+        return (int)((double)((long)_worldTime + 8000L) % 1000.0 / 1000.0 * 60.0);
+    }
+}

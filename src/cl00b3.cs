@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+
+/// <summary>
+/// Singleton cache of asset bundles keyed by name plus a version suffix.
+/// </summary>
+public class cl00b3
+{
+    private const int BundleVersion = 1;
+
+    private static cl00b3 instance;
+    private Dictionary<string, cl00b3.BundleEntry> bundles = new Dictionary<string, cl00b3.BundleEntry>();
+    private HashSet<string> loadedBundles = new HashSet<string>();
+    private string altPostfix;
+
+
+    private cl00b3()
+    {
+    }
+
+    public static cl00b3 Instance
+    {
+        get
+        {
+            if (cl00b3.instance == null)
+            {
+                cl00b3.instance = new cl00b3();
+            }
+            return cl00b3.instance;
+        }
+    }
+
+    public string AltPostfix
+    {
+        set
+        {
+            this.altPostfix = value;
+        }
+    }
+
+    public void md0003(string _name, string _url, MonoBehaviour _mono)
+    {
+        _mono.StartCoroutine(this.LoadBundleCoroutine(_name, _url));
+    }
+
+    public void md0004(string _name)
+    {
+        this.LoadBundleFromDisk(_name);
+    }
+
+    public float md0005()
+    {
+        // Ratio of entries in loadedBundles to cached bundles; with no cached bundles this divides
+        // by zero and yields NaN or infinity rather than throwing.
+        return ((float)this.loadedBundles.Count / (float)this.bundles.Count);
+    }
+
+    public UnityEngine.Object md0006(string _bundleName, string _objName)
+    {
+        // The key is the bundle name with "1" appended, the same suffix used when storing, so
+        // lookups only find entries added by the loaders here.
+        string text = _bundleName + 1.ToString();
+        cl00b3.BundleEntry scl;
+        if (!this.bundles.TryGetValue(text, out scl))
+        {
+            return null;
+        }
+        UnityEngine.Object result = scl.Bundle.Load(Helpers.md0011(_objName));
+        return result;
+    }
+
+
+    private void LoadBundleFromDisk(string _bundleName)
+    {
+        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string text2 = _bundleName + 1.ToString();
+        if (!this.bundles.ContainsKey(text2))
+        {
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
+            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
+            scl.Bundle = assetBundle;
+            this.bundles.Add(text2, scl);
+        }
+    }
+
+    private IEnumerator LoadBundleCoroutine(string _bundleName, string _baseUrl)
+    {
+        // Waits frame by frame until the data root folder exists before building any paths under
+        // it.
+        while (!Directory.Exists(Helpers.md0041() + "/"))
+        {
+            yield return 1;
+        }
+        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        // Loops until the file exists: a failed download, or an empty base URL, retries on every
+        // following frame rather than giving up.
+        while (!File.Exists(text))
+        {
+            if (!string.IsNullOrEmpty(_baseUrl))
+            {
+                string pstrUrl = _baseUrl + _bundleName + this.altPostfix;
+                WWW www = new WWW(pstrUrl);
+                {
+                    using (www)
+                    {
+                        yield return www;
+                        if (www.error != null)
+                        {
+                            Log.Out("Failed to download AssetBundle: " + _bundleName + ": errorMsg=" + www.error);
+                        }
+                        else
+                        {
+                            FileInfo fileInfo = new FileInfo(text);
+                            if (!fileInfo.Directory.Exists)
+                            {
+                                fileInfo.Directory.Create();
+                            }
+                            // OpenWrite does not truncate, so a shorter download over an existing
+                            // larger file would leave trailing bytes.
+                            using (FileStream fileStream = fileInfo.OpenWrite())
+                            {
+                                fileStream.Write(www.bytes, 0, www.bytes.Length);
+                            }
+                        }
+                    }
+                }
+            }
+            yield return 0;
+        }
+        string text2 = _bundleName + 1.ToString();
+        // Re-checked after the waits because another coroutine or a disk load may have added the
+        // same bundle meanwhile; Add would throw on a duplicate key.
+        if (!this.bundles.ContainsKey(text2))
+        {
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
+            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
+            scl.Bundle = assetBundle;
+            scl.Version = 0;
+            this.bundles.Add(text2, scl);
+        }
+        yield break;
+    }
+
+    public void md0009(string _name)
+    {
+        string key = _name + 1.ToString();
+        cl00b3.BundleEntry scl;
+        if (this.bundles.TryGetValue(key, out scl))
+        {
+            // Unload(true) also destroys objects already loaded from the bundle.
+            scl.Bundle.Unload(true);
+            scl.Bundle = null;
+            this.bundles.Remove(key);
+        }
+    }
+
+    public void UnloadAll()
+    {
+        // Entries are modified, not removed, inside the loop; removing here would invalidate the
+        // enumerator, so the dictionary is cleared afterwards.
+        foreach (string current in this.bundles.Keys)
+        {
+            this.bundles[current].Bundle.Unload(true);
+            this.bundles[current].Bundle = null;
+        }
+        this.bundles.Clear();
+    }
+
+    private class BundleEntry
+    {
+        public AssetBundle Bundle;
+        public int Version;
+        public string Url;
+
+        public BundleEntry(string strUrlIn, int intVersionIn)
+        {
+            this.Url = strUrlIn;
+            this.Version = intVersionIn;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Info dialog with a single Ok button; it takes a GameManager but keeps nothing from it, and
+/// md0003 ignores its tile entity.
+/// </summary>
+public class cl00ca : cl00bb
+{
+    public static string fd0000 = typeof(cl00ca).Name;
+
+    public cl00ca(GameManager _gm) :
+        base(fd0000, 240, 180, true)
+    {
+    }
+
+    public override void mdv0035(bool _inputActive)
+    {
+        base.mdv0035(_inputActive);
+
+        GUILayout.Space(20);
+        GUILayout.BeginVertical();
+
+        GUILayout.BeginHorizontal();
+        GUILayout.Space(20);
+        // Closing goes through fd0007, so the base class's close path runs, not just this panel's.
+        if (md000a("Ok"))
+        {
+            fd0007.Close(this);
+        }
+        GUILayout.EndHorizontal();
+        GUILayout.Space(10);
+
+        GUILayout.EndVertical();
+    }
+
+    public void md0003(TileEntity _te)
+    {
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Developer panel; drawn only while GameState equals 1. Chunk work always targets cluster 0.
+/// </summary>
+public class cl00cc : cl00bb
+{
+    public static string fd0000 = typeof(cl00cc).Name;
+
+    protected GameManager gameManager;
+
+    private string posX = string.Empty;
+    private string posZ = string.Empty;
+
+    public cl00cc(GameManager _gm, GUIInGame _guiInGame) : base(fd0000, new UnityEngine.Rect(25f, 120f, 140f, 595f), true)
+    {
+        gameManager = _gm;
+    }
+
+    public override void mdv0035(bool _inputActive)
+    {
+        if (GameStats.GetInt(EnumGameStats.GameState) != 1)
+        {
+            return;
+        }
+
+        base.mdv0035(_inputActive);
+
+        GUI.color = Color.white;
+        GUILayout.BeginHorizontal();
+        GUILayout.Space(10f);
+        GUILayout.BeginVertical();
+        GUILayout.Space(10f);
+        if (!GameManager.IsDedicatedServer)
+        {
+            if (md000b("Kill me", GUILayout.Width(120f)))
+            {
+                fd0007.Close(this);
+                // The panel is closed before the kill, so it does not stay up over the death
+                // screen.
+                gameManager.World.GetLocalPlayer().Kill(DamageResponse.New(new DamageSource(EnumDamageSourceType.Suicide), true));
+            }
+
+            GUILayout.Space(5f);
+            if (md000b("Set position", GUILayout.Width(120f)))
+            {
+                fd0007.Close(this);
+                // Blank or unparsable fields go through Helpers.ParseFloat; Y is fixed at 240, and
+                // Respawn(Teleport) then places the player from there.
+                gameManager.World.GetLocalPlayer().SetPosition(new Vector3(Helpers.ParseFloat(posX), 240f, Helpers.ParseFloat(posZ)));
+                gameManager.World.GetLocalPlayer().Respawn(RespawnType.Teleport);
+            }
+
+            GUILayout.BeginHorizontal();
+            // Input is capped at 5 characters, so a coordinate like -1234 fits but 123456 does
+            // not.
+            posX = GUILayout.TextField(posX, 5, new GUILayoutOption[]
+            {
+                GUILayout.Width(58f)
+            });
+            posZ = GUILayout.TextField(posZ, 5, new GUILayoutOption[]
+            {
+                GUILayout.Width(58f)
+            });
+            GUILayout.EndHorizontal();
+            GUILayout.Space(5f);
+        }
+
+        if (md000b("Recalc light", GUILayout.Width(120f)))
+        {
+            // The cluster lock is held for the whole rebuild so chunks cannot be added or removed
+            // halfway.
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
+            {
+                LightProcessor lightProcessor = new LightProcessor(gameManager.World);
+                Stopwatch stopwatch = new Stopwatch();
+                stopwatch.Start();
+                List<Chunk> list = gameManager.World.ChunkClusters[0].GetChunkArrayCopySync();
+
+                // The passes must run in this order over every chunk: reset, sunlight without then
+                // with the true flag, then block light. Each pass reads the state left by the pass
+                // before it in neighbouring chunks.
+                foreach (Chunk chunk in list)
+                {
+                    chunk.ResetLights();
+                    chunk.RefreshSunlight();
+                }
+
+                foreach (Chunk chunk2 in list)
+                {
+                    lightProcessor.GenerateSunlight(chunk2, false);
+                }
+
+                foreach (Chunk chunk3 in list)
+                {
+                    lightProcessor.GenerateSunlight(chunk3, true);
+                }
+
+                foreach (Chunk chunk4 in list)
+                {
+                    lightProcessor.LightChunk(chunk4);
+                }
+
+                // Only lighting is timed; the flagging below is left out of the figure.
+                stopwatch.Stop();
+
+                foreach (Chunk chunk5 in list)
+                {
+                    // prop0008 is set after all passes, so no chunk is flagged while neighbours
+                    // are still half-lit.
+                    chunk5.prop0008 = true;
+                }
+
+                Log.Out("#" + list.Count + " chunks needed " + stopwatch.ElapsedMilliseconds + "ms");
+            }
+        }
+
+        GUILayout.Space(5f);
+        if (md000b("Recalc stability", GUILayout.Width(120f)))
+        {
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
+            {
+                cl00af stabilityInitializer = new cl00af(gameManager.World);
+                MicroStopwatch microStopwatch = new MicroStopwatch();
+
+                // All chunks are reset before any is initialized, so stability never reads a stale
+                // neighbour.
+                foreach (Chunk item5 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                {
+                    item5.ResetStability();
+                }
+
+                foreach (Chunk chunk6 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                {
+                    stabilityInitializer.md0002(chunk6);
+                    chunk6.prop0008 = true;
+                }
+
+                Log.Out("#" + gameManager.World.ChunkClusters[0].GetChunkArray().Count + " chunks needed " + microStopwatch.ElapsedMilliseconds + "ms");
+            }
+        }
+
+        GUILayout.Space(5f);
+        // Decorations and chunk reload are disabled unless md0044 allows them; GUI.enabled is
+        // restored below.
+        GUI.enabled = gameManager.md0044();
+        bool val = gameManager.World.ChunkClusters[0].ChunkProvider.IsDecorationsEnabled();
+        // md000e returns the toggle's new state; a difference means the user clicked it.
+        if (val != md000e(val, " Decorations", GUILayout.Width(120f)))
+        {
+            val = !val;
+            gameManager.World.ChunkClusters[0].ChunkProvider.SetDecorationsEnabled(val);
+            // Reload order: md0015 on the chunk manager, then chunk reload, then entities from
+            // fd0004 are unloaded.
+            gameManager.m_ChunkManager.md0015();
+            gameManager.World.ChunkClusters[0].ChunkProvider.ReloadAllChunks();
+            gameManager.World.UnloadEntities(gameManager.World.fd0004);
+        }
+
+        GUILayout.Space(5f);
+        if (md000b("Reload Chunks", GUILayout.Width(120f)))
+        {
+            gameManager.m_ChunkManager.md0015();
+            gameManager.World.ChunkClusters[0].ChunkProvider.ReloadAllChunks();
+            gameManager.World.UnloadEntities(gameManager.World.fd0004);
+        }
+
+        GUI.enabled = true;
+        GUILayout.Space(5f);
+        // The button draws first and the raycast runs only on click, over up to 100 units.
+        if (md000b("Add Light", GUILayout.Width(120f)) && Voxel.Raycast(gameManager.World, gameManager.World.GetLocalPlayer().GetLookRay(), 100f, 255, 0f))
+        {
+            GameObject gameObject = new GameObject();
+            gameObject.transform.position = Voxel.voxelRayHitInfo.hit.pos;
+            gameObject.AddComponent<Light>();
+            gameObject.GetComponent<Light>().light.type = LightType.Point;
+            gameObject.GetComponent<Light>().light.range = 15f;
+            gameObject.GetComponent<Light>().light.intensity = 0.8f;
+        }
+
+        GUILayout.Space(5f);
+        if (md000b("Mem Dump", GUILayout.Width(120f)))
+        {
+            // Collect and unload first so the dump shows live memory only.
+            GC.Collect();
+            Resources.UnloadUnusedAssets();
+            MemoryTracker.Instance.Dump();
+        }
+
+        GUILayout.Space(5f);
+        // One day is 24000 ticks; gameTime 30000 shows Day 2.
+        GUILayout.Label(new GUIContent("Day: " + ((int)gameManager.World.gameTime / 24000 + 1)), new GUILayoutOption[0]);
+        int num = 0;
+        if (Network.isServer)
+        {
+            // Server only. Moves to day 0–10 and keeps the time of day: 30000 moved to day 3 gives
+            // 6000 + 72000 = 78000.
+            num = (int)GUILayout.HorizontalSlider((int)(gameManager.World.gameTime / 24000ul), 0f, 10f, new GUILayoutOption[]
+            {
+                GUILayout.Width(120f)
+            });
+            if (num != (int)(gameManager.World.gameTime / 24000ul))
+            {
+                gameManager.World.gameTime = gameManager.World.gameTime % 24000ul + (ulong)((long)num * 24000L);
+            }
+        }
+
+        GUILayout.Space(5f);
+        GUILayout.Label(new GUIContent("Ticks: " + cl004d.Instance.fd000a), new GUILayoutOption[0]);
+        GUILayout.Label(new GUIContent("Time: " + gameManager.World.gameTime), new GUILayoutOption[0]);
+        if (Network.isServer)
+        {
+            // Sets time within the day; num is 0 here unless the day slider ran this frame, which
+            // it does whenever this one does, since both need the server.
+            float num2 = GUILayout.HorizontalSlider((int)(gameManager.World.gameTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
+            {
+                GUILayout.Width(120f)
+            });
+            if (num2 != (gameManager.World.gameTime % 24000ul))
+            {
+                // gameTime is rebuilt through float, so at large values it loses whole ticks.
+                gameManager.World.gameTime = (ulong)(num2 + ((float)num * 24000f));
+            }
+        }
+
+        GUILayout.Space(5f);
+        if (Network.isServer)
+        {
+            GUILayout.Label("Speed: " + GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), new GUILayoutOption[0]);
+            // Speed runs 1–500 time-of-day units per second; the value is cut to int before
+            // compare and save.
+            float num3 = GUILayout.HorizontalSlider(GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), 1f, 500f, new GUILayoutOption[]
+            {
+                GUILayout.Width(120f)
+            });
+            if ((int)num3 != GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec))
+            {
+                GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)num3);
+            }
+
+            GUILayout.Space(5f);
+            GameManager.bSavingActive = md000e(GameManager.bSavingActive, " Saving active", GUILayout.Width(120f));
+            GUILayout.Space(5f);
+            GameManager.bPhysicsActive = md000e(GameManager.bPhysicsActive, " Physics active", GUILayout.Width(120f));
+            GUILayout.Space(5f);
+            GameManager.bTickingActive = md000e(GameManager.bTickingActive, " Ticking active", GUILayout.Width(120f));
+            GUILayout.Space(5f);
+            GameManager.bShowDirectorNodes = md000e(GameManager.bShowDirectorNodes, " Director Nodes", GUILayout.Width(120f));
+            GUILayout.Space(5f);
+            if (md000e(MeshDescription.fd001f, " Debug Shader", GUILayout.Width(120f)) != MeshDescription.fd001f)
+            {
+                MeshDescription.md0004(!MeshDescription.fd001f);
+            }
+
+            GUILayout.Space(5f);
+        }
+
+        GUILayout.EndVertical();
+        GUILayout.EndHorizontal();
+    }
+
+    public override void mdv0026()
+    {
+    }
+
+    public override void mdv0027()
+    {
+        // Closing this panel also closes the in-game menu window.
+        gameManager.windowManager.Close(cl00cd.ID);
+    }
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// Inventory shell; remembers which sub-window was last shown.
+/// </summary>
+public class cl00ce : cl00bb
+{
+    public static string fd0000 = typeof(cl00ce).Name;
+
+    private GameManager gameManager;
+
+    private cl00bb activeWindow;
+
+    public cl00ce(GameManager _gameManager) :
+        base(fd0000, 0, 0, false)
+    {
+        gameManager = _gameManager;
+    }
+
+    public override void mdv0026()
+    {
+        gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/open_inventory");
+        NGUIWindowManager.Instance.Open(EnumNGUIWindow.InventoryMenu);
+        // The first open falls back to cl00c2; later opens reuse the last chosen window.
+        if (activeWindow == null)
+        {
+            activeWindow = gameManager.windowManager.GetWindow(cl00c2.fd0000);
+        }
+
+        gameManager.windowManager.Open(activeWindow, false);
+    }
+
+    public override void mdv0027()
+    {
+        NGUIWindowManager.Instance.Close(EnumNGUIWindow.InventoryMenu);
+        gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/close_inventory");
+        gameManager.windowManager.Close(activeWindow);
+    }
+
+    /// <summary>
+    /// Returns the type name of the active window, or an empty string if none is set.
+    /// </summary>
+    public string md0004()
+    {
+        if (activeWindow != null)
+        {
+            return activeWindow.GetType().Name;
+        }
+
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// Swaps the sub-window: the old one is closed first. An unknown ID leaves activeWindow null,
+    /// so the next open falls back to cl00c2.
+    /// </summary>
+    public void md0005(string windowID)
+    {
+        if (activeWindow != null)
+        {
+            gameManager.windowManager.Close(activeWindow);
+        }
+
+        activeWindow = gameManager.windowManager.GetWindow(windowID);
+        if (activeWindow != null)
+        {
+            gameManager.windowManager.Open(activeWindow, false);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Chat feed: queues lines and hands them to the NGUI chat window when md0002 runs.
+/// </summary>
+public class cl00cf
+{
+    public static string fd0003 = typeof(cl00cf).Name;
+
+    private Color defaultColor = new Color(0.8f, 0.8f, 0.8f);
+
+    private NGuiWindowChat chatWindow;
+
+    protected List<ChatLine> sContent = new List<ChatLine>();
+
+    protected List<ChatLine> sContentToRemove = new List<ChatLine>();
+
+    public cl00cf(GameManager _gm)
+    {
+        // The window is looked up once; if it is missing now, lines stay queued forever.
+        chatWindow = (UnityEngine.Object.FindObjectOfType(typeof(NGuiWindowChat)) as NGuiWindowChat);
+    }
+
+    /// <summary>
+    /// Removal is deferred to a second list because removing from sContent inside its foreach would
+    /// throw.
+    /// </summary>
+    public void md0002()
+    {
+        foreach (ChatLine line in this.sContent)
+        {
+            if (chatWindow == null)
+            {
+                Log.Out("chat window is null");
+                // Return keeps queued lines for a later try; it sits inside the loop, so an empty
+                // queue never logs.
+                return;
+            }
+
+            chatWindow.AddLine(line.playerName, line.text);
+            this.sContentToRemove.Add(line);
+        }
+
+        foreach (ChatLine item in this.sContentToRemove)
+        {
+            this.sContent.Remove(item);
+        }
+
+        this.sContentToRemove.Clear();
+    }
+
+    private void md0003(string text, Color color, string playerName)
+    {
+        sContent.Add(new ChatLine(text, color, playerName));
+        // At most 16 lines are kept; adding a 17th drops the oldest.
+        if (sContent.Count > 16)
+        {
+            sContent.RemoveAt(0);
+        }
+    }
+
+    public void md0004(string _msg, int _teamNo, string _playerName)
+    {
+        // Team -1 uses the default grey; any other value indexes cl0011.fd007b directly,
+        // unchecked.
+        md0003(_msg, (_teamNo == -1) ? defaultColor : cl0011.fd007b[_teamNo], _playerName);
+    }
+
+    public void md0005(string _msg)
+    {
+        md0003(_msg, defaultColor, string.Empty);
+    }
+
+    protected struct ChatLine
+    {
+        public float expireTime;
+        public string text;
+        public string playerName;
+        public Color color;
+
+        public ChatLine(string _sText, Color _color, string _playerName)
+        {
+            color = _color;
+            text = _sText;
+            playerName = _playerName;
+            // Lines expire 12 seconds after creation.
+            expireTime = Time.time + 12f;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class clskinetify : MonoBehaviour
+{
+    public Transform varsource;
+
+    /// <summary>
+    /// Makes every child rigidbody non-kinematic so the ragdoll falls under physics.
+    /// </summary>
+    public void metgodriven()
+    {
+        Rigidbody[] ragdollbodies = GetComponentsInChildren<Rigidbody>();
+        foreach (Rigidbody ragdollBodies in ragdollbodies)
+        {
+            ragdollBodies.isKinematic = false;
+            // The upward velocity change is applied once per child body, so the varsource body
+            // gets 1 unit/s times the number of bodies.
+            if(varsource!=null && varsource.GetComponent<Rigidbody>() != null)
+            {
+                varsource.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
+            }
+        }
+    }
+}
+
+[System.Serializable]
+public class clsurgentnodes
+{
+    public Transform[] vargamspine;
+    public Transform[] vargamhead;
+    public Transform[] vargamarmleft;
+    public Transform[] vargamarmright;
+    public Transform[] vargamlegleft;
+    public Transform[] vargamlegright;
+}
