@@ -59,11 +59,11 @@ internal class HashEntry
     }
 
     /// <summary>
-    /// Passes the raw hash through cl0083.md000f, so this can differ from the hash field.
+    /// Passes the raw hash through IntObjectMap.HashOf, so this can differ from the hash field.
     /// </summary>
     public int hashCode()
     {
-        return cl0083.md000f(hash);
+        return IntObjectMap.HashOf(hash);
     }
 
     public string toString()

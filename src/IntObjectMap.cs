@@ -11,7 +11,7 @@ public class IntObjectMap
 	/// <summary>
 	/// Array of HashEntries representing this map.
 	/// </summary>
-	private fo[] table;
+	private HashEntry[] table;
 	
 	/// <summary>
 	/// number of HashEntries in this map.
@@ -34,7 +34,7 @@ public class IntObjectMap
 	{
 		keys = new HashSet<int>();
 		threshold = 12;
-		table = new fo[16];
+		table = new HashEntry[16];
 	}
 	
 	/// <summary>
@@ -59,11 +59,11 @@ public class IntObjectMap
 		int i = ComputeHash(_p);
 
 		// go straight to the zone of interest rather then looping.
-		for (fo hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.dbq)
+		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.C03AA == _p)
+			if (hashEntry.hash == _p)
 			{
-				return hashEntry.dbp;
+				return hashEntry.value;
 			}
 		}
 		
@@ -75,13 +75,13 @@ public class IntObjectMap
 		return GetEntry(_item) != null;
 	}
 
-	private fo GetEntry(int a)
+	private HashEntry GetEntry(int a)
 	{
 		int i = ComputeHash(a);
 		
-		for (fo hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.dbq)
+		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.C03AA == a)
+			if (hashEntry.hash == a)
 			{
 				return hashEntry;
 			}
@@ -96,11 +96,11 @@ public class IntObjectMap
 		int i = ComputeHash(_key);
 		int j = IndexFor(i, table.Length);
 		
-		for (fo hashEntry = table[j]; hashEntry != null; hashEntry = hashEntry.dbq)
+		for (HashEntry hashEntry = table[j]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.C03AA == _key)
+			if (hashEntry.hash == _key)
 			{
-				hashEntry.dbp = _value;
+				hashEntry.value = _value;
 				return;
 			}
 		}
@@ -111,7 +111,7 @@ public class IntObjectMap
 	
 	private void Resize(int a)
 	{
-		fo[] objArray = table;
+		HashEntry[] objArray = table;
 		int i = objArray.Length;
 		if (i == 0x40000000)
 		{
@@ -120,7 +120,7 @@ public class IntObjectMap
 		}
 		else
 		{
-			fo[] objArray1 = new fo[a];
+			HashEntry[] objArray1 = new HashEntry[a];
 			Transfer(objArray1);
 			table = objArray1;
 			threshold = (int)(a * LoadFactor);
@@ -128,13 +128,13 @@ public class IntObjectMap
 		}
 	}
 	
-	private void Transfer(fo[] a)
+	private void Transfer(HashEntry[] a)
 	{
-		fo[] ahashentry = table;
+		HashEntry[] ahashentry = table;
 		int i = a.Length;
 		for (int j = 0; j < ahashentry.Length; j++)
 		{
-			fo hashEntry = ahashentry[j];
+			HashEntry hashEntry = ahashentry[j];
 			
 			if (hashEntry != null)
 			{
@@ -142,9 +142,9 @@ public class IntObjectMap
 
 				do
 				{
-					fo hashEntry1 = hashEntry.dbq;
-					int k = IndexFor(hashEntry.dbr, i);
-					hashEntry.dbq = a[k];
+					HashEntry hashEntry1 = hashEntry.next;
+					int k = IndexFor(hashEntry.index, i);
+					hashEntry.next = a[k];
 					a[k] = hashEntry;
 					hashEntry = hashEntry1;
 				}
@@ -156,23 +156,23 @@ public class IntObjectMap
 	public object Remove(int _key)
 	{
 		keys.Remove(_key);
-		fo hashEntry = RemoveEntry(_key);
-		return hashEntry != null ? hashEntry.dbp : null;
+		HashEntry hashEntry = RemoveEntry(_key);
+		return hashEntry != null ? hashEntry.value : null;
 	}
 	
-	private fo RemoveEntry(int a)
+	private HashEntry RemoveEntry(int a)
 	{
 		int i = ComputeHash(a);
 		int j = IndexFor(i, table.Length);
-		fo hashEntry = table[j];
-		fo hashEntry1 = hashEntry;
-		fo hashEntry2;
+		HashEntry hashEntry = table[j];
+		HashEntry hashEntry1 = hashEntry;
+		HashEntry hashEntry2;
 		
 		for (; hashEntry1 != null; hashEntry1 = hashEntry2)
 		{
-			hashEntry2 = hashEntry1.dbq;
+			hashEntry2 = hashEntry1.next;
 			
-			if (hashEntry1.C03AA == a)
+			if (hashEntry1.hash == a)
 			{
 				modCount++;
 				count--;
@@ -183,7 +183,7 @@ public class IntObjectMap
 				}
 				else
 				{
-					hashEntry.dbq = hashEntry2;
+					hashEntry.next = hashEntry2;
 				}
 
 				return hashEntry1;
@@ -198,7 +198,7 @@ public class IntObjectMap
 	public void Clear()
 	{
 		modCount++;
-		fo[] objArray = table;
+		HashEntry[] objArray = table;
 		
 		for (int i = 0; i < objArray.Length; i++)
 		{
@@ -211,8 +211,8 @@ public class IntObjectMap
 	
 	private void AddEntry(int a, int b, object c, int d)
 	{
-		fo hashEntry = table[d];
-		table[d] = new fo(a, b, c, hashEntry);
+		HashEntry hashEntry = table[d];
+		table[d] = new HashEntry(a, b, c, hashEntry);
 		
 		if (count++ >= threshold)
 		{

@@ -1,0 +1,7 @@
+/// <summary>
+/// Where data files come from: false reads them as files from disk, true as loaded resources.
+/// </summary>
+public class EFileFormatInfo
+{
+	public static bool ContentsPath = false;
+}

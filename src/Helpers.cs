@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+public class Helpers
+{
+	/// <summary>
+	/// The folder of the data the game ships with, such as "Data/Config".
+	/// </summary>
+	public static string PlatformDataFolder(string _subFolder)
+	{
+		return Application.dataPath + "/" + _subFolder;
+	}
+
+	/// <summary>
+	/// The files of a folder that match the pattern, as FileInfo objects.
+	/// </summary>
+	public static object[] FindFiles(string _directory, string _pattern)
+	{
+		return new DirectoryInfo(_directory).GetFiles(_pattern);
+	}
+
+	/// <summary>
+	/// Strings come unchanged: nothing here is encoded.
+	/// </summary>
+	public static string decrypt(string _s)
+	{
+		return _s;
+	}
+}

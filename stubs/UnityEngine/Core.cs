@@ -1,0 +1,328 @@
+// Stand-in for the Unity engine (UnityEngine.dll): logging, time, the application and its folders,
+// player prefs kept in a file, the screen, resources loaded from a folder, and keyboard input.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error,
+		Assert,
+		Warning,
+		Log,
+		Exception
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object _message) { Application.Emit(Convert.ToString(_message), LogType.Log); }
+		public static void Log(object _message, Object _context) { Log(_message); }
+		public static void LogWarning(object _message) { Application.Emit(Convert.ToString(_message), LogType.Warning); }
+		public static void LogWarning(object _message, Object _context) { LogWarning(_message); }
+		public static void LogError(object _message) { Application.Emit(Convert.ToString(_message), LogType.Error); }
+		public static void LogError(object _message, Object _context) { LogError(_message); }
+		public static void LogException(Exception _e) { Application.Emit(_e.GetType().Name + ": " + _e.Message, LogType.Exception, _e.StackTrace); }
+		public static void DrawLine(Vector3 _from, Vector3 _to) { }
+		public static void DrawLine(Vector3 _from, Vector3 _to, Color _color) { }
+		public static void DrawLine(Vector3 _from, Vector3 _to, Color _color, float _duration) { }
+		public static void DrawRay(Vector3 _from, Vector3 _dir, Color _color) { }
+		public static void Break() { }
+	}
+
+	public static class Time
+	{
+		private static readonly Stopwatch clock = Stopwatch.StartNew();
+
+		/// <summary>The length of a frame the host runs.</summary>
+		public static float frameLength = 0.02f;
+
+		public static float time { get; private set; }
+		public static float deltaTime { get { return frameLength; } }
+		public static float fixedDeltaTime { get { return frameLength; } set { } }
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+		public static int frameCount { get; private set; }
+		public static float timeScale = 1f;
+
+		internal static void Advance()
+		{
+			time += frameLength;
+			frameCount++;
+		}
+	}
+
+	public sealed class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get; internal set; }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor,
+		OSXPlayer,
+		WindowsPlayer,
+		WindowsEditor = 7,
+		LinuxPlayer = 13
+	}
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		private static LogCallback callback, threadedCallback;
+		private static readonly object logLock = new object();
+
+		/// <summary>The folder of the data the game ships with (Data/Config, Resources); the host sets it.</summary>
+		public static string dataFolder = Directory.GetCurrentDirectory();
+
+		/// <summary>The folder of saves, worlds and prefs: the working folder unless the host sets another.</summary>
+		public static string persistentFolder = Directory.GetCurrentDirectory();
+
+		/// <summary>Set when the game calls Quit; the host ends its loop then.</summary>
+		public static bool quitRequested;
+
+		public static string dataPath { get { return dataFolder; } }
+		public static string persistentDataPath { get { return persistentFolder; } }
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+		public static bool isEditor { get { return false; } }
+		public static bool isWebPlayer { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool runInBackground { get; set; }
+		public static int targetFrameRate { get; set; }
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
+		public static bool isLoadingLevel { get { return false; } }
+		public static string unityVersion { get { return "4.x stand-in"; } }
+
+		public static void RegisterLogCallback(LogCallback _handler) { callback = _handler; }
+		public static void RegisterLogCallbackThreaded(LogCallback _handler) { threadedCallback = _handler; }
+		public static void LoadLevel(string _name) { Engine.RequestLevel(_name); }
+		public static AsyncOperation LoadLevelAsync(string _name) { return Engine.RequestLevel(_name); }
+		public static void ExternalEval(string _script) { }
+		public static void OpenURL(string _url) { }
+
+		public static void Quit()
+		{
+			quitRequested = true;
+			Engine.Broadcast("OnApplicationQuit");
+		}
+
+		internal static void Emit(string _message, LogType _type, string _stack = "")
+		{
+			lock (logLock)
+			{
+				Console.WriteLine(_message);
+			}
+			if (callback != null)
+			{
+				callback(_message, _stack, _type);
+			}
+			if (threadedCallback != null)
+			{
+				threadedCallback(_message, _stack, _type);
+			}
+		}
+	}
+
+	/// <summary>Kept in the file prefs.txt under Application.persistentDataPath, a key and a value a line.</summary>
+	public static class PlayerPrefs
+	{
+		private static Dictionary<string, string> prefs;
+
+		private static string FileName { get { return Path.Combine(Application.persistentDataPath, "prefs.txt"); } }
+
+		private static Dictionary<string, string> Prefs
+		{
+			get
+			{
+				if (prefs == null)
+				{
+					prefs = new Dictionary<string, string>();
+					if (File.Exists(FileName))
+					{
+						foreach (string line in File.ReadAllLines(FileName))
+						{
+							int i = line.IndexOf('=');
+							if (i > 0)
+							{
+								prefs[line.Substring(0, i)] = Uri.UnescapeDataString(line.Substring(i + 1));
+							}
+						}
+					}
+				}
+				return prefs;
+			}
+		}
+
+		public static bool HasKey(string _key) { return Prefs.ContainsKey(_key); }
+		public static void SetInt(string _key, int _v) { Prefs[_key] = _v.ToString(); }
+		public static void SetFloat(string _key, float _v) { Prefs[_key] = _v.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+		public static void SetString(string _key, string _v) { Prefs[_key] = _v; }
+		public static int GetInt(string _key, int _default = 0) { int v; return HasKey(_key) && int.TryParse(Prefs[_key], out v) ? v : _default; }
+		public static float GetFloat(string _key, float _default = 0f) { float v; return HasKey(_key) && float.TryParse(Prefs[_key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : _default; }
+		public static string GetString(string _key, string _default = "") { return HasKey(_key) ? Prefs[_key] : _default; }
+		public static void DeleteKey(string _key) { Prefs.Remove(_key); }
+		public static void DeleteAll() { Prefs.Clear(); }
+
+		public static void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllLines(FileName, Prefs.Select(kv => kv.Key + "=" + Uri.EscapeDataString(kv.Value)));
+		}
+
+		/// <summary>Forgets what was read, so that the next call reads the file again.</summary>
+		public static void Reload() { prefs = null; }
+	}
+
+	public struct Resolution
+	{
+		public int width;
+		public int height;
+		public int refreshRate;
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1024;
+		public static int height { get; private set; } = 768;
+		public static bool fullScreen { get; set; }
+		public static bool lockCursor { get; set; }
+		public static bool showCursor { get; set; }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
+
+		public static void SetResolution(int _width, int _height, bool _fullscreen)
+		{
+			width = _width;
+			height = _height;
+			fullScreen = _fullscreen;
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+		public byte[] bytes { get; internal set; }
+	}
+
+	/// <summary>Loads from the folder Resources under Application.dataPath; missing art is a blank placeholder.</summary>
+	public static class Resources
+	{
+		private static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+
+		public static Object Load(string _path) { return Load(_path, typeof(Object)); }
+		public static T Load<T>(string _path) where T : Object { return (T)Load(_path, typeof(T)); }
+
+		public static Object Load(string _path, Type _type)
+		{
+			string file = Directory.Exists(Path.GetDirectoryName(Path.Combine(Folder, _path))) ? Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Folder, _path)), Path.GetFileName(_path) + ".*").FirstOrDefault() : null;
+			if (typeof(TextAsset).IsAssignableFrom(_type) || _type == typeof(Object) && file != null && IsText(file))
+			{
+				if (file == null)
+				{
+					return null;
+				}
+				byte[] data = File.ReadAllBytes(file);
+				return new TextAsset { name = Path.GetFileName(_path), bytes = data, text = System.Text.Encoding.UTF8.GetString(data) };
+			}
+			if (typeof(AudioClip).IsAssignableFrom(_type))
+			{
+				return new AudioClip { name = Path.GetFileName(_path) };
+			}
+			if (typeof(Texture).IsAssignableFrom(_type) || _type == typeof(Object))
+			{
+				return new Texture2D(1, 1) { name = Path.GetFileName(_path) };
+			}
+			if (_type == typeof(GameObject))
+			{
+				GameObject go = new GameObject(Path.GetFileName(_path));
+				go.SetActive(false);
+				return go;
+			}
+			return null;
+		}
+
+		public static Object[] LoadAll(string _path) { return LoadAll(_path, typeof(Object)); }
+
+		public static Object[] LoadAll(string _path, Type _type)
+		{
+			string dir = Path.Combine(Folder, _path);
+			if (!Directory.Exists(dir))
+			{
+				return new Object[0];
+			}
+			return Directory.GetFiles(dir).Select(f => Load(Path.Combine(_path, Path.GetFileNameWithoutExtension(f)), _type)).Where(o => o != null).ToArray();
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
+		public static void UnloadAsset(Object _o) { }
+
+		private static bool IsText(string _file)
+		{
+			string ext = Path.GetExtension(_file).ToLower();
+			return ext == ".txt" || ext == ".xml" || ext == ".bytes" || ext == ".csv";
+		}
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127,
+		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+		KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+		Mouse0 = 323, Mouse1, Mouse2
+	}
+
+	/// <summary>Keys the host sends: down and held in the next frame, up in the one after.</summary>
+	public static class Input
+	{
+		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+
+		public static Vector3 mousePosition { get; set; }
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+		public static string inputString { get; set; } = "";
+
+		public static bool GetKeyDown(KeyCode _key) { return down.Contains(_key); }
+		public static bool GetKey(KeyCode _key) { return held.Contains(_key); }
+		public static bool GetKeyUp(KeyCode _key) { return up.Contains(_key); }
+		public static bool GetMouseButtonDown(int _button) { return GetKeyDown(KeyCode.Mouse0 + _button); }
+		public static bool GetMouseButton(int _button) { return GetKey(KeyCode.Mouse0 + _button); }
+		public static bool GetMouseButtonUp(int _button) { return GetKeyUp(KeyCode.Mouse0 + _button); }
+		public static float GetAxis(string _axis) { return 0f; }
+		public static bool GetButtonDown(string _button) { return false; }
+
+		/// <summary>Presses a key for the next frame.</summary>
+		public static void Press(KeyCode _key)
+		{
+			down.Add(_key);
+			held.Add(_key);
+			Event.Queue(_key);
+		}
+
+		internal static void EndFrame()
+		{
+			up.Clear();
+			up.UnionWith(held);
+			held.Clear();
+			down.Clear();
+		}
+	}
+}

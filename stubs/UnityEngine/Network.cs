@@ -1,0 +1,221 @@
+// Stand-in for the Unity engine (UnityEngine.dll): legacy networking, which here only signals.
+// InitializeServer answers NoError and raises OnServerInitialized; Connect tries a TCP connection to
+// the address and port and raises OnConnectedToServer, or OnFailedToConnect with ConnectionFailed.
+// The master server keeps the hosts registered in this process. WWW makes a real HTTP request.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public enum NetworkConnectionError
+	{
+		NoError = 0,
+		CreateSocketOrThreadFailure = -2,
+		AlreadyConnectedToServer = 16,
+		ConnectionFailed = 15,
+		TooManyConnectedPlayers = 18,
+		InvalidPassword = 23
+	}
+
+	public enum NetworkDisconnection
+	{
+		LostConnection = 20,
+		Disconnected = 19
+	}
+
+	public enum RPCMode
+	{
+		Server = 0,
+		Others = 1,
+		OthersBuffered = 5,
+		All = 2,
+		AllBuffered = 6
+	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class RPC : Attribute { }
+
+	public struct NetworkPlayer
+	{
+		public string ipAddress;
+		public int port;
+		internal int index;
+
+		public override string ToString() { return index.ToString(); }
+	}
+
+	public struct NetworkMessageInfo
+	{
+		public NetworkPlayer sender;
+		public double timestamp;
+	}
+
+	public class NetworkView : Behaviour
+	{
+		public void RPC(string _name, RPCMode _mode, params object[] _args)
+		{
+			if (_mode == RPCMode.All || _mode == RPCMode.AllBuffered || _mode == RPCMode.Server && Network.isServer)
+			{
+				gameObject.SendMessage(_name, _args.Length == 1 ? _args[0] : null);
+			}
+		}
+	}
+
+	public static class Network
+	{
+		public static bool isServer { get; private set; }
+		public static bool isClient { get; private set; }
+		public static NetworkPlayer player { get { return new NetworkPlayer { ipAddress = "127.0.0.1" }; } }
+		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
+		public static int maxConnections { get; set; }
+		public static string incomingPassword { get; set; }
+		public static bool useNat { get; set; }
+
+		public static NetworkConnectionError InitializeServer(int _connections, int _port, bool _useNat)
+		{
+			isServer = true;
+			maxConnections = _connections;
+			Engine.Post(() => Engine.Broadcast("OnServerInitialized"));
+			return NetworkConnectionError.NoError;
+		}
+
+		public static NetworkConnectionError InitializeServer(int _connections, int _port) { return InitializeServer(_connections, _port, false); }
+
+		public static NetworkConnectionError Connect(string _ip, int _port)
+		{
+			bool ok;
+			try
+			{
+				using (TcpClient client = new TcpClient())
+				{
+					ok = client.ConnectAsync(_ip, _port).Wait(3000) && client.Connected;
+				}
+			}
+			catch (Exception)
+			{
+				ok = false;
+			}
+			isClient = ok;
+			if (ok)
+			{
+				Engine.Post(() => Engine.Broadcast("OnConnectedToServer"));
+			}
+			else
+			{
+				Engine.Post(() => Engine.Broadcast("OnFailedToConnect", NetworkConnectionError.ConnectionFailed));
+			}
+			return NetworkConnectionError.NoError;
+		}
+
+		public static NetworkConnectionError Connect(string _ip, int _port, string _password) { return Connect(_ip, _port); }
+
+		public static void Disconnect()
+		{
+			bool was = isServer || isClient;
+			isServer = isClient = false;
+			if (was)
+			{
+				Engine.Post(() => Engine.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected));
+			}
+		}
+
+		public static void Disconnect(int _timeout) { Disconnect(); }
+		public static int GetAveragePing(NetworkPlayer _player) { return 0; }
+		public static int GetLastPing(NetworkPlayer _player) { return 0; }
+		public static void CloseConnection(NetworkPlayer _player, bool _notify) { }
+		public static void SetSendingEnabled(int _group, bool _enabled) { }
+		public static bool isMessageQueueRunning { get; set; } = true;
+	}
+
+	public sealed class HostData
+	{
+		public bool useNat;
+		public string gameType;
+		public string gameName;
+		public int connectedPlayers;
+		public int playerLimit;
+		public string[] ip;
+		public int port;
+		public bool passwordProtected;
+		public string comment;
+		public string guid;
+	}
+
+	/// <summary>Hosts registered in this process, listed by game type.</summary>
+	public static class MasterServer
+	{
+		private static readonly List<HostData> registered = new List<HostData>();
+		private static List<HostData> polled = new List<HostData>();
+
+		public static string ipAddress { get; set; }
+		public static int port { get; set; }
+
+		public static void RegisterHost(string _gameType, string _gameName, string _comment)
+		{
+			registered.Add(new HostData { gameType = _gameType, gameName = _gameName, comment = _comment, ip = new[] { "127.0.0.1" }, port = 0 });
+		}
+
+		public static void UnregisterHost() { registered.Clear(); }
+		public static void RequestHostList(string _gameType) { polled = registered.Where(h => h.gameType == _gameType).ToList(); }
+		public static HostData[] PollHostList() { return polled.ToArray(); }
+		public static void ClearHostList() { polled.Clear(); }
+	}
+
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string _name, string _value) { fields.Add(new KeyValuePair<string, string>(_name, _value)); }
+		public void AddField(string _name, int _value) { AddField(_name, _value.ToString()); }
+	}
+
+	/// <summary>A real HTTP request, made in the background; yield it in a coroutine to wait for it.</summary>
+	public sealed class WWW : IDisposable
+	{
+		private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		private readonly Task task;
+
+		public WWW(string _url) : this(_url, (WWWForm)null) { }
+
+		public WWW(string _url, WWWForm _form)
+		{
+			url = _url;
+			task = Task.Run(async () =>
+			{
+				try
+				{
+					HttpResponseMessage response = _form == null ? await http.GetAsync(_url) : await http.PostAsync(_url, new FormUrlEncodedContent(_form.fields));
+					bytes = await response.Content.ReadAsByteArrayAsync();
+					text = System.Text.Encoding.UTF8.GetString(bytes);
+					if (!response.IsSuccessStatusCode)
+					{
+						error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+				catch (Exception e)
+				{
+					error = (e.InnerException ?? e).Message;
+					text = string.Empty;
+					bytes = new byte[0];
+				}
+				progress = 1f;
+			});
+		}
+
+		public string url { get; private set; }
+		public bool isDone { get { return task.IsCompleted; } }
+		public string error { get; private set; }
+		public string text { get; private set; }
+		public byte[] bytes { get; private set; }
+		public float progress { get; private set; }
+		public AssetBundle assetBundle { get { return new AssetBundle(); } }
+		public Texture2D texture { get { return new Texture2D(1, 1); } }
+
+		public static WWW LoadFromCacheOrDownload(string _url, int _version) { return new WWW(_url); }
+		public void Dispose() { }
+	}
+}
