@@ -18,6 +18,19 @@ public class AudioManager
 
     public static AudioClip clipButtonClick = Resources.Load("Sounds/buttonclick") as AudioClip;
 
+    /// <summary>
+    /// The sounds of sounds.xml: the clip each sound name plays.
+    /// </summary>
+    public class AudioManagerConfig
+    {
+        public static Dictionary<string, string> sounds = new Dictionary<string, string>();
+
+        public static void Cleanup()
+        {
+            sounds.Clear();
+        }
+    }
+
     private AudioClip[] LoadClipArray(string _name)
     {
         return LoadClipArray(null, _name);

@@ -127,26 +127,29 @@ public class Block
         Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, (int)Shape.bxh);
         // TryParse sets CanPickup to false when the value is not a valid bool, so anything other
         // than "true" or "false" disables pickup.
-        bool.TryParse(Properties.Values[Block.PropCanPickup], out CanPickup);
+        if (Properties.Values.ContainsKey(Block.PropCanPickup))
+        {
+            bool.TryParse(Properties.Values[Block.PropCanPickup], out CanPickup);
+        }
     }
 
     /// <summary>
-    /// Without a sibling property SiblingValue is BlockValue.axj; with one, a name that resolves to
-    /// BlockValue.axj stops loading with an exception instead of leaving the sibling unset.
+    /// Without a sibling property SiblingValue is BlockValue.Air; with one, a name that resolves to
+    /// BlockValue.Air stops loading with an exception instead of leaving the sibling unset.
     /// </summary>
     public void ResolveSiblingBlock()
     {
         if (Properties.Values.ContainsKey(Block.PropSiblingBlock))
         {
-            SiblingValue = ItemRegistry.GetItem(Properties.Values[Block.PropSiblingBlock]).ToBlockValue();
-            if (SiblingValue.Equals(BlockValue.axj))
+            SiblingValue = ItemBase.GetItem(Properties.Values[Block.PropSiblingBlock]).ToBlockValue();
+            if (SiblingValue.Equals(BlockValue.Air))
             {
                 throw new System.Exception("Block with name '" + Properties.Values[Block.PropSiblingBlock] + "' not found!");
             }
         }
         else
         {
-            SiblingValue = BlockValue.axj;
+            SiblingValue = BlockValue.Air;
         }
     }
 
@@ -265,30 +268,30 @@ public class Block
         {
             return uVRectWidthHeight.uv;
         }
-        // When dnp is set, the tile comes from dnn and dno instead of the position, identically
-        // for every face. With blockW = 3 and dnn = 7 the column is 7 % 3 = 1, so x moves by one
+        // When UvEnabled is set, the tile comes from UvX and UvY instead of the position, identically
+        // for every face. With blockW = 3 and UvX = 7 the column is 7 % 3 = 1, so x moves by one
         // tile width.
-        if (_blockValue.dnp)
+        if (_blockValue.UvEnabled)
         {
             switch (_side)
             {
                 case BlockFace.North:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.South:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.West:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.East:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Top:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Bottom:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.dnn % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.dno % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 default:
                     return new Rect(0f, 0f, 0f, 0f);
@@ -355,7 +358,7 @@ public class Block
         BoundingBox[] array = Shape.GetBounds(_blockValue);
         for (int i = 0; i < array.Length; i++)
         {
-            _result.Add(BoundingBox.bob(_x + array[i].bnu, _y + array[i].bnv, _z + array[i].B0AAA, _x + array[i].bnw, _y + array[i].bnx + _distortedAddY, _z + array[i].bny));
+            _result.Add(BoundingBox.bob(_x + array[i].minX, _y + array[i].minY, _z + array[i].minZ, _x + array[i].maxX, _y + array[i].maxY + _distortedAddY, _z + array[i].maxZ));
         }
     }
 
@@ -376,7 +379,7 @@ public class Block
     /// </summary>
     public static bool IsBelowFree(Chunk2 _world, int _x, int _y, int _z)
     {
-        int blockID = _world.GetBlock(_x, _y - 1, _z).dng;
+        int blockID = _world.GetBlock(_x, _y - 1, _z).Type;
         if (blockID == 0)
             return true;  // air
         BlockMaterial material = Block.Blocks[blockID].Material;
@@ -392,47 +395,47 @@ public class Block
     }
 
     //Interaction:
-    public virtual void OnBlockLoaded(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 
-    public virtual void OnBlockUnloaded(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void OnBlockRemovedFromChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 
     /// <summary>
-    /// Damage accumulates in dni. Once the running total reaches Constants.cMaxBlockDamage the
+    /// Damage accumulates in Damage. Once the running total reaches Constants.cMaxBlockDamage the
     /// block is destroyed and the cap is returned; otherwise the total is stored truncated to a
-    /// byte, e.g. dni 10 plus 2.7 stores 12. Zero or negative damage changes nothing.
+    /// byte, e.g. Damage 10 plus 2.7 stores 12. Zero or negative damage changes nothing.
     /// </summary>
     public virtual int DamageBlock(Chunk2 _world, Vector3i _blockPos, BlockValue _blockValue, float _damagePoints, int _entityId)
     {
         if (_damagePoints <= 0f)
         {
-            return _blockValue.dni;
+            return _blockValue.Damage;
         }
-        float num = (float)_blockValue.dni;
+        float num = (float)_blockValue.Damage;
         num += _damagePoints;
         if (num >= Constants.cMaxBlockDamage)
         {
             // The destroy hook runs before the block is replaced, so overrides still find the old
             // block in the world.
             this.OnBlockDestroyedBy(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue, _entityId);
-            _world.SetBlockRPC(_blockPos, BlockValue.axj);
+            _world.SetBlockRPC(_blockPos, BlockValue.Air);
             float lightBrightness = _world.GetLightBrightness(_blockPos);
             this.SpawnDestroyParticles(_world.GetGameManager(), _blockValue, _blockPos, lightBrightness, this.GetTextureColor(_blockValue, BlockFace.Top), _entityId);
             // No items are dropped in the editor. Drops are taken from the block type stored in
             // the value, and with no Destroy entries the block drops itself.
             if (!_world.IsEditor())
             {
-                List<ItemStack> list = Block.Blocks[(int)_blockValue.dng].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
+                List<ItemStack> list = Block.Blocks[(int)_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
                 using (List<ItemStack>.Enumerator enumerator = list.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
                         ItemStack current = enumerator.Current;
                         Vector3 velocity = World.blockToTransformPos(_blockPos);
-                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, velocity, new Vector3(1f, 0f, 1f), ItemRegistry.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
+                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, velocity, new Vector3(1f, 0f, 1f), ItemBase.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
                     }
                 }
             }
@@ -440,9 +443,9 @@ public class Block
             // for every destroyed block.
             return Constants.cMaxBlockDamage;
         }
-        _blockValue.dni = (byte)num;
+        _blockValue.Damage = (byte)num;
         _world.SetBlockRPC(_blockPos, _blockValue);
-        return (int)_blockValue.dni;
+        return (int)_blockValue.Damage;
     }
 
     //Drops:
@@ -467,7 +470,7 @@ public class Block
         {
             if (_bGetSameItemIfNoneFound)
             {
-                ItemValue _itemValue = _blockValue.CA0AA();
+                ItemValue _itemValue = _blockValue.ToItemValue();
                 list.Add(new ItemStack(_itemValue, 1));
             }
             return list;
@@ -482,7 +485,7 @@ public class Block
             {
                 // The name "*" stands for the block's own item; names that resolve to
                 // ItemValue.None are skipped.
-                ItemValue _itemValue2 = (!current.name.Equals("*")) ? ItemRegistry.GetItem(current.name) : _blockValue.CA0AA();
+                ItemValue _itemValue2 = (!current.name.Equals("*")) ? ItemBase.GetItem(current.name) : _blockValue.ToItemValue();
                 if (!_itemValue2.Equals(ItemValue.None) && current.prob > UnityEngine.Random.value)
                 {
                     list.Add(new ItemStack(_itemValue2, num));
@@ -511,7 +514,7 @@ public class Block
     /// </summary>
     public virtual bool CanPlaceBlockAt(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
-        int type = _world.GetBlock(_x, _y, _z).dng;
+        int type = _world.GetBlock(_x, _y, _z).Type;
         return type == 0 || ((Blocks[type].Material.IsGroundCover ||
                     Blocks[type].Material.IsLiquid));
     }
@@ -564,14 +567,14 @@ public class Block
         {
             return false;
         }
-        ItemStack itemStack = new ItemStack(_blockValue.CA0AA(), 1);
+        ItemStack itemStack = new ItemStack(_blockValue.ToItemValue(), 1);
         // The toolbelt inventory is tried first and the bag only if that fails; the block is
         // removed only after one of them accepted the item.
         if (_player.inventory.AddItem(itemStack) || _player.bag.AddItem(itemStack))
         {
             GameManager gameManager = _world.GetGameManager();
             gameManager.PlaySoundAtEntity(_player.EntityId, EnumAudioClip.ItemCollected, false);
-            _world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.axj);
+            _world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
             return true;
         }
         return false;
@@ -639,7 +642,7 @@ public class Block
     /// </summary>
     public virtual int GetTextureIdFor(BlockValue _blockValue, BlockFace _side)
     {
-        TextureInstance textureInstance = textureInstances[(int)_blockValue.dnm];
+        TextureInstance textureInstance = textureInstances[(int)_blockValue.Texture];
         if (textureInstance != null)
         {
             return textureInstance.GetTextureId(_blockValue, _side);
@@ -655,13 +658,13 @@ public class Block
     {
         BlockMaterial result = null;
         int _index = GetTextureIdFor(_blockValue, _side);
-        if (BlockDescriptions.descriptionsList[Shape.bxi].textureAtlas.uvMapping.Length > _index)
+        if (BlockDescriptions.descriptionsList[Shape.MeshIndex].textureAtlas.uvMapping.Length > _index)
         {
-            result = BlockDescriptions.descriptionsList[Shape.bxi].textureAtlas.uvMapping[_index].material;
+            result = BlockDescriptions.descriptionsList[Shape.MeshIndex].textureAtlas.uvMapping[_index].material;
         }
         if (result == null)
         {
-            result = Block.Blocks[(int)_blockValue.dng].Material;
+            result = Block.Blocks[(int)_blockValue.Type].Material;
         }
         return result;
     }
@@ -706,9 +709,9 @@ public class Block
     /// </summary>
     public Color GetTextureColor(BlockValue _blockValue, BlockFace _side)
     {
-        Block block = Block.Blocks[(int)_blockValue.dng];
-        TextureAtlas textureAtlas = BlockDescriptions.descriptionsList[block.Shape.bxi].textureAtlas;
-        int num = block.GetTextureIdFor(_blockValue, Voxel.voxelRayHitInfo.blockFace);
+        Block block = Block.Blocks[(int)_blockValue.Type];
+        TextureAtlas textureAtlas = BlockDescriptions.descriptionsList[block.Shape.MeshIndex].textureAtlas;
+        int num = block.GetTextureIdFor(_blockValue, _side);
         if (textureAtlas.uvMapping.Length > num)
         {
             return textureAtlas.uvMapping[num].color;
@@ -763,7 +766,7 @@ public class Block
     //Some things this block can do
     public static bool IsNotAir(BlockValue _blockValue)
     {
-        return !_blockValue.Equals(BlockValue.axj);
+        return !_blockValue.Equals(BlockValue.Air);
     }
 
     public static bool IsSolidType(int _type)

@@ -36,9 +36,9 @@ public class BlockFarmland : Block
 		}
 	}
 
-	public override void __n87da7e734cf5ec3f1a0eecc0(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
+	public override void CheckFalling(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
 	{
-		base.__n87da7e734cf5ec3f1a0eecc0(_world, _x, _y, _z, _blockValue, entity);
+		base.CheckFalling(_world, _x, _y, _z, _blockValue, entity);
 		// Has a 1 in 10 chance per call to revert.
 		if (_world.GetRand().Next(10) == 0)
 		{

@@ -4,12 +4,12 @@ public class BlockPlayerStartPoint : Block
 	{
 	}
 
-	public virtual void OnBlockAdded(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
         world.AddPlayerStartPoint(new Vector3i(_x, _y, _z));
 	}
 
-	public virtual void OnBlockRemoved(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void OnBlockRemovedFromChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
         world.RemovePlayerStartPoint(new Vector3i(_x, _y, _z));
 	}

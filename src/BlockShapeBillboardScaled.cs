@@ -66,14 +66,14 @@ public class BlockShapeBillboardScaled : BlockShapeBillboardRotatedAbstract
 		byte sun = _lightingAround[LightingAround.Pos.Middle].sun;
 		byte block = _lightingAround[LightingAround.Pos.Middle].block;
 		Vector3[] array = base.rotateVertices(this.vertices, _drawPos, _blockValue);
-		ChunkMesh chunkMesh = _meshes[this.bxi];
+		ChunkMesh chunkMesh = _meshes[this.MeshIndex];
 		// Each diagonal quad is added twice with reversed winding so it is visible from both
 		// sides. Only the middle cell's light is used.
-		chunkMesh.AddBlockSide(array[7], array[0], array[1], array[6], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.bxi);
-		chunkMesh.AddBlockSide(array[0], array[7], array[6], array[1], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.bxi);
+		chunkMesh.AddBlockSide(array[7], array[0], array[1], array[6], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.MeshIndex);
+		chunkMesh.AddBlockSide(array[0], array[7], array[6], array[1], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.MeshIndex);
 		// The second quad spans the other diagonal, from vertices 3/2 to 4/5.
-		chunkMesh.AddBlockSide(array[3], array[4], array[5], array[2], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.bxi);
-		chunkMesh.AddBlockSide(array[4], array[3], array[2], array[5], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.bxi);
+		chunkMesh.AddBlockSide(array[3], array[4], array[5], array[2], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.MeshIndex);
+		chunkMesh.AddBlockSide(array[4], array[3], array[2], array[5], _blockValue, ChunkMesh.COLOR_TOP, BlockFace.Top, sun, block, this.MeshIndex);
 	}
 
 	public override byte Rotate(byte _rotation)

@@ -25,7 +25,7 @@ public class BlockShapeLeaves : BlockShapeBillboardAbstract
 		{
 			// The variants must share this block's mesh index before Init, so they render into the
 			// same mesh.
-			this.leafShapes[i].bxi = this.bxi;
+			this.leafShapes[i].MeshIndex = this.MeshIndex;
 		}
 		foreach (BlockPath shape in this.leafShapes)
 		{

@@ -49,9 +49,9 @@ public class BlockTickScheduler
 			if (world.IsAreaLoaded(tickNextTickListEntry.X - range, tickNextTickListEntry.Y - range, tickNextTickListEntry.Z - range, tickNextTickListEntry.X + range, tickNextTickListEntry.Y + range, tickNextTickListEntry.Z + range))
 			{
 				BlockValue blockValue = world.GetBlock(tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z);
-				if (blockValue.type == tickNextTickListEntry.BlockId && blockValue.type > 0)
+				if (blockValue.Type == tickNextTickListEntry.Id && blockValue.Type > 0)
 				{
-					Block.Blocks[blockValue.type].OnBlockAdded2(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
+					Block.Blocks[blockValue.Type].OnBlockAdded2(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
 				}
 			}
 		}
@@ -61,7 +61,7 @@ public class BlockTickScheduler
 			{
 				if (_p4 > 0)
 				{
-					tickNextTickListEntry.SetScheduledTime((ulong)_p5 + world.WorldTime);
+					tickNextTickListEntry.SetTime((ulong)_p5 + world.worldTime);
 				}
 				if (!tickSet.Contains(tickNextTickListEntry))
 				{
@@ -87,7 +87,7 @@ public class BlockTickScheduler
 		for (int i = 0; i < count; i++)
 		{
 			TickEntry entry = (TickEntry)tickList.GetKey(0);
-            if (!_force && entry.ScheduledTime > world.WorldTime)
+            if (!_force && entry.ScheduledTime > world.worldTime)
             {
                 break;
             }
@@ -100,9 +100,9 @@ public class BlockTickScheduler
 				continue;
 			}
 			BlockValue blockValue = world.GetBlock(entry.X, entry.Y, entry.Z);
-			if (blockValue.type == entry.BlockId && blockValue.type > 0)
+			if (blockValue.Type == entry.Id && blockValue.Type > 0)
 			{
-				Block.Blocks[blockValue.type].OnBlockAdded2(world, entry.X, entry.Y, entry.Z, blockValue);
+				Block.Blocks[blockValue.Type].OnBlockAdded2(world, entry.X, entry.Y, entry.Z, blockValue);
 			}
 		}
         return tickList.Count != 0;
@@ -119,9 +119,9 @@ public class BlockTickScheduler
             if (y > 0 && y < Chunk2.ChunkBlockYDim)
             {
                 BlockValue blockValue = world.GetBlock(x, y, z);
-                if (blockValue.type > 0)
+                if (blockValue.Type > 0)
                 {
-                    Block.Blocks[blockValue.type].OnBlockRemoved2(world, x, y, z, blockValue);
+                    Block.Blocks[blockValue.Type].OnBlockRemoved2(world, x, y, z, blockValue);
                 }
             }
         }
@@ -157,7 +157,7 @@ public class BlockTickScheduler
                         int cx = rnd & 15;
 						int cz = rnd >> 8 & 15;
 						BlockValue blockValue = array.GetBlock(cx, cz);
-                        Block block = Block.Blocks[blockValue.type];
+                        Block block = Block.Blocks[blockValue.Type];
 						if (block != null && block.IsRandomTicked())
 						{
                             block.OnBlockAdded2(world, cx + startPos.x, i, cz + startPos.z, blockValue);

@@ -1,3 +1,208 @@
-public class Chunk
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// A column of 16 x 256 x 16 blocks: one ChunkData layer a height (null while all air), the
+/// column heights, the vertex offsets of the mesh and the meshes. X and Z are chunk coordinates.
+/// </summary>
+public class Chunk : IMemoryPoolableObject
 {
+	/// <summary>
+	/// The version of the saved chunk format.
+	/// </summary>
+	public static uint C10AA = 9;
+
+	public int X;
+
+	public int Y;
+
+	public int Z;
+
+	public bool IsLocked;
+
+	/// <summary>
+	/// Set: the chunk is never cached or saved.
+	/// </summary>
+	public bool C30AA;
+
+	/// <summary>
+	/// Set when a block changed since the chunk was loaded or saved.
+	/// </summary>
+	public bool doe;
+
+	/// <summary>
+	/// Set when the chunk was read from disk.
+	/// </summary>
+	public bool dnw;
+
+	public ChunkMesh[] Meshes;
+
+	/// <summary>
+	/// The entities in the chunk, one list for each 16 blocks of height.
+	/// </summary>
+	public List<EntityBase>[] EntityLists = new List<EntityBase>[Chunk2.ChunkBlockYDim >> 4];
+
+	private ChunkData[] layers = new ChunkData[Chunk2.ChunkBlockYDim];
+
+	private byte[] heights = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim];
+
+	private Dictionary<int, Vector3> vertexOffsets = new Dictionary<int, Vector3>();
+
+	private Dictionary<int, float> vertexYOffsets = new Dictionary<int, float>();
+
+	public Chunk()
+	{
+		Meshes = new ChunkMesh[BlockDescriptions.MESH_TOTAL];
+		for (int i = 0; i < Meshes.Length; i++)
+		{
+			Meshes[i] = new ChunkMesh();
+		}
+	}
+
+	public long Key
+	{
+		get { return WorldChunkCache.makeKey(X, Z); }
+	}
+
+	public void Reset()
+	{
+		System.Array.Clear(layers, 0, layers.Length);
+		System.Array.Clear(heights, 0, heights.Length);
+		vertexOffsets.Clear();
+		vertexYOffsets.Clear();
+		C30AA = doe = dnw = IsLocked = false;
+	}
+
+	/// <summary>
+	/// The world block position of the chunk's first block.
+	/// </summary>
+	public Vector3i GetWorldPos()
+	{
+		return new Vector3i(X << Chunk2.ChunkBlockXPow, Y << Chunk2.ChunkBlockYPow, Z << Chunk2.ChunkBlockZPow);
+	}
+
+	public ChunkData GetChunkBlockLayer(int _y)
+	{
+		return layers[_y];
+	}
+
+	public BlockValue GetBlock(int _x, int _y, int _z)
+	{
+		ChunkData layer = layers[_y];
+		return layer == null ? BlockValue.Air : layer.GetBlock(_x, _z);
+	}
+
+	/// <summary>
+	/// Local coordinates. The column height follows: the lowest y above every non-air block.
+	/// </summary>
+	public void SetBlock(int _x, int _y, int _z, BlockValue _blockValue)
+	{
+		if (layers[_y] == null)
+		{
+			if (_blockValue.Type == 0)
+			{
+				return;
+			}
+			layers[_y] = new ChunkData();
+		}
+		layers[_y].SetBlock(_x, _z, _blockValue.rawData);
+		int offs = ChunkData.WrapToOffset(_x, _z);
+		if (_blockValue.Type != 0 && _y >= heights[offs])
+		{
+			heights[offs] = (byte)System.Math.Min(_y + 1, 255);
+		}
+		else if (_blockValue.Type == 0 && _y + 1 == heights[offs])
+		{
+			int y = _y;
+			while (y > 0 && GetBlock(_x, y - 1, _z).Type == 0)
+			{
+				y--;
+			}
+			heights[offs] = (byte)y;
+		}
+		doe = true;
+	}
+
+	public int GetHeight(int _offs)
+	{
+		return heights[_offs];
+	}
+
+	public void SetHeight(int _x, int _z, byte _height)
+	{
+		heights[ChunkData.WrapToOffset(_x, _z)] = _height;
+	}
+
+	/// <summary>
+	/// Stability is kept in the layer's metadata byte.
+	/// </summary>
+	public byte GetStability(int _x, int _y, int _z)
+	{
+		ChunkData layer = layers[_y];
+		return layer == null ? (byte)0 : layer.GetMetadata(_x, _z);
+	}
+
+	private static int VertexKey(int _x, int _y, int _z)
+	{
+		return _x + (_z << 5) + (_y << 10);
+	}
+
+	public bool GetVertexOffset(int _x, int _y, int _z, out Vector3 _offset)
+	{
+		return vertexOffsets.TryGetValue(VertexKey(_x, _y, _z), out _offset);
+	}
+
+	public void SetVertexOffset(int _x, int _y, int _z, Vector3 _offset)
+	{
+		vertexOffsets[VertexKey(_x, _y, _z)] = _offset;
+	}
+
+	public void SetVertexYOffset(int _x, int _y, int _z, float _offset)
+	{
+		vertexYOffsets[VertexKey(_x, _y, _z)] = _offset;
+	}
+
+	/// <summary>
+	/// Chunk x and z, the heights, then a flag and the blocks of each layer.
+	/// </summary>
+	public void save(BinaryWriter _bw)
+	{
+		_bw.Write(X);
+		_bw.Write(Z);
+		_bw.Write(heights);
+		byte[] buf = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim * 4];
+		foreach (ChunkData layer in layers)
+		{
+			_bw.Write(layer != null);
+			if (layer != null)
+			{
+				layer.Write(_bw, null, false, buf);
+			}
+		}
+		doe = false;
+	}
+
+	public void load(BinaryReader _br, uint _version)
+	{
+		X = _br.ReadInt32();
+		Z = _br.ReadInt32();
+		_br.Read(heights, 0, heights.Length);
+		for (int y = 0; y < layers.Length; y++)
+		{
+			layers[y] = null;
+			if (_br.ReadBoolean())
+			{
+				layers[y] = new ChunkData();
+				layers[y].Read(_br, null, _version, false);
+				layers[y].RecountSpecialBlocks();
+			}
+		}
+		doe = false;
+	}
+
+	public override string ToString()
+	{
+		return string.Format("chunk_{0}_{1}", X, Z);
+	}
 }

@@ -1,66 +1,70 @@
 using System;
 
+/// <summary>
+/// Caches chunks for a block region. Positions inside the grid read from the cached chunk, others
+/// fall back to world.
+/// </summary>
 public class ChunkBlockCache : IBlockAccess
 {
-	public ChunkBlockCache(int _dim)
-	{
-		this.chunks = new Chunk[_dim, _dim];
-	}
+    private int xChunkOffset;
+    private int zChunkOffset;
+    private Chunk[,] chunks;
+    private World world;
 
-	public void Init(World world, int x, int y, int z, int sx, int sy, int sz)
-	{
-		this.world = world;
-		this.chunkMinX = x >> 4;
-		this.chunkMinZ = z >> 4;
-		int num = sx >> 4;
-		int num2 = sz >> 4;
-		for (int i = this.chunkMinX; i <= num; i++)
-		{
-			for (int j = this.chunkMinZ; j <= num2; j++)
-			{
-				Chunk chunk = world.ChunkCache.GetChunkSync(i, j);
-				if (chunk != null)
-				{
-					this.chunks[i - this.chunkMinX, j - this.chunkMinZ] = chunk;
-				}
-			}
-		}
-	}
+    public ChunkBlockCache(int _dim)
+    {
+        chunks = new Chunk[_dim, _dim];
+    }
 
-	public void Clear()
-	{
-		Array.Clear(this.chunks, 0, this.chunks.GetLength(0) * this.chunks.GetLength(1));
-	}
+    public void Init(World world, int x, int y, int z, int sx, int sy, int sz)
+    {
+        this.world = world;
+        // Shifting by 4 converts block coordinates to 16-block chunk coordinates, flooring
+        // negatives, e.g. -1 >> 4 is -1.
+        xChunkOffset = (x >> 4);
+        zChunkOffset = (z >> 4);
+        // sx and sz are treated as end block coordinates, so loops run from the start chunk up to
+        // and including the end chunk.
+        int num = sx >> 4;
+        int num2 = sz >> 4;
+        for (int i = xChunkOffset; i <= num; i++)
+        {
+            for (int j = zChunkOffset; j <= num2; j++)
+            {
+                Chunk chunk = world.ChunkCache.GetChunkSync(i, j);
+                if (chunk != null)
+                {
+                    chunks[i - xChunkOffset, j - zChunkOffset] = chunk;
+                }
+            }
+        }
+    }
 
-	public BlockValue GetBlock(int _x, int _y, int _z)
-	{
-		if (_y < 0)
-		{
-			return BlockValue.Empty;
-		}
-		if (_y >= 256)
-		{
-			return BlockValue.Empty;
-		}
-		int num = (_x >> 4) - this.chunkMinX;
-		int num2 = (_z >> 4) - this.chunkMinZ;
-		if (num < 0 || num >= this.chunks.GetLength(0) || num2 < 0 || num2 >= this.chunks.GetLength(1))
-		{
-			return this.world.GetBlock(_x, _y, _z);
-		}
-		Chunk chunk = this.chunks[num, num2];
-		if (chunk == null)
-		{
-			return BlockValue.Empty;
-		}
-		return chunk.GetBlock(_x & 15, _y, _z & 15);
-	}
+    public void Clear()
+    {
+        Array.Clear(chunks, 0, chunks.GetLength(0) * chunks.GetLength(1));
+    }
 
-	private int chunkMinX;
+    public BlockValue GetBlock(int _x, int _y, int _z)
+    {
+        // Heights outside 0 to 255 read as empty rather than indexing a chunk.
+        if (_y < 0) return BlockValue.Air;
+        if (_y >= 256) return BlockValue.Air;
 
-	private int chunkMinZ;
+        int num = (_x >> 4) - xChunkOffset;
+        int num2 = (_z >> 4) - zChunkOffset;
+        if (num >= 0 && num < chunks.GetLength(0) && num2 >= 0 && num2 < chunks.GetLength(1))
+        {
+            Chunk chunk = chunks[num, num2];
+            // A grid cell that got no chunk in Init reads as empty and does not consult the world.
+            if (chunk == null)
+            {
+                return BlockValue.Air;
+            }
 
-	private Chunk[,] chunks;
+            return chunk.GetBlock(_x & 15, _y, _z & 15);
+        }
 
-	private World world;
+        return world.GetBlock(_x, _y, _z);
+    }
 }

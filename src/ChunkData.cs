@@ -172,7 +172,7 @@ public class ChunkData : IMemoryPoolableObject
         {
             for (int z = 0; z < sizeZ; z++)
             {
-                int type = this.GetBlock(x, z).type;
+                int type = this.GetBlock(x, z).Type;
                 if (type > 0)
                 {
                     this.blockCount++;
@@ -191,8 +191,8 @@ public class ChunkData : IMemoryPoolableObject
     }
 
     /// <summary>
-    /// The format depends on version: up to 2 is legacy, 3 is a serialized uint[], 4 is raw with a
-    /// meta shift, and later versions are raw little-endian. Metadata follows only for version
+    /// The format depends on version: up to 2 is legacy, 3 is a serialized uint[], 4 and later versions
+    /// are raw little-endian. Metadata follows only for version
     /// above 8 and non-network reads, which matches Write.
     /// </summary>
     public void Read (System.IO.BinaryReader stream, System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter, uint _version, bool _bNetworkRead)
@@ -254,10 +254,6 @@ public class ChunkData : IMemoryPoolableObject
         for (int i = 0; i < this.blocks.Length; i++)
         {
             this.blocks[i].rawData = ((uint)data[i * 4]) + ((uint)data[i * 4 + 1] << 8) + ((uint)data[i * 4 + 2] << 16) + ((uint)data[i * 4 + 3] << 24);
-            // Version 4 data keeps in meta3 what the current layout holds in meta4, so it is moved
-            // and meta3 is cleared.
-            this.blocks[i].meta4 = this.blocks[i].meta3;
-            this.blocks[i].meta3 = 0;
         }
     }
 
@@ -267,22 +263,19 @@ public class ChunkData : IMemoryPoolableObject
         stream.Read(types, 0, (1 << xPow) * (1 << zPow));
         for (int i = 0; i < types.Length; i++)
         {
-            this.blocks[i].type = types[i];
+            this.blocks[i].Type = types[i];
         }
 
         SmartArray metaArray = new SmartArray(xPow, 0, zPow);
         metaArray.read(stream);
         for (int m = 0; m < types.Length; m++)
         {
-            this.blocks[m].meta = metaArray.get(m % Chunk2.ChunkBlockXDim, 0, m / Chunk2.ChunkBlockZDim);
+            this.blocks[m].Meta = metaArray.get(m % Chunk2.ChunkBlockXDim, 0, m / Chunk2.ChunkBlockZDim);
         }
 
-        SmartArray meta2Array = new SmartArray(xPow, 0, zPow);
-        meta2Array.read(stream);
-        for (int n = 0; n < types.Length; n++)
-        {
-            this.blocks[n].meta2 = meta2Array.get(n % Chunk2.ChunkBlockXDim, 0, n / Chunk2.ChunkBlockZDim);
-        }
+        // The second meta array of this version has no bits in the value any more: it is read
+        // past.
+        new SmartArray(xPow, 0, zPow).read(stream);
     }
 
     /// <summary>

@@ -232,7 +232,7 @@ public class ChunkMeshBuilder
 				for (int blockY = maxY; blockY >= minY; blockY--)
 				{
 					BlockValue blockValue = neighborBlocks[0, blockY, 0];
-					if (blockValue.type != 0)
+					if (blockValue.Type != 0)
 					{
 						foundSolid = true;
 					}
@@ -240,7 +240,7 @@ public class ChunkMeshBuilder
 					{
 						height = blockY;
 					}
-					Block block = Block.Blocks[blockValue.type];
+					Block block = Block.Blocks[blockValue.Type];
 					// Invisible blocks are skipped after the height check, so they still count as
 					// solid for the height.
 					if (block.Shape.IsInvisible)
@@ -271,12 +271,12 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 8) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY, -1];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.North, blockValue))
 						{
 							// A neighbour with a light shade above 0 is drawn full white and uses
 							// the top shade instead of its directional one.
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_NORTH;
 							byte stability = neighborBlocks.Chunk(0, -1).GetStability(blockX, blockY, World.toBlockXZ(blockZ - 1));
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.North, new UnityEngine.Vector3[4]
@@ -297,10 +297,10 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 4) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY, 1];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.South, blockValue))
 						{
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_SOUTH;
 							byte stability = neighborBlocks.Chunk(0, 1).GetStability(blockX, blockY, World.toBlockXZ(blockZ + 1));
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.South, new UnityEngine.Vector3[4]
@@ -321,10 +321,10 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 0x10) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[-1, blockY, 0];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.East, blockValue))
 						{
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_EAST;
 							byte stability = neighborBlocks.Chunk(-1, 0).GetStability(World.toBlockXZ(blockX - 1), blockY, blockZ);
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.East, new UnityEngine.Vector3[4]
@@ -345,10 +345,10 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 0x20) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[1, blockY, 0];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.West, blockValue))
 						{
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_WEST;
 							byte stability = neighborBlocks.Chunk(1, 0).GetStability(World.toBlockXZ(blockX + 1), blockY, blockZ);
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.West, new UnityEngine.Vector3[4]
@@ -369,10 +369,10 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 1) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY + 1, 0];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.Bottom, blockValue))
 						{
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_BOTTOM;
 							byte stability = neighborBlocks.Chunk(0, 0).GetStability(blockX, blockY + 1, blockZ);
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.Bottom, new UnityEngine.Vector3[4]
@@ -393,10 +393,10 @@ public class ChunkMeshBuilder
 					if ((facesDrawn & 2) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY - 1, 0];
-						Block neighborBlock = Block.Blocks[neighbor.type];
+						Block neighborBlock = Block.Blocks[neighbor.Type];
 						if (neighborBlock.Shape.isRenderFace(neighbor, BlockFace.Top, blockValue))
 						{
-							bool fullBright = Block.LightShades[neighbor.type] > 0;
+							bool fullBright = Block.LightShades[neighbor.Type] > 0;
 							float shade = fullBright ? ChunkMesh.COLOR_TOP : ChunkMesh.COLOR_TOP;
 							byte stability = neighborBlocks.Chunk(0, 0).GetStability(blockX, blockY - 1, blockZ);
 							neighborBlock.Shape.renderFace(neighbor, drawPos, BlockFace.Top, new UnityEngine.Vector3[4]

@@ -201,7 +201,7 @@ public class EntityBase : MonoBehaviour {
         float y = mY;
         float z = mZ;
 
-        BoundingBox _boundingBox = EntityBox.bom();
+        BoundingBox _boundingBox = EntityBox.Clone();
         bool _isSneaking = false;
 
         movementCollisionBoxes.Clear();
@@ -260,7 +260,7 @@ public class EntityBase : MonoBehaviour {
                     mZ = z;
 
                     // Snapshot of the normal result, restored if the step gives no gain.
-                    BoundingBox _bbModified = EntityBox.bom();
+                    BoundingBox _bbModified = EntityBox.Clone();
 
                     // Restarts from the box as it was before this move.
                     EntityBox.boq(_boundingBox);
@@ -324,9 +324,9 @@ public class EntityBase : MonoBehaviour {
                         // A fractional box bottom means the entity stood on a part-height surface;
                         // the step height goes into VerticalOffset so the drawn position rises
                         // smoothly.
-                        float _t = EntityBox.bnv - (int)EntityBox.bnv;
+                        float _t = EntityBox.minY - (int)EntityBox.minY;
                         if (_t > 0f)
-                            VerticalOffset += EntityBox.bnv - _bbModified.bnv;
+                            VerticalOffset += EntityBox.minY - _bbModified.minY;
                     }
                 }
             }
@@ -334,9 +334,9 @@ public class EntityBase : MonoBehaviour {
 
         // The position is rebuilt from the box centre in X/Z and its bottom in Y, so the box is
         // the source of truth after each move.
-        PosX = (EntityBox.bnu + EntityBox.bnw) / 2.0f;
-        PosY = EntityBox.bnv + yOffset - VerticalOffset;
-        PosZ = (EntityBox.B0AAA + EntityBox.bny) / 2.0f;
+        PosX = (EntityBox.minX + EntityBox.maxX) / 2.0f;
+        PosY = EntityBox.minY + yOffset - VerticalOffset;
+        PosZ = (EntityBox.minZ + EntityBox.maxZ) / 2.0f;
         CollidedHorizontally = x != mX || !(z == mZ);
         CollidedVertically = !(y == mY);
         // OnGround needs a downward move that was cut short; a move with no downward motion clears
@@ -345,18 +345,18 @@ public class EntityBase : MonoBehaviour {
         IsCollided = CollidedHorizontally || CollidedVertically;
         // The 0.001 inset keeps a box resting exactly on a block edge from counting the
         // neighbouring block.
-        int x0 = MathUtil.FloorToInt(EntityBox.bnu + 0.001f);
-        int y0 = MathUtil.FloorToInt(EntityBox.bnv + 0.001f);
-        int z0 = MathUtil.FloorToInt(EntityBox.B0AAA + 0.001f);
-        int x1 = MathUtil.FloorToInt(EntityBox.bnw - 0.001f);
-        int y1 = MathUtil.FloorToInt(EntityBox.bnx - 0.001f);
-        int z1 = MathUtil.FloorToInt(EntityBox.bny - 0.001f);
+        int x0 = MathUtil.FloorToInt(EntityBox.minX + 0.001f);
+        int y0 = MathUtil.FloorToInt(EntityBox.minY + 0.001f);
+        int z0 = MathUtil.FloorToInt(EntityBox.minZ + 0.001f);
+        int x1 = MathUtil.FloorToInt(EntityBox.maxX - 0.001f);
+        int y1 = MathUtil.FloorToInt(EntityBox.maxY - 0.001f);
+        int z1 = MathUtil.FloorToInt(EntityBox.maxZ - 0.001f);
 
         int blockX;
         int blockY;
         int blockZ;
 
-        if (GameWorld.BG4AA(x0, y0, z0, x1, y1, z1)) {
+        if (GameWorld.IsAreaLoaded(x0, y0, z0, x1, y1, z1)) {
             for (blockX = x0; blockX <= x1; ++blockX) {
                 for (blockY = y0; blockY <= y1; ++blockY) {
                     // Skips Y 0 and anything at or above the chunk height; those layers are never
@@ -365,8 +365,8 @@ public class EntityBase : MonoBehaviour {
                         for (blockZ = z0; blockZ <= z1; ++blockZ) {
                             BlockValue _block = GameWorld.GetBlock(blockX, blockY, blockZ);
 
-                            if (_block.dng > 0) {
-                                Block _bc = Block.Blocks[_block.dng];
+                            if (_block.Type > 0) {
+                                Block _bc = Block.Blocks[_block.Type];
                                 blockCollisionBoxes.Clear();
                                 // Tests against a box grown by 0.05 so blocks just touching the
                                 // entity still count.
@@ -379,7 +379,7 @@ public class EntityBase : MonoBehaviour {
                                         SlowDownMotion(_bc.Brightness);
                                     }
 
-                                    _bc.__ne6aa537a4dacaf063a7a5e34(GameWorld, blockX, blockY, blockZ, _block, this);
+                                    _bc.CheckFalling(GameWorld, blockX, blockY, blockZ, _block, this);
                                 }
                             }
                         }
@@ -427,27 +427,27 @@ public class EntityBase : MonoBehaviour {
         float _offy = _y - iy;
         float _offz = _z - iz;
 
-        Block _bc = Block.Blocks[GameWorld.GetBlock(ix, iy, iz).dng];
+        Block _bc = Block.Blocks[GameWorld.GetBlock(ix, iy, iz).Type];
 
         // A Y within 0.4 below the next whole number inside a visible solid block checks the block
         // above instead.
         if (((Mathf.RoundToInt(_y) - _y) > 0) && ((Mathf.RoundToInt(_y) - _y) < 0.4f) && _bc.HasCollision && _bc.IsDisplayed && Constants.bEnableVertexDistortion) {
             iy++;
-            _bc = Block.Blocks[GameWorld.GetBlock(ix, iy, iz).dng];
+            _bc = Block.Blocks[GameWorld.GetBlock(ix, iy, iz).Type];
         }
 
         if (_bc.BlockId > 0 && _bc.HasCollision) {
-            bool _b1 = !Block.Blocks[GameWorld.GetBlock(ix - 1, iy, iz).dng].Shape.bxc;
+            bool _b1 = !Block.Blocks[GameWorld.GetBlock(ix - 1, iy, iz).Type].Shape.bxc;
 
-            bool _b2 = !Block.Blocks[GameWorld.GetBlock(ix + 1, iy, iz).dng].Shape.bxc;
+            bool _b2 = !Block.Blocks[GameWorld.GetBlock(ix + 1, iy, iz).Type].Shape.bxc;
 
-            bool _b3 = !Block.Blocks[GameWorld.GetBlock(ix, iy - 1, iz).dng].Shape.bxc;
+            bool _b3 = !Block.Blocks[GameWorld.GetBlock(ix, iy - 1, iz).Type].Shape.bxc;
 
-            bool _b4 = !Block.Blocks[GameWorld.GetBlock(ix, iy + 1, iz).dng].Shape.bxc;
+            bool _b4 = !Block.Blocks[GameWorld.GetBlock(ix, iy + 1, iz).Type].Shape.bxc;
 
-            bool _b5 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz - 1).dng].Shape.bxc;
+            bool _b5 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz - 1).Type].Shape.bxc;
 
-            bool _b6 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz + 1).dng].Shape.bxc;
+            bool _b6 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz + 1).Type].Shape.bxc;
 
             // 255 means no open side was found and no motion is set.
             byte _nmrPush = 255;
@@ -591,7 +591,7 @@ public class EntityBase : MonoBehaviour {
         int _x = MathUtil.FloorToInt(PosX);
         int _y = MathUtil.FloorToInt(MathUtil.FloorToInt(_eyePos));
         int _z = MathUtil.FloorToInt(PosZ);
-        int _material1 = GameWorld.GetBlock(_x, _y, _z).dng;
+        int _material1 = GameWorld.GetBlock(_x, _y, _z).Type;
 
         if (_material1 != 0 && Block.Blocks[_material1].Material == _material) {
             float _f = 1f;
@@ -881,10 +881,10 @@ public class EntityBase : MonoBehaviour {
 
         if (GameWorld.afc(_x, 0, _z)) {
             // Samples light at two thirds of the box height above the feet.
-            double _heightOffset = (EntityBox.bnx - EntityBox.bnv) * 0.66D;
+            double _heightOffset = (EntityBox.maxY - EntityBox.minY) * 0.66D;
             int _y = MathUtil.FloorToInt(((double)PosY - (double)yOffset) + _heightOffset);
 
-            return GameWorld.getLightBrightness(_x, _y, _z);
+            return GameWorld.GetLightBrightness(new Vector3i(_x, _y, _z));
         }
 
         return 0.0f;

@@ -13,4 +13,51 @@ public class GamePaths
 	{
 		return (int)Math.Floor(_v);
 	}
+
+	/// <summary>
+	/// A writable folder of the game, such as "Data/Worlds", under the persistent data path.
+	/// </summary>
+	public static string GetPath(string _sub)
+	{
+		return Application.persistentDataPath + "/" + _sub;
+	}
+
+	/// <summary>
+	/// The tile of a texture _n blocks wide for the coordinate _v: 0.._n-1, also for negative _v.
+	/// </summary>
+	public static float ly(float _v, int _n)
+	{
+		return ((lu(_v) % _n) + _n) % _n;
+	}
+
+	/// <summary>
+	/// lw is the smaller and lv the larger of two values: two blocks hold together as strongly
+	/// as the weaker glue of the two.
+	/// </summary>
+	public static int lw(int _a, int _b)
+	{
+		return Math.Min(_a, _b);
+	}
+
+	public static float lw(float _a, float _b)
+	{
+		return Math.Min(_a, _b);
+	}
+
+	public static float lv(float _a, float _b)
+	{
+		return Math.Max(_a, _b);
+	}
+
+	/// <summary>
+	/// Puts the object and its children on the layer.
+	/// </summary>
+	public static void ll(GameObject _go, int _layer)
+	{
+		_go.layer = _layer;
+		foreach (Transform child in _go.transform)
+		{
+			ll(child.gameObject, _layer);
+		}
+	}
 }

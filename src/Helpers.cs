@@ -27,4 +27,12 @@ public class Helpers
 	{
 		return _s;
 	}
+
+	/// <summary>
+	/// A time in milliseconds as a number with decimals.
+	/// </summary>
+	public static float md0045(long _milliseconds)
+	{
+		return _milliseconds;
+	}
 }

@@ -72,9 +72,9 @@ public class NoiseManager
         int num = noise.Range * noise.Range;
         // Only the 5x5 chunks around the sound's chunk are searched. Entities beyond them are
         // never told, even if Range reaches further.
-        for (int i = chunkFromWorldPos.ChunkX - 2; i <= chunkFromWorldPos.ChunkX + 2; i++)
+        for (int i = chunkFromWorldPos.X - 2; i <= chunkFromWorldPos.X + 2; i++)
         {
-            for (int j = chunkFromWorldPos.ChunkZ - 2; j <= chunkFromWorldPos.ChunkZ + 2; j++)
+            for (int j = chunkFromWorldPos.Z - 2; j <= chunkFromWorldPos.Z + 2; j++)
             {
                 Chunk chunk = this.world.GetChunk(i, 0, j);
                 if (chunk != null)

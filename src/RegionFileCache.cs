@@ -31,6 +31,8 @@ public class RegionFileCache : WorldChunkCache
 
     private Chunk chunkBeingSaved;
 
+    private HashSet<Chunk> droppedChunks = new HashSet<Chunk>();
+
     private bool autoSaveOnChunkDrop;
 
     public RegionFileCache(string _loadDirectory, string _saveDirectory, int _maxChunksInCache, bool _bAutoSaveOnChunkDrop)
@@ -85,9 +87,14 @@ public class RegionFileCache : WorldChunkCache
                 if (chunkBeingSaved != null)
                 {
                     SaveChunk(chunkBeingSaved);
-                    Chunk.B40AA.FreeSync(chunkBeingSaved);
                     lock (chunksToSave)
                     {
+                        // Only a chunk the cache dropped is freed; one that MakePersistent
+                        // queued is still in use.
+                        if (droppedChunks.Remove(chunkBeingSaved))
+                        {
+                            ChunkMemoryPools.PoolChunks.FreeSync(chunkBeingSaved);
+                        }
                         chunkBeingSaved = null;
                     }
                 }
@@ -119,7 +126,7 @@ public class RegionFileCache : WorldChunkCache
                     bool equal;
                     lock (chunksToSave)
                     {
-                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.dns, chunkBeingSaved.dnu) == _key;
+                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key;
                     }
                     if (!equal)
                     {
@@ -153,20 +160,20 @@ public class RegionFileCache : WorldChunkCache
         // Such chunks are freed at once and never cached.
         if (_chunk.C30AA)
         {
-            Chunk.B40AA.FreeSync(_chunk);
+            ChunkMemoryPools.PoolChunks.FreeSync(_chunk);
             return;
         }
         lock (GetSyncRoot())
         {
             base.AddChunk(_chunk);
-            chunkKeysInCache.Add(WorldChunkCache.makeKey(_chunk.dns, _chunk.dnu));
+            chunkKeysInCache.Add(WorldChunkCache.makeKey(_chunk.X, _chunk.Z));
             // RemoveChunk also drops the key from chunkKeysInCache, which shrinks the count and
             // ends this loop.
             while (chunkKeysInCache.Count > maxChunksInCache)
             {
                 long num = chunkKeysInCache[0];
                 Chunk chunk = base.GetChunk(num);
-                // A changed chunk goes to the save thread, which passes it to Chunk.B40AA.FreeSync
+                // A changed chunk goes to the save thread, which passes it to ChunkMemoryPools.PoolChunks.FreeSync
                 // after writing; an unchanged one is handed there at once.
                 if (autoSaveOnChunkDrop && chunk.doe)
                 {
@@ -177,7 +184,7 @@ public class RegionFileCache : WorldChunkCache
                 else
                 {
                     RemoveChunk(num);
-                    Chunk.B40AA.FreeSync(chunk);
+                    ChunkMemoryPools.PoolChunks.FreeSync(chunk);
                 }
             }
         }
@@ -248,7 +255,7 @@ public class RegionFileCache : WorldChunkCache
         {
             lock (chunksToSave)
             {
-                num = chunksToSave.Count;
+                num = chunksToSave.Count + (chunkBeingSaved != null ? 1 : 0);
             }
             Thread.Sleep(20);
         }
@@ -278,7 +285,7 @@ public class RegionFileCache : WorldChunkCache
 
     private Chunk LoadChunk(string a, long b, HashSet<long> c)
     {
-        if (saveDirectory == null)
+        if (a == null)
         {
             return null;
         }
@@ -308,7 +315,7 @@ public class RegionFileCache : WorldChunkCache
             StreamUtils.Copy(zipInputStream, memoryStream, buffer);
             memoryStream.Position = 0L;
             BinaryReader _br = new BinaryReader(memoryStream);
-            Chunk chunk = Chunk.B40AA.AllocSync(true);
+            Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
             chunk.load(_br, fileVersion);
             chunk.dnw = true;
             input.Close();
@@ -348,7 +355,7 @@ public class RegionFileCache : WorldChunkCache
         }
         try
         {
-            Stream outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.dns, a.dnu);
+            Stream outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
             if (outputStream == null)
             {
                 return;
@@ -377,7 +384,7 @@ public class RegionFileCache : WorldChunkCache
             // set unchanged.
             lock (saveDirectoryKeys)
             {
-                saveDirectoryKeys.Add(WorldChunkCache.makeKey(a.dns, a.dnu));
+                saveDirectoryKeys.Add(WorldChunkCache.makeKey(a.X, a.Z));
             }
         }
         catch (System.Exception ex)
@@ -388,8 +395,8 @@ public class RegionFileCache : WorldChunkCache
 
     public static string MakeSaveDirName(string levelName, string gameName)
     {
-        // levelName "L" and gameName "G" give mk("Data/Worlds") + "/L/Saves/G/Region".
-        return GamePaths.mk("Data/Worlds") + "/" + levelName + "/Saves/" + gameName + "/Region";
+        // levelName "L" and gameName "G" give GetPath("Data/Worlds") + "/L/Saves/G/Region".
+        return GamePaths.GetPath("Data/Worlds") + "/" + levelName + "/Saves/" + gameName + "/Region";
     }
 
     public long[] GetAllChunkKeys()

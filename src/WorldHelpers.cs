@@ -90,7 +90,7 @@ public class WorldHelpers {
             return;
         UnityEngine.Vector3 start = new UnityEngine.Vector3(_entity.PosX, _entity.PosY, _entity.PosZ);
         for (int index = 0; index < _path.GetPointCount(); ++index) {
-            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).bvr + 0.5f, (float)_path.GetPoint(index).bvs, _path.GetPoint(index).bvt + 0.5f);
+            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).X + 0.5f, (float)_path.GetPoint(index).Y, _path.GetPoint(index).Z + 0.5f);
             UnityEngine.Debug.DrawLine(start, end, _color, 5f);
             start = end;
         }
@@ -103,7 +103,7 @@ public class WorldHelpers {
       bool _bSpawnDynamicEntities) {
         // The template world lives in str1 and this save in str2 under its Saves folder. An
         // existing save is deleted outright before a fresh header is written.
-        string str1 = GamePaths.mk("Data/Worlds") + "/" + _levelName;
+        string str1 = GamePaths.GetPath("Data/Worlds") + "/" + _levelName;
         string str2 = str1 + "/Saves/" + _gameName;
         if (System.IO.Directory.Exists(str2)) {
             System.IO.Directory.Delete(str2, true);
@@ -131,18 +131,18 @@ public class WorldHelpers {
         World _world = new World((GameManager)null, new WorldChunkCache(), (IGameStateManager)null, true);
         // Bounds are in chunks and centred on zero. For example, dim 8 gives -4..4 on each axis,
         // and the loops below include both ends, so 9 x 9 chunks are made.
-        _world.aea.x = -dim / 2;
-        _world.aea.y = -dim / 2;
-        _world.CG4AA.x = dim / 2;
-        _world.CG4AA.y = dim / 2;
+        _world.posWorldMin.x = -dim / 2;
+        _world.posWorldMin.y = -dim / 2;
+        _world.posWorldMax.x = dim / 2;
+        _world.posWorldMax.y = dim / 2;
         IChunkProvider chunkProvider = (IChunkProvider)new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
         chunkProvider.Init(_world);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // The header is taken from the world and provider before any chunk is generated.
         worldFileHeader.SetFrom(_world, chunkProvider);
-        worldFileHeader.Save(GamePaths.mk("Data/Worlds") + "/" + sLevelName + "/main.ttw");
-        for (int _x = _world.aea.x; _x <= _world.CG4AA.x; ++_x) {
-            for (int _z = _world.aea.y; _z <= _world.CG4AA.y; ++_z)
+        worldFileHeader.Save(GamePaths.GetPath("Data/Worlds") + "/" + sLevelName + "/main.ttw");
+        for (int _x = _world.posWorldMin.x; _x <= _world.posWorldMax.x; ++_x) {
+            for (int _z = _world.posWorldMin.y; _z <= _world.posWorldMax.y; ++_z)
                 chunkProvider.GetChunk(_x, _z);
         }
         // Generates every chunk inside the bounds and then persists them.

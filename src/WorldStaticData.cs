@@ -23,10 +23,10 @@ public class WorldStaticData {
         LoadConfig("materials");
         // The mesh array is rebuilt with the same length as _mdc.meshes. An empty collection
         // leaves an empty array, and later block loading sees no meshes.
-        MeshDescription.meshes = new MeshDescription[_mdc.meshes.Length];
+        BlockDescriptions.descriptionsList = new MeshDescription[_mdc.meshes.Length];
         for (int i = 0; i < _mdc.meshes.Length; i++)
         {
-            MeshDescription.meshes[i] = _mdc.meshes[i];
+            BlockDescriptions.descriptionsList[i] = _mdc.meshes[i];
             // TextureAtlasClass must name a type that Type.GetType can resolve and that derives
             // from TextureAtlas. Otherwise the activation or the cast throws and Init stops
             // partway, with bInitDone still false.
@@ -35,7 +35,7 @@ public class WorldStaticData {
             // Textures are loaded only when this is not a dedicated server, which has no
             // rendering.
             textureAtlas.LoadTextureAtlas(i, _mdc, !_bDediServer);
-            MeshDescription.meshes[i].Init(i, textureAtlas);
+            BlockDescriptions.descriptionsList[i].Init(i, textureAtlas);
         }
         LoadConfig("blocks");
 
@@ -43,18 +43,18 @@ public class WorldStaticData {
         LoadConfig("items");
         LoadConfig("entityclasses");
 
-        GroupsFromXml.CreateGroups(new cl0046(Helpers.md0040("Data/Config"), "groups"));
-        SoundsFromXml.CreateSounds(new cl0046(Helpers.md0040("Data/Config"), "sounds"));
+        GroupsFromXml.CreateGroups(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "groups"));
+        SoundsFromXml.CreateSounds(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "sounds"));
 
-        RecipesFromXml.LoadRecipies(new cl0046(Helpers.md0040("Data/Config"), "recipes"));
+        RecipesFromXml.LoadRecipies(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "recipes"));
         // Loot containers need their static state before the loot file is parsed.
         LootContainer.InitStatic();
 
-        LootFromXml.LoadLootContainers(new cl0046(Helpers.md0040("Data/Config"), "loot"));
+        LootFromXml.LoadLootContainers(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "loot"));
 
-        EntityGroupsFromXml.LoadEntityGroups(new cl0046(Helpers.md0040("Data/Config"), "entitygroups").fd0002);
-        cl0046 _xmlFile = new cl0046(Helpers.md0040("Data/Config"), "spawning");
-        EntitySpawnerClassesFromXml.LoadEntitySpawnerClasses(_xmlFile.fd0002);
+        EntityGroupsFromXml.LoadEntityGroups(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "entitygroups").xmlDoc);
+        XmlFile _xmlFile = new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "spawning");
+        EntitySpawnerClassesFromXml.LoadEntitySpawnerClasses(_xmlFile.xmlDoc);
         BiomeSpawningFromXml.Load(_xmlFile);
 
         // Runs after buffs and materials are loaded because smells are looked up in
@@ -69,13 +69,13 @@ public class WorldStaticData {
 
     private static void LoadConfig(string _name)
     {
-        LoadXmlFile(_name, new cl0046(Helpers.md0040("Data/Config"), _name));
+        LoadXmlFile(_name, new XmlFile(Helpers.PlatformDataFolder("Data/Config"), _name));
     }
 
     /// <summary>
     /// Dispatches on the config name. A name not listed here is silently ignored.
     /// </summary>
-    public static void LoadXmlFile(string _name, cl0046 _xmlFile)
+    public static void LoadXmlFile(string _name, XmlFile _xmlFile)
     {
         if (_name.Equals("materials"))
         {
@@ -85,7 +85,7 @@ public class WorldStaticData {
         }
         if (_name.Equals("blocks"))
         {
-            cl000c.md000c();
+            Block.InitializeBlocks();
             cl00b7.md0002(_xmlFile);
             return;
         }
@@ -102,7 +102,7 @@ public class WorldStaticData {
             ItemBase.InitStatic();
             ItemsFromXml.CreateItemsFromBlocks();
             ItemsFromXml.CreateItems(_xmlFile);
-            cl000c.md000d();
+            Block.ResolveAllSiblings();
             ItemBase.LateInitAll();
             return;
         }
@@ -136,7 +136,7 @@ public class WorldStaticData {
         {
             AIDirectorData.Cleanup();
             MultiBuffClass.CleanupClasses();
-            cl000c.md000e();
+            Block.ClearBlocks();
             return;
         }
         if (_name.Equals("items"))
@@ -162,12 +162,12 @@ public class WorldStaticData {
         EntityClass.Cleanup();
         EntityGroups.Cleanup();
         EntityFactory.Cleanup();
-        // Assumes Init has filled MeshDescription.meshes. Otherwise this loop throws on the array.
-        MeshDescription[] array = MeshDescription.meshes;
+        // Assumes Init has filled BlockDescriptions.descriptionsList. Otherwise this loop throws on the array.
+        MeshDescription[] array = BlockDescriptions.descriptionsList;
         for (int i = 0; i < array.Length; i++)
         {
             MeshDescription meshDescription = array[i];
-            meshDescription.fd001d.Cleanup();
+            meshDescription.textureAtlas.Cleanup();
         }
         MeshDescription.md0006();
         // Reset so a later Init without _bForce loads again.

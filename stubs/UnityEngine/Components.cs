@@ -212,6 +212,7 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
+		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 	}
 
 	public class SphereCollider : Collider

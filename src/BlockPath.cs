@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// The shape of a block: its bounds, which faces it covers and how its faces are drawn into the
+/// chunk meshes. The base is a solid unit cube; other shapes override.
+/// </summary>
+public class BlockPath
+{
+	/// <summary>
+	/// The light opacity of the shape, 0..15.
+	/// </summary>
+	public byte bxh = 15;
+
+	/// <summary>
+	/// The index of the mesh the faces go into.
+	/// </summary>
+	public int MeshIndex;
+
+	/// <summary>
+	/// Set when the shape fills its cell: entities stuck in it are pushed out.
+	/// </summary>
+	public bool bxc = true;
+
+	protected Block block;
+
+	public virtual void Init(Block _block)
+	{
+		block = _block;
+	}
+
+	/// <summary>
+	/// Air draws nothing.
+	/// </summary>
+	public virtual bool IsInvisible
+	{
+		get { return block.BlockId == 0; }
+	}
+
+	public virtual BoundingBox[] GetBounds(BlockValue _blockValue)
+	{
+		return new BoundingBox[] { new BoundingBox(0f, 0f, 0f, 1f, 1f, 1f) };
+	}
+
+	public virtual bool IsMovementBlocked(Vector3i _blockPos, BlockValue _blockValue, EntityBase _entity)
+	{
+		return !IsInvisible;
+	}
+
+	/// <summary>
+	/// The Block.BlockFaceDrawn_* bits of the faces the shape covers completely.
+	/// </summary>
+	public virtual int getFacesDrawnFullBitfield(BlockValue _blockValue)
+	{
+		return IsInvisible ? 0 : Block.BlockFaceDrawn_All;
+	}
+
+	/// <summary>
+	/// A face is drawn unless the block in front of it covers it, or both are the same liquid.
+	/// </summary>
+	public virtual bool isRenderFace(BlockValue _blockValue, BlockFace _face, BlockValue _adjBlockValue)
+	{
+		if (IsInvisible)
+		{
+			return false;
+		}
+		Block adj = Block.Blocks[_adjBlockValue.Type];
+		return adj.Material.IsLiquid ? adj != block : (adj.Shape.getFacesDrawnFullBitfield(_adjBlockValue) & (1 << (int)OppositeFace(_face))) == 0;
+	}
+
+	private static BlockFace OppositeFace(BlockFace _face)
+	{
+		return (BlockFace)((int)_face ^ 1);
+	}
+
+	/// <summary>
+	/// Adds the quad of one face, with its corner colours and the texture tile of the face.
+	/// </summary>
+	public virtual void renderFace(BlockValue _blockValue, Vector3 _drawPos, BlockFace _face, Vector3[] _vertices, Color[] _colors, ChunkMesh[] _meshes, bool _bIsLiquid)
+	{
+		_meshes[MeshIndex].AddQuad(_vertices, _colors, block.GetUvRect(MeshIndex, _face, _vertices, _blockValue));
+	}
+
+	public virtual bool isRenderTopDecorations()
+	{
+		return false;
+	}
+
+	public virtual void renderTopDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
+	{
+	}
+
+	public virtual bool isRenderInnerDecoration()
+	{
+		return false;
+	}
+
+	public virtual void renderInnerDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
+	{
+	}
+}

@@ -1,0 +1,93 @@
+/// <summary>
+/// Chunks of a flat world: read from the level's or the game's Region folder when saved there,
+/// else generated: stone, three layers of dirt and grass on top. Every chunk it gives is added
+/// to the world's chunk cache.
+/// </summary>
+public class ChunkProviderGenerateFlat : IChunkProvider
+{
+	public const int cGroundHeight = 64;
+
+	public RegionFileCache RegionFileCache;
+
+	private World world;
+
+	private DynamicPrefabDecorator prefabDecorator = new DynamicPrefabDecorator();
+
+	private int dim;
+
+	private string levelName;
+
+	private string gameName;
+
+	public ChunkProviderGenerateFlat(int _dim, string _levelName, string _gameName)
+	{
+		dim = _dim;
+		levelName = _levelName;
+		gameName = _gameName;
+	}
+
+	public void Init(World _world)
+	{
+		world = _world;
+		RegionFileCache = new RegionFileCache(GamePaths.GetPath("Data/Worlds") + "/" + levelName + "/Region", RegionFileCache.MakeSaveDirName(levelName, gameName), dim * dim + 1, true);
+	}
+
+	public Chunk GetChunk(int _x, int _z)
+	{
+		long key = WorldChunkCache.makeKey(_x, _z);
+		Chunk chunk = world.ChunkCache.GetChunkSync(key);
+		if (chunk != null)
+		{
+			return chunk;
+		}
+		chunk = RegionFileCache.GetChunk(key);
+		if (chunk == null)
+		{
+			chunk = Generate(_x, _z);
+		}
+		RegionFileCache.RemoveChunk(key);
+		world.ChunkCache.AddChunk(chunk);
+		return chunk;
+	}
+
+	private Chunk Generate(int _x, int _z)
+	{
+		Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
+		chunk.X = _x;
+		chunk.Z = _z;
+		BlockValue stone = ItemBase.GetItem("stone").ToBlockValue(), dirt = ItemBase.GetItem("dirt").ToBlockValue(), grass = ItemBase.GetItem("grass").ToBlockValue();
+		for (int x = 0; x < Chunk2.ChunkBlockXDim; x++)
+		{
+			for (int z = 0; z < Chunk2.ChunkBlockZDim; z++)
+			{
+				for (int y = 0; y < cGroundHeight; y++)
+				{
+					chunk.SetBlock(x, y, z, y == cGroundHeight - 1 ? grass : y >= cGroundHeight - 4 ? dirt : stone);
+				}
+			}
+		}
+		return chunk;
+	}
+
+	/// <summary>
+	/// Writes the changed chunks of the world and of the cache and waits until they are on disk.
+	/// </summary>
+	public void MakePersistent()
+	{
+		RegionFileCache.MakePersistent(world.ChunkCache, false);
+		RegionFileCache.WaitSaveDone();
+	}
+
+	/// <summary>
+	/// A flat world has no prefabs.
+	/// </summary>
+	public DynamicPrefabDecorator GetDynamicPrefabDecorator()
+	{
+		return prefabDecorator;
+	}
+
+	public void Cleanup()
+	{
+		RegionFileCache.Cleanup();
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// An entity spawner of spawning.xml: its name and properties.
+/// </summary>
+public class EntitySpawnerClass
+{
+	public static Dictionary<string, EntitySpawnerClass> list = new Dictionary<string, EntitySpawnerClass>();
+
+	public string name;
+
+	public DynamicProperties Properties = new DynamicProperties();
+
+	public static void Cleanup()
+	{
+		list.Clear();
+	}
+}

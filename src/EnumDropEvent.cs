@@ -1,0 +1,7 @@
+/// <summary>
+/// When a block drops items.
+/// </summary>
+public enum EnumDropEvent
+{
+	Destroy
+}

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Lives in the game scene "Scene1": loads the static data, opens the world of the save named by
+/// the prefs GameLevelName and GameName, loads its chunks and ticks it once a fixed update;
+/// saves on Shutdown and when the application quits.
+/// </summary>
+public class GameManager : MonoBehaviour, IGameManager
+{
+	public static bool bPhysicsActive = true;
+
+	public static bool bTickingActive = true;
+
+	public static bool bSavingActive = true;
+
+	public static bool IsDedicatedServer;
+
+	public World World;
+
+	public IChunkProvider ChunkProvider;
+
+	private WorldFileHeader worldHeader;
+
+	private string saveDirectory;
+
+	private HashSet<long> activeChunks = new HashSet<long>();
+
+	private bool bShutdown;
+
+	/// <summary>
+	/// Opens the save Data/Worlds/level/Saves/game: its main.ttw gives the bounds and the time,
+	/// and every chunk inside the bounds is loaded or generated.
+	/// </summary>
+	public void StartGame(string _levelName, string _gameName)
+	{
+		MeshDescriptionCollection meshes = gameObject.GetComponent<MeshDescriptionCollection>() ?? gameObject.AddComponent<MeshDescriptionCollection>();
+		WorldStaticData.Init(false, meshes, IsDedicatedServer);
+		saveDirectory = GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/Saves/" + _gameName;
+		worldHeader = new WorldFileHeader();
+		worldHeader.Load(saveDirectory + "/main.ttw");
+		World = new World(this, new WorldChunkCache(), null, false);
+		World.posWorldMin = worldHeader.posWorldMin;
+		World.posWorldMax = worldHeader.posWorldMax;
+		World.worldTime = worldHeader.worldTime;
+		ChunkProvider = new ChunkProviderGenerateFlat(worldHeader.posWorldMax.x - worldHeader.posWorldMin.x, _levelName, _gameName);
+		ChunkProvider.Init(World);
+		for (int x = World.posWorldMin.x; x <= World.posWorldMax.x; x++)
+		{
+			for (int z = World.posWorldMin.y; z <= World.posWorldMax.y; z++)
+			{
+				activeChunks.Add(ChunkProvider.GetChunk(x, z).Key);
+			}
+		}
+		Log.Out("Started game " + _gameName + " on world " + _levelName + ": " + activeChunks.Count + " chunks, time " + World.worldTime);
+	}
+
+	private void FixedUpdate()
+	{
+		if (World != null)
+		{
+			World.Tick(activeChunks, null);
+		}
+	}
+
+	public void SetBlock(Vector3i _pos, BlockValue _blockValue, bool _bNotify)
+	{
+		World.SetBlock(_pos, _blockValue, _bNotify);
+	}
+
+	/// <summary>
+	/// Writes main.ttw with the world's time and bounds, and the changed chunks.
+	/// </summary>
+	public void SaveWorld()
+	{
+		if (World == null || !bSavingActive)
+		{
+			return;
+		}
+		worldHeader.SetFrom(World, ChunkProvider);
+		worldHeader.Save(saveDirectory + "/main.ttw");
+		ChunkProvider.MakePersistent();
+		Log.Out("Saved world, time " + World.worldTime);
+	}
+
+	/// <summary>
+	/// Saves, stops the save thread and ends the program.
+	/// </summary>
+	public void Shutdown()
+	{
+		if (!bShutdown)
+		{
+			bShutdown = true;
+			SaveWorld();
+			if (ChunkProvider is ChunkProviderGenerateFlat)
+			{
+				((ChunkProviderGenerateFlat)ChunkProvider).Cleanup();
+			}
+			World = null;
+		}
+		Application.Quit();
+	}
+
+	private void OnApplicationQuit()
+	{
+		if (!bShutdown)
+		{
+			Shutdown();
+		}
+	}
+
+	/// <summary>
+	/// Shows the effect where it happens, for a short while; a dedicated server shows none.
+	/// </summary>
+	public void SpawnParticleEffect(ParticleEffect _pe, bool _bOnlyOnServer, int _entityIdThatCaused)
+	{
+		if (IsDedicatedServer)
+		{
+			return;
+		}
+		GameObject go = new GameObject(_pe.name);
+		go.transform.position = _pe.pos;
+		go.AddComponent<TemporaryObject>().life = 2f;
+	}
+
+	/// <summary>
+	/// The dropped item lies at the position until its lifetime is over.
+	/// </summary>
+	public void DropEntityItemServer(int _itemRawData, int _count, Vector3 _pos, Vector3 _velocity, float _lifetime, int _entityId)
+	{
+		GameObject go = new GameObject("Item_" + _itemRawData + "_" + _count);
+		go.tag = "Item";
+		go.transform.position = _pos;
+		go.AddComponent<TemporaryObject>().life = _lifetime;
+	}
+
+	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, bool _bLoop)
+	{
+	}
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// A number of one item.
+/// </summary>
+public class ItemStack
+{
+	public ItemValue itemValue;
+
+	public int count;
+
+	public ItemStack(ItemValue _itemValue, int _count)
+	{
+		itemValue = _itemValue;
+		count = _count;
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Xml;
+
+/// <summary>
+/// Reads blocks.xml: a block element with id and name for each block, and property elements:
+/// Class (the block class is "Block" + Class), Material, Texture, LightValue, Collide (false for
+/// blocks one walks through) and what the blocks read themselves, such as CanPickup and
+/// SiblingBlock.
+/// </summary>
+public class cl00b7
+{
+	public static void md0002(XmlFile _xmlFile)
+	{
+		foreach (XmlElement element in _xmlFile.xmlDoc.DocumentElement.SelectNodes("block"))
+		{
+			DynamicProperties properties = new DynamicProperties();
+			properties.Read(element);
+			string className = "Block" + (properties.Values.ContainsKey("Class") ? properties.Values["Class"] : string.Empty);
+			Block block = (Block)Activator.CreateInstance(Type.GetType(className));
+			block.BlockId = int.Parse(element.GetAttribute("id"));
+			block.Properties = properties;
+			block.SetName(element.GetAttribute("name"));
+			if (properties.Values.ContainsKey("Material"))
+			{
+				block.Material = BlockMaterial.materials[properties.Values["Material"]];
+			}
+			block.HasCollision = !properties.Values.ContainsKey("Collide") || properties.GetBool("Collide");
+			block.SetTextureId2(0, properties.GetInt("Texture"));
+			block.SetLightValue(properties.GetFloat("LightValue"));
+			block.Register();
+		}
+	}
+}
