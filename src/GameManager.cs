@@ -29,8 +29,9 @@ public class GameManager : MonoBehaviour, IGameManager
 	private bool bShutdown;
 
 	/// <summary>
-	/// Opens the save Data/Worlds/level/Saves/game: its main.ttw gives the bounds and the time,
-	/// and every chunk inside the bounds is loaded or generated.
+	/// Opens the save Data/Worlds/level/Saves/game: its main.ttw (or, while it has none, the
+	/// world's) gives the bounds and the time, and every chunk inside the bounds is loaded or
+	/// generated.
 	/// </summary>
 	public void StartGame(string _levelName, string _gameName)
 	{
@@ -38,7 +39,10 @@ public class GameManager : MonoBehaviour, IGameManager
 		WorldStaticData.Init(false, meshes, IsDedicatedServer);
 		saveDirectory = GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/Saves/" + _gameName;
 		worldHeader = new WorldFileHeader();
-		worldHeader.Load(saveDirectory + "/main.ttw");
+		if (!worldHeader.Load(saveDirectory + "/main.ttw"))
+		{
+			worldHeader.Load(GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/main.ttw");
+		}
 		World = new World(this, new WorldChunkCache(), null, false);
 		World.posWorldMin = worldHeader.posWorldMin;
 		World.posWorldMax = worldHeader.posWorldMax;

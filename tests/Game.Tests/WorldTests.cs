@@ -20,6 +20,12 @@ public class WorldTests : IDisposable
 
 	public void Dispose()
 	{
+		foreach (GameManager gm in UnityEngine.Object.FindObjectsOfType(typeof(GameManager)))
+		{
+			gm.Shutdown();
+			UnityEngine.Object.Destroy(gm.gameObject);
+		}
+		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
 		Application.dataFolder = oldData;
 		Directory.Delete(folder, true);
@@ -44,5 +50,86 @@ public class WorldTests : IDisposable
 		Assert.Equal(270, save.nextEntityID);
 		Assert.True(save.bSpawnBiomeEntities && !save.bSpawnPOIEntites && save.bSpawnDynamicEntites);
 		Assert.False(Directory.Exists(Worlds + "/Island/Saves/Mine/Region"));
+	}
+
+	private static GameManager StartGame(string _level, string _game)
+	{
+		GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+		gm.StartGame(_level, _game);
+		return gm;
+	}
+
+	[Fact]
+	public void FlatWorldIsWrittenAndReadBack()
+	{
+		WorldStaticData.Init(true, new GameObject("Meshes").AddComponent<MeshDescriptionCollection>(), true);
+		WorldHelpers.GenerateFlatWorld("Flat", 2);
+		WorldFileHeader header = new WorldFileHeader();
+		Assert.True(header.Load(Worlds + "/Flat/main.ttw"));
+		Assert.Equal(new Vector2i(-1, -1), header.posWorldMin);
+		Assert.Equal(9, Directory.GetFiles(RegionFileCache.MakeSaveDirName("Flat", "Default")).Length);
+		GameManager gm = StartGame("Flat", "Default");
+		Chunk chunk = gm.World.GetChunkFromWorldPos(new Vector3i(-1, 0, 20));
+		Assert.True(chunk.dnw);
+		Assert.Equal("grass", Block.Blocks[gm.World.GetBlock(-1, ChunkProviderGenerateFlat.cGroundHeight - 1, 20).Type].GetName());
+		Assert.Equal("stone", Block.Blocks[gm.World.GetBlock(-1, 0, 20).Type].GetName());
+		Assert.Equal(0, gm.World.GetBlock(-1, ChunkProviderGenerateFlat.cGroundHeight, 20).Type);
+	}
+
+	[Fact]
+	public void GameSceneTicksTheWorldTime()
+	{
+		GameManager gm = StartGame("Ticks", "Game");
+		ulong start = gm.World.worldTime;
+		for (int i = 0; i < 10; i++)
+		{
+			Engine.Frame();
+		}
+		Assert.Equal(start + 10, gm.World.worldTime);
+	}
+
+	[Fact]
+	public void ShutdownSavesAndTheNextStartResumesTheSave()
+	{
+		GameManager.IsDedicatedServer = true;
+		GameManager gm = StartGame("Server", "Game");
+		gm.World.worldTime = 1234;
+		gm.Shutdown();
+		Assert.True(Application.quitRequested);
+		Assert.Null(gm.World);
+		Assert.Equal(1234ul, StartGame("Server", "Game").World.worldTime);
+		GameManager.IsDedicatedServer = false;
+	}
+
+	[Fact]
+	public void ChangedBlockIsSavedAndLoadedBack()
+	{
+		GameManager gm = StartGame("Blocks", "Game");
+		BlockValue dirt = ItemBase.GetItem("dirt").ToBlockValue();
+		dirt.Rotation = 3;
+		gm.SetBlock(new Vector3i(5, 70, -3), dirt, true);
+		gm.Shutdown();
+		BlockValue read = StartGame("Blocks", "Game").World.GetBlock(5, 70, -3);
+		Assert.Equal(dirt.rawData, read.rawData);
+		Assert.Equal(3, read.Rotation);
+	}
+
+	[Fact]
+	public void ScheduledTickRemovesAPlantThatCannotGrowThere()
+	{
+		GameManager gm = StartGame("Plants", "Game");
+		int y = ChunkProviderGenerateFlat.cGroundHeight;
+		BlockValue berry = ItemBase.GetItem("blueberry").ToBlockValue();
+		gm.SetBlock(new Vector3i(2, y, 2), ItemBase.GetItem("stone").ToBlockValue(), true);
+		gm.SetBlock(new Vector3i(2, y + 1, 2), berry, true);
+		gm.World.TickScheduler.ScheduleTick(2, y + 1, 2, berry.Type, 5);
+		for (int i = 0; i < 4; i++)
+		{
+			gm.World.Tick(new System.Collections.Generic.HashSet<long>(), null);
+		}
+		Assert.Equal(berry.Type, gm.World.GetBlock(2, y + 1, 2).Type);
+		gm.World.Tick(new System.Collections.Generic.HashSet<long>(), null);
+		Assert.Equal(0, gm.World.GetBlock(2, y + 1, 2).Type);
+		Assert.NotNull(GameObject.Find("Item_" + berry.rawData + "_1"));
 	}
 }
