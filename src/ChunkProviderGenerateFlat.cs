@@ -1,7 +1,7 @@
 /// <summary>
 /// Chunks of a flat world: read from the level's or the game's Region folder when saved there,
 /// else generated: stone, three layers of dirt and grass on top. Every chunk it gives is added
-/// to the world's chunk cache.
+/// to the world's chunk cache, and its blocks' OnBlockAddedToChunk run.
 /// </summary>
 public class ChunkProviderGenerateFlat : IChunkProvider
 {
@@ -47,6 +47,16 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 		}
 		RegionFileCache.RemoveChunk(key);
 		world.ChunkCache.AddChunk(chunk);
+		// The blocks of the chunk hear that they are in the world now.
+		Vector3i pos = chunk.GetWorldPos();
+		for (int y = 0; y < Chunk2.ChunkBlockYDim; y++)
+		{
+			for (int i = 0; chunk.GetChunkBlockLayer(y) != null && i < Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim; i++)
+			{
+				BlockValue blockValue = chunk.GetChunkBlockLayer(y).GetBlock(i);
+				Block.Blocks[blockValue.Type].OnBlockAddedToChunk(world, chunk, pos.x + ChunkData.GetLocalX(i), y, pos.z + ChunkData.GetLocalZ(i), blockValue);
+			}
+		}
 		return chunk;
 	}
 

@@ -28,6 +28,8 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	private bool bShutdown;
 
+	private Dictionary<Vector3i, GameObject> blockParticleEffects = new Dictionary<Vector3i, GameObject>();
+
 	/// <summary>
 	/// Opens the save Data/Worlds/level/Saves/game: its main.ttw (or, while it has none, the
 	/// world's) gives the bounds and the time, and every chunk inside the bounds is loaded or
@@ -140,5 +142,30 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, bool _bLoop)
 	{
+	}
+
+	public bool HasBlockParticleEffect(Vector3i _blockPos)
+	{
+		return blockParticleEffects.ContainsKey(_blockPos);
+	}
+
+	/// <summary>
+	/// An effect that stays at the block, such as smoke, until the block removes it.
+	/// </summary>
+	public void SpawnBlockParticleEffect(Vector3i _blockPos, ParticleEffect _pe)
+	{
+		GameObject go = new GameObject(_pe.name);
+		go.transform.position = _pe.pos;
+		blockParticleEffects[_blockPos] = go;
+	}
+
+	public void RemoveBlockParticleEffect(Vector3i _blockPos)
+	{
+		GameObject go;
+		if (blockParticleEffects.TryGetValue(_blockPos, out go))
+		{
+			Object.Destroy(go);
+			blockParticleEffects.Remove(_blockPos);
+		}
 	}
 }

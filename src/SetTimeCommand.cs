@@ -38,7 +38,7 @@ public class SetTimeCommand : ConsoleCommand
 				num += 8000;
 			}
 		}
-		this.gameManager.World.aee = (ulong)num;
+		this.gameManager.World.worldTime = (ulong)num;
 		this.m_Console.Print("Set time to " + num);
 	}
 

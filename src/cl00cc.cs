@@ -192,38 +192,38 @@ public class cl00cc : cl00bb
         }
 
         GUILayout.Space(5f);
-        // One day is 24000 ticks; gameTime 30000 shows Day 2.
-        GUILayout.Label(new GUIContent("Day: " + ((int)gameManager.World.gameTime / 24000 + 1)), new GUILayoutOption[0]);
+        // One day is 24000 ticks; worldTime 30000 shows Day 2.
+        GUILayout.Label(new GUIContent("Day: " + ((int)gameManager.World.worldTime / 24000 + 1)), new GUILayoutOption[0]);
         int num = 0;
         if (Network.isServer)
         {
             // Server only. Moves to day 0–10 and keeps the time of day: 30000 moved to day 3 gives
             // 6000 + 72000 = 78000.
-            num = (int)GUILayout.HorizontalSlider((int)(gameManager.World.gameTime / 24000ul), 0f, 10f, new GUILayoutOption[]
+            num = (int)GUILayout.HorizontalSlider((int)(gameManager.World.worldTime / 24000ul), 0f, 10f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if (num != (int)(gameManager.World.gameTime / 24000ul))
+            if (num != (int)(gameManager.World.worldTime / 24000ul))
             {
-                gameManager.World.gameTime = gameManager.World.gameTime % 24000ul + (ulong)((long)num * 24000L);
+                gameManager.World.worldTime = gameManager.World.worldTime % 24000ul + (ulong)((long)num * 24000L);
             }
         }
 
         GUILayout.Space(5f);
         GUILayout.Label(new GUIContent("Ticks: " + cl004d.Instance.fd000a), new GUILayoutOption[0]);
-        GUILayout.Label(new GUIContent("Time: " + gameManager.World.gameTime), new GUILayoutOption[0]);
+        GUILayout.Label(new GUIContent("Time: " + gameManager.World.worldTime), new GUILayoutOption[0]);
         if (Network.isServer)
         {
             // Sets time within the day; num is 0 here unless the day slider ran this frame, which
             // it does whenever this one does, since both need the server.
-            float num2 = GUILayout.HorizontalSlider((int)(gameManager.World.gameTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
+            float num2 = GUILayout.HorizontalSlider((int)(gameManager.World.worldTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if (num2 != (gameManager.World.gameTime % 24000ul))
+            if (num2 != (gameManager.World.worldTime % 24000ul))
             {
-                // gameTime is rebuilt through float, so at large values it loses whole ticks.
-                gameManager.World.gameTime = (ulong)(num2 + ((float)num * 24000f));
+                // worldTime is rebuilt through float, so at large values it loses whole ticks.
+                gameManager.World.worldTime = (ulong)(num2 + ((float)num * 24000f));
             }
         }
 
