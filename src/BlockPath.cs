@@ -29,11 +29,12 @@ public class BlockPath
 	}
 
 	/// <summary>
-	/// Air draws nothing.
+	/// A block that is there but never drawn; the mesh builder skips it. Air is walked: it is
+	/// where the faces of the blocks around it are drawn.
 	/// </summary>
 	public virtual bool IsInvisible
 	{
-		get { return block.BlockId == 0; }
+		get { return false; }
 	}
 
 	public virtual BoundingBox[] GetBounds(BlockValue _blockValue)
@@ -43,7 +44,7 @@ public class BlockPath
 
 	public virtual bool IsMovementBlocked(Vector3i _blockPos, BlockValue _blockValue, EntityBase _entity)
 	{
-		return !IsInvisible;
+		return block.BlockId != 0;
 	}
 
 	/// <summary>
@@ -51,25 +52,16 @@ public class BlockPath
 	/// </summary>
 	public virtual int getFacesDrawnFullBitfield(BlockValue _blockValue)
 	{
-		return IsInvisible ? 0 : Block.BlockFaceDrawn_All;
+		return block.BlockId == 0 ? 0 : Block.BlockFaceDrawn_All;
 	}
 
 	/// <summary>
-	/// A face is drawn unless the block in front of it covers it, or both are the same liquid.
+	/// The face toward the block in front, which covers none of it: air has no faces, and a liquid
+	/// shows none toward the same liquid.
 	/// </summary>
 	public virtual bool isRenderFace(BlockValue _blockValue, BlockFace _face, BlockValue _adjBlockValue)
 	{
-		if (IsInvisible)
-		{
-			return false;
-		}
-		Block adj = Block.Blocks[_adjBlockValue.Type];
-		return adj.Material.IsLiquid ? adj != block : (adj.Shape.getFacesDrawnFullBitfield(_adjBlockValue) & (1 << (int)OppositeFace(_face))) == 0;
-	}
-
-	private static BlockFace OppositeFace(BlockFace _face)
-	{
-		return (BlockFace)((int)_face ^ 1);
+		return block.BlockId != 0 && !(block.Material.IsLiquid && _adjBlockValue.Type == block.BlockId);
 	}
 
 	/// <summary>
