@@ -132,4 +132,26 @@ public class WorldTests : IDisposable
 		Assert.Equal(0, gm.World.GetBlock(2, y + 1, 2).Type);
 		Assert.NotNull(GameObject.Find("Item_" + berry.rawData + "_1"));
 	}
+
+	[Fact]
+	public void SavingKeepsTheChunksTheWorldStillUses()
+	{
+		GameManager gm = StartGame("Kept", "Game");
+		BlockValue dirt = ItemBase.GetItem("dirt").ToBlockValue();
+		gm.SetBlock(new Vector3i(1, 70, 1), dirt, true);
+		gm.SaveWorld();
+		Assert.DoesNotContain(ChunkMemoryPools.PoolChunks.AllocSync(true), gm.World.ChunkCache.GetChunkArray());
+		Assert.Equal(dirt.Type, gm.World.GetBlock(1, 70, 1).Type);
+	}
+
+	[Fact]
+	public void ABrokenChunkFileIsDroppedAndTheChunkMadeAgain()
+	{
+		string region = RegionFileCache.MakeSaveDirName("Broken", "Game");
+		Directory.CreateDirectory(region);
+		File.WriteAllText(region + "/r.0.0.ttc", "not a chunk");
+		GameManager gm = StartGame("Broken", "Game");
+		Assert.Equal("grass", Block.Blocks[gm.World.GetBlock(3, ChunkProviderGenerateFlat.cGroundHeight - 1, 3).Type].GetName());
+		Assert.False(File.Exists(region + "/r.0.0.ttc"));
+	}
 }
