@@ -179,6 +179,13 @@ public class BaseWindow
     {
     }
 
+    /// <summary>
+    /// Called by the manager when the window closes.
+    /// </summary>
+    public virtual void OnClose()
+    {
+    }
+
     public virtual void OnUpdate()
     {
     }

@@ -160,29 +160,30 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
         windowManager.Add(EnumNGUIWindow.OptionsNetwork.ToString(), new GenericWindow(EnumNGUIWindow.OptionsNetwork));
         windowManager.Add(EnumNGUIWindow.OptionsPlayer.ToString(), new GenericWindow(EnumNGUIWindow.OptionsPlayer));
         windowManager.Add(EnumNGUIWindow.OptionsControls.ToString(), new GenericWindow(EnumNGUIWindow.OptionsControls));
-        windowManager.Add(BlankWindow.ID, new BlankWindow());
+        windowManager.Add(BlankWindow.WindowName, new BlankWindow());
 
         gameWindow = new GameWindow();
-        windowManager.Add(GameWindow.ID, gameWindow);
+        windowManager.Add(GameWindow.WindowName, gameWindow);
         serverWindow = new ServerWindow();
-        windowManager.Add(ServerWindow.ID, serverWindow);
+        windowManager.Add(ServerWindow.WindowName, serverWindow);
         optionsWindow = new OptionsWindow();
-        windowManager.Add(OptionsWindow.ID, optionsWindow);
+        windowManager.Add(OptionsWindow.WindowName, optionsWindow);
         menuWindow = new MenuWindow();
-        windowManager.Add(MenuWindow.ID, menuWindow);
+        windowManager.Add(MenuWindow.WindowName, menuWindow);
         windowMessageBox = new MessageBoxWindow(this);
-        windowManager.Add(MessageBoxWindow.ID, windowMessageBox);
-        windowManager.Add(StatusWindow.ID, new StatusWindow());
-        windowManager.Add(HudWindow.ID, new HudWindow());
+        windowManager.Add(MessageBoxWindow.WindowName, windowMessageBox);
+        windowManager.Add(StatusWindow.WindowName, new StatusWindow());
+        windowManager.Add(HudWindow.WindowName, new HudWindow());
+        windowManager.Add(PlayerNameWindow.WindowName, new PlayerNameWindow());
         loadingWindow = new LoadingWindow();
-        windowManager.Add(LoadingWindow.ID, loadingWindow);
+        windowManager.Add(LoadingWindow.WindowName, loadingWindow);
 
         windowManager.Add(EnumNGUIWindow.NewGame.ToString(), new GenericWindow(EnumNGUIWindow.NewGame));
         windowManager.Add(EnumNGUIWindow.ContinueGame.ToString(), new GenericWindow(EnumNGUIWindow.ContinueGame));
         windowManager.Add(EnumNGUIWindow.CreateWorld.ToString(), new GenericWindow(EnumNGUIWindow.CreateWorld));
         windowManager.Add(EnumNGUIWindow.ConnectToServer.ToString(), new GenericWindow(EnumNGUIWindow.ConnectToServer));
         windowManager.Add(EnumNGUIWindow.Account.ToString(), new GenericWindow(EnumNGUIWindow.Account));
-        windowManager.Add(SplashWindow.ID, new SplashWindow());
+        windowManager.Add(SplashWindow.WindowName, new SplashWindow());
 
         // Must come after all windows are registered, since it opens CheckingVersion, Account or
         // TitleMenu by name.
@@ -229,8 +230,8 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
             return;
 
         // Opens the loading window once the scene load begins, and reopens it if it was closed.
-        if (async != null && !windowManager.IsWindowOpen(LoadingWindow.ID))
-            windowManager.Open(LoadingWindow.ID, true);
+        if (async != null && !windowManager.IsWindowOpen(LoadingWindow.WindowName))
+            windowManager.Open(LoadingWindow.WindowName, true);
 
         if (async != null)
             loadingWindow.SetText(string.Format("Loading please wait: {0:F0}%", Mathf.Min(100f, async.progress * 118f)));
@@ -272,8 +273,8 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
         if (bIsDedicatedServer)
             return;
 
-        windowMessageBox.HeaderText = "Error:";
-        windowMessageBox.ContentText = "Could not connect to server: " + error;
+        windowMessageBox.Title = "Error:";
+        windowMessageBox.Message = "Could not connect to server: " + error;
         windowManager.Open(windowMessageBox, false);
     }
 

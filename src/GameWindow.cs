@@ -25,9 +25,9 @@ public class GameWindow : MasterServerWindow
 		bDrawBackground = !Application.isWebPlayer;
 	}
 
-	public override void OnGUI(bool _inputActive)
+	public override void DrawWindow(bool _inputActive)
 	{
-		base.OnGUI(_inputActive);
+		base.DrawWindow(_inputActive);
 
 		// In the web player no form is drawn. The first OnGUI call forces fixed settings, closes
 		// the window and starts a server for 32 connections on serverPort.
@@ -62,7 +62,7 @@ public class GameWindow : MasterServerWindow
 			if (int.TryParse(GUILayout.TextField(serverPort.ToString(), 7, GUILayout.Width(100f)), out port))
 				serverPort = port;
 			GUILayout.Space(20f);
-			dedicated = aiv(dedicated, " Dedicated");
+			dedicated = DrawLayoutToggle(dedicated, " Dedicated");
 			GUILayout.EndHorizontal();
 			GUILayout.Space(4f);
 			GUILayout.BeginHorizontal();
@@ -70,18 +70,18 @@ public class GameWindow : MasterServerWindow
 			GUILayout.Label("Public game:", GUILayout.Width(120f));
 			// The box shows unchecked until a master server IP is known. Until then a click is
 			// ignored and bPublicGame keeps its stored value.
-			bool show = aiv(bPublicGame && masterServerIp != null,  masterServerIp == null ? "  (searching for master server IP...)" : "  (master server IP found)", GUILayout.MaxWidth(220f));
+			bool show = DrawLayoutToggle(bPublicGame && masterServerIp != null,  masterServerIp == null ? "  (searching for master server IP...)" : "  (master server IP found)", GUILayout.MaxWidth(220f));
 			if (masterServerIp != null)
 				bPublicGame = show;
 
 			// The test button is usable only for a public game.
 			GUI.enabled = bPublicGame;
-			if (ait("Test connection"))
+			if (DrawLayoutButton("Test connection"))
 			{
-				((MessageBoxWindow)WindowManager.GetWindow(MessageBoxWindow.C42AA)).ajg = "Information";
-				((MessageBoxWindow)WindowManager.GetWindow(MessageBoxWindow.C42AA)).ajf = "Test connection is not implemented yet!";
+				((MessageBoxWindow)WindowManager.GetWindow(MessageBoxWindow.WindowName)).Title = "Information";
+				((MessageBoxWindow)WindowManager.GetWindow(MessageBoxWindow.WindowName)).Message = "Test connection is not implemented yet!";
 				WindowManager.Close(this);
-				WindowManager.Open(MessageBoxWindow.C42AA, true);
+				WindowManager.Open(MessageBoxWindow.WindowName, true);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.Space(15f);
@@ -103,7 +103,7 @@ public class GameWindow : MasterServerWindow
 			
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(20f);
-			spawnZombies = aiv(spawnZombies, " Spawn zombies", GUILayout.Width(160f));
+			spawnZombies = DrawLayoutToggle(spawnZombies, " Spawn zombies", GUILayout.Width(160f));
 			GUILayout.EndHorizontal();
 			GUILayout.Space(4f);
 			
@@ -112,8 +112,8 @@ public class GameWindow : MasterServerWindow
 			// Create is enabled only when all three hold: the name isn't "Default",
 			// Data/Worlds/<world>/Saves/<name>/main.ttw doesn't exist yet, and
 			// Data/Worlds/<world>/main.ttw does.
-			GUI.enabled = !gameName.Equals("Default") && !File.Exists(GamePaths.mk("Data/Worlds") + "/" + worldDirList.Entry + "/Saves/" + gameName + "/main.ttw") && File.Exists(GamePaths.mk("Data/Worlds") + "/" + worldDirList.Entry + "/main.ttw");
-			if (ait("Create New Game"))
+			GUI.enabled = !gameName.Equals("Default") && !File.Exists(GamePaths.GetPath("Data/Worlds") + "/" + worldDirList.Entry + "/Saves/" + gameName + "/main.ttw") && File.Exists(GamePaths.GetPath("Data/Worlds") + "/" + worldDirList.Entry + "/main.ttw");
+			if (DrawLayoutButton("Create New Game"))
 			{
 				levelName = worldDirList.Entry;
 				// The save is prepared before the window closes and the server starts, so
@@ -137,7 +137,7 @@ public class GameWindow : MasterServerWindow
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(20f);
-			if (ait("Continue saved game"))
+			if (DrawLayoutButton("Continue saved game"))
 			{
 				// Level and game name come from the saved-game list so that Close stores the
 				// chosen save.
@@ -154,7 +154,7 @@ public class GameWindow : MasterServerWindow
 
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		if (ait("Back"))
+		if (DrawLayoutButton("Back"))
 		{
 			WindowManager.Close(this);
 			WindowManager.Open(EnumNGUIWindow.TitleMenu.ToString());
@@ -167,9 +167,9 @@ public class GameWindow : MasterServerWindow
 		gameMode = (EnumGameMode)gameModeList.SelectedItemIndex;
 	}
 
-	public override void Open()
+	public override void OnOpen()
 	{
-		base.Open();
+		base.OnOpen();
 		
 		gameName = GamePrefs.GetString(GamePrefsEnum.GameName);
 		
@@ -207,19 +207,19 @@ public class GameWindow : MasterServerWindow
 
 		// The lists are rebuilt on every Open so they show the current world folders, with the
 		// selection restored from the stored names.
-		worldDirList = new GUICompWorldDirList(GamePaths.mk("Data/Worlds"), new Rect(0f, 0f, 200f, 90f));
+		worldDirList = new GUICompWorldDirList(GamePaths.GetPath("Data/Worlds"), new Rect(0f, 0f, 200f, 90f));
 		worldDirList.SelectEntry(levelName);
 		
-		savedGameList = new GUICompSavedGameList(GamePaths.mk("Data/Worlds"), new Rect(0f, 0f, 200f, 90f));
+		savedGameList = new GUICompSavedGameList(GamePaths.GetPath("Data/Worlds"), new Rect(0f, 0f, 200f, 90f));
 		savedGameList.SelectEntry(levelName, gameName);
 		gameModeList = new GUICompList(new Rect(0f, 0f, 200f, 60f), new string[] { "Deathmatch", "Capture The Block", "Zombie Hunt" });
 		// Undef falls back to Deathmatch as the preselected mode.
 		gameModeList.SelectedItemIndex = (gameMode != EnumGameMode.Undef ? (int)gameMode : (int)EnumGameMode.Deathmatch);
 	}
 	
-	public override void Close()
+	public override void OnClose()
 	{
-		base.Close();
+		base.OnClose();
 
 		// connectionMode changes only when a start button is pressed. Leaving with Back stores
 		// whatever value it already had.

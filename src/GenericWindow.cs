@@ -11,12 +11,12 @@ public class GenericWindow : BaseWindow
 		nguiEnum = _nguiEnum;
 	}
 
-	public override void Open()
+	public override void OnOpen()
 	{
 		NGUIWindowManager.Instance.Open(nguiEnum);
 	}
 
-	public override void Close()
+	public override void OnClose()
 	{
 		NGUIWindowManager.Instance.Close(nguiEnum);
 	}

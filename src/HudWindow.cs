@@ -13,7 +13,7 @@ public class HudWindow : TextFileWindow
 
 	protected override void onGUIOtherButton()
 	{
-		if (ait("Visit forum on website (enable popups)"))
+		if (DrawLayoutButton("Visit forum on website (enable popups)"))
 			Application.ExternalEval("window.open('" + Constants.cURLPrefix + "/forum/viewforum.php?f=8','_blank')");
 	}
 
@@ -21,7 +21,7 @@ public class HudWindow : TextFileWindow
 	{
 		// Without a stored player name, name entry comes before the title menu.
 		if (!PlayerPrefs.HasKey("player.name"))
-			WindowManager.Open(PlayerNameWindow.C42AA, false);
+			WindowManager.Open(PlayerNameWindow.WindowName, false);
 		else
 			WindowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), false);
 	}

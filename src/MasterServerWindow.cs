@@ -7,13 +7,13 @@ public class MasterServerWindow : BaseWindow
 {
     public MasterServerWindow( int _w, int _h ) : base(_w, _h, true) {}
 
-    public override void OnGUI( bool _inputActive )
+    public override void DrawWindow( bool _inputActive )
     {
-        base.OnGUI(_inputActive);
+        base.DrawWindow(_inputActive);
         // The request is started on the first draw and polled on later draws.
         if(this.masterServerRequest == null)
         {
-            this.masterServerRequest = new WWW("http://www.masterserver.example/server/masterserver.txt");
+            this.masterServerRequest = new WWW(Constants.cURLPrefix + "/server/masterserver.txt");
         }
         // Parsed only once: after the first success masterServerIp is non-null and the block is
         // skipped.

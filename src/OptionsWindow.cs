@@ -75,8 +75,8 @@ public class OptionsWindow : BaseWindow
 		GUILayout.Space(20f);
 		// Start is disabled only when a flat level is to be created and Data/Worlds already holds
 		// a folder with that name.
-		GUI.enabled = !(createMode == EnumCreateMode.CreateFlat && Directory.Exists(GamePaths.mk("Data/Worlds") + "/" + newLevelName));
-		if (ait("Start"))
+		GUI.enabled = !(createMode == EnumCreateMode.CreateFlat && Directory.Exists(GamePaths.GetPath("Data/Worlds") + "/" + newLevelName));
+		if (DrawLayoutButton("Start"))
 		{
 			// levelName is set here and read by Close. For CreateFlat it names the world that
 			// Close generates.
@@ -94,7 +94,7 @@ public class OptionsWindow : BaseWindow
 		GUI.enabled = true;
 		GUILayout.Space(10f);
 
-		if (ait("Back"))
+		if (DrawLayoutButton("Back"))
 		{
 			WindowManager.Close(this);
 			WindowManager.Open(EnumNGUIWindow.TitleMenu.ToString());
@@ -104,7 +104,7 @@ public class OptionsWindow : BaseWindow
 		GUILayout.EndVertical();
 	}
 
-	public override void Open()
+	public override void OnOpen()
 	{
 		levelName = GamePrefs.GetString(GamePrefsEnum.GameLevelName);
 
@@ -119,18 +119,18 @@ public class OptionsWindow : BaseWindow
 		
 		// Every Open resets the mode to edit existing.
 		createMode = EnumCreateMode.EditExisting;
-		worldDirList = new GUICompWorldDirList(GamePaths.mk("Data/Worlds"), new Rect(180f, 12f, 300f, 200f));
+		worldDirList = new GUICompWorldDirList(GamePaths.GetPath("Data/Worlds"), new Rect(180f, 12f, 300f, 200f));
 		worldDirList.SelectEntry(levelName);
-		heightmapList = new GUICompFileList("_dtm.png", null, GamePaths.mk("Data/Config"), new Rect(180f, 12f, 300f, 100f));
+		heightmapList = new GUICompFileList("_dtm.png", null, GamePaths.GetPath("Data/Config"), new Rect(180f, 12f, 300f, 100f));
 		heightmapList.SelectEntry(levelName);
 	}
 
-	public override void Close()
+	public override void OnClose()
 	{
 		if (createMode == EnumCreateMode.CreateFlat)
 			WorldHelpers.GenerateFlatWorld(levelName, int.Parse(levelSize));
-		// This window always stores SinglePlayer as the connection mode.
-		GamePrefs.Set(GamePrefsEnum.GameConnectionMode, (int)EnumConnectionMode.SinglePlayer);
+		// This window always stores the edit mode as the connection mode.
+		GamePrefs.Set(GamePrefsEnum.GameConnectionMode, (int)EnumConnectionMode.Server_EditMode);
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, levelName);
 		PlayerPrefs.SetString("level.seed", seed);
 		PlayerPrefs.SetString("level.create.name", newLevelName);

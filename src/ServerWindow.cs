@@ -3,7 +3,7 @@ using UnityEngine;
 public class ServerWindow : MasterServerWindow
 {
 	public static string WindowName = "GUIWindowMPClient";
-	string remoteIp = "192.168.1.102";
+	string remoteIp = GamePrefs.GetString(GamePrefsEnum.GameConnectToServerIP);
 	int remotePort = Constants.cDefaultPort;
 	bool useHostList = true, hostListRequested;
 	GUICompList hostList;
@@ -11,9 +11,9 @@ public class ServerWindow : MasterServerWindow
 
 	public ServerWindow() : base(560, 250) { }
 
-	public override void OnGUI(bool _inputActive)
+	public override void DrawWindow(bool _inputActive)
 	{
-		base.OnGUI(_inputActive);
+		base.DrawWindow(_inputActive);
 
 		// hostListRequested limits the request to once per open. RefreshHostList leaves it false
 		// while no master server IP exists, so the request is retried every frame until one does.
@@ -47,13 +47,13 @@ public class ServerWindow : MasterServerWindow
 		GUILayout.Space(10f);
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(20f);
-			useHostList = aiv(useHostList, " Hosts: ");
+			useHostList = DrawLayoutToggle(useHostList, " Hosts: ");
 			GUI.enabled = useHostList;
 			hostList.OnGUILayout();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(85f);
-			if (ait("Update Host list"))
+			if (DrawLayoutButton("Update Host list"))
 			{
 				hostList.Clear();
 				RefreshHostList();
@@ -66,7 +66,7 @@ public class ServerWindow : MasterServerWindow
 			GUILayout.Space(20f);
 			// Direct connect is the inverse of useHostList, so the two checkboxes act as one
 			// choice.
-			useHostList = !aiv(!useHostList, " Direct connect:");
+			useHostList = !DrawLayoutToggle(!useHostList, " Direct connect:");
 			GUI.enabled = !useHostList;
 			remoteIp = GUILayout.TextField(remoteIp, 15, GUILayout.Width(144f));
 			GUILayout.Space(10f);
@@ -82,7 +82,7 @@ public class ServerWindow : MasterServerWindow
 			GUILayout.Space(20f);
 			// Connect needs either some IP text or a selected host.
 			GUI.enabled = !useHostList ? remoteIp.Length > 0 : hostList.SelectedItemIndex != -1;
-			if (ait("Connect"))
+			if (DrawLayoutButton("Connect"))
 			{
 				if (useHostList && hostList.SelectedItemIndex != -1)
 				{
@@ -97,7 +97,7 @@ public class ServerWindow : MasterServerWindow
 			GUI.enabled = true;
 			GUILayout.Space(10f);
 
-			if (ait("Back"))
+			if (DrawLayoutButton("Back"))
 			{
 				WindowManager.Close(this);
 				WindowManager.Open(EnumNGUIWindow.TitleMenu.ToString());
@@ -120,7 +120,7 @@ public class ServerWindow : MasterServerWindow
 		hostListRequested = true;
 	}
 
-	public override void Open()
+	public override void OnOpen()
 	{
 		if (PlayerPrefs.HasKey("remote.ip"))
 			remoteIp = PlayerPrefs.GetString("remote.ip");
@@ -136,7 +136,7 @@ public class ServerWindow : MasterServerWindow
 			RefreshHostList();
 	}
 
-	public override void Close()
+	public override void OnClose()
 	{
 		PlayerPrefs.SetString("remote.ip", remoteIp);
 		PlayerPrefs.SetInt("remote.port", remotePort);

@@ -1,4 +1,3 @@
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 
 
@@ -28,9 +27,9 @@ public abstract class TextFileWindow : BaseWindow
         loadTextFile();
     }
 
-    public override void OnGUI( bool _inputActive )
+    public override void DrawWindow( bool _inputActive )
     {
-        base.OnGUI(_inputActive);
+        base.DrawWindow(_inputActive);
         GUI.skin.textArea.wordWrap = false;
         GUI.skin.textArea.fontSize = 10;
         GUILayout.Space(20f);
@@ -52,7 +51,7 @@ public abstract class TextFileWindow : BaseWindow
         GUILayout.Space(10f);
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         GUILayout.Space(20f);
-        if (this.ait("Ok"))
+        if (this.DrawLayoutButton("Ok"))
         {
             // The window is closed before the subclass callback runs, so onOkClicked may open
             // another window.
