@@ -79,7 +79,7 @@ public class OptionsWindow : BaseWindow
 		if (DrawLayoutButton("Start"))
 		{
 			// levelName is set here and read by Close. For CreateFlat it names the world that
-			// Close generates.
+			// is generated here, so that Back never generates one.
 			if (createMode == EnumCreateMode.EditExisting)
 				levelName = worldDirList.Entry;
 			else if (createMode == EnumCreateMode.CreateFlat)
@@ -87,6 +87,8 @@ public class OptionsWindow : BaseWindow
 			else
 				levelName = heightmapList.Entry;
 
+			if (createMode == EnumCreateMode.CreateFlat)
+				WorldHelpers.GenerateFlatWorld(levelName, int.Parse(levelSize));
 			WindowManager.Close(this);
 			// The port comes from the stored preferences and can't be edited in this window.
 			Network.InitializeServer(32, serverPort, false);
@@ -127,8 +129,6 @@ public class OptionsWindow : BaseWindow
 
 	public override void OnClose()
 	{
-		if (createMode == EnumCreateMode.CreateFlat)
-			WorldHelpers.GenerateFlatWorld(levelName, int.Parse(levelSize));
 		// This window always stores the edit mode as the connection mode.
 		GamePrefs.Set(GamePrefsEnum.GameConnectionMode, (int)EnumConnectionMode.Server_EditMode);
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, levelName);

@@ -165,7 +165,7 @@ namespace UnityEngine
 		public static bool HasKey(string _key) { return Prefs.ContainsKey(_key); }
 		public static void SetInt(string _key, int _v) { Prefs[_key] = _v.ToString(); }
 		public static void SetFloat(string _key, float _v) { Prefs[_key] = _v.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-		public static void SetString(string _key, string _v) { Prefs[_key] = _v; }
+		public static void SetString(string _key, string _v) { Prefs[_key] = _v ?? string.Empty; }
 		public static int GetInt(string _key, int _default = 0) { int v; return HasKey(_key) && int.TryParse(Prefs[_key], out v) ? v : _default; }
 		public static float GetFloat(string _key, float _default = 0f) { float v; return HasKey(_key) && float.TryParse(Prefs[_key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : _default; }
 		public static string GetString(string _key, string _default = "") { return HasKey(_key) ? Prefs[_key] : _default; }

@@ -516,9 +516,18 @@ namespace UnityEngine
 			scenes[_name]();
 		}
 
-		/// <summary>One frame: the level load asked for, Start, FixedUpdate, Update, coroutines, LateUpdate and OnGUI.</summary>
+		/// <summary>One frame: the level load asked for in the last frame, the posted actions, Start, FixedUpdate, Update, coroutines, LateUpdate and OnGUI.</summary>
 		public static void Frame()
 		{
+			if (pendingLevel != null)
+			{
+				string level = pendingLevel;
+				AsyncOperation op = pendingOperation;
+				pendingLevel = null;
+				LoadLevel(level);
+				op.progress = 1f;
+				op.isDone = true;
+			}
 			List<Action> actions;
 			lock (posted)
 			{
@@ -528,15 +537,6 @@ namespace UnityEngine
 			foreach (Action a in actions)
 			{
 				a();
-			}
-			if (pendingLevel != null)
-			{
-				string level = pendingLevel;
-				AsyncOperation op = pendingOperation;
-				pendingLevel = null;
-				LoadLevel(level);
-				op.progress = 1f;
-				op.isDone = true;
 			}
 			Time.Advance();
 			List<MonoBehaviour> all = Behaviours();
