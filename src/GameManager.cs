@@ -18,6 +18,8 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public World World;
 
+	public GUIWindowManager windowManager;
+
 	public IChunkProvider ChunkProvider;
 
 	private WorldFileHeader worldHeader;
@@ -29,6 +31,16 @@ public class GameManager : MonoBehaviour, IGameManager
 	private bool bShutdown;
 
 	private Dictionary<Vector3i, GameObject> blockParticleEffects = new Dictionary<Vector3i, GameObject>();
+
+	/// <summary>
+	/// Starts the game the prefs name: GameLevelName is the world, GameName the save.
+	/// </summary>
+	private void Awake()
+	{
+		windowManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
+		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
+		StartGame(GamePrefs.GetString(GamePrefsEnum.GameLevelName), GamePrefs.GetString(GamePrefsEnum.GameName));
+	}
 
 	/// <summary>
 	/// Opens the save Data/Worlds/level/Saves/game: its main.ttw (or, while it has none, the

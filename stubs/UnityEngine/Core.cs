@@ -8,12 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	/// <summary>The IsEmpty extension of Unity's scripting runtime, for strings and other sequences.</summary>
-	public static class EnumerableExtensions
-	{
-		public static bool IsEmpty<T>(this IEnumerable<T> _e) { return !_e.Any(); }
-	}
-
 	public enum LogType
 	{
 		Error,

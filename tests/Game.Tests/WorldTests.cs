@@ -54,9 +54,9 @@ public class WorldTests : IDisposable
 
 	private static GameManager StartGame(string _level, string _game)
 	{
-		GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
-		gm.StartGame(_level, _game);
-		return gm;
+		GamePrefs.Set(GamePrefsEnum.GameLevelName, _level);
+		GamePrefs.Set(GamePrefsEnum.GameName, _game);
+		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 
 	[Fact]
@@ -91,14 +91,15 @@ public class WorldTests : IDisposable
 	[Fact]
 	public void ShutdownSavesAndTheNextStartResumesTheSave()
 	{
-		GameManager.IsDedicatedServer = true;
+		GamePrefs.Set(GamePrefsEnum.GameDedicatedServer, true);
 		GameManager gm = StartGame("Server", "Game");
+		Assert.True(GameManager.IsDedicatedServer);
 		gm.World.worldTime = 1234;
 		gm.Shutdown();
 		Assert.True(Application.quitRequested);
 		Assert.Null(gm.World);
 		Assert.Equal(1234ul, StartGame("Server", "Game").World.worldTime);
-		GameManager.IsDedicatedServer = false;
+		GamePrefs.Set(GamePrefsEnum.GameDedicatedServer, false);
 	}
 
 	[Fact]
