@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Chunks of a flat world: read from the level's or the game's Region folder when saved there,
 /// else generated: stone, three layers of dirt and grass on top. Every chunk it gives is added
@@ -29,6 +31,12 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 	public void Init(World _world)
 	{
 		world = _world;
+		// The blocks it builds with come from the static data, which the menu has not loaded yet
+		// when it makes a flat world.
+		if (Block.Blocks == null)
+		{
+			WorldStaticData.Init(false, new GameObject("MeshDescriptionCollection").AddComponent<MeshDescriptionCollection>(), GameManager.IsDedicatedServer);
+		}
 		RegionFileCache = new RegionFileCache(GamePaths.GetPath("Data/Worlds") + "/" + levelName + "/Region", RegionFileCache.MakeSaveDirName(levelName, gameName), dim * dim + 1, true);
 	}
 

@@ -62,7 +62,7 @@ public class WorldTests : IDisposable
 	[Fact]
 	public void FlatWorldIsWrittenAndReadBack()
 	{
-		WorldStaticData.Init(true, new GameObject("Meshes").AddComponent<MeshDescriptionCollection>(), true);
+		WorldStaticData.Cleanup();
 		WorldHelpers.GenerateFlatWorld("Flat", 2);
 		WorldFileHeader header = new WorldFileHeader();
 		Assert.True(header.Load(Worlds + "/Flat/main.ttw"));
