@@ -7,9 +7,10 @@ using UnityEngine;
 public class BlockPath
 {
 	/// <summary>
-	/// The light opacity of the shape, 0..15.
+	/// The light opacity the shape adds, 0..15; a block is as opaque as the larger of this and
+	/// its material's.
 	/// </summary>
-	public byte bxh = 15;
+	public byte bxh;
 
 	/// <summary>
 	/// The index of the mesh the faces go into.
