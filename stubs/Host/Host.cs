@@ -1,0 +1,166 @@
+// Stand-in for the Unity player that runs the game: the program's start. It points the engine at the
+// game's data (src/), builds the objects each scene's scripts look up, loads the menu scene, runs
+// about 50 frames a second and takes one command a line on stdin:
+//   screen | click <caption> | type <n> <text> | key <KeyCode> | open <window name> | frames <n> | quit
+// It prints the screen after each command, and ends on quit, at the end of input or when the game
+// quits.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+public static class Host
+{
+	public static int Main(string[] _args)
+	{
+		Application.dataFolder = FindDataFolder();
+		RegisterScenes();
+		Engine.LoadLevel("Menu");
+		Engine.Frame();
+		BlockingCollection<string> commands = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				commands.Add(line);
+			}
+			commands.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+		while (!Application.quitRequested)
+		{
+			string command;
+			if (commands.TryTake(out command))
+			{
+				Run(command);
+			}
+			else if (commands.IsCompleted)
+			{
+				Application.Quit();
+			}
+			else
+			{
+				Engine.Frame();
+				Thread.Sleep(20);
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>The folder src/ of the repository, found from the program's folder or the working folder.</summary>
+	public static string FindDataFolder()
+	{
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				if (File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj")))
+				{
+					return Path.Combine(dir.FullName, "src");
+				}
+			}
+		}
+		return Directory.GetCurrentDirectory();
+	}
+
+	public static void RegisterScenes()
+	{
+		Engine.RegisterScene("Menu", BuildMenuScene);
+		Engine.RegisterScene("Scene1", BuildScene1);
+	}
+
+	/// <summary>The menu scene: the window managers, the NGUI background and labels, and ConnectionHandler.</summary>
+	public static void BuildMenuScene()
+	{
+		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
+		BuildNGUIWindows();
+		new GameObject("BackgroundImage", typeof(UIPanel), typeof(NGuiPanelFade));
+		new GameObject("lblCopyright", typeof(UILabel));
+		new GameObject("lblVersion", typeof(UILabel));
+		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
+	}
+
+	/// <summary>The game scene.</summary>
+	public static void BuildScene1()
+	{
+	}
+
+	/// <summary>NGUIWindowManager with a closed, blank placeholder for each NGUI window.</summary>
+	public static void BuildNGUIWindows()
+	{
+		GameObject manager = new GameObject("NGUIWindowManager", typeof(NGUIWindowManager));
+		foreach (EnumNGUIWindow window in Enum.GetValues(typeof(EnumNGUIWindow)))
+		{
+			GameObject placeholder = new GameObject(window.ToString());
+			placeholder.transform.parent = manager.transform;
+			placeholder.SetActive(false);
+		}
+	}
+
+	private static void Run(string _command)
+	{
+		string[] parts = _command.Trim().Split(new[] { ' ' }, 2);
+		string rest = parts.Length > 1 ? parts[1] : string.Empty;
+		int frames = 5;
+		switch (parts[0])
+		{
+			case "click":
+				GUI.Click(rest);
+				break;
+			case "type":
+				string[] field = rest.Split(new[] { ' ' }, 2);
+				GUI.Type(int.Parse(field[0]), field.Length > 1 ? field[1] : string.Empty);
+				break;
+			case "key":
+				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+				break;
+			case "open":
+				GUIWindowManager windows = UnityEngine.Object.FindObjectOfType<GUIWindowManager>();
+				if (windows == null || windows.GetWindow(rest) == null)
+				{
+					Console.WriteLine("no window " + rest);
+					return;
+				}
+				windows.Open(rest, false);
+				break;
+			case "frames":
+				frames = int.Parse(rest);
+				break;
+			case "quit":
+				Application.Quit();
+				return;
+			case "screen":
+				frames = 0;
+				break;
+			default:
+				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode>, open <window name>, frames <n>, quit");
+				return;
+		}
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Frame();
+		}
+		PrintScreen();
+	}
+
+	private static void PrintScreen()
+	{
+		Console.WriteLine("== " + Application.loadedLevelName + " ==");
+		NGUIWindowManager ngui = UnityEngine.Object.FindObjectOfType<NGUIWindowManager>();
+		if (ngui != null)
+		{
+			foreach (Transform window in ngui.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf))
+			{
+				Console.WriteLine("[ngui window] " + window.gameObject.name);
+			}
+		}
+		foreach (GUIControl control in GUI.LastPass)
+		{
+			Console.WriteLine(control);
+		}
+	}
+}
