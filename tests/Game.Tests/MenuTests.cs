@@ -196,16 +196,17 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void OptionsWindowEditsTheChosenLevelAndStartsTheServer()
+	public void OptionsWindowCreatesAFlatLevelAndStartsTheServer()
 	{
-		Directory.CreateDirectory(Path.Combine(folder, "Data/Worlds/Level 1"));
-		Directory.CreateDirectory(Path.Combine(folder, "Data/Worlds/Level 2"));
 		StartMenu();
 		Open(OptionsWindow.WindowName);
-		Click("Level 2");
+		Click(" Create flat level");
+		Type(2, "Flat");
+		Type(3, "2");
 		Click("Start");
 		Engine.Frame();
-		Assert.Equal("Level 2", GamePrefs.GetString(GamePrefsEnum.GameLevelName));
+		Assert.True(File.Exists(Path.Combine(folder, "Data/Worlds/Flat/main.ttw")));
+		Assert.Equal("Flat", GamePrefs.GetString(GamePrefsEnum.GameLevelName));
 		Assert.Equal((int)EnumConnectionMode.Server_EditMode, GamePrefs.GetInt(GamePrefsEnum.GameConnectionMode));
 		Assert.Equal("Scene1", Application.loadedLevelName);
 	}
