@@ -261,7 +261,9 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
         // process ends.
         GamePrefs.Instance.Save();
         async = Application.LoadLevelAsync("Scene1");
-        ((NGuiPanelFade)background.GetComponent(typeof(NGuiPanelFade))).StartFadeOut();        
+        // A dedicated server has no background to fade (Awake returned before finding it).
+        if (!bIsDedicatedServer)
+            ((NGuiPanelFade)background.GetComponent(typeof(NGuiPanelFade))).StartFadeOut();        
     }
 
     /// <summary>
