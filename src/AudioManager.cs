@@ -9,6 +9,8 @@ public class AudioManager
 {
     public static AudioSource currentLocalAudioSource = null;
 
+    public static bool DebugOutput;
+
     private int numNewClips = 0;
     private Dictionary<EnumAudioClip, bool> playAsOneShotBoolCache = new Dictionary<EnumAudioClip, bool>();
     private Dictionary<EnumAudioClip, AudioClip[]> clips = new Dictionary<EnumAudioClip, AudioClip[]>();

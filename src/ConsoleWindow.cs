@@ -65,9 +65,9 @@ public class ConsoleWindow : BaseWindow
 		{
 			return;
 		}
-		if (!this.aio.IsWindowOpen(ConsoleWindow.WindowName))
+		if (!this.WindowManager.IsWindowOpen(ConsoleWindow.WindowName))
 		{
-			this.aio.Open(this, true);
+			this.WindowManager.Open(this, true);
 		}
 	}
 
@@ -130,7 +130,7 @@ public class ConsoleWindow : BaseWindow
 		}
 		if (GUI.Button(new Rect((float)(num + num3 - 50), (float)num4, 50f, 23f), "Close"))
 		{
-			this.ail = false;
+			this.IsActive = false;
 		}
 		else
 		{
@@ -138,7 +138,7 @@ public class ConsoleWindow : BaseWindow
 			{
 				if (Event.current.keyCode == KeyCode.Escape)
 				{
-					this.aio.Close(this);
+					this.WindowManager.Close(this);
 				}
 				if (Event.current.keyCode == KeyCode.Return && this.commandText.Length > 0)
 				{

@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class Command_sounddebug : ConsoleCommand {
 
-	public Command_sounddebug(ConsoleSdtd _console) : base(_console) {
+	public Command_sounddebug(ConsoleWindow _console) : base(_console) {
 	}
-	public override string[] Names() {
+	public override string[] GetAliases() {
 		return new string[] {"sounddebug"};
 	}
 
-	public override void Run(string[] _params) {
+	public override void Execute(string[] _params) {
 		// Toggles the static flag on AudioManager; the message reads back the new value, so it
 		// always matches the state after flipping.
-		AudioManager.AudioManager.DebugOutput = !AudioManager.AudioManager.DebugOutput;
-		if (AudioManager.AudioManager.DebugOutput) {
+		AudioManager.DebugOutput = !AudioManager.DebugOutput;
+		if (AudioManager.DebugOutput) {
 			// Says SoundManager although the flag lives on AudioManager.
-			m_Console.SendResult("SoundManager debug output is ON.");
+			m_Console.Print("SoundManager debug output is ON.");
 		} else {
-			m_Console.SendResult("SoundManager debug output is OFF.");
+			m_Console.Print("SoundManager debug output is OFF.");
 		}
 	}
-	public override string Description() {
+	public override string GetDescription() {
 		return "Toggles SoundManager debug output.";
 	}
 }
