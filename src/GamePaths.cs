@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -12,5 +13,71 @@ public class GamePaths
 	public static int lu(double _v)
 	{
 		return (int)Math.Floor(_v);
+	}
+
+	/// <summary>
+	/// The writable game folder _subFolder, such as "Data/Worlds", under
+	/// Application.persistentDataPath; it is made when missing.
+	/// </summary>
+	public static string GetPath(string _subFolder)
+	{
+		string path = Application.persistentDataPath + "/" + _subFolder;
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	/// <summary>
+	/// Field _n (from 0) of _s split at _separator, such as the port of "127.0.0.1:25000".
+	/// </summary>
+	public static string ls(char _separator, string _s, int _n)
+	{
+		return _s.Split(_separator)[_n];
+	}
+
+	/// <summary>
+	/// A host list field as it is shown; nothing in the game says how to change it.
+	/// </summary>
+	public static string ln(string _s)
+	{
+		return _s;
+	}
+
+	/// <summary>
+	/// The tile of a texture _n blocks wide for the coordinate _v: 0.._n-1, also for negative _v.
+	/// </summary>
+	public static float ly(float _v, int _n)
+	{
+		return ((lu(_v) % _n) + _n) % _n;
+	}
+
+	/// <summary>
+	/// lw is the smaller and lv the larger of two values: two blocks hold together as strongly
+	/// as the weaker glue of the two.
+	/// </summary>
+	public static int lw(int _a, int _b)
+	{
+		return Math.Min(_a, _b);
+	}
+
+	public static float lw(float _a, float _b)
+	{
+		return Math.Min(_a, _b);
+	}
+
+	public static float lv(float _a, float _b)
+	{
+		return Math.Max(_a, _b);
+	}
+
+	/// <summary>
+	/// Puts the object and its children on the layer.
+	/// </summary>
+	public static void ll(GameObject _go, int _layer)
+	{
+		_go.layer = _layer;
+		foreach (Transform child in _go.transform)
+		{
+			ll(child.gameObject, _layer);
+		}
 	}
 }
