@@ -186,6 +186,20 @@ public class BaseWindow
     {
     }
 
+    /// <summary>
+    /// Called every frame for each registered window, open or not.
+    /// </summary>
+    public virtual void Tick()
+    {
+    }
+
+    /// <summary>
+    /// Called when the window is opened, to give its input field the keyboard focus.
+    /// </summary>
+    public virtual void RequestFocus()
+    {
+    }
+
     public virtual void OnUpdate()
     {
     }

@@ -73,11 +73,15 @@ public class ConsoleWindow : BaseWindow
 
 	private void AddEntry(ConsoleWindow.LogEntry _entry)
 	{
-		this.logEntries.Add(_entry);
-		// The log is capped at 700 entries, dropping the oldest first.
-		if (this.logEntries.Count > 700)
+		// Log messages come from any thread, so the list is locked while it changes or is drawn.
+		lock (this.logEntries)
 		{
-			this.logEntries.RemoveAt(0);
+			this.logEntries.Add(_entry);
+			// The log is capped at 700 entries, dropping the oldest first.
+			if (this.logEntries.Count > 700)
+			{
+				this.logEntries.RemoveAt(0);
+			}
 		}
 		if (this.telnetServer != null)
 		{
@@ -98,7 +102,7 @@ public class ConsoleWindow : BaseWindow
 			GUILayout.Width((float)num3),
 			GUILayout.Height((float)num4)
 		});
-		foreach (ConsoleWindow.LogEntry current in this.logEntries)
+		foreach (ConsoleWindow.LogEntry current in this.GetEntries())
 		{
 			switch (current.Type)
 			{
@@ -198,7 +202,18 @@ public class ConsoleWindow : BaseWindow
 
 	public void ClearLog()
 	{
-		this.logEntries.Clear();
+		lock (this.logEntries)
+		{
+			this.logEntries.Clear();
+		}
+	}
+
+	private ConsoleWindow.LogEntry[] GetEntries()
+	{
+		lock (this.logEntries)
+		{
+			return this.logEntries.ToArray();
+		}
 	}
 
 	public void PrintHelp()

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Registry of a scene's named windows. Draws the open ones in OnGUI, in the order they were opened,
-/// and calls their OnOpen, OnUpdate and OnClose hooks.
+/// and calls their OnOpen, OnUpdate and OnClose hooks; ticks every window, open or not.
 /// </summary>
 public class GUIWindowManager : MonoBehaviour
 {
@@ -55,6 +55,7 @@ public class GUIWindowManager : MonoBehaviour
 		_window.IsActive = true;
 		openWindows.Add(_window);
 		_window.OnOpen();
+		_window.RequestFocus();
 	}
 
 	public void Close(string _name)
@@ -83,6 +84,8 @@ public class GUIWindowManager : MonoBehaviour
 
 	protected void Update()
 	{
+		foreach (BaseWindow window in new List<BaseWindow>(windows.Values))
+			window.Tick();
 		foreach (BaseWindow window in openWindows.ToArray())
 			window.OnUpdate();
 	}

@@ -1,0 +1,5 @@
+public enum EnumGameState
+{
+	Running,
+	Over
+}
