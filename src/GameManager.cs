@@ -20,6 +20,12 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public GUIWindowManager windowManager;
 
+	public EnumGameState gameState;
+
+	private ConsoleWindow console;
+
+	private NetTelnetServer telnetServer;
+
 	public IChunkProvider ChunkProvider;
 
 	private WorldFileHeader worldHeader;
@@ -38,6 +44,18 @@ public class GameManager : MonoBehaviour, IGameManager
 	private void Awake()
 	{
 		windowManager = (GUIWindowManager)FindObjectOfType(typeof(GUIWindowManager));
+		console = new ConsoleWindow();
+		windowManager.Add(ConsoleWindow.WindowName, console);
+		console.RegisterCommand(new SetTimeCommand(console, this));
+		console.RegisterCommand(new ShutdownCommand(console, this));
+		console.RegisterCommand(new GameOverCommand(console, this));
+		console.RegisterCommand(new ListThreadsCommand(console));
+		console.RegisterCommand(new DebugMenuCommand(console, this));
+		console.RegisterCommand(new ToggleScopeCommand(console));
+		console.RegisterCommand(new Command_aiddebug(console));
+		console.RegisterCommand(new Command_sounddebug(console));
+		// The console is also served over telnet, on the port after the game's.
+		telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
 		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
 		StartGame(GamePrefs.GetString(GamePrefsEnum.GameLevelName), GamePrefs.GetString(GamePrefsEnum.GameName));
 	}
@@ -81,6 +99,11 @@ public class GameManager : MonoBehaviour, IGameManager
 		}
 	}
 
+	public void SetGameState(EnumGameState _state)
+	{
+		gameState = _state;
+	}
+
 	public void SetBlock(Vector3i _pos, BlockValue _blockValue, bool _bNotify)
 	{
 		World.SetBlock(_pos, _blockValue, _bNotify);
@@ -109,6 +132,8 @@ public class GameManager : MonoBehaviour, IGameManager
 		if (!bShutdown)
 		{
 			bShutdown = true;
+			telnetServer.Stop();
+			console.UnregisterLogCallback();
 			SaveWorld();
 			if (ChunkProvider is ChunkProviderGenerateFlat)
 			{

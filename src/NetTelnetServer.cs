@@ -24,7 +24,7 @@ public class NetTelnetServer
 		this.listener = new TcpListener(IPAddress.Loopback, _port);
 		this.listener.Start();
 		this.console.SetTelnetServer(this);
-		new Thread(new ThreadStart(this.thread_Accept)) { Name = "TelnetAccept", IsBackground = true }.Start();
+		ThreadMaster.Create("thread_TelnetAccept", new ThreadStart(this.thread_Accept)).Start();
 	}
 
 	private void thread_Accept()
@@ -34,7 +34,7 @@ public class NetTelnetServer
 			while (true)
 			{
 				TcpClient client = this.listener.AcceptTcpClient();
-				new Thread(() => this.thread_Client(client)) { Name = "TelnetClient", IsBackground = true }.Start();
+				ThreadMaster.Create("thread_TelnetClient", () => this.thread_Client(client)).Start();
 			}
 		}
 		catch (SocketException)

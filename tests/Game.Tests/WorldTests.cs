@@ -25,6 +25,10 @@ public class WorldTests : IDisposable
 			gm.Shutdown();
 			UnityEngine.Object.Destroy(gm.gameObject);
 		}
+		foreach (GUIWindowManager manager in UnityEngine.Object.FindObjectsOfType(typeof(GUIWindowManager)))
+		{
+			UnityEngine.Object.Destroy(manager.gameObject);
+		}
 		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
 		Application.dataFolder = oldData;
@@ -56,6 +60,7 @@ public class WorldTests : IDisposable
 	{
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, _level);
 		GamePrefs.Set(GamePrefsEnum.GameName, _game);
+		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 
