@@ -65,19 +65,23 @@ public class ConsoleWindow : BaseWindow
 		{
 			return;
 		}
-		if (!this.aio.IsWindowOpen(ConsoleWindow.WindowName))
+		if (!this.WindowManager.IsWindowOpen(ConsoleWindow.WindowName))
 		{
-			this.aio.Open(this, true);
+			this.WindowManager.Open(this, true);
 		}
 	}
 
 	private void AddEntry(ConsoleWindow.LogEntry _entry)
 	{
-		this.logEntries.Add(_entry);
-		// The log is capped at 700 entries, dropping the oldest first.
-		if (this.logEntries.Count > 700)
+		// Log messages come from any thread, so the list is locked while it changes or is drawn.
+		lock (this.logEntries)
 		{
-			this.logEntries.RemoveAt(0);
+			this.logEntries.Add(_entry);
+			// The log is capped at 700 entries, dropping the oldest first.
+			if (this.logEntries.Count > 700)
+			{
+				this.logEntries.RemoveAt(0);
+			}
 		}
 		if (this.telnetServer != null)
 		{
@@ -98,7 +102,7 @@ public class ConsoleWindow : BaseWindow
 			GUILayout.Width((float)num3),
 			GUILayout.Height((float)num4)
 		});
-		foreach (ConsoleWindow.LogEntry current in this.logEntries)
+		foreach (ConsoleWindow.LogEntry current in this.GetEntries())
 		{
 			switch (current.Type)
 			{
@@ -130,7 +134,7 @@ public class ConsoleWindow : BaseWindow
 		}
 		if (GUI.Button(new Rect((float)(num + num3 - 50), (float)num4, 50f, 23f), "Close"))
 		{
-			this.ail = false;
+			this.IsActive = false;
 		}
 		else
 		{
@@ -138,7 +142,7 @@ public class ConsoleWindow : BaseWindow
 			{
 				if (Event.current.keyCode == KeyCode.Escape)
 				{
-					this.aio.Close(this);
+					this.WindowManager.Close(this);
 				}
 				if (Event.current.keyCode == KeyCode.Return && this.commandText.Length > 0)
 				{
@@ -198,7 +202,18 @@ public class ConsoleWindow : BaseWindow
 
 	public void ClearLog()
 	{
-		this.logEntries.Clear();
+		lock (this.logEntries)
+		{
+			this.logEntries.Clear();
+		}
+	}
+
+	private ConsoleWindow.LogEntry[] GetEntries()
+	{
+		lock (this.logEntries)
+		{
+			return this.logEntries.ToArray();
+		}
 	}
 
 	public void PrintHelp()

@@ -84,9 +84,11 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene.</summary>
+	/// <summary>The game scene: its window manager and GameManager, which opens the world the prefs name.</summary>
 	public static void BuildScene1()
 	{
+		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
+		new GameObject("GameManager", typeof(GameManager));
 	}
 
 	/// <summary>NGUIWindowManager with a closed, blank placeholder for each NGUI window.</summary>
