@@ -14,7 +14,7 @@ using Xunit;
 public class MenuTests : IDisposable
 {
 	private readonly string folder = Directory.CreateTempSubdirectory().FullName;
-	private readonly string oldPersistent = Application.persistentFolder;
+	private readonly string oldPersistent = Application.persistentFolder, oldData = Application.dataFolder;
 	private GUIWindowManager windows;
 
 	public MenuTests()
@@ -34,6 +34,9 @@ public class MenuTests : IDisposable
 		Engine.Frame();
 		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
+		Application.dataFolder = oldData;
+		UnityEngine.Screen.SetResolution(1024, 768, false);
+		AudioListener.volume = 1f;
 		PlayerPrefs.Reload();
 		GamePrefs.Instance = new GamePrefs();
 		Directory.Delete(folder, true);
@@ -99,7 +102,6 @@ public class MenuTests : IDisposable
 		Assert.IsType<GameWindow>(windows.GetWindow(GameWindow.WindowName));
 		Assert.IsType<PlayerNameWindow>(windows.GetWindow(PlayerNameWindow.WindowName));
 		Assert.Equal("Version Alpha 1", GameObject.Find("lblVersion").GetComponent<UILabel>().text);
-		AudioListener.volume = 1f;
 	}
 
 	[Fact]
