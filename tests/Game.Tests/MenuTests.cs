@@ -29,6 +29,10 @@ public class MenuTests : IDisposable
 
 	public void Dispose()
 	{
+		foreach (GameManager gm in UnityEngine.Object.FindObjectsOfType(typeof(GameManager)))
+		{
+			gm.Shutdown();
+		}
 		Network.Disconnect();
 		Engine.LoadLevel("Empty");
 		Engine.Frame();
