@@ -153,6 +153,15 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
+	/// The console and its telnet port go with the scene.
+	/// </summary>
+	private void OnDestroy()
+	{
+		telnetServer.Stop();
+		console.UnregisterLogCallback();
+	}
+
+	/// <summary>
 	/// Shows the effect where it happens, for a short while; a dedicated server shows none.
 	/// </summary>
 	public void SpawnParticleEffect(ParticleEffect _pe, bool _bOnlyOnServer, int _entityIdThatCaused)

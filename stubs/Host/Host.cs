@@ -2,8 +2,8 @@
 // game's data (src/), builds the objects each scene's scripts look up, loads the menu scene, runs
 // about 50 frames a second and takes one command a line on stdin:
 //   screen | click <caption> | type <n> <text> | key <KeyCode> | open <window name> | frames <n> | quit
-// It prints the screen after each command, and ends on quit, at the end of input or when the game
-// quits.
+// It prints the screen after each command, and ends on quit, at the end of input (but for a dedicated
+// server, which runs until it is shut down) or when the game quits.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -38,7 +38,7 @@ public static class Host
 			{
 				Run(command);
 			}
-			else if (commands.IsCompleted)
+			else if (commands.IsCompleted && !GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer))
 			{
 				Application.Quit();
 			}
