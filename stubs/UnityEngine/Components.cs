@@ -5,21 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type _t) { } }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class AddComponentMenu : Attribute { public AddComponentMenu(string _menu) { } }
-
 	public class Shader : Object
 	{
 		public static Shader Find(string _name) { return new Shader { name = _name }; }
@@ -30,11 +15,9 @@ namespace UnityEngine
 		public int width { get; set; }
 		public int height { get; set; }
 		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32 }
 
 	public class Texture2D : Texture
@@ -50,14 +33,11 @@ namespace UnityEngine
 
 		public Texture2D(int _width, int _height, TextureFormat _format, bool _mipmap) : this(_width, _height) { }
 
-		public Color GetPixel(int x, int y) { return pixels[Mod(y, height) * width + Mod(x, width)]; }
 		public void SetPixel(int x, int y, Color c) { pixels[Mod(y, height) * width + Mod(x, width)] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] _c) { Array.Copy(_c, pixels, Math.Min(_c.Length, pixels.Length)); }
 		public void Apply() { }
 		public void Apply(bool _mip) { }
-		public bool LoadImage(byte[] _data) { return _data != null; }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 
 		public void Resize(int _width, int _height)
 		{
@@ -79,15 +59,12 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = Vector2.one;
 		public void SetColor(string _name, Color _c) { props[_name] = _c; }
-		public Color GetColor(string _name) { return props.ContainsKey(_name) ? (Color)props[_name] : Color.white; }
 		public void SetFloat(string _name, float _f) { props[_name] = _f; }
 		public float GetFloat(string _name) { return props.ContainsKey(_name) ? (float)props[_name] : 0f; }
 		public void SetTexture(string _name, Texture _t) { props[_name] = _t; }
 		public Texture GetTexture(string _name) { return props.ContainsKey(_name) ? (Texture)props[_name] : null; }
-		public bool HasProperty(string _name) { return true; }
 	}
 
 	public class Mesh : Object
@@ -98,16 +75,10 @@ namespace UnityEngine
 		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
-		public int subMeshCount = 1;
 		public Bounds bounds;
-		public int vertexCount { get { return vertices.Length; } }
 
 		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; normals = new Vector3[0]; }
 		public void RecalculateNormals() { }
-		public void RecalculateBounds() { }
-		public void Optimize() { }
-		public void SetTriangles(int[] _t, int _sub) { triangles = _t; }
-		public int[] GetTriangles(int _sub) { return triangles; }
 	}
 
 	public class MeshFilter : Component
@@ -120,8 +91,6 @@ namespace UnityEngine
 	{
 		public Material material = new Material((Shader)null);
 		public Material[] materials = new Material[0];
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public bool enabled = true;
 		public bool castShadows, receiveShadows;
 		public Bounds bounds;
@@ -135,26 +104,15 @@ namespace UnityEngine
 		public Transform[] bones = new Transform[0];
 	}
 
-	public class LineRenderer : Renderer
-	{
-		public void SetPosition(int _i, Vector3 _p) { }
-		public void SetVertexCount(int _n) { }
-		public void SetWidth(float _a, float _b) { }
-		public void SetColors(Color _a, Color _b) { }
-	}
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public int cullingMask = -1;
 		public float depth;
 		public Color backgroundColor;
 
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.camera; } }
 
 		public Ray ScreenPointToRay(Vector3 _p) { return new Ray(transform.position, transform.forward); }
-		public Ray ViewportPointToRay(Vector3 _p) { return new Ray(transform.position, transform.forward); }
 		public Vector3 WorldToScreenPoint(Vector3 _p) { return _p; }
 		public Vector3 ScreenToWorldPoint(Vector3 _p) { return _p; }
 	}
@@ -180,18 +138,13 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake;
-		public float minDistance = 1f, maxDistance = 500f;
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip _clip) { lastOneShot = _clip; }
 		public void PlayOneShot(AudioClip _clip, float _volume) { lastOneShot = _clip; }
-		public static void PlayClipAtPoint(AudioClip _clip, Vector3 _p) { }
 	}
 
 	public class AudioListener : Behaviour
@@ -205,7 +158,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public Bounds bounds;
-		public Rigidbody attachedRigidbody { get { return gameObject.rigidbody; } }
 	}
 
 	public class BoxCollider : Collider
@@ -232,13 +184,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
-	}
-
-	public class CharacterController : Collider
-	{
-		public float height = 2f, radius = 0.5f;
-		public Vector3 center;
 	}
 
 	public enum ForceMode { Force, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -246,18 +191,14 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public bool detectCollisions = true;
 
 		public void AddForce(Vector3 _f) { velocity += _f / mass; }
 		public void AddForce(Vector3 _f, ForceMode _m) { velocity += _m == ForceMode.VelocityChange || _m == ForceMode.Acceleration ? _f : _f / mass; }
-		public void AddExplosionForce(float _force, Vector3 _pos, float _radius) { }
 		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
 	public struct RaycastHit
@@ -273,7 +214,6 @@ namespace UnityEngine
 	{
 		public int value;
 
-		public static int NameToLayer(string _name) { return 0; }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { value = i }; }
 	}
@@ -281,15 +221,12 @@ namespace UnityEngine
 	/// <summary>No physics world: every cast and overlap hits nothing.</summary>
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
 		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, float _distance) { return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, float _distance, int _mask) { return false; }
-		public static RaycastHit[] RaycastAll(Ray _ray, float _distance) { return new RaycastHit[0]; }
 		public static bool SphereCast(Ray _ray, float _radius, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
 		public static bool SphereCast(Ray _ray, float _radius, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }
 		public static bool SphereCast(Vector3 _from, float _radius, Vector3 _dir, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
@@ -298,8 +235,6 @@ namespace UnityEngine
 		public static RaycastHit[] SphereCastAll(Vector3 _from, float _radius, Vector3 _dir, float _distance) { return new RaycastHit[0]; }
 		public static Collider[] OverlapSphere(Vector3 _p, float _radius) { return new Collider[0]; }
 		public static Collider[] OverlapSphere(Vector3 _p, float _radius, int _mask) { return new Collider[0]; }
-		public static void IgnoreCollision(Collider _a, Collider _b) { }
-		public static void IgnoreLayerCollision(int _a, int _b, bool _ignore) { }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -343,15 +278,11 @@ namespace UnityEngine
 		public AnimationState PlayQueued(string _name) { Play(_name); return this[_name]; }
 		public void Stop() { isPlaying = false; }
 		public void Stop(string _name) { this[_name].enabled = false; }
-		public bool IsPlaying(string _name) { return states.ContainsKey(_name) && states[_name].enabled; }
-		public void Blend(string _name, float _weight, float _fade) { this[_name].weight = _weight; }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public float normalizedTime;
-		public bool IsName(string _name) { return nameHash == Animator.StringToHash(_name); }
 	}
 
 	public class Animator : Behaviour
@@ -360,7 +291,6 @@ namespace UnityEngine
 		private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 
 		public float speed = 1f;
-		public bool applyRootMotion;
 
 		public static int StringToHash(string _name) { return _name.GetHashCode(); }
 		public void SetFloat(string _name, float _v) { parameters[_name] = _v; }
@@ -369,23 +299,17 @@ namespace UnityEngine
 		public bool GetBool(string _name) { return parameters.ContainsKey(_name) && (bool)parameters[_name]; }
 		public void SetInteger(string _name, int _v) { parameters[_name] = _v; }
 		public int GetInteger(string _name) { return parameters.ContainsKey(_name) ? (int)parameters[_name] : 0; }
-		public void SetTrigger(string _name) { parameters[_name] = true; }
-		public void ResetTrigger(string _name) { parameters[_name] = false; }
 		public void SetLayerWeight(int _layer, float _w) { layerWeights[_layer] = _w; }
-		public float GetLayerWeight(int _layer) { return layerWeights.ContainsKey(_layer) ? layerWeights[_layer] : 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int _layer) { return new AnimatorStateInfo(); }
 		public void SetLookAtPosition(Vector3 _p) { }
 		public void SetLookAtWeight(float _w) { }
 		public void SetLookAtWeight(float _w, float _body, float _head) { }
-		public int layerCount { get { return layerWeights.Count; } }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool loop = true;
 		public bool isPlaying { get; private set; }
-		public float startSize = 1f;
-		public Color startColor = Color.white;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Emit(int _count) { }
@@ -394,7 +318,6 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		public Object mainAsset;
 		public Object Load(string _name) { return null; }
 		public Object Load(string _name, Type _t) { return null; }
 		public void Unload(bool _all) { }
@@ -405,21 +328,5 @@ namespace UnityEngine
 		public static void DrawTexture(Rect _r, Texture _t) { }
 		public static void DrawTexture(Rect _r, Texture _t, Material _m) { }
 		public static void DrawTexture(Rect _r, Texture _t, Rect _source, int _l, int _r2, int _t2, int _b) { }
-		public static void DrawMesh(Mesh _m, Matrix4x4 _matrix, Material _mat, int _layer) { }
-	}
-
-	public static class QualitySettings
-	{
-		public static int vSyncCount;
-		public static int GetQualityLevel() { return 0; }
-		public static void SetQualityLevel(int _l) { }
-	}
-
-	public static class RenderSettings
-	{
-		public static bool fog;
-		public static Color fogColor;
-		public static float fogDensity;
-		public static Color ambientLight;
 	}
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object _message) { Application.Emit(Convert.ToString(_message), LogType.Log); }
 		public static void Log(object _message, Object _context) { Log(_message); }
 		public static void LogWarning(object _message) { Application.Emit(Convert.ToString(_message), LogType.Warning); }
@@ -31,8 +29,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 _from, Vector3 _to) { }
 		public static void DrawLine(Vector3 _from, Vector3 _to, Color _color) { }
 		public static void DrawLine(Vector3 _from, Vector3 _to, Color _color, float _duration) { }
-		public static void DrawRay(Vector3 _from, Vector3 _dir, Color _color) { }
-		public static void Break() { }
 	}
 
 	public static class Time
@@ -44,10 +40,7 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float deltaTime { get { return frameLength; } }
-		public static float fixedDeltaTime { get { return frameLength; } set { } }
-		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
-		public static float timeScale = 1f;
 
 		internal static void Advance()
 		{
@@ -61,16 +54,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; }
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor,
-		OSXPlayer,
-		WindowsPlayer,
-		WindowsEditor = 7,
-		LinuxPlayer = 13
 	}
 
 	public static class Application
@@ -91,23 +74,16 @@ namespace UnityEngine
 
 		public static string dataPath { get { return dataFolder; } }
 		public static string persistentDataPath { get { return persistentFolder; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
-		public static bool isLoadingLevel { get { return false; } }
-		public static string unityVersion { get { return "4.x stand-in"; } }
 
 		public static void RegisterLogCallback(LogCallback _handler) { callback = _handler; }
 		public static void RegisterLogCallbackThreaded(LogCallback _handler) { threadedCallback = _handler; }
 		public static void LoadLevel(string _name) { Engine.RequestLevel(_name); }
 		public static AsyncOperation LoadLevelAsync(string _name) { return Engine.RequestLevel(_name); }
 		public static void ExternalEval(string _script) { }
-		public static void OpenURL(string _url) { }
 
 		public static void Quit()
 		{
@@ -169,8 +145,6 @@ namespace UnityEngine
 		public static int GetInt(string _key, int _default = 0) { int v; return HasKey(_key) && int.TryParse(Prefs[_key], out v) ? v : _default; }
 		public static float GetFloat(string _key, float _default = 0f) { float v; return HasKey(_key) && float.TryParse(Prefs[_key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : _default; }
 		public static string GetString(string _key, string _default = "") { return HasKey(_key) ? Prefs[_key] : _default; }
-		public static void DeleteKey(string _key) { Prefs.Remove(_key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 
 		public static void Save()
 		{
@@ -195,9 +169,7 @@ namespace UnityEngine
 		public static int height { get; private set; } = 768;
 		public static bool fullScreen { get; set; }
 		public static bool lockCursor { get; set; }
-		public static bool showCursor { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
 
 		public static void SetResolution(int _width, int _height, bool _fullscreen)
 		{
@@ -263,7 +235,6 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-		public static void UnloadAsset(Object _o) { }
 
 		private static bool IsText(string _file)
 		{
@@ -297,17 +268,10 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static string inputString { get; set; } = "";
 
 		public static bool GetKeyDown(KeyCode _key) { return down.Contains(_key); }
 		public static bool GetKey(KeyCode _key) { return held.Contains(_key); }
 		public static bool GetKeyUp(KeyCode _key) { return up.Contains(_key); }
-		public static bool GetMouseButtonDown(int _button) { return GetKeyDown(KeyCode.Mouse0 + _button); }
-		public static bool GetMouseButton(int _button) { return GetKey(KeyCode.Mouse0 + _button); }
-		public static bool GetMouseButtonUp(int _button) { return GetKeyUp(KeyCode.Mouse0 + _button); }
-		public static float GetAxis(string _axis) { return 0f; }
-		public static bool GetButtonDown(string _button) { return false; }
 
 		/// <summary>Presses a key for the next frame.</summary>
 		public static void Press(KeyCode _key)

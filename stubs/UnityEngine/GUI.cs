@@ -52,11 +52,6 @@ namespace UnityEngine
 		public Texture2D background;
 	}
 
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-	}
-
 	public class GUIStyle
 	{
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
@@ -64,10 +59,7 @@ namespace UnityEngine
 		public FontStyle fontStyle;
 		public Font font;
 		public bool wordWrap;
-		public bool richText;
 		public TextAnchor alignment;
-		public RectOffset padding = new RectOffset(), margin = new RectOffset();
-		public float fixedWidth, fixedHeight;
 		public string name;
 
 		public GUIStyle() { }
@@ -75,8 +67,6 @@ namespace UnityEngine
 
 		public static GUIStyle none { get { return new GUIStyle(); } }
 
-		public Vector2 CalcSize(GUIContent _content) { return new Vector2(7f * (_content.text ?? "").Length, 20f); }
-		public float CalcHeight(GUIContent _content, float _width) { return 20f; }
 		public static implicit operator GUIStyle(string _name) { return new GUIStyle { name = _name }; }
 	}
 
@@ -100,14 +90,6 @@ namespace UnityEngine
 		[Obsolete] repaint = 7
 	}
 
-	public enum EventModifiers
-	{
-		None = 0,
-		Shift = 1,
-		Control = 2,
-		Alt = 4
-	}
-
 	/// <summary>A key the host sends is the event of the next OnGUI pass; every other pass repaints.</summary>
 	public class Event
 	{
@@ -117,18 +99,11 @@ namespace UnityEngine
 
 		public EventType type = EventType.Repaint;
 		public KeyCode keyCode;
-		public char character;
 		public Vector2 mousePosition;
 		public Vector2 delta;
 		public int button;
-		public int clickCount;
-		public EventModifiers modifiers;
 
 		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
-		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag; } }
-		public bool shift { get { return (modifiers & EventModifiers.Shift) != 0; } }
-		public bool control { get { return (modifiers & EventModifiers.Control) != 0; } }
-		public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } }
 
 		public void Use() { type = EventType.Used; }
 
@@ -170,7 +145,6 @@ namespace UnityEngine
 
 		public static Color color = Color.white;
 		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
 		public static bool changed;
 		public static int depth;
@@ -271,24 +245,18 @@ namespace UnityEngine
 		public static string TextField(Rect _r, string _text, GUIStyle _s) { return Field(_text); }
 		public static string TextField(Rect _r, string _text, int _max, GUIStyle _s) { return Field(_text); }
 		public static string TextArea(Rect _r, string _text) { return Field(_text); }
-		public static string PasswordField(Rect _r, string _text, char _mask) { return Field(_text); }
 		public static float HorizontalSlider(Rect _r, float _v, float _l, float _h) { Record("slider", _v.ToString()); return _v; }
-		public static float VerticalSlider(Rect _r, float _v, float _l, float _h) { Record("slider", _v.ToString()); return _v; }
 		public static void DrawTexture(Rect _r, Texture _t) { }
 		public static void DrawTexture(Rect _r, Texture _t, ScaleMode _m) { }
 		public static void DrawTexture(Rect _r, Texture _t, ScaleMode _m, bool _alpha) { }
-		public static void DrawTextureWithTexCoords(Rect _r, Texture _t, Rect _uv) { }
 		public static void SetNextControlName(string _name) { }
 		public static void FocusControl(string _name) { focused = _name; }
-		public static string GetNameOfFocusedControl() { return focused ?? string.Empty; }
 		public static void BeginGroup(Rect _r) { }
 		public static void EndGroup() { }
 		public static Vector2 BeginScrollView(Rect _r, Vector2 _pos, Rect _view) { return _pos; }
 		public static void EndScrollView() { }
 		public static void DragWindow() { }
 		public static void DragWindow(Rect _r) { }
-		public static void BringWindowToFront(int _id) { }
-		public static void FocusWindow(int _id) { }
 
 		public delegate void WindowFunction(int id);
 
@@ -309,8 +277,6 @@ namespace UnityEngine
 		public static GUILayoutOption Height(float _h) { return O("height", _h); }
 		public static GUILayoutOption MinWidth(float _w) { return O("minwidth", _w); }
 		public static GUILayoutOption MaxWidth(float _w) { return O("maxwidth", _w); }
-		public static GUILayoutOption MinHeight(float _h) { return O("minheight", _h); }
-		public static GUILayoutOption MaxHeight(float _h) { return O("maxheight", _h); }
 		public static GUILayoutOption ExpandWidth(bool _b) { return O("expandwidth", _b); }
 		public static GUILayoutOption ExpandHeight(bool _b) { return O("expandheight", _b); }
 
@@ -334,7 +300,6 @@ namespace UnityEngine
 		public static string TextArea(string _text, params GUILayoutOption[] _o) { return GUI.Field(_text); }
 		public static float HorizontalSlider(float _v, float _l, float _h, params GUILayoutOption[] _o) { GUI.Record("slider", _v.ToString()); return _v; }
 		public static void Space(float _pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] _o) { }
 		public static void BeginHorizontal(GUIStyle _s, params GUILayoutOption[] _o) { }
 		public static void EndHorizontal() { }
@@ -360,12 +325,5 @@ namespace UnityEngine
 			}
 			return _selected;
 		}
-	}
-
-	public class GUIUtility
-	{
-		public static int hotControl;
-		public static int keyboardControl;
-		public static Vector2 ScreenToGUIPoint(Vector2 _p) { return _p; }
 	}
 }

@@ -115,7 +115,6 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
-		public static float Angle(Vector3 a, Vector3 b) { return Mathf.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -128,19 +127,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 		public string ToString(string f) { return "(" + x.ToString(f) + ", " + y.ToString(f) + ", " + z.ToString(f) + ")"; }
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-
-		public Vector4(float _x, float _y, float _z, float _w)
-		{
-			x = _x;
-			y = _y;
-			z = _z;
-			w = _w;
-		}
 	}
 
 	public struct Quaternion
@@ -261,7 +247,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 MultiplyPoint3x4(Vector3 p) { return rotation * Vector3.Scale(p, scale) + position; }
-		public Vector3 MultiplyPoint(Vector3 p) { return MultiplyPoint3x4(p); }
 	}
 
 	public static class Mathf
@@ -269,7 +254,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -295,14 +279,11 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
-		public static float MoveTowards(float c, float target, float d) { return Abs(target - c) <= d ? target : c + Sign(target - c) * d; }
-		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1E-44f); }
 	}
 
 	public struct Rect
@@ -348,11 +329,9 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f); } }
 		public static Color cyan { get { return new Color(0, 1, 1); } }
-		public static Color magenta { get { return new Color(1, 0, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
@@ -362,25 +341,9 @@ namespace UnityEngine
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 		public override bool Equals(object o) { return o is Color && this == (Color)o; }
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1; }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-	}
-
-	public struct Color32
-	{
-		public byte r, g, b, a;
-
-		public Color32(byte _r, byte _g, byte _b, byte _a)
-		{
-			r = _r;
-			g = _g;
-			b = _b;
-			a = _a;
-		}
-
-		public static implicit operator Color32(Color c) { return new Color32((byte)(Mathf.Clamp01(c.r) * 255f), (byte)(Mathf.Clamp01(c.g) * 255f), (byte)(Mathf.Clamp01(c.b) * 255f), (byte)(Mathf.Clamp01(c.a) * 255f)); }
 	}
 
 	public struct Bounds
@@ -404,17 +367,10 @@ namespace UnityEngine
 			center = _min + extents;
 		}
 
-		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-
 		public bool Contains(Vector3 p)
 		{
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds o)
-		{
-			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 		}
 	}
 
@@ -450,7 +406,5 @@ namespace UnityEngine
 		}
 
 		public static float Range(float min, float max) { return min + (max - min) * value; }
-		public static Vector3 insideUnitSphere { get { Vector3 v; do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f); return v; } }
-		public static Vector2 insideUnitCircle { get { Vector2 v; do { v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f); return v; } }
 	}
 }

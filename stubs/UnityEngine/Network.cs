@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): legacy networking, which here only signals.
 // InitializeServer answers NoError and raises OnServerInitialized; Connect tries a TCP connection to
 // the address and port and raises OnConnectedToServer, or OnFailedToConnect with ConnectionFailed.
-// The master server keeps the hosts registered in this process. WWW makes a real HTTP request.
+// The master server lists no hosts. WWW makes a real HTTP request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,12 +48,6 @@ namespace UnityEngine
 		public override string ToString() { return index.ToString(); }
 	}
 
-	public struct NetworkMessageInfo
-	{
-		public NetworkPlayer sender;
-		public double timestamp;
-	}
-
 	public class NetworkView : Behaviour
 	{
 		public void RPC(string _name, RPCMode _mode, params object[] _args)
@@ -72,7 +66,6 @@ namespace UnityEngine
 		public static NetworkPlayer player { get { return new NetworkPlayer { ipAddress = "127.0.0.1" }; } }
 		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
 		public static int maxConnections { get; set; }
-		public static string incomingPassword { get; set; }
 		public static bool useNat { get; set; }
 
 		public static NetworkConnectionError InitializeServer(int _connections, int _port, bool _useNat)
@@ -125,44 +118,25 @@ namespace UnityEngine
 
 		public static void Disconnect(int _timeout) { Disconnect(); }
 		public static int GetAveragePing(NetworkPlayer _player) { return 0; }
-		public static int GetLastPing(NetworkPlayer _player) { return 0; }
-		public static void CloseConnection(NetworkPlayer _player, bool _notify) { }
-		public static void SetSendingEnabled(int _group, bool _enabled) { }
-		public static bool isMessageQueueRunning { get; set; } = true;
 	}
 
 	public sealed class HostData
 	{
-		public bool useNat;
-		public string gameType;
 		public string gameName;
 		public int connectedPlayers;
-		public int playerLimit;
-		public string[] ip;
 		public int port;
-		public bool passwordProtected;
 		public string comment;
-		public string guid;
 	}
 
-	/// <summary>Hosts registered in this process, listed by game type.</summary>
+	/// <summary>No master server is reached here: the host list stays empty.</summary>
 	public static class MasterServer
 	{
-		private static readonly List<HostData> registered = new List<HostData>();
-		private static List<HostData> polled = new List<HostData>();
-
 		public static string ipAddress { get; set; }
 		public static int port { get; set; }
 
-		public static void RegisterHost(string _gameType, string _gameName, string _comment)
-		{
-			registered.Add(new HostData { gameType = _gameType, gameName = _gameName, comment = _comment, ip = new[] { "127.0.0.1" }, port = 0 });
-		}
-
-		public static void UnregisterHost() { registered.Clear(); }
-		public static void RequestHostList(string _gameType) { polled = registered.Where(h => h.gameType == _gameType).ToList(); }
-		public static HostData[] PollHostList() { return polled.ToArray(); }
-		public static void ClearHostList() { polled.Clear(); }
+		public static void RequestHostList(string _gameType) { }
+		public static HostData[] PollHostList() { return new HostData[0]; }
+		public static void ClearHostList() { }
 	}
 
 	public sealed class WWWForm
@@ -215,7 +189,6 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return new AssetBundle(); } }
 		public Texture2D texture { get { return new Texture2D(1, 1); } }
 
-		public static WWW LoadFromCacheOrDownload(string _url, int _version) { return new WWW(_url); }
 		public void Dispose() { }
 	}
 }

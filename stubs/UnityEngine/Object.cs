@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object o, float t) { Destroy(o); }
-		public static void DestroyImmediate(Object o) { Destroy(o); }
 		public static void DontDestroyOnLoad(Object o) { (o is Component ? ((Component)o).gameObject : (GameObject)o).dontDestroy = true; }
 
 		public static Object FindObjectOfType(Type t)
@@ -142,7 +141,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetActiveRecursively(bool _b) { SetActive(_b); }
 		public bool CompareTag(string _tag) { return tag == _tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -186,15 +184,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
 			{
 				Engine.Invoke(mb, _method, _value == null ? new object[0] : new object[] { _value });
-			}
-		}
-
-		public void BroadcastMessage(string _method, object _value = null)
-		{
-			SendMessage(_method, _value);
-			foreach (Transform child in transform)
-			{
-				child.gameObject.BroadcastMessage(_method, _value);
 			}
 		}
 
@@ -274,7 +263,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string _method, object _value = null) { go.SendMessage(_method, _value); }
 		public void SendMessage(string _method, object _value, SendMessageOptions _o) { go.SendMessage(_method, _value, _o); }
-		public void BroadcastMessage(string _method, object _value = null) { go.BroadcastMessage(_method, _value); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -307,7 +295,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p) { parent = p; }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
@@ -345,8 +332,6 @@ namespace UnityEngine
 			return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void Translate(Vector3 d) { localPosition += localRotation * d; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 e) { localRotation = localRotation * Quaternion.Euler(e); }
@@ -368,8 +353,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public Transform FindChild(string _name) { return Find(_name); }
 	}
 
 	public class Behaviour : Component
@@ -391,14 +374,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -410,7 +385,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		internal List<Coroutine> coroutines = new List<Coroutine>();
-		public bool useGUILayout = true;
 
 		internal void Awaken()
 		{
@@ -439,34 +413,6 @@ namespace UnityEngine
 		{
 			return StartCoroutine((IEnumerator)Engine.Invoke(this, _method));
 		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator _routine) { return StartCoroutine(_routine); }
-		public void StopAllCoroutines() { coroutines.Clear(); }
-
-		public void StopCoroutine(string _method)
-		{
-			coroutines.RemoveAll(c => c.stack.Count > 0 && c.stack.Last().GetType().Name.Contains("<" + _method + ">"));
-		}
-
-		public void Invoke(string _method, float _time) { StartCoroutine(Delayed(_method, _time, -1f)); }
-		public void InvokeRepeating(string _method, float _time, float _repeat) { StartCoroutine(Delayed(_method, _time, _repeat)); }
-		public void CancelInvoke() { coroutines.RemoveAll(c => c.stack.Count > 0 && c.stack.Last().GetType().Name.Contains("Delayed")); }
-
-		private IEnumerator Delayed(string _method, float _time, float _repeat)
-		{
-			yield return new WaitForSeconds(_time);
-			do
-			{
-				Engine.Invoke(this, _method);
-				if (_repeat >= 0f)
-				{
-					yield return new WaitForSeconds(_repeat);
-				}
-			}
-			while (_repeat >= 0f);
-		}
-
-		public static void print(object _message) { Debug.Log(_message); }
 	}
 
 	/// <summary>
