@@ -14,17 +14,7 @@ namespace UnityEngine
 	public enum NetworkConnectionError
 	{
 		NoError = 0,
-		CreateSocketOrThreadFailure = -2,
-		AlreadyConnectedToServer = 16,
-		ConnectionFailed = 15,
-		TooManyConnectedPlayers = 18,
-		InvalidPassword = 23
-	}
-
-	public enum NetworkDisconnection
-	{
-		LostConnection = 20,
-		Disconnected = 19
+		ConnectionFailed = 15
 	}
 
 	public enum RPCMode
@@ -41,11 +31,6 @@ namespace UnityEngine
 
 	public struct NetworkPlayer
 	{
-		public string ipAddress;
-		public int port;
-		internal int index;
-
-		public override string ToString() { return index.ToString(); }
 	}
 
 	public class NetworkView : Behaviour
@@ -63,20 +48,13 @@ namespace UnityEngine
 	{
 		public static bool isServer { get; private set; }
 		public static bool isClient { get; private set; }
-		public static NetworkPlayer player { get { return new NetworkPlayer { ipAddress = "127.0.0.1" }; } }
-		public static NetworkPlayer[] connections { get { return new NetworkPlayer[0]; } }
-		public static int maxConnections { get; set; }
-		public static bool useNat { get; set; }
 
 		public static NetworkConnectionError InitializeServer(int _connections, int _port, bool _useNat)
 		{
 			isServer = true;
-			maxConnections = _connections;
 			Engine.Post(() => Engine.Broadcast("OnServerInitialized"));
 			return NetworkConnectionError.NoError;
 		}
-
-		public static NetworkConnectionError InitializeServer(int _connections, int _port) { return InitializeServer(_connections, _port, false); }
 
 		public static NetworkConnectionError Connect(string _ip, int _port)
 		{
@@ -104,19 +82,11 @@ namespace UnityEngine
 			return NetworkConnectionError.NoError;
 		}
 
-		public static NetworkConnectionError Connect(string _ip, int _port, string _password) { return Connect(_ip, _port); }
-
 		public static void Disconnect()
 		{
-			bool was = isServer || isClient;
 			isServer = isClient = false;
-			if (was)
-			{
-				Engine.Post(() => Engine.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected));
-			}
 		}
 
-		public static void Disconnect(int _timeout) { Disconnect(); }
 		public static int GetAveragePing(NetworkPlayer _player) { return 0; }
 	}
 
