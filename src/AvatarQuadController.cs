@@ -17,6 +17,7 @@ public class AvatarQuadController : MonoBehaviour, IGameObjectEntity
     protected void Awake()
     {
         entityLiving = transform.gameObject.GetComponent<LivingEntity>();
+        anim = GetComponentInChildren<Animator>();
     }
 
     public void SwitchModelAndView(string _modelName, bool _bFPV, bool _bMale)
@@ -88,10 +89,6 @@ public class AvatarQuadController : MonoBehaviour, IGameObjectEntity
         return false;
     }
 
-    /// <summary>
-    /// anim is never assigned in this class, so these animator calls rely on it being set
-    /// elsewhere.
-    /// </summary>
     public void SetAlive()
     {
         anim.SetBool("IsAlive", true);

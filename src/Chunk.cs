@@ -11,7 +11,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// The version of the saved chunk format.
 	/// </summary>
-	public static uint C10AA = 9;
+	public static uint C10AA = 10;
 
 	public int X;
 
@@ -43,6 +43,11 @@ public class Chunk : IMemoryPoolableObject
 	/// </summary>
 	public List<EntityBase>[] EntityLists = new List<EntityBase>[Chunk2.ChunkBlockYDim >> 4];
 
+	/// <summary>
+	/// The entities read with the chunk, until the world spawns them.
+	/// </summary>
+	public List<EntityCreationData> entityStubs = new List<EntityCreationData>();
+
 	private ChunkData[] layers = new ChunkData[Chunk2.ChunkBlockYDim];
 
 	private byte[] heights = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim];
@@ -71,6 +76,8 @@ public class Chunk : IMemoryPoolableObject
 		System.Array.Clear(heights, 0, heights.Length);
 		vertexOffsets.Clear();
 		vertexYOffsets.Clear();
+		System.Array.Clear(EntityLists, 0, EntityLists.Length);
+		entityStubs.Clear();
 		C30AA = doe = dnw = IsLocked = false;
 	}
 
@@ -164,7 +171,8 @@ public class Chunk : IMemoryPoolableObject
 	}
 
 	/// <summary>
-	/// Chunk x and z, the heights, then a flag and the blocks of each layer.
+	/// Chunk x and z, the heights, then a flag and the blocks of each layer, then the entities
+	/// that are kept with the chunk.
 	/// </summary>
 	public void save(BinaryWriter _bw)
 	{
@@ -179,6 +187,19 @@ public class Chunk : IMemoryPoolableObject
 			{
 				layer.Write(_bw, null, false, buf);
 			}
+		}
+		List<EntityBase> entities = new List<EntityBase>();
+		foreach (List<EntityBase> list in EntityLists)
+		{
+			if (list != null)
+			{
+				entities.AddRange(list.FindAll(e => e.IsSavedToChunk()));
+			}
+		}
+		_bw.Write(entities.Count);
+		foreach (EntityBase entity in entities)
+		{
+			entity.write(_bw);
 		}
 		doe = false;
 	}
@@ -197,6 +218,11 @@ public class Chunk : IMemoryPoolableObject
 				layers[y].Read(_br, null, _version, false);
 				layers[y].RecountSpecialBlocks();
 			}
+		}
+		entityStubs.Clear();
+		for (int i = _version >= 10 ? _br.ReadInt32() : 0; i > 0; i--)
+		{
+			entityStubs.Add(EntityBase.read(_br));
 		}
 		doe = false;
 	}

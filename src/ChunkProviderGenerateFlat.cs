@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Chunks of a flat world: read from the level's or the game's Region folder when saved there,
 /// else generated: stone, three layers of dirt and grass on top. Every chunk it gives is added
-/// to the world's chunk cache, and its blocks' OnBlockAddedToChunk run.
+/// to the world's chunk cache, its blocks' OnBlockAddedToChunk run and its saved entities spawn.
 /// </summary>
 public class ChunkProviderGenerateFlat : IChunkProvider
 {
@@ -14,6 +14,8 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 	private World world;
 
 	private DynamicPrefabDecorator prefabDecorator = new DynamicPrefabDecorator();
+
+	private DynamicEntitySpawnerDecorator entitySpawnerDecorator = new DynamicEntitySpawnerDecorator();
 
 	private int dim;
 
@@ -65,6 +67,12 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 				Block.Blocks[blockValue.Type].OnBlockAddedToChunk(world, chunk, pos.x + ChunkData.GetLocalX(i), y, pos.z + ChunkData.GetLocalZ(i), blockValue);
 			}
 		}
+		// So do the entities saved with it.
+		foreach (EntityCreationData ecd in chunk.entityStubs)
+		{
+			world.SpawnEntityInWorld(EntityFactory.CreateEntity(world, ecd), false);
+		}
+		chunk.entityStubs.Clear();
 		return chunk;
 	}
 
@@ -102,6 +110,11 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 	public DynamicPrefabDecorator GetDynamicPrefabDecorator()
 	{
 		return prefabDecorator;
+	}
+
+	public DynamicEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator()
+	{
+		return entitySpawnerDecorator;
 	}
 
 	public void Cleanup()

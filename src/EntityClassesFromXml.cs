@@ -12,6 +12,7 @@ public class EntityClassesFromXml
 		{
 			EntityClass entityClass = new EntityClass { entityClassName = element.GetAttribute("name") };
 			entityClass.Properties.Read(element);
+			entityClass.bAllowUserInstantiate = entityClass.Properties.GetBool(EntityClass.PropAllowUserInstantiate);
 			EntityClass.list[EntityClass.list.Count] = entityClass;
 		}
 	}

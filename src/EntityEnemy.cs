@@ -8,7 +8,7 @@ public abstract class EntityEnemy : LivingEntity
 
 	protected override void moveFree(float _mStrafe, float _mForward, float _factor)
 	{
-		if (GameWorld.IsEditor || gameManager.bDebugStopEnemiesMoving)
+		if (GameWorld.IsEditor() || gameManager.bDebugStopEnemiesMoving)
 		{
 			return;
 		}

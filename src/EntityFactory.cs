@@ -1,41 +1,58 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
-/// Keeps the game objects of unloaded entities of each class for reuse.
+/// Makes entities from their entity class: a copy of the class's prefab with the class's C#
+/// type on it.
 /// </summary>
 public class EntityFactory
 {
-	private static Dictionary<int, Stack<GameObject>> unused = new Dictionary<int, Stack<GameObject>>();
-
 	public static void InitStatic()
 	{
-		unused.Clear();
+	}
+
+	public static EntityBase CreateEntity(World _world, int _entityClass, Vector3 _pos)
+	{
+		EntityCreationData ecd = new EntityCreationData();
+		ecd.entityClass = _entityClass;
+		ecd.id = EntityBase.NextEntityId;
+		ecd.pos = _pos;
+		return CreateEntity(_world, ecd);
 	}
 
 	/// <summary>
-	/// Takes the entity's object, hidden, for the next entity of its class: always true.
+	/// The entity stands alive at the position with the rotation; it gets the world's next id
+	/// unless it has one. It is not in the world until the world spawns it.
+	/// </summary>
+	public static EntityBase CreateEntity(World _world, EntityCreationData _ecd)
+	{
+		EntityClass ec = EntityClass.list[_ecd.entityClass];
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Entities/" + ec.Properties.Values[EntityClass.PropPrefab], typeof(GameObject)));
+		go.name = ec.entityClassName;
+		// Inactive, the entity wakes only once it knows its class.
+		go.SetActive(false);
+		EntityBase entity = (EntityBase)go.AddComponent(Type.GetType(ec.Properties.Values[EntityClass.PropClass]));
+		entity.EntityClassId = _ecd.entityClass;
+		entity.EntityId = _ecd.id != EntityBase.NextEntityId ? _ecd.id : _world.nextEntityID++;
+		go.SetActive(true);
+		entity.SetAlive();
+		entity.CopyPropertiesFromEntityClass();
+		entity.setPosition(_ecd.pos.x, _ecd.pos.y, _ecd.pos.z);
+		entity.setRotation(_ecd.rot.y, _ecd.rot.x);
+		entity.ResetLastTickPos(_ecd.pos);
+		return entity;
+	}
+
+	/// <summary>
+	/// The factory keeps no objects: the entity's own is destroyed.
 	/// </summary>
 	public static bool OnEntityUnload(EntityBase _entity)
 	{
-		if (!unused.ContainsKey(_entity.EntityClassId))
-		{
-			unused[_entity.EntityClassId] = new Stack<GameObject>();
-		}
-		_entity.gameObject.SetActive(false);
-		unused[_entity.EntityClassId].Push(_entity.gameObject);
-		return true;
+		return false;
 	}
 
 	public static void Cleanup()
 	{
-		foreach (Stack<GameObject> objects in unused.Values)
-		{
-			foreach (GameObject go in objects)
-			{
-				Object.Destroy(go);
-			}
-		}
-		unused.Clear();
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// base class for humanoid mobs.
 /// </summary>
-public abstract class EntityHumanoid : ez
+public abstract class EntityHumanoid : LivingEntity
 {
 	protected float rightArmsAngle = 0;
 	protected float leftArmsAngle = 0;
@@ -80,7 +80,7 @@ public abstract class EntityHumanoid : ez
 	
 	public override void OnNoiseNearby(Vector3 _position, NoiseManager.Noise _noise)
 	{
-		if( zj() == null)
+		if( getEntityTarget() == null)
 			StartCoroutine(delayedSetNoisySpot(_position, _noise));
 	}
 

@@ -1,9 +1,157 @@
+using UnityEngine;
+
 /// <summary>
-/// A player: what it picks up goes to its toolbelt inventory or, when that is full, its bag.
+/// A player: what it picks up goes to its toolbelt inventory or, when that is full, its bag. It
+/// walks or runs by its input, uses up stamina, food and drink, and stays in the world when it
+/// dies until it respawns.
 /// </summary>
 public class EntityPlayer : LivingEntity
 {
-	public Inventory inventory = new Inventory(8);
-
 	public Inventory bag = new Inventory(32);
+
+	public float walkSpeed = 0.1f;
+
+	public float runSpeed = 0.16f;
+
+	public bool MovementRunning;
+
+	public int stamina = 100;
+
+	public LiveStats foodStat = new LiveStats(100);
+
+	public LiveStats drinkStat = new LiveStats(100);
+
+	public EnumAudioClip soundStamina = EnumAudioClip.SmallMoan;
+
+	public bool JetpackWearing;
+
+	public bool JetpackActive;
+
+	public bool bAimingGun;
+
+	public bool IsMale = true;
+
+	public int Score;
+
+	/// <summary>
+	/// ry is how far the player went on the ground and C31AA how far it climbed in the last tick:
+	/// both make it hungry and thirsty.
+	/// </summary>
+	protected float ry;
+
+	protected float C31AA;
+
+	private bool spawned;
+
+	public bool AimingGun
+	{
+		get { return bAimingGun; }
+		set
+		{
+			if (bAimingGun != value && (!value || isAimingGunPossible()))
+			{
+				bAimingGun = value;
+				updateCameraPosition();
+			}
+		}
+	}
+
+	public bool Spawned
+	{
+		get { return spawned; }
+		set
+		{
+			spawned = value;
+			onSpawnStateChanged();
+		}
+	}
+
+	public int GetMaxStamina()
+	{
+		return 100;
+	}
+
+	public virtual float GetStaminaMultiplier()
+	{
+		return 1f;
+	}
+
+	protected override float GetSpeed()
+	{
+		return MovementRunning ? runSpeed : walkSpeed;
+	}
+
+	public override void OnUpdateLive()
+	{
+		Vector3 pos = GetPosition();
+		base.OnUpdateLive();
+		ry = Mathf.Sqrt((PosX - pos.x) * (PosX - pos.x) + (PosZ - pos.z) * (PosZ - pos.z));
+		C31AA = Mathf.Max(PosY - pos.y, 0f);
+	}
+
+	/// <summary>
+	/// The player is made anew each game, so it is not kept with a chunk.
+	/// </summary>
+	public override bool IsSavedToChunk()
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// A dead player stays in the world until it respawns.
+	/// </summary>
+	public override void OnDeathUpdate()
+	{
+		deathTime++;
+	}
+
+	public virtual void Respawn(RespawnType _reason)
+	{
+	}
+
+	public virtual void SetControllable(bool _b)
+	{
+	}
+
+	public virtual void EnableCamera(bool _b)
+	{
+	}
+
+	public virtual bool IsAttackValid()
+	{
+		return false;
+	}
+
+	public virtual void OnFired()
+	{
+	}
+
+	public virtual void OnReloadStart()
+	{
+	}
+
+	public virtual void OnReloadEnd()
+	{
+	}
+
+	public virtual void OnHoldingItemChanged()
+	{
+	}
+
+	protected virtual bool isAimingGunPossible()
+	{
+		return false;
+	}
+
+	protected virtual void updateCameraPosition()
+	{
+	}
+
+	protected virtual void onSpawnStateChanged()
+	{
+	}
+
+	protected virtual void onNewBiomeEntered(BiomeDefinition _biome)
+	{
+	}
 }

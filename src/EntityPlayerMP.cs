@@ -138,7 +138,7 @@ public class EntityPlayerMP : EntityPlayer
                     stamina++;
             }
         }
-        else if (movementInput.IsMoving() && !rv)
+        else if (movementInput.IsMoving() && !IsFlying)
             if (--staminaTickCounter <= 0)
             {
                 staminaTickCounter = 10;
@@ -159,14 +159,14 @@ public class EntityPlayerMP : EntityPlayer
             staminaSoundArmed = true;
         if (stamina <= 0 && staminaSoundArmed)
         {
-            qh.GetGameManager().PlaySoundAtEntity(qi, soundStamina, EnumSoundPlayMode.OneShot, false);
+            GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, soundStamina, EnumSoundPlayMode.OneShot, false);
             staminaSoundArmed = false;
         }
     }
     protected override void moveFree(float _mStrafe, float _mForward, float _factor)
     {
         base.moveFree(_mStrafe, _mForward, _factor);
-        if (!rv)
+        if (!IsFlying)
         {
             foodStat.AddExhaustion(0.01f * (ry + C31AA));
             drinkStat.AddExhaustion(0.01f * (ry + C31AA));
@@ -210,7 +210,7 @@ public class EntityPlayerMP : EntityPlayer
             updateThirdPersonCamera();
             cameraTransform.LookAt(cameraContainerTransform.position);
         }
-        if (Spawned && (ri || gameManager.gameState == EnumGameState.Over))
+        if (Spawned && (IsDead || gameManager.gameState == EnumGameState.Over))
         {
             movementInput.cameraRotationX++;
             // Assignment inside Max lowers the pitch by one each frame, floored at -45 degrees,
@@ -239,9 +239,9 @@ public class EntityPlayerMP : EntityPlayer
         {
             // Spread input is the largest of the three motion components, with the second scaled
             // down by three.
-            float a = Mathf.Max(Mathf.Max(Mathf.Abs(qy), Mathf.Abs(qz / 3f)), Mathf.Abs(ra));
-            lastRotationYaw = qm;
-            lastRotationPitch = qn;
+            float a = Mathf.Max(Mathf.Max(Mathf.Abs(MotionX), Mathf.Abs(MotionY / 3f)), Mathf.Abs(MotionZ));
+            lastRotationYaw = RotationYaw;
+            lastRotationPitch = RotationPitch;
             // Target spread is 400 times motion or 10 times recoil kick, clamped into the gun's
             // min and max area; kick then decays by 6% per frame.
             float b1 = Mathf.Max(inventory.GetHoldingGun().CrosshairMinArea, Mathf.Min(Mathf.Max(400f * a, 10f * crosshairKick), inventory.GetHoldingGun().CrosshairMaxArea));
@@ -331,7 +331,7 @@ public class EntityPlayerMP : EntityPlayer
         Vector3[] vector3Array = new Vector3[4] { vector3_2 + b2, vector3_2 - b2, vector3_2 + b3, vector3_2 - b3 };
         for (int index = 0; index < 4; ++index)
         {
-            cameraProbeHits[index] = Voxel.Raycast(qh, vector3Array[index], -vector3_1, movementInput.cameraDistance, true, false);
+            cameraProbeHits[index] = Voxel.Raycast(GameWorld, vector3Array[index], -vector3_1, movementInput.cameraDistance, true, false);
             // The hit point is read from shared static state on Voxel, so it must be copied right
             // after each raycast before the next probe overwrites it.
             cameraProbeHitPoints[index] = Voxel.voxelRayHitInfo.point;
@@ -390,18 +390,18 @@ public class EntityPlayerMP : EntityPlayer
             moveForward = 0.0f;
         if ((double)movementInput.moveStrafe != 0.0)
         {
-            moveStrafe = movementInput.moveStrafe;
+            moveStrafing = movementInput.moveStrafe;
             flag = true;
         }
         else
-            moveStrafe = 0.0f;
-        qm = movementInput.rotationX;
-        qn = 1f * movementInput.rotationY;
+            moveStrafing = 0.0f;
+        RotationYaw = movementInput.rotationX;
+        RotationPitch = 1f * movementInput.rotationY;
         tpvCameraYaw = movementInput.cameraRotationX;
         tpvCameraPitch = 1f * movementInput.cameraRotationY;
         if (!AimingGun)
         {
-            if (!rv)
+            if (!IsFlying)
             {
                 if (!JetpackWearing)
                 {
@@ -414,11 +414,11 @@ public class EntityPlayerMP : EntityPlayer
                     {
                         // With a jetpack, jump and crouch thrust up or down instead of jumping or
                         // crouching, and upward thrust counts as movement for fuel use.
-                        qz += 0.1499f;
+                        MotionY += 0.1499f;
                         flag = true;
                     }
                     if (movementInput.down)
-                        qz -= 0.1499f;
+                        MotionY -= 0.1499f;
                 }
             }
             else
@@ -426,17 +426,17 @@ public class EntityPlayerMP : EntityPlayer
                 // Fixed vertical speed of 0.3 per input, tripled while running; down overrides up
                 // when both are held.
                 if (movementInput.jump)
-                    qz = 0.3f;
+                    MotionY = 0.3f;
                 if (movementInput.down)
-                    qz = -0.3f;
+                    MotionY = -0.3f;
                 if (MovementRunning)
-                    qz *= 3f;
+                    MotionY *= 3f;
             }
         }
         if (JetpackWearing && flag)
         {
-            qh.GetGameManager().PlaySoundAtEntity(qi, EnumAudioClip.Duct, false);
-            if (!qh.aeo)
+            GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, EnumAudioClip.Duct, false);
+            if (!GameWorld.aeo)
             {
                 EntityPlayerMP entityPlayerMp1 = this;
                 // Post-decrement: the countdown drops one per moving update, and when it was
@@ -507,8 +507,8 @@ public class EntityPlayerMP : EntityPlayer
     }
     public void AfterPlayerRespawn(RespawnType _type, int _selectedCharacterIndex)
     {
-        movementInput.rotationX = qm;
-        movementInput.rotationY = qn;
+        movementInput.rotationX = RotationYaw;
+        movementInput.rotationY = RotationPitch;
         if (restoreFirstPersonOnRespawn)
         {
             restoreFirstPersonOnRespawn = false;
@@ -520,7 +520,7 @@ public class EntityPlayerMP : EntityPlayer
         {
             case RespawnType.NewGame:
                 Score = 200;
-                if (qh.IsEditor())
+                if (GameWorld.IsEditor())
                 {
                     inventory.SetItem(1, new ItemValue().set(1), 999);
                     inventory.SetHoldingItemIdx(0);
@@ -666,7 +666,7 @@ public class EntityPlayerMP : EntityPlayer
             }
             else
             {
-                cameraTransform.localPosition = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
+                cameraTransform.position = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
                 cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
             }
             cameraTransform.localEulerAngles = Vector3.zero;
@@ -689,7 +689,7 @@ public class EntityPlayerMP : EntityPlayer
             if (_damageSource.Equals(DamageSource.aqz))
                 lastHitDirection = GamePaths.HitDirection.Back;
             else
-                lastHitDirection = GamePaths.mh(GetLook(1f), _damageSource.__n29dff1a94f87c2642e30fb44(), Vector3.up);
+                lastHitDirection = GamePaths.mh(GetLook(1f), _damageSource.GetDirection(), Vector3.up);
             return true;
         }
         return false;

@@ -13,6 +13,10 @@ public class EntitySpawnerClassesFromXml
 			EntitySpawnerClass spawner = new EntitySpawnerClass { name = element.GetAttribute("name") };
 			spawner.Properties.Read(element);
 			EntitySpawnerClass.list[spawner.name] = spawner;
+			if (EntitySpawnerClass.list.Count == 1)
+			{
+				EntitySpawnerClass.DefaultClassName = spawner;
+			}
 		}
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Lives in the game scene "Scene1": loads the static data, opens the world of the save named by
 /// the prefs GameLevelName and GameName, loads its chunks and ticks it once a fixed update;
-/// saves on Shutdown and when the application quits.
+/// saves on Shutdown and when the application quits. A hosted game has a local player.
 /// </summary>
 public class GameManager : MonoBehaviour, IGameManager
 {
@@ -21,6 +21,15 @@ public class GameManager : MonoBehaviour, IGameManager
 	public GUIWindowManager windowManager;
 
 	public EnumGameState gameState;
+
+	public ServerStruct ss = new ServerStruct();
+
+	public AudioManager audioManager = new AudioManager();
+
+	/// <summary>
+	/// Set: enemies stand still.
+	/// </summary>
+	public bool bDebugStopEnemiesMoving;
 
 	private ConsoleWindow console;
 
@@ -54,6 +63,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		console.RegisterCommand(new ToggleScopeCommand(console));
 		console.RegisterCommand(new Command_aiddebug(console));
 		console.RegisterCommand(new Command_sounddebug(console));
+		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		// The console is also served over telnet, on the port after the game's.
 		telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
 		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
@@ -79,6 +89,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		World.posWorldMin = worldHeader.posWorldMin;
 		World.posWorldMax = worldHeader.posWorldMax;
 		World.worldTime = worldHeader.worldTime;
+		World.nextEntityID = worldHeader.nextEntityID;
 		ChunkProvider = new ChunkProviderGenerateFlat(worldHeader.posWorldMax.x - worldHeader.posWorldMin.x, _levelName, _gameName);
 		ChunkProvider.Init(World);
 		for (int x = World.posWorldMin.x; x <= World.posWorldMax.x; x++)
@@ -89,13 +100,31 @@ public class GameManager : MonoBehaviour, IGameManager
 			}
 		}
 		Log.Out("Started game " + _gameName + " on world " + _levelName + ": " + activeChunks.Count + " chunks, time " + World.worldTime);
+		if (!IsDedicatedServer)
+		{
+			CreateLocalPlayer();
+		}
+	}
+
+	/// <summary>
+	/// The player of this machine: made from its entity class, put in the world, given the camera
+	/// and spawned at a start point or on the ground.
+	/// </summary>
+	private void CreateLocalPlayer()
+	{
+		EntityPlayerMP player = (EntityPlayerMP)EntityFactory.CreateEntity(World, EntityClass.FromString("playerMale"), Vector3.zero);
+		ss.myEntityPlayerMP = player;
+		ss.myPlayerId = player.EntityId;
+		World.SpawnEntityInWorld(player, false);
+		player.EnableCamera(true);
+		player.Respawn(RespawnType.NewGame);
 	}
 
 	private void FixedUpdate()
 	{
 		if (World != null)
 		{
-			World.Tick(activeChunks, null);
+			World.Tick(activeChunks, ss.myEntityPlayerMP);
 		}
 	}
 
@@ -188,6 +217,19 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, bool _bLoop)
 	{
+		PlaySoundAtEntity(_entityId, _clip, _bLoop ? EnumSoundPlayMode.Loop : EnumSoundPlayMode.OneShot, false);
+	}
+
+	/// <summary>
+	/// The entity plays the clip where it stands.
+	/// </summary>
+	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, EnumSoundPlayMode _playMode, bool _bOnlyLocal)
+	{
+		EntityBase entity = World.GetEntity(_entityId);
+		if (entity != null)
+		{
+			entity.PlayAudio(audioManager.GetAudioClip(_clip), _playMode);
+		}
 	}
 
 	public bool HasBlockParticleEffect(Vector3i _blockPos)

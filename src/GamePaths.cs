@@ -8,6 +8,37 @@ using UnityEngine;
 public class GamePaths
 {
 	/// <summary>
+	/// The side of a player that a hit strikes.
+	/// </summary>
+	public enum HitDirection
+	{
+		None,
+		Forward,
+		Back,
+		Left,
+		Right
+	}
+
+	/// <summary>
+	/// The side of a player looking along _look that a hit travelling along _dir strikes: one that
+	/// travels the way the player looks strikes its back.
+	/// </summary>
+	public static HitDirection mh(Vector3 _look, Vector3 _dir, Vector3 _up)
+	{
+		if (_dir == Vector3.zero)
+		{
+			return HitDirection.None;
+		}
+		float forward = Vector3.Dot(_look, _dir);
+		float side = Vector3.Dot(Vector3.Cross(_up, _look), _dir);
+		if (Mathf.Abs(forward) >= Mathf.Abs(side))
+		{
+			return forward > 0f ? HitDirection.Back : HitDirection.Forward;
+		}
+		return side > 0f ? HitDirection.Left : HitDirection.Right;
+	}
+
+	/// <summary>
 	/// Floors to the next lower integer, also for negative values: -0.5 gives -1.
 	/// </summary>
 	public static int lu(double _v)

@@ -10,4 +10,6 @@ public interface IChunkProvider
 	void MakePersistent();
 
 	DynamicPrefabDecorator GetDynamicPrefabDecorator();
+
+	DynamicEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator();
 }

@@ -1,9 +1,19 @@
 /// <summary>
-/// Slots of item stacks: AddItem fills a slot with the same item first, then an empty one.
+/// Slots of item stacks: AddItem fills a slot with the same item first, then an empty one. One
+/// slot is held; an empty slot holds the bare hand, item 0.
 /// </summary>
 public class Inventory
 {
 	private ItemStack[] slots;
+
+	public int holdingItemIdx;
+
+	public ItemInventoryData holdingItemData = new ItemInventoryData();
+
+	/// <summary>
+	/// What the owner carries on its back, such as a jetpack; its meta is the fuel left.
+	/// </summary>
+	public ItemStack itemOnBack = new ItemStack(ItemValue.None, 0);
 
 	public Inventory(int _size)
 	{
@@ -29,5 +39,38 @@ public class Inventory
 			}
 		}
 		return false;
+	}
+
+	public void SetItem(int _idx, ItemValue _itemValue, int _count)
+	{
+		slots[_idx] = new ItemStack(_itemValue, _count);
+	}
+
+	public void SetHoldingItemIdx(int _idx)
+	{
+		holdingItemIdx = _idx;
+		holdingItemData = new ItemInventoryData();
+	}
+
+	public ItemBase holdingItem
+	{
+		get
+		{
+			ItemStack stack = slots[holdingItemIdx];
+			return ItemBase.itemsList[stack == null ? 0 : stack.itemValue.type];
+		}
+	}
+
+	/// <summary>
+	/// The gun in the hand: the held item's ranged attack, or null.
+	/// </summary>
+	public ItemActionRanged GetHoldingGun()
+	{
+		return holdingItem.AttackAction as ItemActionRanged;
+	}
+
+	public bool isHoldingGun()
+	{
+		return GetHoldingGun() != null;
 	}
 }

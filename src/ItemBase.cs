@@ -18,6 +18,10 @@ public class ItemBase
 
 	public DynamicProperties Properties = new DynamicProperties();
 
+	public ItemAction AttackAction;
+
+	public ItemAction UseAction;
+
 	public static void InitStatic()
 	{
 		itemsList = new ItemBase[Block.BlockCount];
@@ -70,5 +74,27 @@ public class ItemBase
 	public float GetLifetimeOnDrop()
 	{
 		return LifetimeOnDrop;
+	}
+
+	/// <summary>
+	/// Held in the hand: anything but the bare hand, item 0.
+	/// </summary>
+	public virtual bool CanHold()
+	{
+		return Type != 0;
+	}
+
+	public virtual EnumCameraShake GetCameraShakeType(ItemInventoryData _data)
+	{
+		return EnumCameraShake.None;
+	}
+
+	/// <summary>
+	/// The scope to look through when aiming and the field of view it zooms to; none here.
+	/// </summary>
+	public virtual UnityEngine.Transform GetScope(ItemInventoryData _data, out float _fieldOfView)
+	{
+		_fieldOfView = 0f;
+		return null;
 	}
 }

@@ -12,4 +12,15 @@ public class ItemStack
 		itemValue = _itemValue;
 		count = _count;
 	}
+
+	public bool IsEmpty()
+	{
+		return count <= 0 || itemValue.type == 0;
+	}
+
+	public void Clear()
+	{
+		itemValue = ItemValue.None;
+		count = 0;
+	}
 }

@@ -10,9 +10,17 @@ public class ItemValue
 
 	public byte blockinst;
 
+	public byte meta;
+
 	public uint rawData
 	{
 		get { return (uint)type | (uint)blockinst << 16; }
+	}
+
+	public ItemValue set(int _type)
+	{
+		type = _type;
+		return this;
 	}
 
 	public BlockValue ToBlockValue()

@@ -17,9 +17,9 @@ public class SpawnObjectWindow : BaseWindow
  
     public static string WindowName = "GUIWindowSpawnObject";
 	
-    public override void Draw(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        base.Draw(_inputActive);
+        base.DrawWindow(_inputActive);
         
         int startX = 10;
         int startY = 20;
@@ -30,7 +30,7 @@ public class SpawnObjectWindow : BaseWindow
         if(Network.isServer)
         {
             // with inverted angle
-            this._SpawnWithSameDir = ToggleButton(
+            this._SpawnWithSameDir = DrawToggle(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
                 this._SpawnWithSameDir, 
                 " Look at you"
@@ -47,7 +47,7 @@ public class SpawnObjectWindow : BaseWindow
             {
                 if(EntityClass.list[num].bAllowUserInstantiate)
                 {
-                    if(Button(
+                    if(DrawButton(
                         new Rect(startX, startY, buttonWidth, buttonHeight), 
                         ""+EntityClass.list[num].entityClassName)
                     )
@@ -72,7 +72,7 @@ public class SpawnObjectWindow : BaseWindow
             // With 135-wide buttons in the 300-wide window, x = 82 roughly centres them: (300 -
             // 135) / 2 = 82.5.
             startX = 82;
-            if(Button(
+            if(DrawButton(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
                 "Level Start Point"
             ))
@@ -82,7 +82,7 @@ public class SpawnObjectWindow : BaseWindow
 
             // Spawn Entities Spawner
             startY += 30;
-            if(Button(
+            if(DrawButton(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
                 "Entity Spawner"
             ))
@@ -92,7 +92,7 @@ public class SpawnObjectWindow : BaseWindow
 
             // POI
             startY += 30;
-            if(Button(
+            if(DrawButton(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
                 "POI"
             ))
@@ -146,7 +146,7 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             Vector3i blockPos = World.worldToBlockPos(lookAtSpawner);
-            this._gm.World.p_StartLevelPoints.Add(blockPos);
+            this._gm.World.PlayerStartPoints.Add(blockPos);
             // The box is keyed by the block position's string in the "StartPoint" group.
             SelectionBoxManager.Instance.AddSelectionBox("StartPoint", blockPos+"", blockPos, Vector3i.one);
             SelectionBoxManager.Instance.SetActive("StartPoint", blockPos+"", true);
@@ -185,7 +185,7 @@ public class SpawnObjectWindow : BaseWindow
 
        // The height follows the button layout: 80, then 30 per pair of spawnable classes, then
        // 120. With 5 classes, 5/2 = 2, so 80 + 60 + 120 = 260.
-       this.SetupFromCenter(300, 80 + (countSpawnableEntity/2) * 30 + 120);
+       this.SetCenteredSize(300, 80 + (countSpawnableEntity/2) * 30 + 120);
     }
 
 }

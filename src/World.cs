@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -30,6 +31,20 @@ public class World : Chunk2
 	/// Set: fire goes out at once everywhere.
 	/// </summary>
 	public bool CA5AA;
+
+	/// <summary>
+	/// Set: a jetpack uses up no fuel.
+	/// </summary>
+	public bool aeo;
+
+	/// <summary>
+	/// The id the next new entity gets.
+	/// </summary>
+	public int nextEntityID;
+
+	public Dictionary<int, EntityBase> Entities = new Dictionary<int, EntityBase>();
+
+	public Dictionary<int, EntityPlayer> Players = new Dictionary<int, EntityPlayer>();
 
 	private IGameStateManager gameStateManager;
 
@@ -95,6 +110,120 @@ public class World : Chunk2
 	{
 		worldTime++;
 		TickScheduler.Tick(_activeChunks, _player);
+		TickEntities();
+	}
+
+	/// <summary>
+	/// The entity joins the world and the entity list of its chunk. _bRemote: it came from the
+	/// server.
+	/// </summary>
+	public void SpawnEntityInWorld(EntityBase _entity, bool _bRemote)
+	{
+		Entities[_entity.EntityId] = _entity;
+		if (_entity is EntityPlayer)
+		{
+			Players[_entity.EntityId] = (EntityPlayer)_entity;
+		}
+		AddToChunk(_entity);
+	}
+
+	public EntityBase GetEntity(int _id)
+	{
+		EntityBase entity;
+		Entities.TryGetValue(_id, out entity);
+		return entity;
+	}
+
+	/// <summary>
+	/// The entity leaves the world and is unloaded.
+	/// </summary>
+	public void RemoveEntity(int _id)
+	{
+		EntityBase entity = GetEntity(_id);
+		if (entity != null)
+		{
+			Entities.Remove(_id);
+			Players.Remove(_id);
+			RemoveFromChunk(entity);
+			entity.onEntityUnload();
+		}
+	}
+
+	private List<EntityBase> ChunkEntityList(EntityBase _entity, bool _bCreate)
+	{
+		Chunk chunk = GetChunkFromWorldPos(_entity.GetBlockPosition());
+		if (chunk == null)
+		{
+			return null;
+		}
+		int layer = Mathf.Clamp(_entity.GetBlockPosition().y >> 4, 0, chunk.EntityLists.Length - 1);
+		if (chunk.EntityLists[layer] == null && _bCreate)
+		{
+			chunk.EntityLists[layer] = new List<EntityBase>();
+		}
+		return chunk.EntityLists[layer];
+	}
+
+	private void AddToChunk(EntityBase _entity)
+	{
+		List<EntityBase> list = ChunkEntityList(_entity, true);
+		if (list != null)
+		{
+			list.Add(_entity);
+			// The chunk keeps the entity when it is saved.
+			GetChunkFromWorldPos(_entity.GetBlockPosition()).doe |= _entity.IsSavedToChunk();
+		}
+	}
+
+	private void RemoveFromChunk(EntityBase _entity)
+	{
+		List<EntityBase> list = ChunkEntityList(_entity, false);
+		if (list != null)
+		{
+			list.Remove(_entity);
+		}
+	}
+
+	/// <summary>
+	/// Each entity keeps the position it had, updates, and moves to the list of the chunk it is
+	/// now in; those marked to unload leave the world.
+	/// </summary>
+	private void TickEntities()
+	{
+		foreach (EntityBase entity in new List<EntityBase>(Entities.Values))
+		{
+			entity.SetLastTickPos(entity.GetPosition());
+			RemoveFromChunk(entity);
+			entity.OnUpdate();
+			AddToChunk(entity);
+			if (entity.IsMarkedForUnload())
+			{
+				RemoveEntity(entity.EntityId);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A random free ground cell within _distance blocks of a random player.
+	/// </summary>
+	public bool FindRandomSpawnPointNearRandomPlayer(int _distance, out int _x, out int _y, out int _z)
+	{
+		_x = _y = _z = 0;
+		if (Players.Count == 0)
+		{
+			return false;
+		}
+		EntityPlayer player = new List<EntityPlayer>(Players.Values)[rand.Next(Players.Count)];
+		Vector3i pos = player.GetBlockPosition();
+		_x = pos.x + rand.Next(-_distance, _distance + 1);
+		_z = pos.z + rand.Next(-_distance, _distance + 1);
+		Chunk chunk = GetChunkFromWorldPos(new Vector3i(_x, 0, _z));
+		if (chunk == null)
+		{
+			return false;
+		}
+		_y = chunk.GetHeight(ChunkData.WrapToOffset(_x & ChunkBlockXMask, _z & ChunkBlockZDimM1));
+		return true;
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public class WorldFileHeader
 		posWorldMin = _world.posWorldMin;
 		posWorldMax = _world.posWorldMax;
 		worldTime = _world.worldTime;
+		nextEntityID = _world.nextEntityID;
 		chunkProvider = _chunkProvider.GetType().Name;
 	}
 

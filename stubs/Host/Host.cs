@@ -84,10 +84,13 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene: its window manager and GameManager, which opens the world the prefs name.</summary>
+	/// <summary>The game scene: its window manager, the main camera with its gun camera, and GameManager, which opens the world the prefs name.</summary>
 	public static void BuildScene1()
 	{
 		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
+		GameObject camera = new GameObject("Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		new GameObject("GunCamera", typeof(Camera)).transform.parent = camera.transform;
 		new GameObject("GameManager", typeof(GameManager));
 	}
 

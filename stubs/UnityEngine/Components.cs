@@ -102,6 +102,7 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
+		public bool updateWhenOffscreen;
 	}
 
 	public class Camera : Behaviour
@@ -285,8 +286,15 @@ namespace UnityEngine
 		public int nameHash;
 	}
 
+	public class Avatar : Object
+	{
+		public bool isValid { get { return true; } }
+	}
+
 	public class Animator : Behaviour
 	{
+		public Avatar avatar = new Avatar();
+
 		private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 

@@ -215,11 +215,49 @@ namespace UnityEngine
 			}
 			if (_type == typeof(GameObject))
 			{
-				GameObject go = new GameObject(Path.GetFileName(_path));
-				go.SetActive(false);
+				GameObject go;
+				if (!prefabs.TryGetValue(_path, out go) || go == null)
+				{
+					go = LoadPrefab(_path, file);
+					prefabs[_path] = go;
+				}
 				return go;
 			}
 			return null;
+		}
+
+		private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+		/// <summary>
+		/// A prefab, kept out of the scene: blank but for what its file lists, a line each: a
+		/// transform path under the root ("Graphics/Model"), and after a colon a component to put
+		/// there ("Graphics/Model:Animation", ":BoxCollider" for the root).
+		/// </summary>
+		private static GameObject LoadPrefab(string _path, string _file)
+		{
+			GameObject go = new GameObject(Path.GetFileName(_path));
+			go.SetActive(false);
+			Object.DontDestroyOnLoad(go);
+			foreach (string line in _file == null ? new string[0] : File.ReadAllLines(_file))
+			{
+				string[] parts = line.Split(':');
+				Transform t = go.transform;
+				foreach (string name in parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Transform child = t.Find(name);
+					if (child == null)
+					{
+						child = new GameObject(name).transform;
+						child.parent = t;
+					}
+					t = child;
+				}
+				if (parts.Length > 1)
+				{
+					t.gameObject.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[1]) ?? a.GetType("UnityEngine." + parts[1])).First(type => type != null));
+				}
+			}
+			return go;
 		}
 
 		public static Object[] LoadAll(string _path) { return LoadAll(_path, typeof(Object)); }

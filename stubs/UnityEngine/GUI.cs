@@ -155,7 +155,7 @@ namespace UnityEngine
 		/// <summary>The controls of the last OnGUI pass.</summary>
 		public static IList<GUIControl> LastPass { get { lock (pass) return lastPass.ToList(); } }
 
-		/// <summary>Presses, in the next pass, the first enabled button or toggle with this caption.</summary>
+		/// <summary>Presses, in the next pass, the first enabled button or toggle with this caption; a caption that pass does not draw is dropped.</summary>
 		public static void Click(string _caption) { pendingClick = _caption; }
 
 		/// <summary>Sets, in the next pass, the n-th text field (from 1) to this text.</summary>
@@ -182,6 +182,11 @@ namespace UnityEngine
 			}
 			pendingField = 0;
 			pendingText = null;
+			if (pendingClick != null)
+			{
+				Console.WriteLine("no button or toggle " + pendingClick + " was drawn");
+				pendingClick = null;
+			}
 			Event.current = new Event();
 		}
 

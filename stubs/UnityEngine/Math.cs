@@ -278,6 +278,7 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }

@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		internal bool destroyed;
 
-		public string name { get; set; }
+		public virtual string name { get; set; }
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
@@ -69,6 +69,7 @@ namespace UnityEngine
 			return Engine.All().Where(go => go.activeInHierarchy).SelectMany(go => go.components.Where(c => t.IsInstanceOfType(c))).ToArray<Object>();
 		}
 
+		/// <summary>A copy of the object with its children and components, awake; for a component, the copy's component.</summary>
 		public static Object Instantiate(Object original)
 		{
 			GameObject go = original is Component ? ((Component)original).gameObject : original as GameObject;
@@ -76,19 +77,46 @@ namespace UnityEngine
 			{
 				return original;
 			}
-			GameObject copy = new GameObject(go.name + "(Clone)");
+			GameObject copy = Copy(go);
+			copy.name = go.name + "(Clone)";
+			copy.SetActive(true);
+			return original is Component ? copy.GetComponent(original.GetType()) : copy;
+		}
+
+		private static GameObject Copy(GameObject go)
+		{
+			GameObject copy = new GameObject(go.name);
+			copy.SetActive(false);
 			copy.tag = go.tag;
+			copy.layer = go.layer;
+			foreach (Component c in go.components.Skip(1))
+			{
+				Component cc = (Component)c.MemberwiseClone();
+				cc.gameObject = copy;
+				if (cc is MonoBehaviour)
+				{
+					((MonoBehaviour)cc).coroutines = new List<Coroutine>();
+				}
+				copy.components.Add(cc);
+			}
+			foreach (Transform child in go.transform)
+			{
+				GameObject c = Copy(child.gameObject);
+				c.transform.parent = copy.transform;
+				c.transform.localPosition = child.localPosition;
+				c.transform.localRotation = child.localRotation;
+				c.transform.localScale = child.localScale;
+				c.SetActive(child.gameObject.activeSelf);
+			}
 			return copy;
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Instantiate(original);
-			if (o is GameObject)
-			{
-				((GameObject)o).transform.position = position;
-				((GameObject)o).transform.rotation = rotation;
-			}
+			Transform t = o is Component ? ((Component)o).transform : ((GameObject)o).transform;
+			t.position = position;
+			t.rotation = rotation;
 			return o;
 		}
 	}
@@ -149,7 +177,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 			if (c is MonoBehaviour && activeInHierarchy)
 			{
@@ -245,6 +272,7 @@ namespace UnityEngine
 		private GameObject go;
 
 		public GameObject gameObject { get { return go; } internal set { go = value; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer { get { return go.renderer; } }

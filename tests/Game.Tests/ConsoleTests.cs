@@ -32,16 +32,15 @@ public class ConsoleTests : IDisposable
 		GamePrefs.Set(GamePrefsEnum.GameServerPort, ((IPEndPoint)free.LocalEndpoint).Port - 1);
 		free.Stop();
 		WorldHelpers.GenerateFlatWorld("Flat", 2);
-		windows = new GameObject("GUIWindowManager", typeof(GUIWindowManager)).GetComponent<GUIWindowManager>();
-		gm = new GameObject("GameManager").AddComponent<GameManager>();
+		Host.BuildScene1();
+		windows = UnityEngine.Object.FindObjectOfType<GUIWindowManager>();
+		gm = UnityEngine.Object.FindObjectOfType<GameManager>();
 		console = (ConsoleWindow)windows.GetWindow(ConsoleWindow.WindowName);
 	}
 
 	public void Dispose()
 	{
-		gm.Shutdown();
-		UnityEngine.Object.Destroy(gm.gameObject);
-		UnityEngine.Object.Destroy(windows.gameObject);
+		WorldTests.EndScene();
 		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
 		Application.dataFolder = oldData;

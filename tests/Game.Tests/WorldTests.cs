@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,15 +21,7 @@ public class WorldTests : IDisposable
 
 	public void Dispose()
 	{
-		foreach (GameManager gm in UnityEngine.Object.FindObjectsOfType(typeof(GameManager)))
-		{
-			gm.Shutdown();
-			UnityEngine.Object.Destroy(gm.gameObject);
-		}
-		foreach (GUIWindowManager manager in UnityEngine.Object.FindObjectsOfType(typeof(GUIWindowManager)))
-		{
-			UnityEngine.Object.Destroy(manager.gameObject);
-		}
+		EndScene();
 		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
 		Application.dataFolder = oldData;
@@ -56,12 +49,28 @@ public class WorldTests : IDisposable
 		Assert.False(Directory.Exists(Worlds + "/Island/Saves/Mine/Region"));
 	}
 
-	private static GameManager StartGame(string _level, string _game)
+	/// <summary>
+	/// Shuts the game down and loads an empty scene, which takes the game scene's objects away.
+	/// </summary>
+	public static void EndScene()
+	{
+		foreach (GameManager gm in UnityEngine.Object.FindObjectsOfType(typeof(GameManager)))
+		{
+			gm.Shutdown();
+		}
+		Engine.RegisterScene("Empty", () => { });
+		Engine.LoadLevel("Empty");
+	}
+
+	/// <summary>
+	/// Scene1 as the host builds it, on the save _game of the level _level.
+	/// </summary>
+	public static GameManager StartGame(string _level, string _game)
 	{
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, _level);
 		GamePrefs.Set(GamePrefsEnum.GameName, _game);
-		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
-		return new GameObject("GameManager").AddComponent<GameManager>();
+		Host.BuildScene1();
+		return (GameManager)UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Last();
 	}
 
 	[Fact]

@@ -1,0 +1,6 @@
+/// <summary>
+/// A decoration block a biome scatters.
+/// </summary>
+public class BiomeBlock
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A layer of blocks a biome lays down.
+/// </summary>
+public class BiomeLayer
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// How hard the camera shakes when the held item fires.
+/// </summary>
+public enum EnumCameraShake
+{
+	None,
+	Tiny,
+	Small,
+	Big
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What is kept of a player between games.
+/// </summary>
+public class PlayerDataFile
+{
+}
