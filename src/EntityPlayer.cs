@@ -81,6 +81,15 @@ public class EntityPlayer : LivingEntity
 		return MovementRunning ? runSpeed : walkSpeed;
 	}
 
+	/// <summary>
+	/// The head turns to where the player looks.
+	/// </summary>
+	protected override void Update()
+	{
+		base.Update();
+		gameObjectEntity.SetHeadAngles(RotationPitch, 0f);
+	}
+
 	public override void OnUpdateLive()
 	{
 		Vector3 pos = GetPosition();

@@ -45,6 +45,8 @@ public class GameObjectBipedAnimation : MonoBehaviour, IGameObjectEntity
 
 	protected Vector3 lookPosition;
 
+	private Quaternion headRest;
+
 	private Dictionary<string, float> playingUntil = new Dictionary<string, float>();
 
 	protected void Awake()
@@ -58,6 +60,8 @@ public class GameObjectBipedAnimation : MonoBehaviour, IGameObjectEntity
 	{
 		model = _model;
 		anim = model.GetComponentInChildren<Animation>();
+		Transform head = GetHead();
+		headRest = head == null ? Quaternion.identity : head.localRotation;
 	}
 
 	private Transform FindBone(string _suffix)
@@ -268,14 +272,15 @@ public class GameObjectBipedAnimation : MonoBehaviour, IGameObjectEntity
 	}
 
 	/// <summary>
-	/// After the animation: the head turns by its angles and the upper arms by theirs.
+	/// After the animation: the head turns from its rest by its angles, and the upper arms by
+	/// theirs.
 	/// </summary>
 	protected void LateUpdate()
 	{
 		Transform head = GetHead(), rightArm = FindBone("R UpperArm"), leftArm = FindBone("L UpperArm");
 		if (head != null)
 		{
-			head.localEulerAngles = new Vector3(headPitch, headYaw, 0f);
+			head.localRotation = Quaternion.Euler(headPitch, headYaw, 0f) * headRest;
 		}
 		if (rightArm != null)
 		{

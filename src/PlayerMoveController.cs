@@ -3,13 +3,18 @@ using UnityEngine;
 /// <summary>
 /// The local player's controls: while the player is active and controllable, each frame the keys
 /// become its MovementInput (W/S forward and back, A/D sideways, left shift runs, space jumps, C
-/// crouches) and move it. It also respawns the player.
+/// crouches, the arrow keys look around) and move it. It also respawns the player.
 /// </summary>
 public class PlayerMoveController : MonoBehaviour
 {
 	private bool bControllable;
 
 	private bool bActivePlayer;
+
+	/// <summary>
+	/// Degrees the view turns in a frame while an arrow key is held.
+	/// </summary>
+	public float lookSpeed = 2f;
 
 	/// <summary>
 	/// The player on the same object, which is added after the controller wakes.
@@ -36,6 +41,8 @@ public class PlayerMoveController : MonoBehaviour
 		input.running = Input.GetKey(KeyCode.LeftShift);
 		input.jump = Input.GetKey(KeyCode.Space);
 		input.down = Input.GetKey(KeyCode.C);
+		input.rotationX += Axis(KeyCode.RightArrow, KeyCode.LeftArrow) * lookSpeed;
+		input.rotationY = Mathf.Clamp(input.rotationY + Axis(KeyCode.DownArrow, KeyCode.UpArrow) * lookSpeed, -89f, 89f);
 		entityPlayer.Move();
 	}
 

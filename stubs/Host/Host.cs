@@ -1,7 +1,7 @@
 // Stand-in for the Unity player that runs the game: the program's start. It points the engine at the
 // game's data (src/), builds the objects each scene's scripts look up, loads the menu scene, runs
 // about 50 frames a second and takes one command a line on stdin:
-//   screen | click <caption> | type <n> <text> | key <KeyCode> | open <window name> | frames <n> | quit
+//   screen | click <caption> | type <n> <text> | key <KeyCode> [frames held] | open <window name> | frames <n> | quit
 // It prints the screen after each command, and ends on quit, at the end of input (but for a dedicated
 // server, which runs until it is shut down) or when the game quits.
 using System;
@@ -121,7 +121,10 @@ public static class Host
 				GUI.Type(int.Parse(field[0]), field.Length > 1 ? field[1] : string.Empty);
 				break;
 			case "key":
-				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+				string[] key = rest.Split(' ');
+				int held = key.Length > 1 ? int.Parse(key[1]) : 1;
+				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), key[0]), held);
+				frames = Math.Max(frames, held);
 				break;
 			case "open":
 				GUIWindowManager windows = UnityEngine.Object.FindObjectOfType<GUIWindowManager>();
@@ -142,7 +145,7 @@ public static class Host
 				frames = 0;
 				break;
 			default:
-				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode>, open <window name>, frames <n>, quit");
+				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], open <window name>, frames <n>, quit");
 				return;
 		}
 		for (int i = 0; i < frames; i++)
@@ -166,6 +169,11 @@ public static class Host
 		foreach (GUIControl control in GUI.LastPass)
 		{
 			Console.WriteLine(control);
+		}
+		// The scene itself is not drawn; its entities are listed with where they stand.
+		foreach (EntityBase entity in UnityEngine.Object.FindObjectsOfType(typeof(EntityBase)))
+		{
+			Console.WriteLine(string.Format("[entity] {0} {1} at ({2:0.0}, {3:0.0}, {4:0.0}){5}", entity.name, entity.EntityId, entity.PosX, entity.PosY, entity.PosZ, entity.IsDead ? ", dead" : entity.OnGround ? ", on the ground" : string.Empty));
 		}
 	}
 }

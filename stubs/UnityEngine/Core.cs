@@ -230,8 +230,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A prefab, kept out of the scene: blank but for what its file lists, a line each: a
-		/// transform path under the root ("Graphics/Model"), and after a colon a component to put
-		/// there ("Graphics/Model:Animation", ":BoxCollider" for the root).
+		/// transform path under the root ("Graphics/Model"), after an @ the last one's local euler
+		/// angles ("Model/Head@0,-90,-90"), and after a colon a component to put there
+		/// ("Graphics/Model:Animation", ":BoxCollider" for the root).
 		/// </summary>
 		private static GameObject LoadPrefab(string _path, string _file)
 		{
@@ -240,9 +241,9 @@ namespace UnityEngine
 			Object.DontDestroyOnLoad(go);
 			foreach (string line in _file == null ? new string[0] : File.ReadAllLines(_file))
 			{
-				string[] parts = line.Split(':');
+				string[] parts = line.Split(':'), path = parts[0].Split('@');
 				Transform t = go.transform;
-				foreach (string name in parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				foreach (string name in path[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					Transform child = t.Find(name);
 					if (child == null)
@@ -251,6 +252,11 @@ namespace UnityEngine
 						child.parent = t;
 					}
 					t = child;
+				}
+				if (path.Length > 1)
+				{
+					float[] e = path[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					t.localEulerAngles = new Vector3(e[0], e[1], e[2]);
 				}
 				if (parts.Length > 1)
 				{
@@ -300,31 +306,38 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	/// <summary>Keys the host sends: down and held in the next frame, up in the one after.</summary>
+	/// <summary>Keys the host sends: down in the next frame, held for as many frames as it says, up in the one after.</summary>
 	public static class Input
 	{
-		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		private static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
 
 		public static Vector3 mousePosition { get; set; }
 
 		public static bool GetKeyDown(KeyCode _key) { return down.Contains(_key); }
-		public static bool GetKey(KeyCode _key) { return held.Contains(_key); }
+		public static bool GetKey(KeyCode _key) { return held.ContainsKey(_key); }
 		public static bool GetKeyUp(KeyCode _key) { return up.Contains(_key); }
 
-		/// <summary>Presses a key for the next frame.</summary>
-		public static void Press(KeyCode _key)
+		/// <summary>Presses a key for the next frame, or holds it for the next _frames frames.</summary>
+		public static void Press(KeyCode _key, int _frames = 1)
 		{
 			down.Add(_key);
-			held.Add(_key);
+			held[_key] = _frames;
 			Event.Queue(_key);
 		}
 
 		internal static void EndFrame()
 		{
 			up.Clear();
-			up.UnionWith(held);
-			held.Clear();
 			down.Clear();
+			foreach (KeyCode key in held.Keys.ToList())
+			{
+				if (--held[key] <= 0)
+				{
+					held.Remove(key);
+					up.Add(key);
+				}
+			}
 		}
 	}
 }

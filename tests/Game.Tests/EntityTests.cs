@@ -53,6 +53,24 @@ public class EntityTests : IDisposable
 		Frames(10);
 		Assert.True(player.PosZ > z + 0.1f);
 		Assert.Equal(grass, player.PosY, 3);
+		Input.Press(KeyCode.W, 30);
+		Input.Press(KeyCode.LeftShift, 30);
+		Frames(31);
+		Assert.True(player.stamina < player.GetMaxStamina());
+	}
+
+	[Fact]
+	public void PlayerFallenOutOfTheWorldRespawnsAtTheStartPoint()
+	{
+		GameManager gm = WorldTests.StartGame("Respawn", "Game");
+		gm.SetBlock(new Vector3i(7, grass, -5), ItemBase.GetItem("playerStartPoint").ToBlockValue(), true);
+		EntityPlayerMP player = gm.ss.myEntityPlayerMP;
+		player.setPosition(0.5f, -70f, 0.5f);
+		Frames(1);
+		Assert.True(player.IsDead);
+		Frames(player.maxDeathTime);
+		Assert.False(player.IsDead);
+		Assert.Equal(new Vector3(7.5f, grass, -4.5f), player.GetPosition());
 	}
 
 	[Fact]
