@@ -20,7 +20,7 @@ public class BlockMine : Block
 	/// </summary>
 	public override void DamageFromFalling(WorldBase _world, int _x, int _y, int _z, BlockValue _blockValue, Entity entity)
 	{
-		DetonateAndDestroyBlock(_world, 0, new Vector3(_x, _y, _z), entity.entityId);
+		DetonateAndDestroyBlock(_world, 0, new Vector3(_x, _y, _z), entity.EntityId);
 	}
 
 	public override int OnBlockDamaged(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, int _damagePoints, int _entityId)

@@ -44,7 +44,7 @@ public class BlockSleepingBag : BlockSiblingRemove
 		if (_ea is EntityPlayer)
 		{
 			((EntityPlayer)_ea).SpawnPoints.Set(new List<Vector3i> { _blockPos });
-			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.entityId;
+			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
 			BlockValue blockAir = defaultBlockValue;
 			blockAir.rotation = _blockValue.rotation;
 			_world.SetBlockRPC(_clrIdx, _blockPos + getSpawnPointSibling(_blockValue.rotation), blockAir);
@@ -77,8 +77,8 @@ public class BlockSleepingBag : BlockSiblingRemove
 					{
 						if (players[i].SpawnPoints[j].z == par3BlockPos.z)//z
 						{
-							par5 = players[i].entityId;
-							return par4Entity.entityId != players[i].entityId;
+							par5 = players[i].EntityId;
+							return par4Entity.EntityId != players[i].EntityId;
 						}
 					}
 				}

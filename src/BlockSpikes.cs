@@ -59,7 +59,7 @@ public class BlockSpikes : BlockDamage
 			removeAmount = 1;
 		}
 
-		DamageBlock(_world, _clrIdx, _blockPos, _blockValue, removeAmount, _targetEntity != null ? _targetEntity.entityId : -1);
+		DamageBlock(_world, _clrIdx, _blockPos, _blockValue, removeAmount, _targetEntity != null ? _targetEntity.EntityId : -1);
 
 		return true;
     }	

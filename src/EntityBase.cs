@@ -38,9 +38,8 @@ public class EntityBase : MonoBehaviour {
     public float PrevPosX;
     public float PrevPosY;
     public float PrevPosZ;
-    public int SpawnTicks;
-    public int LifeTicks;
-    public int Variant;
+    // The position the server last sent, in 1/32 blocks.
+    public Vector3i serverPos;
     protected float rotationRoll = 0;
     public float MotionX;
     public float MotionY;
@@ -585,8 +584,8 @@ public class EntityBase : MonoBehaviour {
     }
 
     public bool IsStandingOnMaterial(BlockMaterial _material) {
-        // Checks the block at eye height, not under the feet. With _f = 1 the test is eyePos < _y,
-        // which a position floored to _y never satisfies.
+        // Checks the block at eye height, not under the feet: a full block of the material covers
+        // the eye.
         double _eyePos = (double)PosY + (double)getEyeHeight();
         int _x = MathUtil.FloorToInt(PosX);
         int _y = MathUtil.FloorToInt(MathUtil.FloorToInt(_eyePos));
@@ -594,7 +593,7 @@ public class EntityBase : MonoBehaviour {
         int _material1 = GameWorld.GetBlock(_x, _y, _z).Type;
 
         if (_material1 != 0 && Block.Blocks[_material1].Material == _material) {
-            float _f = 1f;
+            float _f = 0f;
 
             float _eyeHeight = _y + 1 - _f;
 

@@ -60,12 +60,12 @@ public class EntityRelMovePacket : C23AA
 
 		if (entity != null)
 		{
-			entity.SpawnTicks += DeltaX;
-			entity.LifeTicks += DeltaY;
-			entity.Variant += DeltaZ;
-			float x = entity.SpawnTicks / 32f;
-			float y = entity.LifeTicks / 32f;
-			float z = entity.Variant / 32f;
+			entity.serverPos.x += DeltaX;
+			entity.serverPos.y += DeltaY;
+			entity.serverPos.z += DeltaZ;
+			float x = entity.serverPos.x / 32f;
+			float y = entity.serverPos.y / 32f;
+			float z = entity.serverPos.z / 32f;
 			float yaw = Yaw * 360 / 256f;
 			float pitch = Pitch * 360 / 256f;
 			entity.SetPosAndRotFromNetwork(x, y, z, yaw, pitch, 3);

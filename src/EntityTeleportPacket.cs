@@ -64,9 +64,9 @@ public class EntityTeleportPacket : C23AA
 
 		if (entity != null)
 		{
-			entity.SpawnTicks = (int)(PosX*32);
-			entity.LifeTicks = (int)(PosY*32);
-			entity.Variant = (int)(PosZ*32);
+			entity.serverPos.x = (int)(PosX*32);
+			entity.serverPos.y = (int)(PosY*32);
+			entity.serverPos.z = (int)(PosZ*32);
 
 			entity.setPosition(PosX, PosY, PosZ);
 			entity.setRotation(Pitch, Yaw);

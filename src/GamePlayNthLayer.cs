@@ -170,7 +170,7 @@ public class BlockForge : BlockParticle
             return false;
         _player.AimingGun = false;
         // Asks the game manager for a server lock on this tile entity on behalf of the player.
-        _world.GetGameManager().TELockServer(_cIdx, blockEntity.ToWorldPos(), blockEntity.entityId, _player.entityId);
+        _world.GetGameManager().TELockServer(_cIdx, blockEntity.ToWorldPos(), blockEntity.entityId, _player.EntityId);
         return true;
     }
 

@@ -342,14 +342,14 @@ public class ItemOldBlock: ItemOld
             entity.inventory.itemArmor = data;
             entity.inventory.DecHoldingItem(1);
             entity.RightArmAnimationUse = true;
-            gameManager.PlaySoundAtEntity(entity.entityId, EnumAudioClip.ArmorTaken, false);
+            gameManager.PlaySoundAtEntity(entity.EntityId, EnumAudioClip.ArmorTaken, false);
         }
         else if (Block.IsTransparent(data.itemValue.type) && entity.inventory.itemOnBack.IsEmpty())
         {
             entity.inventory.itemOnBack = data;
             entity.inventory.DecHoldingItem(1);
             entity.RightArmAnimationUse = true;
-            gameManager.PlaySoundAtEntity(entity.entityId, EnumAudioClip.ArmorTaken, false);
+            gameManager.PlaySoundAtEntity(entity.EntityId, EnumAudioClip.ArmorTaken, false);
         }
         else if (!bFocusBlockPosChanged && lastFocusedBlockPos != Vector3i.zero)
         {

@@ -208,21 +208,21 @@ public class ItemOldGun : ItemOld
             }
 
             ShowGunFire();
-            gameManager.networkView.RPC("ShowGunFire", RPCMode.Others, entity.entityId);
+            gameManager.networkView.RPC("ShowGunFire", RPCMode.Others, entity.EntityId);
 
             // Auto-reload triggers on the last round, before SpawnShot decrements it, and the shot
             // still goes out.
             if (ammo == 1 && CanReload(entity.inventory)) // autoreload
             {
                 ReloadGun();
-                gameManager.networkView.RPC("ReloadGun", RPCMode.Others, entity.entityId);
+                gameManager.networkView.RPC("ReloadGun", RPCMode.Others, entity.EntityId);
             }
             return true;
         }
 
         if (reloadingTimeElapsed <= 0.0f)
         {
-            gameManager.PlaySoundAtEntity(entity.entityId, audioGunEmpty, false);
+            gameManager.PlaySoundAtEntity(entity.EntityId, audioGunEmpty, false);
         }
         return false;
     }
@@ -248,7 +248,7 @@ public class ItemOldGun : ItemOld
     {
         if (!GameManager.IsDedicatedServer)
         {
-            gameManager.PlaySoundAtEntity(entity.entityId, audioGunFire, true);
+            gameManager.PlaySoundAtEntity(entity.EntityId, audioGunFire, true);
         }
 
         ammo--;
@@ -292,7 +292,7 @@ public class ItemOldGun : ItemOld
 
         if (!GameManager.IsDedicatedServer)
         {
-            gameManager.PlaySoundAtEntity(entity.entityId, audioReloading, true);
+            gameManager.PlaySoundAtEntity(entity.EntityId, audioReloading, true);
         }
 
         if (gunTrans.animation["reload_manual"] != null)

@@ -52,7 +52,7 @@ public class WorldTests : IDisposable
 	/// <summary>
 	/// Shuts the game down and loads an empty scene, which takes the game scene's objects away.
 	/// </summary>
-	public static void EndScene()
+	internal static void EndScene()
 	{
 		foreach (GameManager gm in UnityEngine.Object.FindObjectsOfType(typeof(GameManager)))
 		{
@@ -65,7 +65,7 @@ public class WorldTests : IDisposable
 	/// <summary>
 	/// Scene1 as the host builds it, on the save _game of the level _level.
 	/// </summary>
-	public static GameManager StartGame(string _level, string _game)
+	internal static GameManager StartGame(string _level, string _game)
 	{
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, _level);
 		GamePrefs.Set(GamePrefsEnum.GameName, _game);
