@@ -404,6 +404,15 @@ public class Block
     }
 
     /// <summary>
+    /// How much an attack on these faces of the block bites: 1 for a block that stands in the
+    /// way, 0 for one that does not.
+    /// </summary>
+    public virtual float CanGrowByAttack(BlockValue _blockValue, BlockFaceFlag _faces)
+    {
+        return IsMovementBlocked(Vector3i.zero, _blockValue, null) ? 1f : 0f;
+    }
+
+    /// <summary>
     /// Damage accumulates in Damage. Once the running total reaches Constants.cMaxBlockDamage the
     /// block is destroyed and the cap is returned; otherwise the total is stored truncated to a
     /// byte, e.g. Damage 10 plus 2.7 stores 12. Zero or negative damage changes nothing.

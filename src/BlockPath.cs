@@ -49,6 +49,20 @@ public class BlockPath
 	}
 
 	/// <summary>
+	/// How high an entity steps to get onto the block: the top of its bounds, nothing for a block
+	/// without collision.
+	/// </summary>
+	public virtual float GetStepHeight(Vector3i _blockPos, BlockValue _blockValue, Vector3 _entityPos)
+	{
+		float top = 0f;
+		foreach (BoundingBox bounds in block.HasCollision ? GetBounds(_blockValue) : new BoundingBox[0])
+		{
+			top = Mathf.Max(top, bounds.maxY);
+		}
+		return top;
+	}
+
+	/// <summary>
 	/// The Block.BlockFaceDrawn_* bits of the faces the shape covers completely.
 	/// </summary>
 	public virtual int getFacesDrawnFullBitfield(BlockValue _blockValue)

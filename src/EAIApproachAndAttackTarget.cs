@@ -3,12 +3,12 @@ using UnityEngine;
 /// <summary>
 /// The AIBase version that moves to and attacks a specified target
 /// </summary>
-public class EAIApproachAndAttackTarget : EAIBase
+public class EAIApproachAndAttackTarget : EntityAITask
 {
 	/// <summary>
 	/// The entity's target
 	/// </summary>
-	private EntityAlive theTarget;
+	private LivingEntity theTarget;
 
 	private int attackTimeout;
 
@@ -35,16 +35,16 @@ public class EAIApproachAndAttackTarget : EAIBase
 		this.MutexBits = 3;
 	}
 
-	public override void SetData(string _className)
+	public override void ReceiveMessage(string _className)
 	{
 		// An unknown class name gives a null type, which disables the target type filter in
 		// CanExecute.
 		this.detectTypeClass = System.Type.GetType(_className);
 	}
 
-	public override bool CanExecute()
+	public override bool ShouldExecute()
 	{
-		this.theTarget = this.theEntity.GetAttackTarget();
+		this.theTarget = this.entity.getEntityTarget();
 		bool result;
 		if (this.theTarget == null)
 		{
@@ -54,14 +54,14 @@ public class EAIApproachAndAttackTarget : EAIBase
 		{
 			result = false;
 		}
-		else if (!this.theEntity.getNavigator().noPathAndNotPlanningOne() && --this.updatePathDelay >= 0)
+		else if (!this.entity.getNavigator().IsIdle() && --this.updatePathDelay >= 0)
 		{
 			result = false;
 		}
 		else
 		{
 			// Re-arms the wait to 10 to 29 ticks between path requests.
-			this.updatePathDelay = this.theEntity.GetRandom().Next(20) + 10;
+			this.updatePathDelay = this.entity.GetRandom().Next(20) + 10;
 			result = true;
 		}
 		return result;
@@ -70,9 +70,9 @@ public class EAIApproachAndAttackTarget : EAIBase
 	/// <summary>
 	/// Returns whether an in-progress EntityAIBase should continue executing
 	/// </summary>
-	public override bool Continue()
+	public override bool CanUse()
 	{
-		this.theTarget = this.theEntity.GetAttackTarget();
+		this.theTarget = this.entity.getEntityTarget();
 		bool result;
 		if (this.theTarget == null)
 		{
@@ -86,11 +86,11 @@ public class EAIApproachAndAttackTarget : EAIBase
 		{
 			// Without memory, the chase continues only while a path exists or an attack landed
 			// this round.
-			result = (!this.theEntity.getNavigator().noPathAndNotPlanningOne() || this.attackedTargetThisRound);
+			result = (!this.entity.getNavigator().IsIdle() || this.attackedTargetThisRound);
 		}
 		else
 		{
-			result = this.theEntity.CanMove(Helpers.Fastfloor(this.theTarget.position.x), Helpers.Fastfloor(this.theTarget.position.y), Helpers.Fastfloor(this.theTarget.position.z));
+			result = this.entity.CanMove(MathUtil.FloorToInt(this.theTarget.PosX), MathUtil.FloorToInt(this.theTarget.PosY), MathUtil.FloorToInt(this.theTarget.PosZ));
 		}
 		return result;
 	}
@@ -98,27 +98,27 @@ public class EAIApproachAndAttackTarget : EAIBase
 	/// <summary>
 	/// Execute a one shot task or start executing a continuous task
 	/// </summary>
-	public override void Start()
+	public override void StartExecuting()
 	{
 		// Aims one unit above the target's position.
-		Legacy.PathFinderThread.Instance.FindPath(this.theEntity, this.theTarget.GetPosition() + Vector3.up, this.theEntity.GetApproachSpeed(), this);
+		PathFinderThread.Instance.FindPath(this.entity, this.theTarget.GetPosition() + Vector3.up, this.entity.GetApproachSpeed(), this);
 		this.updatePathDelay = 0;
 	}
 
 	/// <summary>
 	/// Resets the task
 	/// </summary>
-	public override void Reset()
+	public override void ResetTask()
 	{
 		this.theTarget = null;
 		this.attackedTargetThisRound = false;
-		this.theEntity.getNavigator().clearPathEntity();
+		this.entity.getNavigator().ClearPath();
 	}
 
 	/// <summary>
 	/// Updates the task
 	/// </summary>
-	public override void Update()
+	public override void UpdateTask()
 	{
 		if (this.theTarget == null)
 		{
@@ -127,19 +127,19 @@ public class EAIApproachAndAttackTarget : EAIBase
 		// Path refresh pauses while in attack range, and otherwise repeats every 10 to 24 ticks.
 		if (!this.attackedTargetThisRound && --this.updatePathDelay <= 0)
 		{
-			this.updatePathDelay = 10 + this.theEntity.GetRandom().Next(15);
-			Legacy.PathFinderThread.Instance.FindPath(this.theEntity, this.theTarget.GetPosition() + Vector3.up, this.theEntity.GetApproachSpeed(), this);
+			this.updatePathDelay = 10 + this.entity.GetRandom().Next(15);
+			PathFinderThread.Instance.FindPath(this.entity, this.theTarget.GetPosition() + Vector3.up, this.entity.GetApproachSpeed(), this);
 		}
-		if (!this.theEntity.Climbing)
+		if (!this.entity.Climbing)
 		{
-			this.canSeeTarget = this.theEntity.CanSee(this.theTarget);
+			this.canSeeTarget = this.entity.getEntitySenses().CanSee(this.theTarget);
 			bool flag = false;
-			if (this.theEntity.getNavigator().getPath() == null || this.theEntity.getNavigator().getPath().isFinished())
+			if (this.entity.getNavigator().GetCurrentPath() == null || this.entity.getNavigator().GetCurrentPath().IsFinished())
 			{
 				flag = true;
 			}
-			float num = this.theEntity.GetDistanceSq(new Vector3(this.theTarget.position.x, this.theTarget.boundingBox.min.y, this.theTarget.position.z));
-			float num2 = this.theEntity.inventory.holdingItem.AttackAction.Range * this.theEntity.inventory.holdingItem.AttackAction.Range;
+			float num = this.entity.DistanceSqrTo(this.theTarget.PosX, this.theTarget.EntityBox.minY, this.theTarget.PosZ);
+			float num2 = this.entity.inventory.holdingItem.AttackAction.Range * this.entity.inventory.holdingItem.AttackAction.Range;
 			// Inner radius is 70% of attack range; for range 2, num2 = 4 and num3 = 1.96, so the
 			// path is cleared within 1.4 units.
 			float num3 = num2 * 0.7f * 0.7f;
@@ -147,17 +147,17 @@ public class EAIApproachAndAttackTarget : EAIBase
 			{
 				// Out of range with no path left and a breakable block ahead, the target counts as
 				// unseen so the look point is cleared.
-				this.canSeeTarget = (this.canSeeTarget && (!flag || !EAIBreakBlock.CheckForFoundBreakBlock(this.theEntity)));
-				this.theEntity.SetLookPosition(this.canSeeTarget ? this.theTarget.getHeadPosition() : Vector3.zero);
+				this.canSeeTarget = (this.canSeeTarget && (!flag || !EAIBreakBlock.CheckForFoundBreakBlock(this.entity)));
+				this.entity.SetLookPosition(this.canSeeTarget ? this.theTarget.getHeadPosition() : Vector3.zero);
 				this.attackedTargetThisRound = false;
 			}
 			else
 			{
-				this.theEntity.SetLookPosition(this.canSeeTarget ? this.theTarget.getHeadPosition() : Vector3.zero);
-				this.theEntity.FaceEntity(this.theTarget, 30f, 30f);
-				if (this.theEntity.inventory.holdingItem.AttackAction != null)
+				this.entity.SetLookPosition(this.canSeeTarget ? this.theTarget.getHeadPosition() : Vector3.zero);
+				this.entity.FaceEntity(this.theTarget, 30f, 30f);
+				if (this.entity.inventory.holdingItem.AttackAction != null)
 				{
-					Entity targetIfAttackedNow = this.theEntity.GetTargetIfAttackedNow();
+					LivingEntity targetIfAttackedNow = this.entity.GetTargetIfAttackedNow();
 					// Attacks only if the current swing would actually hit this target and nothing
 					// else.
 					if (targetIfAttackedNow != this.theTarget)
@@ -167,17 +167,17 @@ public class EAIApproachAndAttackTarget : EAIBase
 					this.attackedTargetThisRound = true;
 					if (num <= num3)
 					{
-						this.theEntity.getNavigator().clearPathEntity();
+						this.entity.getNavigator().ClearPath();
 					}
-					this.attackTimeout = Helpers.FastMax(this.attackTimeout - 1, 0);
+					this.attackTimeout = Mathf.Max(this.attackTimeout - 1, 0);
 					if (this.attackTimeout <= 0)
 					{
 						// Attack(false) then Attack(true) forms one swing; the timeout is set only
 						// when the swing starts.
-						if (this.theEntity.Attack(false))
+						if (this.entity.Attack(false))
 						{
-							this.attackTimeout = this.theEntity.GetAttackTimeoutTicks();
-							this.theEntity.Attack(true);
+							this.attackTimeout = this.entity.GetAttackTimeoutTicks();
+							this.entity.Attack(true);
 						}
 					}
 				}
@@ -187,6 +187,6 @@ public class EAIApproachAndAttackTarget : EAIBase
 
 	public override string ToString()
 	{
-		return base.ToString() + ": " + ((this.theTarget != null) ? this.theTarget.EntityName : "null") + " see: " + (this.canSeeTarget ? "Y" : "N");
+		return base.ToString() + ": " + ((this.theTarget != null) ? this.theTarget.name : "null") + " see: " + (this.canSeeTarget ? "Y" : "N");
 	}
 }

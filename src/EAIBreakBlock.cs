@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// AI Task for block attacks on zombiesteve  
 /// </summary>
-public class EAIBreakBlock : EAIBase
+public class EAIBreakBlock : EntityAITask
 {
 	private int breakBlockTime;
 
@@ -28,17 +28,17 @@ public class EAIBreakBlock : EAIBase
 		this.updateTimeLimit = 30;
 	}
 
-	private static bool CheckForBreakBlockAt(EntityAlive par0EntityLiving, int par1, int par2, int par3, out BlockValue foundBlockValue)
+	private static bool CheckForBreakBlockAt(LivingEntity par0EntityLiving, int par1, int par2, int par3, out BlockValue foundBlockValue)
 	{
-		foundBlockValue = par0EntityLiving.world.GetBlock(par1, par2, par3);
-		int type = foundBlockValue.type;
+		foundBlockValue = par0EntityLiving.GameWorld.GetBlock(par1, par2, par3);
+		int type = foundBlockValue.Type;
 		// Only faces turned toward the entity are tested, so blocks are judged from the side it
 		// stands on.
 		BlockFaceFlag front = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(par1, par2, par3), par0EntityLiving.GetPosition());
-		return type > 0 && Block.list[type].CanGrowByAttack(foundBlockValue, front) > 0.5f;
+		return type > 0 && Block.Blocks[type].CanGrowByAttack(foundBlockValue, front) > 0.5f;
 	}
 
-	public static bool CheckForFoundBreakBlock(EntityAlive theEntity)
+	public static bool CheckForFoundBreakBlock(LivingEntity theEntity)
 	{
 		float num;
 		Vector3i vector3i;
@@ -46,13 +46,13 @@ public class EAIBreakBlock : EAIBase
 		return EAIBreakBlock.CheckForFoundBreakBlock(theEntity, EAIBreakBlock.GetYawAngle(theEntity), out num, out vector3i, out blockValue);
 	}
 
-	public static bool CheckForFoundBreakBlock(EntityAlive theEntity, float yawAngle, out float attackAngle, out Vector3i attackAddPos, out BlockValue attackBlockValue)
+	public static bool CheckForFoundBreakBlock(LivingEntity theEntity, float yawAngle, out float attackAngle, out Vector3i attackAddPos, out BlockValue attackBlockValue)
 	{
-		int num = Helpers.Fastfloor(theEntity.position.x);
+		int num = MathUtil.FloorToInt(theEntity.PosX);
 		// The 0.5 bias puts the foot block at the block the body stands in, not the one beneath on
 		// slopes.
-		int num2 = Helpers.Fastfloor(theEntity.position.y + 0.5f);
-		int num3 = Helpers.Fastfloor(theEntity.position.z);
+		int num2 = MathUtil.FloorToInt(theEntity.PosY + 0.5f);
+		int num3 = MathUtil.FloorToInt(theEntity.PosZ);
 		// Probe order: head height then foot height at the own cell, then cells ahead along the
 		// yaw; the first hit wins and sets the angle.
 		attackAddPos = new Vector3i(0, 1, 0);
@@ -132,31 +132,31 @@ public class EAIBreakBlock : EAIBase
 		return flag;
 	}
 
-	private static float GetYawAngle(EntityAlive theEntity)
+	private static float GetYawAngle(LivingEntity theEntity)
 	{
-		if (theEntity.GetAttackTarget() != null)
+		if (theEntity.getEntityTarget() != null)
 		{
-			return theEntity.YawForTarget(theEntity.GetAttackTarget());
+			return theEntity.YawForTarget(theEntity.getEntityTarget());
 		}
-		return theEntity.YawForTarget(EAIBase.GetTargetPos(theEntity));
+		return theEntity.YawForTarget(EntityAITask.GetTargetPos(theEntity));
 	}
 
 	/// <summary>
 	/// Returns whether the EntityAIBase should begin execution.
 	/// </summary>
-	public override bool CanExecute()
+	public override bool ShouldExecute()
 	{
-		if (!EAIBase.EntityHasTarget(this.theEntity) || !this.theEntity.navigatesByPath)
+		if (!EntityAITask.EntityHasTarget(this.entity) || !this.entity.navigatesByPath)
 		{
 			return false;
 		}
-		Legacy.PathEntity path = this.theEntity.getNavigator().getPath();
-		if (path != null && !path.isFinished() && !this.theEntity.CodeBreakDoors)
+		PathFollower path = this.entity.getNavigator().GetCurrentPath();
+		if (path != null && !path.IsFinished() && !this.entity.CodeBreakDoors)
 		{
 			return false;
 		}
 		// Moving entities skip the check, so blocks are only attacked when stuck.
-		if (Mathf.Abs(this.theEntity.moveForward) > 0.01f || Mathf.Abs(this.theEntity.moveStrafing) > 0.01f)
+		if (Mathf.Abs(this.entity.moveForward) > 0.01f || Mathf.Abs(this.entity.moveStrafing) > 0.01f)
 		{
 			return false;
 		}
@@ -167,13 +167,13 @@ public class EAIBreakBlock : EAIBase
 			return false;
 		}
 		this.updateTimeLimit = 30;
-		float yawAngle = EAIBreakBlock.GetYawAngle(this.theEntity);
-		bool flag = EAIBreakBlock.CheckForFoundBreakBlock(this.theEntity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
+		float yawAngle = EAIBreakBlock.GetYawAngle(this.entity);
+		bool flag = EAIBreakBlock.CheckForFoundBreakBlock(this.entity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
 		if (flag)
 		{
 			// Zero lets the next CanExecute scan again at once while a block keeps being found.
 			this.updateTimeLimit = 0;
-			this.theEntity.SeekYaw(yawAngle, 0.2f, false);
+			this.entity.SeekYaw(yawAngle, 0.2f, false);
 		}
 		return flag;
 	}
@@ -181,16 +181,16 @@ public class EAIBreakBlock : EAIBase
 	/// <summary>
 	/// Returns whether an in-progress EntityAIBase should continue executing
 	/// </summary>
-	public override bool Continue()
+	public override bool CanUse()
 	{
 		// Between swings the 25-tick cooldown keeps the task alive without rescanning.
-		return this.theEntity.navigatesByPath && (this.blockAttackTimeOut > 0 || this.CanExecute());
+		return this.entity.navigatesByPath && (this.blockAttackTimeOut > 0 || this.ShouldExecute());
 	}
 
 	/// <summary>
 	/// Updates the task
 	/// </summary>
-	public override void Update()
+	public override void UpdateTask()
 	{
 		if (this.blockAttackTimeOut > 0)
 		{
@@ -198,35 +198,36 @@ public class EAIBreakBlock : EAIBase
 			return;
 		}
 		this.blockAttackTimeOut = 25;
-		this.theEntity.SetLookPosition(Vector3.zero);
-		this.theEntity.rotation.y = this.angle;
-		this.theEntity.IsBreakingBlocks = true;
-		this.theEntity.Attack(false);
-		this.theEntity.Attack(true);
+		this.entity.SetLookPosition(Vector3.zero);
+		// The angle is a pitch that looks up; the entity's pitch looks down.
+		this.entity.RotationPitch = -this.angle;
+		this.entity.IsBreakingBlocks = true;
+		this.entity.Attack(false);
+		this.entity.Attack(true);
 	}
 
 	/// <summary>
 	/// Returns whether the EntityAIBase target is still valid.
 	/// </summary>
-	public override bool TargetValid(Legacy.PathEntity _path)
+	public override bool ShouldExecutePath(PathFollower _path)
 	{
-		if (!EAIBase.EntityHasTarget(this.theEntity))
+		if (!EntityAITask.EntityHasTarget(this.entity))
 		{
 			return false;
 		}
-		Vector3 targetPos = EAIBase.GetTargetPos(this.theEntity);
+		Vector3 targetPos = EntityAITask.GetTargetPos(this.entity);
 		Vector3i vector3i = World.worldToBlockPos(targetPos);
-		float num = _path.getFinalPathPoint().distanceSquaredTo(vector3i.x, vector3i.y, vector3i.z);
+		float num = _path.GetLastPoint().SquaredDistanceTo(vector3i.x, vector3i.y, vector3i.z);
 		// A path ending within about 1.45 blocks of the target means the way is open, so no block
 		// breaking is needed.
 		if (num < 2.1f)
 		{
 			return false;
 		}
-		float num2 = this.theEntity.GetDistanceSq(targetPos);
+		float num2 = this.entity.DistanceSqrTo(targetPos.x, targetPos.y, targetPos.z);
 		// With no attack target or one 16 or more units away, the path only counts if its end is
 		// farther from the target than the entity is.
-		if (this.theEntity.GetAttackTarget() == null || this.theEntity.GetDistanceSq(targetPos) >= 256f)
+		if (this.entity.getEntityTarget() == null || this.entity.DistanceSqrTo(targetPos.x, targetPos.y, targetPos.z) >= 256f)
 		{
 			return num > num2;
 		}
@@ -236,10 +237,10 @@ public class EAIBreakBlock : EAIBase
 	/// <summary>
 	/// Resets the task
 	/// </summary>
-	public override void Reset()
+	public override void ResetTask()
 	{
 		this.updateTimeLimit = 30;
-		this.theEntity.IsBreakingBlocks = false;
+		this.entity.IsBreakingBlocks = false;
 	}
 
 	public virtual string GetDebug()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EAIBreakDoor : EAIDoorInteract
+public class EAIBreakDoor : EntityAIDoorInteract
 {
 	private int delay;
 
@@ -8,71 +8,71 @@ public class EAIBreakDoor : EAIDoorInteract
 	{
 	}
 
-	public override void SetEntity(EntityAlive _theEntity)
+	public override void SetEntity(LivingEntity _theEntity)
 	{
 		base.SetEntity(_theEntity);
-		// Switches the navigator to plan through doors, which EAIDoorInteract.CanExecute requires.
-		this.theEntity.getNavigator().setBreakDoors(true);
+		// Switches the navigator to plan through doors, which EntityAIDoorInteract.ShouldExecute
+		// requires.
+		this.entity.getNavigator().SetCanSwim(true);
 	}
 
-	public override bool CanExecute()
+	public override bool ShouldExecute()
 	{
 		// Runs only on doors that cannot simply be used, or on windows and other non-BlockDoor
 		// blocks.
-		return base.CanExecute() && (this.targetDoor == null || !this.targetDoor.IsUseable(this.theEntity.world, this.doorPos.x, this.doorPos.y, this.doorPos.z));
+		return base.ShouldExecute() && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ));
 	}
 
-	public override void Start()
+	public override void StartExecuting()
 	{
-		base.Start();
+		base.StartExecuting();
 		// The attempt gives up after 240 updates even if the door still stands.
 		this.delay = 240;
 	}
 
-	public override bool Continue()
+	public override bool CanUse()
 	{
-		float num = this.theEntity.GetDistanceSq(this.doorPos.ToVector3());
-		this.targetBlock = base.getDoorAt(this.doorPos);
-		if (this.targetBlock == null)
+		float num = this.entity.DistanceSqrTo(this.doorPosX, this.doorPosY, this.doorPosZ);
+		this.targetDoor = base.getInteractableDoor(this.doorPosX, this.doorPosY, this.doorPosZ);
+		if (this.targetDoor == null)
 		{
 			return false;
 		}
-		this.targetDoor = (this.targetBlock as BlockDoor);
 		// Stops once the door is gone or usable, the delay runs out, or the entity is 2 or more
 		// units from it.
-		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.theEntity.world, this.doorPos.x, this.doorPos.y, this.doorPos.z)) && (double)num < 4.0;
+		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && (double)num < 4.0;
 	}
 
-	public override void Update()
+	public override void UpdateTask()
 	{
-		base.Update();
+		base.UpdateTask();
 		// About one update in 20 lands a hit.
-		if (this.theEntity.GetRandom().Next(20) == 0)
+		if (this.entity.GetRandom().Next(20) == 0)
 		{
-			float num = (float)this.doorPos.y;
-			EntityZombie entityZombie = this.theEntity as EntityZombie;
-			Vector3 position = this.theEntity.GetPosition();
+			float num = (float)this.doorPosY;
+			EntityZombie entityZombie = this.entity as EntityZombie;
+			Vector3 position = this.entity.GetPosition();
 			if (num <= position.y && entityZombie != null)
 			{
 				// Lowers the zombie's eye height when the door block is at or below its position;
 				// Reset restores 1.
 				entityZombie.eyeHeightHackMod = 0.5f;
 			}
-			this.theEntity.SetLookPosition(Vector3.zero);
-			this.theEntity.inventory.holdingItem.AttackAction.ExecuteAction(this.theEntity.inventory.holdingItemData.attackActionData, false);
-			this.theEntity.IsBreakingBlocks = true;
+			this.entity.SetLookPosition(Vector3.zero);
+			this.entity.inventory.holdingItem.AttackAction.ExecuteAction(this.entity.inventory.holdingItemData.attackActionData, false);
+			this.entity.IsBreakingBlocks = true;
 		}
 		this.delay--;
 	}
 
-	public override void Reset()
+	public override void ResetTask()
 	{
-		base.Reset();
-		EntityZombie entityZombie = this.theEntity as EntityZombie;
+		base.ResetTask();
+		EntityZombie entityZombie = this.entity as EntityZombie;
 		if (entityZombie != null)
 		{
 			entityZombie.eyeHeightHackMod = 1f;
 		}
-		this.theEntity.IsBreakingBlocks = false;
+		this.entity.IsBreakingBlocks = false;
 	}
 }

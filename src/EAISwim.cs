@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// AI task for swimming
 /// </summary>
-public class EAISwim : EAIBase
+public class EAISwim : EntityAITask
 {
 	/// <summary>
 	/// Constructor for the EntityAISwim
@@ -16,32 +16,31 @@ public class EAISwim : EAIBase
 	/// <summary>
 	/// Sets the entity and configures its navigator for water
 	/// </summary>
-	public override void SetEntity(EntityAlive _theEntity)
+	public override void SetEntity(LivingEntity _theEntity)
 	{
 		base.SetEntity(_theEntity);
 		// Navigator is set to allow planning through water so paths are not cut off at its edge.
-		theEntity.getNavigator().setCanDrown(true);
-		theEntity.getNavigator().setInWater(true);
+		entity.getNavigator().SetCanBreakBlocks(true);
 	}
 
 	/// <summary>
 	/// Returns whether the EntityAIBase should begin execution.
 	/// </summary>
-	public override bool CanExecute()
+	public override bool ShouldExecute()
 	{
-		return theEntity.IsInWater() || theEntity.IsInLava();
+		return entity.IsInWater() || entity.IsInLava();
 	}
 
 	/// <summary>
 	/// Updates the task
 	/// </summary>
 	/// <remarks>This causes the zombie to flail around.</remarks>
-	public override void Update()
+	public override void UpdateTask()
 	{
 		// Jumps on about 80% of ticks to stay near the surface in water or lava.
-		if (theEntity.GetRandom().NextDouble() < 0.8f)
+		if (entity.GetRandom().NextDouble() < 0.8f)
 		{
-			theEntity.GetJumpHelper().Jump();
+			entity.GetJumpHelper().SetJumping();
 		}
 	}
 }

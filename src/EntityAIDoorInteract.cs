@@ -95,9 +95,9 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		}
 	}
 
-	private BlockDoor getInteractableDoor(int x, int y, int z)
+	protected BlockDoor getInteractableDoor(int x, int y, int z)
 	{
-		int blockId = this.entity.GameWorld.GetBlock(x, y, z).type;
+		int blockId = this.entity.GameWorld.GetBlock(x, y, z).Type;
 		if ((Block.Blocks[blockId].HasTag(BlockTags.Door) == false) && (Block.Blocks[blockId].HasTag(BlockTags.Window) == false))
 		{
 			return null;

@@ -3,6 +3,8 @@ public abstract class EntityAITask
 	public LivingEntity entity;
 	protected World world;
 	private int priority;
+	// Tasks that share a bit do not run at once.
+	public int MutexBits;
 
 	public abstract bool ShouldExecute();
 
@@ -56,5 +58,18 @@ public abstract class EntityAITask
 	public virtual bool ShouldExecutePath(PathFollower _path)
 	{
 		return false;
+	}
+
+	/// <summary>
+	/// The entity has somewhere to go: a target, or a noise it heard.
+	/// </summary>
+	public static bool EntityHasTarget(LivingEntity _entity)
+	{
+		return _entity.getEntityTarget() != null || _entity.GetNoisySpot() != UnityEngine.Vector3.zero;
+	}
+
+	public static UnityEngine.Vector3 GetTargetPos(LivingEntity _entity)
+	{
+		return _entity.getEntityTarget() != null ? _entity.getEntityTarget().GetPosition() : _entity.GetNoisySpot();
 	}
 }

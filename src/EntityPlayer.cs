@@ -9,9 +9,9 @@ public class EntityPlayer : LivingEntity
 {
 	public Inventory bag = new Inventory(32);
 
-	public float walkSpeed = 0.1f;
+	public float walkSpeed = 0.5f;
 
-	public float runSpeed = 0.16f;
+	public float runSpeed = 0.8f;
 
 	public bool MovementRunning;
 

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the zombies: it finds the bones of its model, puts hit colliders on them and walks at
-/// its wander speed, or its approach speed once it has a target.
+/// Base of the zombies: it finds the bones of its model and puts hit colliders on them. It fights
+/// with its hands; its AI swims, breaks doors and blocks in its way, chases and hits the nearest
+/// player it sees, and goes to the noises it hears.
 /// </summary>
-public abstract class EntityZombie : LivingEntity
+public abstract class EntityZombie : EntityHumanoid
 {
 	protected Dictionary<string, Transform> bodyParts = new Dictionary<string, Transform>();
 
@@ -13,12 +14,24 @@ public abstract class EntityZombie : LivingEntity
 
 	protected float speedWander = 0.04f;
 
+	/// <summary>
+	/// Scales its eye height, lower while it bashes a door below its eyes.
+	/// </summary>
+	public float eyeHeightHackMod = 1f;
+
 	protected override void Awake()
 	{
 		base.Awake();
 		assignBodyParts(GetModelName());
 		createBodyColliders();
 		createHandColliders();
+		inventory.SetItem(0, ItemBase.GetItem("zombieHand"), 1);
+		tasks.AddTask(0, new EAISwim());
+		tasks.AddTask(1, new EAIBreakDoor());
+		tasks.AddTask(2, new EAIApproachAndAttackTarget());
+		tasks.AddTask(3, new EAIApproachNoisySpot());
+		tasks.AddTask(4, new EAIBreakBlock());
+		tasks.AddTask(5, new EAISetNearestEntityAsTarget(typeof(EntityPlayer), 32f, 0, true));
 	}
 
 	protected virtual void assignBodyParts(string _modelName)
@@ -41,8 +54,18 @@ public abstract class EntityZombie : LivingEntity
 		return true;
 	}
 
-	protected override float GetSpeed()
+	public override float GetApproachSpeed()
 	{
-		return getEntityTarget() != null ? speedApproach : speedWander;
+		return speedApproach;
+	}
+
+	public override float GetWanderSpeed()
+	{
+		return speedWander;
+	}
+
+	public override float getEyeHeight()
+	{
+		return base.getEyeHeight() * eyeHeightHackMod;
 	}
 }

@@ -26,6 +26,10 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public AudioManager audioManager = new AudioManager();
 
+	private NoiseManager noiseManager;
+
+	private PathFinderThread pathFinderThread;
+
 	/// <summary>
 	/// Set: enemies stand still.
 	/// </summary>
@@ -90,6 +94,10 @@ public class GameManager : MonoBehaviour, IGameManager
 		World.posWorldMax = worldHeader.posWorldMax;
 		World.worldTime = worldHeader.worldTime;
 		World.nextEntityID = worldHeader.nextEntityID;
+		audioManager.LoadClips();
+		noiseManager = new NoiseManager(World, audioManager);
+		pathFinderThread = new PathFinderThread(World);
+		pathFinderThread.StartWorkerThreads();
 		ChunkProvider = new ChunkProviderGenerateFlat(worldHeader.posWorldMax.x - worldHeader.posWorldMin.x, _levelName, _gameName);
 		ChunkProvider.Init(World);
 		for (int x = World.posWorldMin.x; x <= World.posWorldMax.x; x++)
@@ -163,6 +171,7 @@ public class GameManager : MonoBehaviour, IGameManager
 			bShutdown = true;
 			telnetServer.Stop();
 			console.UnregisterLogCallback();
+			pathFinderThread.StopWorkerThreads();
 			SaveWorld();
 			if (ChunkProvider is ChunkProviderGenerateFlat)
 			{
@@ -182,11 +191,12 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
-	/// The console and its telnet port go with the scene.
+	/// The console and its telnet port go with the scene, and so does the path finder's thread.
 	/// </summary>
 	private void OnDestroy()
 	{
 		telnetServer.Stop();
+		pathFinderThread.StopWorkerThreads();
 		console.UnregisterLogCallback();
 	}
 
@@ -221,7 +231,7 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
-	/// The entity plays the clip where it stands.
+	/// The entity plays the clip where it stands, and the entities around hear it.
 	/// </summary>
 	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, EnumSoundPlayMode _playMode, bool _bOnlyLocal)
 	{
@@ -229,6 +239,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		if (entity != null)
 		{
 			entity.PlayAudio(audioManager.GetAudioClip(_clip), _playMode);
+			noiseManager.OnSoundPlayedAtPosition(_entityId, entity.GetPosition(), _clip);
 		}
 	}
 

@@ -8,16 +8,24 @@ public class Inventory
 
 	public int holdingItemIdx;
 
-	public ItemInventoryData holdingItemData = new ItemInventoryData();
+	public ItemInventoryData holdingItemData;
+
+	private LivingEntity holder;
 
 	/// <summary>
 	/// What the owner carries on its back, such as a jetpack; its meta is the fuel left.
 	/// </summary>
 	public ItemStack itemOnBack = new ItemStack(ItemValue.None, 0);
 
-	public Inventory(int _size)
+	public Inventory(int _size) : this(null, _size)
 	{
+	}
+
+	public Inventory(LivingEntity _holder, int _size)
+	{
+		holder = _holder;
 		slots = new ItemStack[_size];
+		holdingItemData = new ItemInventoryData(_holder);
 	}
 
 	public bool AddItem(ItemStack _stack)
@@ -49,7 +57,7 @@ public class Inventory
 	public void SetHoldingItemIdx(int _idx)
 	{
 		holdingItemIdx = _idx;
-		holdingItemData = new ItemInventoryData();
+		holdingItemData = new ItemInventoryData(holder);
 	}
 
 	public ItemBase holdingItem

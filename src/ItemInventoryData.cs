@@ -3,7 +3,13 @@
 /// </summary>
 public class ItemInventoryData
 {
-	public ItemActionData attackActionData = new ItemActionData();
+	public ItemActionData attackActionData;
 
-	public ItemActionData useActionData = new ItemActionData();
+	public ItemActionData useActionData;
+
+	public ItemInventoryData(LivingEntity _holder)
+	{
+		attackActionData = new ItemActionData(_holder);
+		useActionData = new ItemActionData(_holder);
+	}
 }

@@ -2,7 +2,8 @@ using System.Xml;
 
 /// <summary>
 /// Makes the items: one for every named block, then those of items.xml (an item element with
-/// name and property elements), numbered after the blocks.
+/// name and property elements, and action elements: type Attack or Use, and the class
+/// ItemAction&lt;class&gt; that reads the element), numbered after the blocks.
 /// </summary>
 public class ItemsFromXml
 {
@@ -24,6 +25,19 @@ public class ItemsFromXml
 		{
 			ItemBase item = new ItemBase { Name = element.GetAttribute("name"), Type = type++ };
 			item.Properties.Read(element);
+			foreach (XmlElement actionElement in element.SelectNodes("action"))
+			{
+				ItemAction action = (ItemAction)System.Activator.CreateInstance(System.Type.GetType("ItemAction" + actionElement.GetAttribute("class")));
+				action.ReadFromXml(actionElement);
+				if (actionElement.GetAttribute("type") == "Attack")
+				{
+					item.AttackAction = action;
+				}
+				else
+				{
+					item.UseAction = action;
+				}
+			}
 			ItemBase.Add(item);
 		}
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// An entity that lives: it has health, walks by its move input under gravity, holds an
 /// inventory, is drawn by its gameObjectEntity and dies. The model is the first child of
-/// Graphics/Model.
+/// Graphics/Model. On the server its AI tasks steer it along the paths its navigator follows.
 /// </summary>
 public class LivingEntity : EntityBase
 {
@@ -31,7 +31,7 @@ public class LivingEntity : EntityBase
 
 	public IGameObjectEntity gameObjectEntity;
 
-	public Inventory inventory = new Inventory(8);
+	public Inventory inventory;
 
 	protected Transform modelTransform;
 
@@ -45,15 +45,58 @@ public class LivingEntity : EntityBase
 
 	private EntitySenses senses;
 
+	protected EntityAITasks tasks;
+
+	private PathNavigator navigator;
+
+	private MoveHelper moveHelper;
+
+	private JumpHelper jumpHelper;
+
+	/// <summary>
+	/// Ticks left in which the entity, just hit, does not walk on.
+	/// </summary>
+	public int hasBeenAttackedTime;
+
+	private float aiMoveSpeed;
+
+	/// <summary>
+	/// Set while the entity climbs; it does not fight then.
+	/// </summary>
+	public bool Climbing;
+
+	/// <summary>
+	/// Set while it bashes blocks or doors.
+	/// </summary>
+	public bool IsBreakingBlocks;
+
+	/// <summary>
+	/// Set: it walks by the paths of its navigator.
+	/// </summary>
+	public bool navigatesByPath = true;
+
+	/// <summary>
+	/// Its paths lead through shut doors, which it breaks.
+	/// </summary>
+	public bool CodeBreakDoors
+	{
+		get { return navigator.GetCanSwim(); }
+	}
+
 	private bool markedForUnload;
 
 	protected override void Awake()
 	{
 		base.Awake();
 		StepHeight = 0.5f;
+		inventory = new Inventory(this, 8);
 		modelTransform = transform.Find("Graphics/Model");
 		ragdoll = GetComponentInChildren<Ragdoll>();
 		senses = new EntitySenses(this);
+		navigator = new PathNavigator(this, GameWorld, 32f);
+		moveHelper = new MoveHelper(this);
+		jumpHelper = new JumpHelper(this);
+		tasks = new EntityAITasks(this);
 		createGameObjectEntity();
 	}
 
@@ -69,6 +112,14 @@ public class LivingEntity : EntityBase
 	{
 		base.CopyPropertiesFromEntityClass();
 		Speed = EntityClass.list[EntityClassId].Properties.GetFloat(EntityClass.PropSpeed);
+	}
+
+	/// <summary>
+	/// The eyes are near the top of its box.
+	/// </summary>
+	public override float getEyeHeight()
+	{
+		return height * 0.9f;
 	}
 
 	public virtual int GetMaxHealth()
@@ -93,6 +144,191 @@ public class LivingEntity : EntityBase
 	public EntitySenses getEntitySenses()
 	{
 		return senses;
+	}
+
+	public void setAITarget(LivingEntity _target, int _ticks)
+	{
+		entityTarget = _target;
+	}
+
+	public PathNavigator getNavigator()
+	{
+		return navigator;
+	}
+
+	public MoveHelper GetMoveHelper()
+	{
+		return moveHelper;
+	}
+
+	public JumpHelper GetJumpHelper()
+	{
+		return jumpHelper;
+	}
+
+	public System.Random GetRandom()
+	{
+		return rand;
+	}
+
+	/// <summary>
+	/// Where it heard the last noise, while the noise lasts; else zero.
+	/// </summary>
+	public Vector3 GetNoisySpot()
+	{
+		return noisySpot.ValidTicks > 0 ? noisySpotPos : Vector3.zero;
+	}
+
+	public virtual float GetApproachSpeed()
+	{
+		return Speed;
+	}
+
+	public virtual float GetWanderSpeed()
+	{
+		return Speed;
+	}
+
+	public void setMoveForward(float _f)
+	{
+		moveForward = _f;
+	}
+
+	/// <summary>
+	/// The AI walks it forward at that speed.
+	/// </summary>
+	public void SetAIMoveSpeed(float _speed)
+	{
+		aiMoveSpeed = _speed;
+		setMoveForward(_speed > 0f ? 1f : 0f);
+	}
+
+	public bool CanEntityJump()
+	{
+		return OnGround || InWater;
+	}
+
+	/// <summary>
+	/// A living entity has no home to keep to.
+	/// </summary>
+	public bool HasHome()
+	{
+		return false;
+	}
+
+	public Vector3i GetHomePosition()
+	{
+		return Vector3i.zero;
+	}
+
+	public float GetMaximumHomeDistance()
+	{
+		return -1f;
+	}
+
+	public bool IsWithinHomeDistance(int _x, int _y, int _z)
+	{
+		return !HasHome();
+	}
+
+	/// <summary>
+	/// How much it likes to walk to the block: all alike here.
+	/// </summary>
+	public virtual float getBlockPathWeight(int _x, int _y, int _z)
+	{
+		return 0f;
+	}
+
+	public void SetLookPosition(Vector3 _pos)
+	{
+		gameObjectEntity.SetLookPosition(_pos);
+	}
+
+	/// <summary>
+	/// The yaw from this entity to the point.
+	/// </summary>
+	public float YawForTarget(Vector3 _pos)
+	{
+		return Mathf.Atan2(_pos.x - PosX, _pos.z - PosZ) * Mathf.Rad2Deg;
+	}
+
+	public float YawForTarget(EntityBase _target)
+	{
+		return YawForTarget(_target.GetPosition());
+	}
+
+	/// <summary>
+	/// Turns the part _part of the way to the yaw, or all of it.
+	/// </summary>
+	public void SeekYaw(float _yaw, float _part, bool _bAll)
+	{
+		RotationYaw += Mathf.DeltaAngle(RotationYaw, _yaw) * (_bAll ? 1f : _part);
+	}
+
+	/// <summary>
+	/// Turns its yaw and pitch toward the point, by at most the limits a tick.
+	/// </summary>
+	public void LookAtPoint(float _x, float _y, float _z, float _yawLimit, float _pitchLimit)
+	{
+		Vector3 head = getHeadPosition();
+		float horizontal = Mathf.Sqrt((_x - head.x) * (_x - head.x) + (_z - head.z) * (_z - head.z));
+		RotationYaw += Mathf.Clamp(Mathf.DeltaAngle(RotationYaw, YawForTarget(new Vector3(_x, _y, _z))), -_yawLimit, _yawLimit);
+		float pitch = -Mathf.Atan2(_y - head.y, horizontal) * Mathf.Rad2Deg;
+		RotationPitch += Mathf.Clamp(Mathf.DeltaAngle(RotationPitch, pitch), -_pitchLimit, _pitchLimit);
+	}
+
+	public void FaceEntity(EntityBase _target, float _yawLimit, float _pitchLimit)
+	{
+		Vector3 head = _target.getHeadPosition();
+		LookAtPoint(head.x, head.y, head.z, _yawLimit, _pitchLimit);
+	}
+
+	/// <summary>
+	/// Whether it finds a way to the block.
+	/// </summary>
+	public bool CanMove(int _x, int _y, int _z)
+	{
+		return navigator.CreatePathTo(_x, _y, _z) != null;
+	}
+
+	/// <summary>
+	/// Ticks between two swings of what it holds.
+	/// </summary>
+	public int GetAttackTimeoutTicks()
+	{
+		return Mathf.Max(Mathf.CeilToInt(inventory.holdingItem.AttackAction.Delay / Time.deltaTime), 1);
+	}
+
+	/// <summary>
+	/// The target, when a swing now would hit it: in reach of what it holds and in front.
+	/// </summary>
+	public LivingEntity GetTargetIfAttackedNow()
+	{
+		LivingEntity target = getEntityTarget();
+		if (target == null || !target.IsAlive() || DistanceTo(target) > inventory.holdingItem.AttackAction.Range + 0.5f)
+		{
+			return null;
+		}
+		return Mathf.Abs(Mathf.DeltaAngle(RotationYaw, YawForTarget(target))) < 60f ? target : null;
+	}
+
+	/// <summary>
+	/// Attack(false) starts a swing of what it holds, when the last one is over, and Attack(true)
+	/// releases it; what it holds does its action on each.
+	/// </summary>
+	public bool Attack(bool _bReleased)
+	{
+		if (!_bReleased)
+		{
+			if (attackingTime > 0)
+			{
+				return false;
+			}
+			attackingTime = GetAttackTimeoutTicks();
+			gameObjectEntity.StartAnimationAttack();
+		}
+		inventory.holdingItem.AttackAction.ExecuteAction(inventory.holdingItemData.attackActionData, _bReleased);
+		return true;
 	}
 
 	/// <summary>
@@ -126,13 +362,42 @@ public class LivingEntity : EntityBase
 		else
 		{
 			senses.ClearSensedEntities();
+			if (!IsClientOnly)
+			{
+				updateAITasks();
+			}
 			OnUpdateLive();
 		}
 	}
 
 	/// <summary>
-	/// Walks by moveForward and moveStrafing at GetSpeed on the ground, jumps, then moves under
-	/// gravity and friction.
+	/// The tasks run, a path the path finder found is taken, and the navigator, move and jump
+	/// helpers set the move input.
+	/// </summary>
+	protected void updateAITasks()
+	{
+		if (noisySpot.ValidTicks > 0)
+		{
+			noisySpot.ValidTicks--;
+		}
+		if (hasBeenAttackedTime > 0)
+		{
+			hasBeenAttackedTime--;
+		}
+		tasks.OnUpdateTasks();
+		PathFinderThread.PathDescr descr = PathFinderThread.Instance.GetPath(EntityId);
+		if (descr.path != null)
+		{
+			navigator.SetPath(descr.path, descr.speed);
+		}
+		navigator.OnUpdateNavigation();
+		moveHelper.UpdateMoveHelper();
+		jumpHelper.ApplyJump();
+	}
+
+	/// <summary>
+	/// Walks by moveForward and moveStrafing at a tenth of GetSpeed a tick on the ground, jumps,
+	/// then moves under gravity and friction.
 	/// </summary>
 	public virtual void OnUpdateLive()
 	{
@@ -145,7 +410,7 @@ public class LivingEntity : EntityBase
 			MotionY = jumpMotionYValue;
 			gameObjectEntity.StartAnimationJumping();
 		}
-		moveFree(moveStrafing, moveForward, OnGround || IsFlying ? GetSpeed() : 0.02f);
+		moveFree(moveStrafing, moveForward, OnGround || IsFlying ? GetSpeed() * 0.1f : 0.02f);
 		moveEntity(MotionX, MotionY, MotionZ);
 		float friction = OnGround ? 0.546f : 0.91f;
 		MotionX *= friction;
@@ -160,9 +425,12 @@ public class LivingEntity : EntityBase
 		}
 	}
 
+	/// <summary>
+	/// The speed the AI walks it at, or else the class's.
+	/// </summary>
 	protected virtual float GetSpeed()
 	{
-		return Speed;
+		return aiMoveSpeed > 0f ? aiMoveSpeed : Speed;
 	}
 
 	/// <summary>
@@ -188,6 +456,7 @@ public class LivingEntity : EntityBase
 			return false;
 		}
 		Health = Mathf.Max(Health - _strength, 0);
+		hasBeenAttackedTime = 10;
 		return true;
 	}
 

@@ -40,7 +40,7 @@ public class MoveHelper
 			return;
 		}
 		update = false;
-		int entityY = MathUtil.FloorToInt(entity.EntityBox.MinY + 0.5);
+		int entityY = MathUtil.FloorToInt(entity.EntityBox.minY + 0.5);
 		double x = posX - entity.PosX;
 		double z = posZ - entity.PosZ;
 		double y = posY - (double)entityY;
@@ -54,9 +54,9 @@ public class MoveHelper
 		entity.SetAIMoveSpeed((entity.hasBeenAttackedTime > 0) ? 0f : speed);
         if (y > (double)entity.StepHeight && x * x + z * z < 1.0 && entity.CanEntityJump())
 		{
-            Vector3i blockPos = new Vector3i(GamePaths.WorldToBlock(posX), GamePaths.WorldToBlock(posY - 1.0), GamePaths.WorldToBlock(posZ));
+            Vector3i blockPos = new Vector3i(MathUtil.FloorToInt(posX), MathUtil.FloorToInt(posY - 1.0), MathUtil.FloorToInt(posZ));
             BlockValue blockValue = entity.GameWorld.GetBlock(blockPos.x, blockPos.y, blockPos.z);
-            BlockPath block = Block.Blocks[blockValue.type].Shape;
+            BlockPath block = Block.Blocks[blockValue.Type].Shape;
             if (block.GetStepHeight(blockPos, blockValue, entity.GetPosition()) > (double)entity.StepHeight)
             {
                 entity.GetJumpHelper().SetJumping();

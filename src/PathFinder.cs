@@ -1,8 +1,8 @@
 public class PathFinder
 {
-    private BlockAccess blockAccess;
+    private IBlockAccess blockAccess;
 
-    private PathHeap openSet = new PathHeap();
+    private PathPointHeap openSet = new PathPointHeap();
 
     private IntObjectMap nodeMap = new IntObjectMap();
 
@@ -20,7 +20,7 @@ public class PathFinder
 
     private bool canEntityDrown;
 
-    public PathFinder(BlockAccess _blockAccess, bool _isWoddenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
+    public PathFinder(IBlockAccess _blockAccess, bool _isWoddenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
     {
         blockAccess = _blockAccess;
         isWoodenDoorAllowed = _isWoddenDoorAllowed;
@@ -31,7 +31,7 @@ public class PathFinder
 
     public PathFollower CreatePathTo(EntityBase _fromEntity, EntityBase _toEntity, float _distance)
     {
-        return CreatePathToPosition(_fromEntity, _toEntity.PosX, _toEntity.EntityBox.bnv, _toEntity.PosZ, _distance);
+        return CreatePathToPosition(_fromEntity, _toEntity.PosX, _toEntity.EntityBox.minY, _toEntity.PosZ, _distance);
     }
 
     public PathFollower CreatePathTo(EntityBase _entity, int _x, int _y, int _z, float _distance)
@@ -41,7 +41,7 @@ public class PathFinder
 
     private PathFollower CreatePathToPosition(EntityBase entity, double x, double y, double z, float distance)
     {
-        openSet.B54AA();
+        openSet.ClearPath();
         nodeMap.Clear();
         bool wasPathingInWater = isPathingInWater;
         int startY;
@@ -49,7 +49,7 @@ public class PathFinder
         // counts as passable for this search only.
         if (canEntityDrown && entity.IsInWater())
         {
-            startY = (int) entity.EntityBox.bnv;
+            startY = (int) entity.EntityBox.minY;
             int blockType = blockAccess.GetBlock(MathUtil.FloorToInt(entity.PosX), startY, MathUtil.FloorToInt(entity.PosZ)).Type;
             while (Block.Blocks[blockType].Material.IsLiquid)
             {
@@ -62,9 +62,9 @@ public class PathFinder
         else
         {
             // Rounds to the nearest cell: 63.5 gives 64, 63.4 gives 63.
-            startY = MathUtil.FloorToInt(entity.EntityBox.bnv + 0.5);
+            startY = MathUtil.FloorToInt(entity.EntityBox.minY + 0.5);
         }
-        PathNode startNode = GetNode(MathUtil.FloorToInt(entity.EntityBox.bnu), startY, MathUtil.FloorToInt(entity.EntityBox.B0AAA));
+        PathNode startNode = GetNode(MathUtil.FloorToInt(entity.EntityBox.minX), startY, MathUtil.FloorToInt(entity.EntityBox.minZ));
         // Subtracting half the width and depth turns the target centre into the corner cell the
         // scan starts from: x = 10.5 with width 0.6 gives floor(10.2) = 10.
         PathNode endNode = GetNode(MathUtil.FloorToInt(x - entity.width / 2f), MathUtil.FloorToInt(y), MathUtil.FloorToInt(z - entity.depth / 2f));
@@ -82,14 +82,14 @@ public class PathFinder
         start.Cost = 0f;
         start.Heuristic = start.DistanceTo(end);
         start.Penalty = start.Heuristic;
-        openSet.B54AA();
-        openSet.dfn(start);
+        openSet.ClearPath();
+        openSet.AddPoint(start);
         // If the target is never reached, the path leads to the popped node nearest it instead, or
         // is null when no node got closer than start.
         PathNode closest = start;
-        while (!openSet.dfr())
+        while (!openSet.IsPathEmpty())
         {
-            PathNode current = openSet.C54AA();
+            PathNode current = openSet.Dequeue();
             if (current.Equals(end))
             {
                 return BuildPath(start, end);
@@ -112,12 +112,12 @@ public class PathFinder
                     neighbor.Heuristic = neighbor.DistanceTo(end);
                     if (neighbor.IsIndexed())
                     {
-                        openSet.dfo(neighbor, neighbor.Cost + neighbor.Heuristic);
+                        openSet.ChangeDistance(neighbor, neighbor.Cost + neighbor.Heuristic);
                     }
                     else
                     {
                         neighbor.Penalty = neighbor.Cost + neighbor.Heuristic;
-                        openSet.dfn(neighbor);
+                        openSet.AddPoint(neighbor);
                     }
                 }
                 index++;

@@ -80,15 +80,18 @@ public class PathFinderThread
                         descr = pathDescriptions[entityId];
                     }
                 }
-                descr.path = descr.entity.GetNavigator().CreatePathTo(descr.target.x, descr.target.y, descr.target.z);
-                if (descr.path == null)
-                {
-                    continue;
-                }
-
+                descr.path = descr.entity.getNavigator().CreatePathTo(descr.target.x, descr.target.y, descr.target.z);
                 lock (pathDescriptions)
                 {
-                    pathDescriptions[descr.entity.EntityId] = descr;
+                    // With no path found the request ends, so the entity is no longer waiting.
+                    if (descr.path == null)
+                    {
+                        pathDescriptions.Remove(descr.entity.EntityId);
+                    }
+                    else
+                    {
+                        pathDescriptions[descr.entity.EntityId] = descr;
+                    }
                 }
             }
             catch (Exception e)

@@ -79,8 +79,8 @@ public class PathNavigator
 			return null;
 		}
 
-		int x = GamePaths.WorldToBlock(_x);
-		int z = GamePaths.WorldToBlock(_z);
+		int x = MathUtil.FloorToInt(_x);
+		int z = MathUtil.FloorToInt(_z);
 
 		PathFollower pathEntity;
         if (entity.DistanceSqrTo(_x, _y, _z) >= maxPathLengthSqr)
@@ -274,19 +274,19 @@ public class PathNavigator
     {
         if (!entity.IsInWater() || !canBreakBlocks)
         {
-            return (int)(entity.EntityBox.MinY + 0.5);
+            return (int)(entity.EntityBox.minY + 0.5);
         }
 
-        int y = (int)entity.EntityBox.MinY;
-        int blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).type;
+        int y = (int)entity.EntityBox.minY;
+        int blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).Type;
         int count = 0;
         while (Block.Blocks[blockID].Material.IsLiquid)
         {
             y++;
-            blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).type;
+            blockID = world.GetBlock(MathUtil.FloorToInt(entity.PosX), y, MathUtil.FloorToInt(entity.PosZ)).Type;
             if (++count > 16)
             {
-                return (int)entity.EntityBox.MinY;
+                return (int)entity.EntityBox.minY;
             }
         }
         return y;
@@ -304,7 +304,7 @@ public class PathNavigator
 
 	private void RemoveSunnyPath()
 	{
-		if (world.CanBlockSeeTheSky(MathUtil.FloorToInt(entity.PosX), (int)(entity.EntityBox.MinY + 0.5), MathUtil.FloorToInt(entity.PosZ)))
+		if (world.CanBlockSeeTheSky(MathUtil.FloorToInt(entity.PosX), (int)(entity.EntityBox.minY + 0.5), MathUtil.FloorToInt(entity.PosZ)))
 		{
 			return;
 		}
@@ -403,7 +403,7 @@ public class PathNavigator
                 {
                     continue;
                 }
-                int blockId = (int)world.GetBlock(x, _y - 1, z).type;
+                int blockId = (int)world.GetBlock(x, _y - 1, z).Type;
                 if (blockId <= 0)
                 {
                     return false;
@@ -428,7 +428,7 @@ public class PathNavigator
                         continue;
                     }
                     BlockValue blockValue = world.GetBlock(x, y, z);
-                    int key = blockValue.type;
+                    int key = blockValue.Type;
                     Block block = Block.Blocks[key];
                     if (key > 0 && block.IsMovementBlocked(new Vector3i(x, y, z), blockValue, entity))
                     {

@@ -4,25 +4,25 @@ public class PathPointHeap
 {
 	public PathPointHeap()
 	{
-		this.points = new PathPoint[1024];
+		this.points = new PathNode[1024];
 		this.count = 0;
 	}
 
-	public PathPoint AddPoint(PathPoint _pp)
+	public PathNode AddPoint(PathNode _pp)
 	{
-		if (_pp.index >= 0)
+		if (_pp.Index >= 0)
 		{
 			Log.Error("OW KNOWS!");
 			return null;
 		}
 		if (this.count == this.points.Length)
 		{
-			PathPoint[] array = new PathPoint[this.count << 1];
+			PathNode[] array = new PathNode[this.count << 1];
 			Array.Copy(this.points, 0, array, 0, this.count);
 			this.points = array;
 		}
 		this.points[this.count] = _pp;
-		_pp.index = this.count;
+		_pp.Index = this.count;
 		this.SortBack(this.count++);
 		return _pp;
 	}
@@ -32,55 +32,55 @@ public class PathPointHeap
 		this.count = 0;
 	}
 
-	public PathPoint Dequeue()
+	public PathNode Dequeue()
 	{
-		PathPoint pathPoint = this.points[0];
+		PathNode pathPoint = this.points[0];
 		this.points[0] = this.points[--this.count];
 		this.points[this.count] = null;
 		if (this.count > 0)
 		{
 			this.SortForward(0);
 		}
-		pathPoint.index = -1;
+		pathPoint.Index = -1;
 		return pathPoint;
 	}
 
-	public void ChangeDistance(PathPoint _pp, float _f)
+	public void ChangeDistance(PathNode _pp, float _f)
 	{
-		float distance = _pp.distanceToTarget;
-		_pp.distanceToTarget = _f;
+		float distance = _pp.Penalty;
+		_pp.Penalty = _f;
 		if (_f < distance)
 		{
-			this.SortBack(_pp.index);
+			this.SortBack(_pp.Index);
 			return;
 		}
-		this.SortForward(_pp.index);
+		this.SortForward(_pp.Index);
 	}
 
 	private void SortBack(int _idx)
 	{
-		PathPoint pathPoint = this.points[_idx];
-		float distance = pathPoint.distanceToTarget;
+		PathNode pathPoint = this.points[_idx];
+		float distance = pathPoint.Penalty;
 		while (_idx > 0)
 		{
 			int num = _idx - 1 >> 1;
-			PathPoint parent = this.points[num];
-			if (distance >= parent.distanceToTarget)
+			PathNode parent = this.points[num];
+			if (distance >= parent.Penalty)
 			{
 				break;
 			}
 			this.points[_idx] = parent;
-			parent.index = _idx;
+			parent.Index = _idx;
 			_idx = num;
 		}
 		this.points[_idx] = pathPoint;
-		pathPoint.index = _idx;
+		pathPoint.Index = _idx;
 	}
 
 	private void SortForward(int _idx)
 	{
-		PathPoint pathPoint = this.points[_idx];
-		float distance = pathPoint.distanceToTarget;
+		PathNode pathPoint = this.points[_idx];
+		float distance = pathPoint.Penalty;
 		for (;;)
 		{
 			int num = 1 + (_idx << 1);
@@ -89,9 +89,9 @@ public class PathPointHeap
 			{
 				break;
 			}
-			PathPoint left = this.points[num];
-			float leftDistance = left.distanceToTarget;
-			PathPoint right;
+			PathNode left = this.points[num];
+			float leftDistance = left.Penalty;
+			PathNode right;
 			float rightDistance;
 			if (num2 >= this.count)
 			{
@@ -101,7 +101,7 @@ public class PathPointHeap
 			else
 			{
 				right = this.points[num2];
-				rightDistance = right.distanceToTarget;
+				rightDistance = right.Penalty;
 			}
 			if (leftDistance < rightDistance)
 			{
@@ -110,7 +110,7 @@ public class PathPointHeap
 					break;
 				}
 				this.points[_idx] = left;
-				left.index = _idx;
+				left.Index = _idx;
 				_idx = num;
 			}
 			else
@@ -120,12 +120,12 @@ public class PathPointHeap
 					break;
 				}
 				this.points[_idx] = right;
-				right.index = _idx;
+				right.Index = _idx;
 				_idx = num2;
 			}
 		}
 		this.points[_idx] = pathPoint;
-		pathPoint.index = _idx;
+		pathPoint.Index = _idx;
 	}
 
 	public bool IsPathEmpty()
@@ -133,7 +133,7 @@ public class PathPointHeap
 		return this.count == 0;
 	}
 
-	private PathPoint[] points;
+	private PathNode[] points;
 
 	private int count;
 }

@@ -14,15 +14,15 @@ public class RandomPositionFinder
 
 	public static Vector3 FindRandomPositionAway(LivingEntity _entity, int _xd, int _zd, Vector3 _vec)
 	{
-		// The offset goes from the entity to _vec, and only tries with a positive dot product
-		// against it are kept. For this reason Away and Towards are named against their sign.
-		staticVector = _vec - _entity.GetPosition();
+		// The offset goes from _vec to the entity, and only tries with a positive dot product
+		// against it are kept.
+		staticVector = _entity.GetPosition() - _vec;
 		return findRandomTargetBlock(_entity, _xd, _zd, staticVector);
 	}
 
 	public static Vector3 FindRandomPositionTowards(LivingEntity _entity, int _xd, int _zd, Vector3 _vec)
 	{
-		staticVector = _entity.GetPosition() - _vec;
+		staticVector = _vec - _entity.GetPosition();
 		return findRandomTargetBlock(_entity, _xd, _zd, staticVector);
 	}
 
@@ -43,7 +43,7 @@ public class RandomPositionFinder
 				MathUtil.FloorToInt(_entity.PosY),
 				MathUtil.FloorToInt(_entity.PosZ)) + 4.0D;
 			double maxHomeDistance = (double)(_entity.GetMaximumHomeDistance() + (float)_xd);
-			isHome = homeDistance < maxHomeDistance;
+			isHome = homeDistance < maxHomeDistance * maxHomeDistance;
 		}
 		else
 		{

@@ -173,7 +173,7 @@ public static class Host
 		// The scene itself is not drawn; its entities are listed with where they stand.
 		foreach (EntityBase entity in UnityEngine.Object.FindObjectsOfType(typeof(EntityBase)))
 		{
-			Console.WriteLine(string.Format("[entity] {0} {1} at ({2:0.0}, {3:0.0}, {4:0.0}){5}", entity.name, entity.EntityId, entity.PosX, entity.PosY, entity.PosZ, entity.IsDead ? ", dead" : entity.OnGround ? ", on the ground" : string.Empty));
+			Console.WriteLine(string.Format("[entity] {0} {1} at ({2:0.0}, {3:0.0}, {4:0.0}){5}{6}", entity.name, entity.EntityId, entity.PosX, entity.PosY, entity.PosZ, entity.IsDead ? ", dead" : entity.OnGround ? ", on the ground" : string.Empty, entity is LivingEntity ? ", health " + ((LivingEntity)entity).Health : string.Empty));
 		}
 	}
 }

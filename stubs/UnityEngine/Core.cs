@@ -205,7 +205,7 @@ namespace UnityEngine
 				byte[] data = File.ReadAllBytes(file);
 				return new TextAsset { name = Path.GetFileName(_path), bytes = data, text = System.Text.Encoding.UTF8.GetString(data) };
 			}
-			if (typeof(AudioClip).IsAssignableFrom(_type))
+			if (typeof(AudioClip).IsAssignableFrom(_type) || _type == typeof(Object) && file != null && (file.EndsWith(".wav") || file.EndsWith(".ogg")))
 			{
 				return new AudioClip { name = Path.GetFileName(_path) };
 			}
@@ -230,8 +230,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// A prefab, kept out of the scene: blank but for what its file lists, a line each: a
-		/// transform path under the root ("Graphics/Model"), after an @ the last one's local euler
-		/// angles ("Model/Head@0,-90,-90"), and after a colon a component to put there
+		/// transform path under the root ("Graphics/Model"), after an @ the last one's local position
+		/// and after another its local euler angles ("Model/Head@0,0.9,0@0,-90,-90"), and after a
+		/// colon a component to put there
 		/// ("Graphics/Model:Animation", ":BoxCollider" for the root).
 		/// </summary>
 		private static GameObject LoadPrefab(string _path, string _file)
@@ -253,10 +254,17 @@ namespace UnityEngine
 					}
 					t = child;
 				}
-				if (path.Length > 1)
+				for (int i = 1; i < path.Length; i++)
 				{
-					float[] e = path[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-					t.localEulerAngles = new Vector3(e[0], e[1], e[2]);
+					float[] v = path[i].Split(',').Select(f => float.Parse(f, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					if (i == 1)
+					{
+						t.localPosition = new Vector3(v[0], v[1], v[2]);
+					}
+					else
+					{
+						t.localEulerAngles = new Vector3(v[0], v[1], v[2]);
+					}
 				}
 				if (parts.Length > 1)
 				{

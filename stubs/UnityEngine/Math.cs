@@ -279,6 +279,7 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360f); return d > 180f ? d - 360f : d; }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }

@@ -49,7 +49,7 @@ public class EntityTests : IDisposable
 		Assert.True(player.OnGround);
 		Assert.Equal(grass, player.PosY, 3);
 		float z = player.PosZ;
-		Input.Press(KeyCode.W);
+		Input.Press(KeyCode.W, 5);
 		Frames(10);
 		Assert.True(player.PosZ > z + 0.1f);
 		Assert.Equal(grass, player.PosY, 3);

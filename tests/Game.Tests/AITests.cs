@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The zombies' AI on a flat world in a temporary folder, on a server.
+/// </summary>
+public class AITests : IDisposable
+{
+	private string oldPersistent = Application.persistentFolder, oldData = Application.dataFolder;
+
+	private string folder = Path.Combine(Path.GetTempPath(), "aitests_" + Guid.NewGuid().ToString("N"));
+
+	private static int grass = ChunkProviderGenerateFlat.cGroundHeight;
+
+	private GameManager gm;
+
+	private EntityPlayerMP player;
+
+	public AITests()
+	{
+		Application.persistentFolder = folder;
+		Application.dataFolder = AppContext.BaseDirectory;
+		Network.InitializeServer(4, 25000, false);
+		gm = WorldTests.StartGame("AI", "Game");
+		player = gm.ss.myEntityPlayerMP;
+	}
+
+	public void Dispose()
+	{
+		WorldTests.EndScene();
+		Network.Disconnect();
+		Application.quitRequested = false;
+		Application.persistentFolder = oldPersistent;
+		Application.dataFolder = oldData;
+		Directory.Delete(folder, true);
+	}
+
+	private void Wall(int _x0, int _x1, int _z0, int _z1)
+	{
+		for (int x = _x0; x <= _x1; x++)
+		{
+			for (int z = _z0; z <= _z1; z++)
+			{
+				gm.SetBlock(new Vector3i(x, grass, z), ItemBase.GetItem("stone").ToBlockValue(), true);
+				gm.SetBlock(new Vector3i(x, grass + 1, z), ItemBase.GetItem("stone").ToBlockValue(), true);
+			}
+		}
+	}
+
+	private EntityZombie Zombie(float _x, float _z)
+	{
+		EntityZombie zombie = (EntityZombie)EntityFactory.CreateEntity(gm.World, EntityClass.FromString("zombie01"), new Vector3(_x, grass, _z));
+		gm.World.SpawnEntityInWorld(zombie, false);
+		return zombie;
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, at most _frames; the path finder works on its own
+	/// thread, so the frames take some time.
+	/// </summary>
+	private static bool Until(Func<bool> _condition, int _frames)
+	{
+		for (int i = 0; i < _frames && !_condition(); i++)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep(2);
+		}
+		return _condition();
+	}
+
+	[Fact]
+	public void ZombieHearsThePlayerWalksRoundTheWallAndHitsHim()
+	{
+		player.setPosition(0.5f, grass, 0.5f);
+		Wall(-3, 3, 4, 4);
+		EntityZombie zombie = Zombie(0.5f, 8.5f);
+		Engine.Frame();
+		Assert.Null(zombie.getEntityTarget());
+		gm.PlaySoundAtEntity(player.EntityId, EnumAudioClip.SmallMoan, false);
+		Assert.True(Until(() => zombie.GetNoisySpot() != Vector3.zero, 60));
+		Assert.Equal(player.GetPosition(), zombie.GetNoisySpot());
+		Assert.True(Until(() => zombie.getEntityTarget() == player, 1500));
+		Assert.True(Until(() => player.Health < player.GetMaxHealth(), 1500));
+		Assert.True(zombie.DistanceTo(player) < 2.5f);
+	}
+
+	[Fact]
+	public void ZombieShutInFindsNoPathAndBashesTheWall()
+	{
+		player.setPosition(0.5f, grass, 12.5f);
+		Wall(-1, 1, -1, 1);
+		gm.SetBlock(new Vector3i(0, grass, 0), BlockValue.Air, true);
+		gm.SetBlock(new Vector3i(0, grass + 1, 0), BlockValue.Air, true);
+		EntityZombie zombie = Zombie(0.5f, 0.5f);
+		Engine.Frame();
+		gm.PlaySoundAtEntity(player.EntityId, EnumAudioClip.SmallMoan, false);
+		Assert.True(Until(() => zombie.GetNoisySpot() != Vector3.zero, 60));
+		Assert.True(Until(() => !zombie.getNavigator().IsIdle(), 60));
+		Assert.True(Until(() => zombie.getNavigator().IsIdle(), 300));
+		Assert.Null(zombie.getNavigator().GetCurrentPath());
+		Assert.True(Until(() => gm.World.GetBlock(0, grass, 1).Damage > 0 || gm.World.GetBlock(0, grass + 1, 1).Damage > 0, 300));
+	}
+}
