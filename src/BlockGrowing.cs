@@ -36,7 +36,7 @@ public class BlockGrowing : Block
 		// air.
 		if (!this.CanBreakBlock(_world, _x, _y, _z, _blockValue))
 		{
-			_world.GetGameManager().DropEntityItemServer((int)_blockValue.rawData, 1, new Vector3((float)_x, (float)_y, (float)_z), Vector3.zero, Constants.cItemDroppedLifetime, -1);
+			_world.GetGameManager().DropEntityItemServer((int)_blockValue.ToItemValue().rawData, 1, new Vector3((float)_x, (float)_y, (float)_z), Vector3.zero, Constants.cItemDroppedLifetime, -1);
 			_world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
 		}
 	}

@@ -9,7 +9,9 @@ public class BlockMobSpawner : Block
 
 	public override void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-        _chunk.AddTileEntity(new TileEntityMobSpawner(_chunk, new Vector3i(World.toBlockXZ(_x), _y, World.toBlockXZ(_z)), 0));
+        TileEntityMobSpawner tileEntity = new TileEntityMobSpawner(_chunk);
+        tileEntity.localChunkPos = new Vector3i(World.toBlockXZ(_x), _y, World.toBlockXZ(_z));
+        _chunk.AddTileEntity(tileEntity);
 	}
 
     public override void OnBlockRemovedFromChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
@@ -22,13 +24,13 @@ public class TileEntityMobSpawner : TileEntity
 {
     private List<int> spawnedEntityIds = new List<int>();
 
-    public TileEntityMobSpawner(Chunk _chunk, Vector3i _pos, int _entityId) : base(_chunk, _pos, _entityId)
+    public TileEntityMobSpawner(Chunk _chunk) : base(_chunk)
     {
     }
 
     public override void UpdateTick(World world)
     {
-        if (world.IsRemoteClient || world.IsEditor)
+        if (world.IsRemote() || world.IsEditor())
         {
             return;
         }
@@ -59,15 +61,9 @@ public class TileEntityMobSpawner : TileEntity
         }
     }
 
-    public static TileEntity Read(System.IO.BinaryReader stream, Chunk _chunk, Vector3i _position, int _entityId)
+	public override void write(System.IO.BinaryWriter stream, bool _eStreamMode)
     {
-        TileEntityMobSpawner tileEntity = new TileEntityMobSpawner(_chunk, _position, _entityId);
-        return tileEntity;
-    }
-
-	public override void write(System.IO.BinaryWriter stream)
-    {
-		base.write(stream);
+		base.write(stream, _eStreamMode);
 	}
 
     public override TileEntityType GetTileEntityType()

@@ -11,7 +11,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// The version of the saved chunk format.
 	/// </summary>
-	public static uint C10AA = 10;
+	public static uint C10AA = 11;
 
 	public int X;
 
@@ -48,6 +48,8 @@ public class Chunk : IMemoryPoolableObject
 	/// </summary>
 	public List<EntityCreationData> entityStubs = new List<EntityCreationData>();
 
+	private Dictionary<Vector3i, TileEntity> tileEntities = new Dictionary<Vector3i, TileEntity>();
+
 	private ChunkData[] layers = new ChunkData[Chunk2.ChunkBlockYDim];
 
 	private byte[] heights = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim];
@@ -78,6 +80,7 @@ public class Chunk : IMemoryPoolableObject
 		vertexYOffsets.Clear();
 		System.Array.Clear(EntityLists, 0, EntityLists.Length);
 		entityStubs.Clear();
+		tileEntities.Clear();
 		C30AA = doe = dnw = IsLocked = false;
 	}
 
@@ -101,7 +104,8 @@ public class Chunk : IMemoryPoolableObject
 	}
 
 	/// <summary>
-	/// Local coordinates. The column height follows: the lowest y above every non-air block.
+	/// Local coordinates. The column height follows: the lowest y above every block that stops
+	/// light, so that the sun reaches a plant.
 	/// </summary>
 	public void SetBlock(int _x, int _y, int _z, BlockValue _blockValue)
 	{
@@ -115,20 +119,44 @@ public class Chunk : IMemoryPoolableObject
 		}
 		layers[_y].SetBlock(_x, _z, _blockValue.rawData);
 		int offs = ChunkData.WrapToOffset(_x, _z);
-		if (_blockValue.Type != 0 && _y >= heights[offs])
+		if (Block.LightOpacities[_blockValue.Type] > 0 && _y >= heights[offs])
 		{
 			heights[offs] = (byte)System.Math.Min(_y + 1, 255);
 		}
-		else if (_blockValue.Type == 0 && _y + 1 == heights[offs])
+		else if (Block.LightOpacities[_blockValue.Type] == 0 && _y + 1 == heights[offs])
 		{
 			int y = _y;
-			while (y > 0 && GetBlock(_x, y - 1, _z).Type == 0)
+			while (y > 0 && Block.LightOpacities[GetBlock(_x, y - 1, _z).Type] == 0)
 			{
 				y--;
 			}
 			heights[offs] = (byte)y;
 		}
 		doe = true;
+	}
+
+	/// <summary>
+	/// The tile entity takes the place of any at its position.
+	/// </summary>
+	public void AddTileEntity(TileEntity _te)
+	{
+		tileEntities[_te.localChunkPos] = _te;
+		doe = true;
+	}
+
+	public void RemoveTileEntityAt<T>(World _world, Vector3i _localPos) where T : TileEntity
+	{
+		TileEntity te;
+		if (tileEntities.TryGetValue(_localPos, out te) && te is T)
+		{
+			tileEntities.Remove(_localPos);
+			doe = true;
+		}
+	}
+
+	public List<TileEntity> GetTileEntities()
+	{
+		return new List<TileEntity>(tileEntities.Values);
 	}
 
 	public int GetHeight(int _offs)
@@ -172,7 +200,7 @@ public class Chunk : IMemoryPoolableObject
 
 	/// <summary>
 	/// Chunk x and z, the heights, then a flag and the blocks of each layer, then the entities
-	/// that are kept with the chunk.
+	/// that are kept with the chunk and its tile entities.
 	/// </summary>
 	public void save(BinaryWriter _bw)
 	{
@@ -201,6 +229,12 @@ public class Chunk : IMemoryPoolableObject
 		{
 			entity.write(_bw);
 		}
+		_bw.Write(tileEntities.Count);
+		foreach (TileEntity te in tileEntities.Values)
+		{
+			_bw.Write((int)te.GetTileEntityType());
+			te.write(_bw, false);
+		}
 		doe = false;
 	}
 
@@ -223,6 +257,13 @@ public class Chunk : IMemoryPoolableObject
 		for (int i = _version >= 10 ? _br.ReadInt32() : 0; i > 0; i--)
 		{
 			entityStubs.Add(EntityBase.read(_br));
+		}
+		tileEntities.Clear();
+		for (int i = _version >= 11 ? _br.ReadInt32() : 0; i > 0; i--)
+		{
+			TileEntity te = TileEntity.Instantiate((TileEntityType)_br.ReadInt32(), this);
+			te.read(_br, false);
+			tileEntities[te.localChunkPos] = te;
 		}
 		doe = false;
 	}

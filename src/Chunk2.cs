@@ -208,20 +208,14 @@ public class Chunk2 : IBlockAccess
 	}
 
 	/// <summary>
-	/// The block drops to the lowest free cell below it.
+	/// The block becomes a falling block, an entity that sets it where it lands.
 	/// </summary>
 	public void AddFallingBlock(int _x, int _y, int _z, bool _bNotify)
 	{
-		int y = _y;
-		while (y > 0 && Block.IsBelowFree(this, _x, y, _z))
-		{
-			y--;
-		}
-		if (y != _y)
-		{
-			BlockValue blockValue = GetBlock(_x, _y, _z);
-			SetBlock(new Vector3i(_x, _y, _z), BlockValue.Air, _bNotify);
-			SetBlock(new Vector3i(_x, y, _z), blockValue, _bNotify);
-		}
+		Vector3i pos = new Vector3i(_x, _y, _z);
+		EntityFallingBlock entity = (EntityFallingBlock)EntityFactory.CreateEntity((World)this, EntityClass.FromString("fallingBlock"), World.blockToTransformPos(pos));
+		entity.blockValue = GetBlock(pos);
+		SetBlock(pos, BlockValue.Air, _bNotify);
+		((World)this).SpawnEntityInWorld(entity, false);
 	}
 }

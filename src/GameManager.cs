@@ -215,14 +215,16 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
-	/// The dropped item lies at the position until its lifetime is over.
+	/// The dropped item, an entity, starts from the position at the velocity (blocks a second) and
+	/// lies there until a player takes it or its lifetime is over.
 	/// </summary>
 	public void DropEntityItemServer(int _itemRawData, int _count, Vector3 _pos, Vector3 _velocity, float _lifetime, int _entityId)
 	{
-		GameObject go = new GameObject("Item_" + _itemRawData + "_" + _count);
-		go.tag = "Item";
-		go.transform.position = _pos;
-		go.AddComponent<TemporaryObject>().life = _lifetime;
+		EntityItem item = (EntityItem)EntityFactory.CreateEntity(World, EntityClass.FromString("item"), _pos);
+		item.itemStack = new ItemStack(new ItemValue { type = _itemRawData & 0xFFFF, blockinst = (byte)(_itemRawData >> 16) }, _count);
+		item.lifetime = _lifetime;
+		item.SetMotion(_velocity.x * Time.deltaTime, _velocity.y * Time.deltaTime, _velocity.z * Time.deltaTime);
+		World.SpawnEntityInWorld(item, false);
 	}
 
 	public void PlaySoundAtEntity(int _entityId, EnumAudioClip _clip, bool _bLoop)

@@ -103,13 +103,21 @@ public class World : Chunk2
 	}
 
 	/// <summary>
-	/// One world tick: the time advances and the scheduled and random block ticks of the active
-	/// chunks run.
+	/// One world tick: the time advances, the scheduled and random block ticks and the tile
+	/// entities of the active chunks run, and the entities update.
 	/// </summary>
 	public void Tick(System.Collections.Generic.HashSet<long> _activeChunks, EntityPlayer _player)
 	{
 		worldTime++;
 		TickScheduler.Tick(_activeChunks, _player);
+		foreach (long key in _activeChunks)
+		{
+			Chunk chunk = ChunkCache.GetChunkSync(key);
+			foreach (TileEntity te in chunk == null ? new List<TileEntity>() : chunk.GetTileEntities())
+			{
+				te.UpdateTick(this);
+			}
+		}
 		TickEntities();
 	}
 

@@ -145,7 +145,7 @@ public class WorldTests : IDisposable
 		Assert.Equal(berry.Type, gm.World.GetBlock(2, y + 1, 2).Type);
 		gm.World.Tick(new System.Collections.Generic.HashSet<long>(), null);
 		Assert.Equal(0, gm.World.GetBlock(2, y + 1, 2).Type);
-		Assert.NotNull(GameObject.Find("Item_" + berry.rawData + "_1"));
+		Assert.Contains(gm.World.Entities.Values, e => e is EntityItem && ((EntityItem)e).itemStack.itemValue.type == berry.Type);
 	}
 
 	[Fact]

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kinds of tile entity, as they are saved.
+/// </summary>
+public enum TileEntityType
+{
+	None,
+	MobSpawner
+}

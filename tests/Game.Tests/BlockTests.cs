@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The blocks' jobs in a running game, on a flat world in a temporary folder, on a server.
+/// </summary>
+public class BlockTests : IDisposable
+{
+	private string oldPersistent = Application.persistentFolder, oldData = Application.dataFolder;
+
+	private string folder = Path.Combine(Path.GetTempPath(), "blocktests_" + Guid.NewGuid().ToString("N"));
+
+	private static int grass = ChunkProviderGenerateFlat.cGroundHeight;
+
+	private GameManager gm;
+
+	private EntityPlayerMP player;
+
+	public BlockTests()
+	{
+		Application.persistentFolder = folder;
+		Application.dataFolder = AppContext.BaseDirectory;
+		Network.InitializeServer(4, 25000, false);
+		gm = WorldTests.StartGame("Blocks", "Game");
+		player = gm.ss.myEntityPlayerMP;
+		player.setPosition(0.5f, grass, 0.5f);
+	}
+
+	public void Dispose()
+	{
+		WorldTests.EndScene();
+		Network.Disconnect();
+		Application.quitRequested = false;
+		Application.persistentFolder = oldPersistent;
+		Application.dataFolder = oldData;
+		Directory.Delete(folder, true);
+	}
+
+	private static BlockValue Value(string _name)
+	{
+		return ItemBase.GetItem(_name).ToBlockValue();
+	}
+
+	private void Frames(int _n)
+	{
+		for (int i = 0; i < _n; i++)
+		{
+			Engine.Frame();
+		}
+	}
+
+	/// <summary>
+	/// Runs the block's tick at the position until the block there changes, at most _ticks times.
+	/// </summary>
+	private BlockValue TickUntilChanged(Vector3i _pos, int _ticks)
+	{
+		BlockValue start = gm.World.GetBlock(_pos);
+		for (int i = 0; i < _ticks && gm.World.GetBlock(_pos).rawData == start.rawData; i++)
+		{
+			gm.World.TickScheduler.ScheduleTick(_pos.x, _pos.y, _pos.z, start.Type, 0);
+			gm.World.Tick(new System.Collections.Generic.HashSet<long>(), null);
+		}
+		return gm.World.GetBlock(_pos);
+	}
+
+	[Fact]
+	public void BlockDamagedToTheCapDropsItselfAndThePlayerPicksItUp()
+	{
+		Vector3i pos = new Vector3i(0, grass, 1);
+		gm.SetBlock(pos, Value("dirt"), true);
+		Block dirt = Block.Blocks[Value("dirt").Type];
+		Assert.Equal(5, dirt.DamageBlock(gm.World, pos, gm.World.GetBlock(pos), 5f, player.EntityId));
+		Assert.Equal(5, gm.World.GetBlock(pos).Damage);
+		Assert.Equal(Constants.cMaxBlockDamage, dirt.DamageBlock(gm.World, pos, gm.World.GetBlock(pos), 20f, player.EntityId));
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+		Assert.Single(gm.World.Entities.Values.OfType<EntityItem>());
+		Frames(10);
+		Assert.Empty(gm.World.Entities.Values.OfType<EntityItem>());
+		Assert.Equal("dirt", player.inventory.holdingItem.Name);
+	}
+
+	[Fact]
+	public void UnsupportedBlockFallsToTheGround()
+	{
+		gm.SetBlock(new Vector3i(4, grass + 6, 4), Value("dirt"), true);
+		EntityBase stag = EntityFactory.CreateEntity(gm.World, EntityClass.FromString("stag"), new Vector3(4.5f, grass + 6.2f, 4.5f));
+		gm.World.SpawnEntityInWorld(stag, false);
+		Frames(60);
+		Assert.Equal(0, gm.World.GetBlock(4, grass + 6, 4).Type);
+		Assert.Equal(Value("dirt").Type, gm.World.GetBlock(4, grass, 4).Type);
+		Assert.Empty(gm.World.Entities.Values.OfType<EntityFallingBlock>());
+	}
+
+	[Fact]
+	public void CropGrowsAStageInTheLight()
+	{
+		Vector3i pos = new Vector3i(-3, grass, 2);
+		gm.SetBlock(pos, Value("blueberry"), true);
+		BlockValue grown = TickUntilChanged(pos, 200);
+		Assert.Equal(Value("blueberry").Type, grown.Type);
+		Assert.Equal(1, grown.Meta);
+	}
+
+	[Fact]
+	public void FarmlandDriesAndTurnsBackToDirt()
+	{
+		Vector3i pos = new Vector3i(6, grass - 1, -2);
+		BlockValue farmland = Value("farmland");
+		farmland.Meta = 1;
+		gm.SetBlock(pos, farmland, true);
+		Assert.Equal(0, TickUntilChanged(pos, 1).Meta);
+		Assert.Equal(Value("dirt").Type, TickUntilChanged(pos, 1).Type);
+	}
+
+	[Fact]
+	public void MobSpawnerSpawnsZombiesWhileAPlayerIsNear()
+	{
+		gm.SetBlock(new Vector3i(0, grass, 8), Value("mobSpawner"), true);
+		player.setPosition(0.5f, grass, 40.5f);
+		Frames(30);
+		Assert.Empty(gm.World.Entities.Values.OfType<EntityZombie02>());
+		player.setPosition(0.5f, grass, 4.5f);
+		Frames(100);
+		Assert.Equal(Constants.cMaxEntitiesPerMobSpawner, gm.World.Entities.Values.OfType<EntityZombie02>().Count());
+	}
+}
