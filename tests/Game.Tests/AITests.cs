@@ -1,50 +1,20 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The zombies' AI on a flat world in a temporary folder, on a server.
+/// The zombies' AI on a server.
 /// </summary>
-public class AITests : IDisposable
+public class AITests : ServerSceneTests
 {
-	private string oldPersistent = Application.persistentFolder, oldData = Application.dataFolder;
-
-	private string folder = Path.Combine(Path.GetTempPath(), "aitests_" + Guid.NewGuid().ToString("N"));
-
-	private static int grass = ChunkProviderGenerateFlat.cGroundHeight;
-
-	private GameManager gm;
-
-	private EntityPlayerMP player;
-
-	public AITests()
-	{
-		Application.persistentFolder = folder;
-		Application.dataFolder = AppContext.BaseDirectory;
-		Network.InitializeServer(4, 25000, false);
-		gm = WorldTests.StartGame("AI", "Game");
-		player = gm.ss.myEntityPlayerMP;
-	}
-
-	public void Dispose()
-	{
-		WorldTests.EndScene();
-		Network.Disconnect();
-		Application.quitRequested = false;
-		Application.persistentFolder = oldPersistent;
-		Application.dataFolder = oldData;
-		Directory.Delete(folder, true);
-	}
-
 	private void Wall(int _x0, int _x1, int _z0, int _z1)
 	{
 		for (int x = _x0; x <= _x1; x++)
 		{
 			for (int z = _z0; z <= _z1; z++)
 			{
-				gm.SetBlock(new Vector3i(x, grass, z), ItemBase.GetItem("stone").ToBlockValue(), true);
-				gm.SetBlock(new Vector3i(x, grass + 1, z), ItemBase.GetItem("stone").ToBlockValue(), true);
+				gm.SetBlock(new Vector3i(x, grass, z), Value("stone"), true);
+				gm.SetBlock(new Vector3i(x, grass + 1, z), Value("stone"), true);
 			}
 		}
 	}

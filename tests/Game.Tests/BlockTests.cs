@@ -1,49 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The blocks' jobs in a running game, on a flat world in a temporary folder, on a server.
+/// The blocks' jobs in a running game on a server.
 /// </summary>
-public class BlockTests : IDisposable
+public class BlockTests : ServerSceneTests
 {
-	private string oldPersistent = Application.persistentFolder, oldData = Application.dataFolder;
-
-	private string folder = Path.Combine(Path.GetTempPath(), "blocktests_" + Guid.NewGuid().ToString("N"));
-
-	private static int grass = ChunkProviderGenerateFlat.cGroundHeight;
-
-	private GameManager gm;
-
-	private EntityPlayerMP player;
-
-	public BlockTests()
-	{
-		Application.persistentFolder = folder;
-		Application.dataFolder = AppContext.BaseDirectory;
-		Network.InitializeServer(4, 25000, false);
-		gm = WorldTests.StartGame("Blocks", "Game");
-		player = gm.ss.myEntityPlayerMP;
-		player.setPosition(0.5f, grass, 0.5f);
-	}
-
-	public void Dispose()
-	{
-		WorldTests.EndScene();
-		Network.Disconnect();
-		Application.quitRequested = false;
-		Application.persistentFolder = oldPersistent;
-		Application.dataFolder = oldData;
-		Directory.Delete(folder, true);
-	}
-
-	private static BlockValue Value(string _name)
-	{
-		return ItemBase.GetItem(_name).ToBlockValue();
-	}
-
 	private void Frames(int _n)
 	{
 		for (int i = 0; i < _n; i++)
