@@ -137,7 +137,7 @@ public class Block
     /// Without a sibling property SiblingValue is BlockValue.Air; with one, a name that resolves to
     /// BlockValue.Air stops loading with an exception instead of leaving the sibling unset.
     /// </summary>
-    public void ResolveSiblingBlock()
+    public virtual void ResolveSiblingBlock()
     {
         if (Properties.Values.ContainsKey(Block.PropSiblingBlock))
         {
@@ -401,6 +401,53 @@ public class Block
 
     public virtual void OnBlockRemovedFromChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
+    }
+
+    /// <summary>
+    /// The block keeps its type and changes its value: it leaves the chunk as it was and comes
+    /// back as it is.
+    /// </summary>
+    public virtual void OnBlockValueChanged(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _oldBlockValue, BlockValue _newBlockValue)
+    {
+        OnBlockRemovedFromChunk(_world, _chunk, _x, _y, _z, _oldBlockValue);
+        OnBlockAddedToChunk(_world, _chunk, _x, _y, _z, _newBlockValue);
+    }
+
+    /// <summary>
+    /// An entity is in the block's cell, walking on or through it: the block may fall.
+    /// </summary>
+    public virtual void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _entity)
+    {
+        CheckFalling(_world, _x, _y, _z, _blockValue, _entity);
+    }
+
+    /// <summary>
+    /// The light the block gives, 0..15.
+    /// </summary>
+    public virtual byte GetLightValue(BlockValue _blockValue)
+    {
+        return Block.LightShades[BlockId];
+    }
+
+    /// <summary>
+    /// Set: an entity in the block climbs, as on a ladder.
+    /// </summary>
+    public virtual bool IsElevator()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// What one can do with the block, in the order of the index OnBlockActivated takes.
+    /// </summary>
+    public virtual BlockActivationCommand[] GetBlockActivationCommands(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _entityFocusing)
+    {
+        return new BlockActivationCommand[0];
+    }
+
+    public virtual bool OnBlockActivated(int _indexInBlockActivationCommands, Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
+    {
+        return false;
     }
 
     /// <summary>

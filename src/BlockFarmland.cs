@@ -36,9 +36,9 @@ public class BlockFarmland : Block
 		}
 	}
 
-	public override void CheckFalling(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
+	public override void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
 	{
-		base.CheckFalling(_world, _x, _y, _z, _blockValue, entity);
+		base.OnEntityWalking(_world, _x, _y, _z, _blockValue, entity);
 		// Has a 1 in 10 chance per call to revert.
 		if (_world.GetRand().Next(10) == 0)
 		{

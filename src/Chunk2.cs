@@ -56,8 +56,8 @@ public class Chunk2 : IBlockAccess
 	}
 
 	/// <summary>
-	/// Changes a block of a loaded chunk: the old block's chunk hook and the new one's run, the
-	/// chunk is marked modified, and with _bNotify the six neighbours hear of it. False when the
+	/// Changes a block of a loaded chunk: the old block's chunk hook and the new one's run, or the
+	/// value-changed hook when the type stays, the chunk is marked modified, and with _bNotify the six neighbours hear of it. False when the
 	/// chunk is not loaded.
 	/// </summary>
 	public bool SetBlock(Vector3i _pos, BlockValue _blockValue, bool _bNotify)
@@ -69,9 +69,19 @@ public class Chunk2 : IBlockAccess
 		}
 		int x = World.toBlockXZ(_pos.x), z = World.toBlockXZ(_pos.z);
 		BlockValue old = chunk.GetBlock(x, _pos.y, z);
-		Block.Blocks[old.Type].OnBlockRemovedFromChunk(this, chunk, _pos.x, _pos.y, _pos.z, old);
+		if (old.Type != _blockValue.Type)
+		{
+			Block.Blocks[old.Type].OnBlockRemovedFromChunk(this, chunk, _pos.x, _pos.y, _pos.z, old);
+		}
 		chunk.SetBlock(x, _pos.y, z, _blockValue);
-		Block.Blocks[_blockValue.Type].OnBlockAddedToChunk(this, chunk, _pos.x, _pos.y, _pos.z, _blockValue);
+		if (old.Type != _blockValue.Type)
+		{
+			Block.Blocks[_blockValue.Type].OnBlockAddedToChunk(this, chunk, _pos.x, _pos.y, _pos.z, _blockValue);
+		}
+		else
+		{
+			Block.Blocks[old.Type].OnBlockValueChanged(this, chunk, _pos.x, _pos.y, _pos.z, old, _blockValue);
+		}
 		if (_bNotify)
 		{
 			Vector3i[] sides = { new Vector3i(1, 0, 0), new Vector3i(-1, 0, 0), new Vector3i(0, 1, 0), new Vector3i(0, -1, 0), new Vector3i(0, 0, 1), new Vector3i(0, 0, -1) };
@@ -170,13 +180,18 @@ public class Chunk2 : IBlockAccess
 	{
 		Chunk chunk = GetChunkFromWorldPos(new Vector3i(_x, _y, _z));
 		byte sun = (byte)(chunk == null || _y >= chunk.GetHeight(ChunkData.WrapToOffset(_x & ChunkBlockXMask, _z & ChunkBlockZDimM1)) ? NumberOfLightShades - 1 : 0);
-		int block = Block.LightShades[GetBlock(_x, _y, _z).Type];
+		int block = LightValue(GetBlock(_x, _y, _z));
 		for (int i = 0; i < 6; i++)
 		{
 			int dx = i == 0 ? -1 : i == 1 ? 1 : 0, dy = i == 2 ? -1 : i == 3 ? 1 : 0, dz = i == 4 ? -1 : i == 5 ? 1 : 0;
-			block = Math.Max(block, Block.LightShades[GetBlock(_x + dx, _y + dy, _z + dz).Type] - 1);
+			block = Math.Max(block, LightValue(GetBlock(_x + dx, _y + dy, _z + dz)) - 1);
 		}
 		return new Lighting(sun, (byte)block);
+	}
+
+	private static int LightValue(BlockValue _blockValue)
+	{
+		return Block.Blocks[_blockValue.Type].GetLightValue(_blockValue);
 	}
 
 	public int GetBlockLightValue(int _x, int _y, int _z)

@@ -378,7 +378,7 @@ public class EntityBase : MonoBehaviour {
                                         SlowDownMotion(_bc.Brightness);
                                     }
 
-                                    _bc.CheckFalling(GameWorld, blockX, blockY, blockZ, _block, this);
+                                    _bc.OnEntityWalking(GameWorld, blockX, blockY, blockZ, _block, this);
                                 }
                             }
                         }
