@@ -108,6 +108,14 @@ public class Block
     protected static string PropSiblingBlock = "SiblingBlock";
     private static List<BoundingBox> collisionBoxes = new List<BoundingBox>();
 
+    /// <summary>
+    /// The block's plain value: its type and nothing else.
+    /// </summary>
+    public BlockValue defaultBlockValue
+    {
+        get { return new BlockValue((uint)BlockId); }
+    }
+
     public virtual void Register()
     {
         // Only replacing a real block is reported; the BlockUnknown placeholders from
@@ -639,6 +647,14 @@ public class Block
     public virtual bool OnBlockActivated(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
     {
         return false;
+    }
+
+    /// <summary>
+    /// Whether the player may take the block away.
+    /// </summary>
+    public virtual bool CanBlockBeRemoved(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
+    {
+        return true;
     }
 
     public virtual bool CanBreakBlock(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)

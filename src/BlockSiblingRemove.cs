@@ -12,18 +12,19 @@ public class BlockSiblingRemove : Block
 	{
 	}
 
-	public override void Init()
+	public override void Register()
 	{
-		base.Init();
+		base.Register();
 		if (Properties.Values.ContainsKey("SiblingDirection"))
 		{
 			siblingDirection = new Vector3i(Helpers.ParseVector3(Properties.Values["SiblingDirection"]));
         }
     }
 
-	public override void OnBlockRemoved(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+	public override void OnBlockRemovedFromChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		base.OnBlockRemoved(_world, _chunk, _blockPos, _blockValue);
+		base.OnBlockRemovedFromChunk(_world, _chunk, _x, _y, _z, _blockValue);
+		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		Vector3i zero = siblingDirection;
 		Vector3i position = _blockPos;
 		// With no configured direction, the neighbours +x, +z, -x, -z are tried in that order for
@@ -46,14 +47,18 @@ public class BlockSiblingRemove : Block
 			{
 				zero = new Vector3i(0, 0, -1);
 			}
-			((World)_world).SetBlock(position + zero, BlockValue.Empty, false, true);
+			// With no neighbour of this kind there is no sibling to clear.
+			if (!zero.Equals(Vector3i.zero))
+			{
+				_world.SetBlock(position + zero, BlockValue.Air, false);
+			}
 		}
 		else
 		{
 			Vector3 toRotate = zero.ToVector3();
 			// The configured direction turns with the block around y. At rotation 0, (0,0,1)
 			// becomes (0,0,-1).
-			switch (_blockValue.rotation)
+			switch (_blockValue.Rotation)
 			{
 				case 0:
 					toRotate = Quaternion.AngleAxis(180F, Vector3.up) * toRotate;
@@ -69,15 +74,14 @@ public class BlockSiblingRemove : Block
 					break;
 			}
 			// Rounding clears float error from the rotation, so -0.9999 becomes -1.
-			zero = new Vector3i();
-			zero.RoundToInt(toRotate);
+			zero = new Vector3i(Mathf.RoundToInt(toRotate.x), Mathf.RoundToInt(toRotate.y), Mathf.RoundToInt(toRotate.z));
 			if (!zero.Equals(Vector3i.zero))
 			{
 				// The sibling is cleared only while it still holds the default value, so a
 				// different block there is left alone.
 				if (_world.GetBlock(position + zero).Equals(defaultBlockValue))
 				{
-					((World)_world).SetBlock(position + zero, BlockValue.Empty, false, true);
+					_world.SetBlock(position + zero, BlockValue.Air, false);
 				}
 			}
 		}

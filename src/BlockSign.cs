@@ -11,39 +11,37 @@ public class BlockSign : Block
   {
   }
 
-  public override void Init()
+  public override void Register()
   {
-    base.Init();
+    base.Register();
     if (this.Properties.Values.ContainsKey("UpwardsCount"))
       this.upwardsCount = int.Parse(this.Properties.Values["UpwardsCount"].ToString());
     else
       this.upwardsCount = 1;
-    this.tickFunction = true;
-    this.tickIfLoaded = false;
   }
 
-  public override void OnBlockAdded(WorldBase world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+  public override void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
   {
+    Vector3i _blockPos = new Vector3i(_x, _y, _z);
     // Fillers written below are also added; returning keeps them from adding more.
-    if ((_blockValue.meta >> 0 & 1) != 0)
+    if ((_blockValue.Meta >> 0 & 1) != 0)
       return;
-    this.shape.OnBlockAdded(world, _chunk, _blockPos, _blockValue);
-    _blockValue.meta |= (byte) 1;
+    _blockValue.Meta |= (byte) 1;
     for (int worldY = _blockPos.y + 1; worldY < _blockPos.y + this.upwardsCount + 1; ++worldY)
-      _chunk.SetBlockRaw(World.toBlockXZ(_blockPos.x), worldY, World.toBlockXZ(_blockPos.z), _blockValue);
+      _chunk.SetBlock(World.toBlockXZ(_blockPos.x), worldY, World.toBlockXZ(_blockPos.z), _blockValue);
   }
 
-  public override void OnBlockRemoved(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+  public override void OnBlockRemovedFromChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
   {
+    Vector3i _blockPos = new Vector3i(_x, _y, _z);
     if (_chunk == null)
       _chunk = (Chunk) _world.GetChunkFromWorldPos(_blockPos);
     if (_chunk == null)
       return;
-    if ((_blockValue.meta >> 0 & 1) == 0)
+    if ((_blockValue.Meta >> 0 & 1) == 0)
     {
-      this.shape.OnBlockRemoved(_world, _chunk, _blockPos, _blockValue);
       for (int worldY = _blockPos.y + 1; worldY < _blockPos.y + this.upwardsCount + 1; ++worldY)
-        _chunk.SetBlockRaw(World.toBlockXZ(_blockPos.x), worldY, World.toBlockXZ(_blockPos.z), BlockValue.Empty);
+        _chunk.SetBlock(World.toBlockXZ(_blockPos.x), worldY, World.toBlockXZ(_blockPos.z), BlockValue.Air);
     }
     else
     {
@@ -51,25 +49,17 @@ public class BlockSign : Block
         return;
       // A removed filler looks down for its base on the server and clears it. The search stops at
       // a different block type or after upwardsCount blocks.
-      for (int index = _blockPos.y - 1; index >= _blockPos.y - this.upwardsCount && _blockPos.y >= 1; --index)
+      for (int index = _blockPos.y - 1; index >= _blockPos.y - this.upwardsCount && index >= 0; --index)
       {
         BlockValue block = _world.GetBlock(_blockPos.x, index, _blockPos.z);
-        if ((int) block.type != (int) _blockValue.type)
+        if ((int) block.Type != (int) _blockValue.Type)
           break;
-        if ((block.meta >> 0 & 1) == 0)
+        if ((block.Meta >> 0 & 1) == 0)
         {
-          _world.SetBlockRPC(new Vector3i(_blockPos.x, index, _blockPos.z), BlockValue.Empty);
+          _world.SetBlockRPC(new Vector3i(_blockPos.x, index, _blockPos.z), BlockValue.Air);
           break;
         }
       }
     }
-  }
-
-  public override void RenderDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, Block.LightingAround _lightingAround, MeshDescription[] _meshes)
-  {
-    // Only the base draws decorations, so a tall sign draws them once.
-    if ((_blockValue.meta >> 0 & 1) != 0)
-      return;
-    this.shape.renderDecorations(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
   }
 }

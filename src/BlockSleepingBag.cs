@@ -27,45 +27,47 @@ public class BlockSleepingBag : BlockSiblingRemove
 		}
 	}
 
-	public override bool CanPlaceBlockAt(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue)
+	public override bool CanPlaceBlockAt(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		if (!base.CanPlaceBlockAt(_world, _clrIdx, _blockPos, _blockValue))
+		Vector3i _blockPos = new Vector3i(_x, _y, _z);
+		if (!base.CanPlaceBlockAt(_world, _x, _y, _z, _blockValue))
 		{
 			return false;
 		}
 		// Placement also needs the second cell to be empty.
-		return _world.GetBlock(_clrIdx, _blockPos + getSpawnPointSibling(_blockValue.rotation)).Equals(BlockValue.Empty);
+		return _world.GetBlock(_blockPos + getSpawnPointSibling(_blockValue.Rotation)).Equals(BlockValue.Air);
 	}
 
-	public override BlockValue OnBlockPlaced(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _ea, System.Random _rnd)
+	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _ea)
 	{
+		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		// A player's spawn points are replaced by this bag alone, the key is set to the player's
 		// id, and the second half is placed with the same rotation.
 		if (_ea is EntityPlayer)
 		{
-			((EntityPlayer)_ea).SpawnPoints.Set(new List<Vector3i> { _blockPos });
+			((EntityPlayer)_ea).SpawnPoints = new List<Vector3i> { _blockPos };
 			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
 			BlockValue blockAir = defaultBlockValue;
-			blockAir.rotation = _blockValue.rotation;
-			_world.SetBlockRPC(_clrIdx, _blockPos + getSpawnPointSibling(_blockValue.rotation), blockAir);
+			blockAir.Rotation = _blockValue.Rotation;
+			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), blockAir);
 		}
 		return _blockValue;
     }
 
-	public override void OnBlockRemoved(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+	public override void OnBlockRemovedFromChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		base.OnBlockRemoved(_world, _chunk, _blockPos, _blockValue);
+		base.OnBlockRemovedFromChunk(_world, _chunk, _x, _y, _z, _blockValue);
 		// Spawn removal is reported after the base has removed the sibling.
-		_world.GetGameManager().SpawnPointRemoved(_blockPos.x, _blockPos.y, _blockPos.z);
+		_world.GetGameManager().SpawnPointRemoved(_x, _y, _z);
 	}
 
 	/// <summary>
 	/// True when a different player has a spawn point here. The owner's id goes out, or -1 when
 	/// nobody owns it. The first match wins.
 	/// </summary>
-	private bool sleeperIsOtherPlayer(WorldBase par1World, BlockValue par2BlockValue, Vector3i par3BlockPos, EntityAlive par4Entity, out int par5)
+	private bool sleeperIsOtherPlayer(Chunk2 par1World, BlockValue par2BlockValue, Vector3i par3BlockPos, EntityBase par4Entity, out int par5)
 	{
-		List<EntityPlayer> players = par1World.GetPlayers();
+		List<EntityPlayer> players = new List<EntityPlayer>(((World)par1World).Players.Values);
 		for (int i = 0; i < players.Count; i++)
 		{
 			int scount = players[i].SpawnPoints.Count;
@@ -88,29 +90,16 @@ public class BlockSleepingBag : BlockSiblingRemove
 		return false;
 	}
 
-	public override string MakeBlockInfoAtPos(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
-	{
-		int num;
-		if (!sleeperIsOtherPlayer(_world, _blockValue, _blockPos, _entityFocusing, out num))
-		{
-			return base.MakeBlockInfoAtPos(_world, _blockValue, _clrIdx, _blockPos, _entityFocusing);
-		}
-		EntityAlive entityAlive = _world.GetEntity(num) as EntityAlive;
-		// The fallback text is used when the owner isn't found as an EntityAlive.
-		string arg = (entityAlive != null) ? entityAlive.EntityName : "an unknown player";
-		return string.Format("{0} is owned by {1}", Localization.Get(GetBlockName()), arg);
-	}
-
     /// <summary>
     /// Another player's bag can never be removed. The owner and unclaimed bags follow the base
     /// rules.
     /// </summary>
-    public override bool CanBlockBeRemoved(WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
+    public override bool CanBlockBeRemoved(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
 	{
 		int num;
-		if (!sleeperIsOtherPlayer(_world, _blockValue, _blockPos, _player, out num))
+		if (!sleeperIsOtherPlayer(_world, _blockValue, new Vector3i(_x, _y, _z), _player, out num))
 		{
-			return base.CanBlockBeRemoved(_world, _cIdx, _blockPos, _blockValue, _player);
+			return base.CanBlockBeRemoved(_world, _x, _y, _z, _blockValue, _player);
 		}
 		return false;
 	}

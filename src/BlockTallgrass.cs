@@ -1,33 +1,25 @@
 using UnityEngine;
 
-public class BlockTallgrass : BlockPlant
+public class BlockTallgrass : BlockGrowing
 {
 	public BlockTallgrass()
 	{
-		IsRandomlyTick = false;
+		SetRandomTicked(false);
 	}
 
-	public override bool CheckBlockStay(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue)
+	protected override void checkPlantChange(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		// The grass removes itself as soon as it can no longer stay.
-		if (!CanBlockStay(_world, _clrIdx, _blockPos, _blockValue))
+		if (!CanBreakBlock(_world, _x, _y, _z, _blockValue))
 		{
-			_world.SetBlockRPC(_clrIdx, _blockPos, BlockValue.Empty);
-            return false;
+			_world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
 		}
-		return true;
     }
 
-	public override BlockValue OnBlockPlaced(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _ea, System.Random _rnd)
+	public override BlockValue OnBlockPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		// Random variant 0–15. It is set again on decode, so loaded grass also varies.
-		_blockValue.meta = (byte)(_rnd.Next(16));
+		// Random variant 0–15.
+		_blockValue.Meta = (byte)(_world.GetRand().Next(16));
 		return _blockValue;
-    }
-
-    public override BlockValue DecodeBlockValue(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, System.Random _rnd)
-    {
-        _blockValue.meta = (byte)(_rnd.Next(16));
-        return _blockValue;
     }
 }

@@ -34,6 +34,13 @@ public class EntityPlayer : LivingEntity
 	public int Score;
 
 	/// <summary>
+	/// Where the player respawns, such as its sleeping bag, and which of them it chose.
+	/// </summary>
+	public System.Collections.Generic.List<Vector3i> SpawnPoints = new System.Collections.Generic.List<Vector3i>();
+
+	public int selectedSpawnPointKey;
+
+	/// <summary>
 	/// ry is how far the player went on the ground and C31AA how far it climbed in the last tick:
 	/// both make it hungry and thirsty.
 	/// </summary>

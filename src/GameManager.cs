@@ -245,6 +245,17 @@ public class GameManager : MonoBehaviour, IGameManager
 		}
 	}
 
+	/// <summary>
+	/// The spawn point is gone, so no player respawns there.
+	/// </summary>
+	public void SpawnPointRemoved(int _x, int _y, int _z)
+	{
+		foreach (EntityPlayer player in World.Players.Values)
+		{
+			player.SpawnPoints.Remove(new Vector3i(_x, _y, _z));
+		}
+	}
+
 	public bool HasBlockParticleEffect(Vector3i _blockPos)
 	{
 		return blockParticleEffects.ContainsKey(_blockPos);

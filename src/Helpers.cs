@@ -23,6 +23,15 @@ public class Helpers
 	/// <summary>
 	/// Strings come unchanged: nothing here is encoded.
 	/// </summary>
+	/// <summary>
+	/// A vector written "x, y, z".
+	/// </summary>
+	public static Vector3 ParseVector3(string _s)
+	{
+		string[] parts = _s.Split(',');
+		return new Vector3(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+	}
+
 	public static string decrypt(string _s)
 	{
 		return _s;

@@ -47,15 +47,20 @@ public class PlayerMoveController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the player at a random player start point of the world, or else on the ground at the
-	/// world's centre, alive and at rest, and gives it back its controls.
+	/// Puts the player at its own spawn point, such as its sleeping bag, else at a random player
+	/// start point of the world, or else on the ground at the world's centre, alive and at rest,
+	/// and gives it back its controls.
 	/// </summary>
 	public void Respawn(RespawnType _reason)
 	{
 		World world = entityPlayer.GameWorld;
 		entityPlayer.BeforePlayerRespawn(_reason);
 		Vector3 pos;
-		if (world.PlayerStartPoints.Count > 0)
+		if (entityPlayer.SpawnPoints.Count > 0)
+		{
+			pos = World.blockToTransformPos(entityPlayer.SpawnPoints[0]);
+		}
+		else if (world.PlayerStartPoints.Count > 0)
 		{
 			pos = World.blockToTransformPos(world.PlayerStartPoints[Random.Range(0, world.PlayerStartPoints.Count)]);
 		}

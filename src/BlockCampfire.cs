@@ -1,0 +1,6 @@
+/// <summary>
+/// A campfire and its fire.
+/// </summary>
+public class BlockCampfire : BlockParticle
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A crop that has grown.
+/// </summary>
+public class BlockCropsGrown : BlockGrowing
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Dead grass.
+/// </summary>
+public class BlockDeadgrass : BlockGrowing
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A door with a lock.
+/// </summary>
+public class BlockDoorSecure : BlockDoor
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A block that holds loot.
+/// </summary>
+public class BlockLoot : Block
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A loot block with a lock.
+/// </summary>
+public class BlockSecureLoot : BlockLoot
+{
+}

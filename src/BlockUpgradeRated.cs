@@ -1,0 +1,6 @@
+/// <summary>
+/// A block that can be upgraded to stronger kinds.
+/// </summary>
+public class BlockUpgradeRated : Block
+{
+}
