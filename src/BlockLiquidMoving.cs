@@ -20,16 +20,16 @@ public class BlockLiquidMoving : BlockLiquid
 	{
 	}
 
-	public override void LateInit()
+	public override void ResolveSiblingBlock()
 	{
-		base.LateInit();
+		base.ResolveSiblingBlock();
 		if (Properties.Values.ContainsKey("LiquidStatic"))
 		{
 			s_blockLiquidStaticIfNotRemote = ItemBase.GetItem(Properties.Values["LiquidStatic"]).ToBlockValue();
 		}
 		else
 		{
-			s_blockLiquidStaticIfNotRemote = BlockValue.Empty;
+			s_blockLiquidStaticIfNotRemote = BlockValue.Air;
 		}
 	}
 
@@ -42,10 +42,10 @@ public class BlockLiquidMoving : BlockLiquid
 	/// The meta is read back from the world and copied onto the static template, so the settled
 	/// block keeps its level.
 	/// </summary>
-	private void SetToBlockLiquidStaticIfNotRemote(WorldBase world, int x, int y, int z, BlockValue blockValue)
+	private void SetToBlockLiquidStaticIfNotRemote(Chunk2 world, int x, int y, int z, BlockValue blockValue)
 	{
-		var m = world.GetBlock(x, y, z).meta;
-		s_blockLiquidStaticIfNotRemote.meta = m;
+		var m = world.GetBlock(x, y, z).Meta;
+		s_blockLiquidStaticIfNotRemote.Meta = m;
 		world.SetBlockRPC(new Vector3i(x, y, z), s_blockLiquidStaticIfNotRemote);
 	}
 
@@ -53,7 +53,7 @@ public class BlockLiquidMoving : BlockLiquid
 	/// Lowest level among the four side neighbours, with falling liquid counted as 0. Returns -100
 	/// when no neighbour holds liquid. It also counts the full neighbours into maxNeighborsFull.
 	/// </summary>
-	private int getLowestHeight(WorldBase world, Vector3i blockPos)
+	private int getLowestHeight(Chunk2 world, Vector3i blockPos)
 	{
 		int metaMin = -100;
 		metaMin = getHeightIfLower(world, blockPos.x - 1, blockPos.y, blockPos.z, metaMin);
@@ -63,8 +63,9 @@ public class BlockLiquidMoving : BlockLiquid
 		return metaMin;
 	}
 
-	public override bool UpdateTick(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, bool _bRandomTick, ulong _ticksIfLoaded, System.Random _rnd)
+	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
+		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		byte liquidMovementDecreaseAmount = LiquidMovementDecreaseAmount();
 
 		bool reschedule = true;
@@ -74,7 +75,7 @@ public class BlockLiquidMoving : BlockLiquid
 		Vector3i vector3i = _blockPos - Vector3i.up;
 		BlockValue block = _world.GetBlock(vector3i);
 
-		var currentMeta = GetMetaFromLiquidGravityState(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
+		var currentMeta = GetLiquidHeight(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
 		if (currentMeta <= 0)
 		{
 			SetToBlockLiquidStaticIfNotRemote(_world, x, y, z, _blockValue);
@@ -93,7 +94,7 @@ public class BlockLiquidMoving : BlockLiquid
 			}
 
 			var blockAbove = _world.GetBlock(x, y + 1, z);
-			var meta = GetMetaFromLiquidGravityState(_world, x, y + 1, z, blockAbove);
+			var meta = GetLiquidHeight(_world, x, y + 1, z, blockAbove);
 			// Liquid above always feeds this cell as falling liquid. A level of 2 above becomes
 			// 10, and a level already at 8 or more is kept.
 			if (meta >= 0)
@@ -110,13 +111,13 @@ public class BlockLiquidMoving : BlockLiquid
 
 			// Two or more full neighbours turn water into a full source, but only over a block
 			// whose material passes IsMovement, or over full liquid of the same material.
-			if (maxNeighborsFull >= 2 && Material == MaterialBlock.water) // water
+			if (maxNeighborsFull >= 2 && Material == BlockMaterial.water) // water
 			{
-				if (Block.list[block.type].blockMaterial.IsMovement)
+				if (Block.Blocks[block.Type].IsMovementBlocked(vector3i, block, null))
 				{
 					newMeta = 0;
 				} else
-					if (Block.list[block.type].Material == Material && block.meta == 0)
+					if (Block.Blocks[block.Type].Material == Material && block.Meta == 0)
 				{
 					newMeta = 0;
 				}
@@ -129,14 +130,14 @@ public class BlockLiquidMoving : BlockLiquid
 				currentMeta = newMeta;
 				if (currentMeta < 0)
 				{
-					_world.SetBlockRPC(_blockPos, BlockValue.Empty);
+					_world.SetBlockRPC(_blockPos, BlockValue.Air);
 				}
 				else
 				{
 					var blockValue2 = _world.GetBlock(x, y, z);
-					blockValue2.meta = (byte)currentMeta;
+					blockValue2.Meta = (byte)currentMeta;
 					_world.SetBlockRPC(_blockPos, blockValue2);
-					_world.GetWBT().AddScheduledBlockUpdate(_clrIdx, _blockPos, liquidID, GetTickRate());
+					((World)_world).TickScheduler.ScheduleTick(x, y, z, liquidID, GetTickRate());
 				}
 			}
 			else if (reschedule)
@@ -152,13 +153,13 @@ public class BlockLiquidMoving : BlockLiquid
 			if (currentMeta >= 8)
 			{
 				var newBlockValue = new BlockValue((uint)liquidID);
-				newBlockValue.meta = (byte)currentMeta;
+				newBlockValue.Meta = (byte)currentMeta;
 				_world.SetBlockRPC(vector3i, newBlockValue);
 			}
 			else
 			{
 				var newBlockValue = new BlockValue((uint)liquidID);
-				newBlockValue.meta = (byte)(currentMeta + 8);
+				newBlockValue.Meta = (byte)(currentMeta + 8);
 				_world.SetBlockRPC(vector3i, newBlockValue);
 			}
 		}
@@ -177,7 +178,7 @@ public class BlockLiquidMoving : BlockLiquid
 
 				if (newMeta >= 8)
 				{
-					return true;
+					return;
 				}
 
 				if (adjustedGravDirection[0])
@@ -201,20 +202,18 @@ public class BlockLiquidMoving : BlockLiquid
 				}
 			}
 		}
-
-		return false;
 	}
 
 	/// <summary>
 	/// The liquid is written only where it could flow (same test as falling), and it replaces what
 	/// is there.
 	/// </summary>
-	private void liquidSetStateIfNeeded(WorldBase world, int x, int y, int z, int par5)
+	private void liquidSetStateIfNeeded(Chunk2 world, int x, int y, int z, int par5)
 	{
 		if (IsLiquidBlockBelowGravity(world, x, y, z, world.GetBlock(x, y, z)))
 		{
 			var newBlockValue = new BlockValue((uint)liquidID);
-			newBlockValue.meta = (byte)par5;
+			newBlockValue.Meta = (byte)par5;
 			world.SetBlockRPC(new Vector3i(x, y, z), newBlockValue);
 		}
 	}
@@ -224,7 +223,7 @@ public class BlockLiquidMoving : BlockLiquid
 	/// taken; the search never steps straight back and stops after 4 steps. Returns 1000 when no
 	/// drop is found.
 	/// </summary>
-	private int getHeightAdjusted(WorldBase world, int par2, int par3, int par4, int par5, int par6)
+	private int getHeightAdjusted(Chunk2 world, int par2, int par3, int par4, int par5, int par6)
 	{
 		var metaMin = 1000;
 		{
@@ -251,7 +250,7 @@ public class BlockLiquidMoving : BlockLiquid
 						break;
 				}
 
-				if (IsWaterBlocking(world, x, y, z) || Block.list[world.GetBlock(x, y, z).type].Material == Material && world.GetBlock(x, y, z).meta == 0)
+				if (IsWaterBlocking(world, x, y, z) || Block.Blocks[world.GetBlock(x, y, z).Type].Material == Material && world.GetBlock(x, y, z).Meta == 0)
 				{
 					continue;
 				}
@@ -286,7 +285,7 @@ public class BlockLiquidMoving : BlockLiquid
 	/// and all four are marked when every cost is 1000. The returned array is reused by the next
 	/// call.
 	/// </summary>
-	private bool[] GetAdjustedGravDirection(WorldBase world, int x, int y, int z)
+	private bool[] GetAdjustedGravDirection(Chunk2 world, int x, int y, int z)
 	{
 		{
 			for (var k = 0; k < 4; ++k)
@@ -307,7 +306,7 @@ public class BlockLiquidMoving : BlockLiquid
 						break;
 				}
 
-				if (IsWaterBlocking(world, x2, y2, z2) || Block.list[world.GetBlock(x2, y2, z2).type].Material == Material && world.GetBlock(x2, y2, z2).meta == 0)
+				if (IsWaterBlocking(world, x2, y2, z2) || Block.Blocks[world.GetBlock(x2, y2, z2).Type].Material == Material && world.GetBlock(x2, y2, z2).Meta == 0)
 				{
 					continue;
 				}
@@ -343,23 +342,23 @@ public class BlockLiquidMoving : BlockLiquid
 	/// <summary>
 	/// Air never blocks. Any other block decides through UseAlternateHeightForWater.
 	/// </summary>
-	private bool IsWaterBlocking(WorldBase world, int par2, int par3, int par4)
+	private bool IsWaterBlocking(Chunk2 world, int par2, int par3, int par4)
 	{
 		var blockValue = world.GetBlock(par2, par3, par4);
-		var type = blockValue.type;
+		var type = blockValue.Type;
 		if (type == 0)
 		{
 			return false;
 		}
 
-		var block = Block.list[type];
-		return block.UseAlternateHeightForWater(world, new Vector3i(par2, par3, par4), blockValue, BlockFaceFlag.None);
+		var block = Block.Blocks[type];
+		return block.IsMovementBlocked(new Vector3i(par2, par3, par4), blockValue, null);
 	}
 
-	private int getHeightIfLower(WorldBase world, int par2, int par3, int par4, int par5)
+	private int getHeightIfLower(Chunk2 world, int par2, int par3, int par4, int par5)
 	{
 		var blockValue = world.GetBlock(par2, par3, par4);
-		var metaValue = GetMetaFromLiquidGravityState(world, par2, par3, par4, blockValue);
+		var metaValue = GetLiquidHeight(world, par2, par3, par4, blockValue);
 		if (metaValue < 0)
 		{
 			return par5;
@@ -383,15 +382,15 @@ public class BlockLiquidMoving : BlockLiquid
 	/// <summary>
 	/// Liquid never flows into its own material or into lava.
 	/// </summary>
-	private bool IsLiquidBlockBelowGravity(WorldBase world, int par2, int par3, int par4, BlockValue block)
+	private bool IsLiquidBlockBelowGravity(Chunk2 world, int par2, int par3, int par4, BlockValue block)
 	{
-		var m = Block.list[block.type].Material;
+		var m = Block.Blocks[block.Type].Material;
 		if (m == Material)
 		{
 			return false;
 		}
 
-		if (m == MaterialBlock.lava)
+		if (m == BlockMaterial.lava)
 		{
 			return false;
 		}
@@ -399,13 +398,13 @@ public class BlockLiquidMoving : BlockLiquid
 		return !IsWaterBlocking(world, par2, par3, par4);
 	}
 
-	public override void OnBlockAdded(WorldBase _world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+	public override void OnBlockAddedToChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		base.OnBlockAdded(_world, _chunk, _blockPos, _blockValue);
+		base.OnBlockAddedToChunk(_world, _chunk, _x, _y, _z, _blockValue);
 		// Only the non-remote side schedules ticks, and only for this liquid's own id.
-		if (_blockValue.type == liquidID && !_world.IsRemote())
+		if (_blockValue.Type == liquidID && !_world.IsRemote())
 		{
-			_world.GetWBT().AddScheduledBlockUpdate(_chunk.ClrIdx, _blockPos, liquidID, GetTickRate());
+			((World)_world).TickScheduler.ScheduleTick(_x, _y, _z, liquidID, GetTickRate());
 		}
 	}
 }

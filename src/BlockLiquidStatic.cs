@@ -9,41 +9,42 @@ public class BlockLiquidStatic : BlockLiquid
 
 	public BlockLiquidStatic()
 	{
-		IsRandomlyTick = false;
+		SetRandomTicked(false);
 	}
 
-	public override void LateInit()
+	public override void ResolveSiblingBlock()
 	{
-		base.LateInit();
+		base.ResolveSiblingBlock();
 		if (Properties.Values.ContainsKey("LiquidMoving"))
 		{
 			s_blockLiquidFlown = ItemBase.GetItem(Properties.Values["LiquidMoving"]).ToBlockValue();
 		}
 		else
 		{
-			s_blockLiquidFlown = BlockValue.Empty;
+			s_blockLiquidFlown = BlockValue.Air;
 		}
 	}
 
-    public override void OnNeighborBlockChange(WorldBase _world, int _clrIdx, Vector3i _myBlockPos, BlockValue _myBlockValue, Vector3i _blockPosThatChanged, BlockValue _newNeighborBlockValue, BlockValue _oldNeighborBlockValue)
+    public override void OnNeighborChanged(World _world, Vector3i _myBlockPos, BlockValue _newNeighborBlockValue, BlockValue _oldNeighborBlockValue, Vector3i _blockPosThatChanged)
     {
-        base.OnNeighborBlockChange(_world, _clrIdx, _myBlockPos, _myBlockValue, _blockPosThatChanged, _newNeighborBlockValue, _oldNeighborBlockValue);
+        base.OnNeighborChanged(_world, _myBlockPos, _newNeighborBlockValue, _oldNeighborBlockValue, _blockPosThatChanged);
+        BlockValue _myBlockValue = _world.GetBlock(_myBlockPos);
 
 		// It reacts only to a real type change to something other than this liquid or its moving
 		// form. Flow settling next to it does not wake it.
-		if (_oldNeighborBlockValue.type != _newNeighborBlockValue.type && _myBlockValue.type == liquidID && _newNeighborBlockValue.type != liquidID && _newNeighborBlockValue.type != s_blockLiquidFlown.type)
+		if (_oldNeighborBlockValue.Type != _newNeighborBlockValue.Type && _myBlockValue.Type == liquidID && _newNeighborBlockValue.Type != liquidID && _newNeighborBlockValue.Type != s_blockLiquidFlown.Type)
 		{
-			SetToBlockLiquidMovingIfNotRemote(_world, _clrIdx, _myBlockPos);
+			SetToBlockLiquidMovingIfNotRemote(_world, _myBlockPos);
 		}
 	}
 
 	/// <summary>
 	/// The current meta is copied onto the moving template, so the level is kept.
 	/// </summary>
-	private void SetToBlockLiquidMovingIfNotRemote(WorldBase world, int clrIdx, Vector3i blockPos)
+	private void SetToBlockLiquidMovingIfNotRemote(Chunk2 world, Vector3i blockPos)
 	{
-		var m = world.GetBlock(clrIdx, blockPos).meta;
-		s_blockLiquidFlown.meta = m;
-		world.SetBlockRPC(clrIdx, blockPos, s_blockLiquidFlown);
+		var m = world.GetBlock(blockPos).Meta;
+		s_blockLiquidFlown.Meta = m;
+		world.SetBlockRPC(blockPos, s_blockLiquidFlown);
 	}
 }

@@ -9,55 +9,51 @@ public class BlockMine : Block
 	{
 	}
 
-	public override void Init()
+	public override void Register()
 	{
-		base.Init();
+		base.Register();
 		explosion = new Explosion(Properties);
 	}
 
 	/// <summary>
-	/// Landing on it detonates, always using cluster 0.
+	/// Stepping into it detonates.
 	/// </summary>
-	public override void DamageFromFalling(WorldBase _world, int _x, int _y, int _z, BlockValue _blockValue, Entity entity)
+	public override void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
 	{
-		DetonateAndDestroyBlock(_world, 0, new Vector3(_x, _y, _z), entity.EntityId);
+		DetonateAndDestroyBlock(_world, new Vector3(_x, _y, _z), entity.EntityId);
 	}
 
-	public override int OnBlockDamaged(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, int _damagePoints, int _entityId)
+	public override int DamageBlock(Chunk2 _world, Vector3i _blockPos, BlockValue _blockValue, float _damagePoints, int _entityId)
 	{
 		// It detonates on hits above 29 points. Weaker hits detonate it about two times in three.
 		if (_damagePoints > 29 || UnityEngine.Random.value > 0.33f)
 		{
-			DetonateAndDestroyBlock(_world, _clrIdx, _blockPos.ToVector3(), _entityId);
+			DetonateAndDestroyBlock(_world, _blockPos.ToVector3(), _entityId);
 		}
-		return _blockValue.damage;
+		return _blockValue.Damage;
 	}
 
-	public override void OnBlockActivated(WorldBase _world, int _clrIdx, Vector3i _pos, BlockValue _blockValue, int _playerIdx)
+	public override bool OnBlockActivated(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
 	{
 		// Activating it detonates about one time in three.
 		if (UnityEngine.Random.value < 0.33f)
 		{
-			DetonateAndDestroyBlock(_world, _clrIdx, _pos.ToVector3(), _playerIdx);
+			DetonateAndDestroyBlock(_world, new Vector3(_x, _y, _z), _player.EntityId);
 		}
+		return true;
 	}
 
-	private void DetonateAndDestroyBlock(WorldBase world, int clusterIdx, Vector3 blockPos, int playerIdx)
+	private void DetonateAndDestroyBlock(Chunk2 world, Vector3 blockPos, int playerIdx)
 	{
-		ChunkCluster chunkCluster = world.ChunkClusters[clusterIdx];
-		if (chunkCluster != null)
-		{
-			// The explosion is centred in the block and converted to world space when the cluster
-			// exists.
-			blockPos = chunkCluster.ToWorldPosition(blockPos + new Vector3(0.5f, 0.5f, 0.5f));
-		}
-		world.GetGameManager().ExplosionServer(clusterIdx, blockPos, World.worldToBlockPos(blockPos), Quaternion.identity, explosion. GetBlocksToIgnore(), -1, 0.1f, true);
+		// The explosion is centred in the block.
+		blockPos = blockPos + new Vector3(0.5f, 0.5f, 0.5f);
+		world.GetGameManager().ExplosionServer(0, blockPos, World.worldToBlockPos(blockPos), Quaternion.identity, explosion. GetBlocksToIgnore(), playerIdx, 0.1f, true);
 	}
 
 	/// <summary>
 	/// It never blocks movement, so entities can step onto it.
 	/// </summary>
-	public override bool IsMovementBlocked(IBlockAccess _world, Vector3i _blockPos, BlockValue blockDef, BlockFace face)
+	public override bool IsMovementBlocked(Vector3i _blockPos, BlockValue blockDef, EntityBase _entity)
 	{
 		return false;
 	}

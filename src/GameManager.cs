@@ -30,6 +30,10 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	private PathFinderThread pathFinderThread;
 
+	private static DamageSource explosion = new DamageSource("explosion");
+
+	private Dictionary<Vector3i, int> lockedTileEntities = new Dictionary<Vector3i, int>();
+
 	/// <summary>
 	/// Set: enemies stand still.
 	/// </summary>
@@ -68,6 +72,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		console.RegisterCommand(new Command_aiddebug(console));
 		console.RegisterCommand(new Command_sounddebug(console));
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
+		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		// The console is also served over telnet, on the port after the game's.
 		telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
 		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
@@ -243,6 +248,68 @@ public class GameManager : MonoBehaviour, IGameManager
 			entity.PlayAudio(audioManager.GetAudioClip(_clip), _playMode);
 			noiseManager.OnSoundPlayedAtPosition(_entityId, entity.GetPosition(), _clip);
 		}
+	}
+
+	/// <summary>
+	/// A block's explosion: its size is Block.ExplosionRadius. The share of block damage at the
+	/// centre and the rotation are the callers'; ExplosionDamage works the damage out itself.
+	/// </summary>
+	public void ExplosionServer(int _clrIdx, Vector3 _worldPos, Vector3i _blockPos, Quaternion _rotation, int[] _blocksToIgnore, int _entityId, float _blockDamagePercentAtCenter, bool _bRemoveBlockAtExplPosition)
+	{
+		explode(_worldPos, Block.ExplosionRadius, _blocksToIgnore, _entityId);
+	}
+
+	public void ExplosionServer(Vector3 _worldPos, float _strength, int _entityId)
+	{
+		explode(_worldPos, _strength, new int[0], _entityId);
+	}
+
+	/// <summary>
+	/// ExplosionDamage works out the blocks the explosion damages and destroys, and the server
+	/// sets them, but for the blocks to ignore; the entities within its size take damage, up to
+	/// Block.ExplosionForce at the centre.
+	/// </summary>
+	private void explode(Vector3 _worldPos, float _size, int[] _blocksToIgnore, int _entityId)
+	{
+		ExplosionDamage explosionDamage = new ExplosionDamage(World, World.GetEntity(_entityId), _worldPos.x, _worldPos.y, _worldPos.z, _size);
+		explosionDamage.Explode(this, _entityId);
+		foreach (BlockPosType damaged in explosionDamage.damagedBlocks.Values)
+		{
+			Vector3i pos = new Vector3i(damaged.x, damaged.y, damaged.z);
+			if (System.Array.IndexOf(_blocksToIgnore, World.GetBlock(pos).Type) < 0)
+			{
+				World.SetBlockRPC(pos, damaged.blockValue);
+			}
+		}
+		foreach (EntityBase entity in new List<EntityBase>(World.Entities.Values))
+		{
+			float distance = Vector3.Distance(entity.GetPosition(), _worldPos);
+			if (distance < _size)
+			{
+				entity.DamageEntity(explosion, (int)(Block.ExplosionForce * (1f - distance / _size)), false);
+			}
+		}
+		SpawnParticleEffect(new ParticleEffect("explosion", _worldPos, 1f, Color.white), false, _entityId);
+	}
+
+	/// <summary>
+	/// A player asks to use the tile entity; it is his until he lets it go (TEUnlockServer),
+	/// unless another player holds it.
+	/// </summary>
+	public bool TELockServer(Vector3i _blockPos, int _tileEntityId, int _entityIdThatOpened)
+	{
+		int holder;
+		if (lockedTileEntities.TryGetValue(_blockPos, out holder) && holder != _entityIdThatOpened)
+		{
+			return false;
+		}
+		lockedTileEntities[_blockPos] = _entityIdThatOpened;
+		return true;
+	}
+
+	public void TEUnlockServer(Vector3i _blockPos)
+	{
+		lockedTileEntities.Remove(_blockPos);
 	}
 
 	/// <summary>

@@ -53,8 +53,8 @@ public class BlockClassFactory : ClassFactory
         typeof(BlockLoot), "GjQ3OzMUNzcs".ToCharArray(),
         typeof(BlockMine), "GjQ3OzMVMTY9".ToCharArray(),
         typeof(BlockMusic), "GjQ3OzMVLSsxOw==".ToCharArray(),
-        typeof(BlockPlant), "GjQ3OzMINDk2LA==".ToCharArray(),
-        typeof(BlockPlantGrowing), "GjQ3OzMINDk2LB8qNy8xNj8=".ToCharArray(),
+        typeof(BlockGrowing), "GjQ3OzMINDk2LA==".ToCharArray(),
+        typeof(BlockGrowing), "GjQ3OzMINDk2LB8qNy8xNj8=".ToCharArray(),
         typeof(BlockSiblingRemove), "GjQ3OzMLMTo0MTY/Cj01Ny49".ToCharArray(),
         typeof(BlockSleepingBag), "GjQ3OzMLND09KDE2Pxo5Pw==".ToCharArray(),
         typeof(BlockParticle), "GjQ3OzMIOSosMTs0PQ==".ToCharArray(),
@@ -130,24 +130,21 @@ public class BlockForge : BlockParticle
       new BlockActivationCommand("open", "fire", true)
     };
 
-    public override void OnBlockEntityTransformAfterActivated(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _ea)
+    public override void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
-    }
-
-    public override void OnBlockAdded(WorldBase world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
-    {
-        base.OnBlockAdded(world, _chunk, _blockPos, _blockValue);
+        Vector3i _blockPos = new Vector3i(_x, _y, _z);
+        base.OnBlockAddedToChunk(world, _chunk, _x, _y, _z, _blockValue);
         // Each forge block gets one TileEntityForge at its chunk-local position, and
         // OnBlockRemoved removes it at that same position.
         TileEntityForge forgeEntity = new TileEntityForge(_chunk);
-        forgeEntity.localChunkPos = World.toBlock(_blockPos);
+        forgeEntity.localChunkPos = new Vector3i(World.toBlockXZ(_x), _y, World.toBlockXZ(_z));
         _chunk.AddTileEntity(forgeEntity);
     }
 
-    public override void OnBlockRemoved(WorldBase world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue)
+    public override void OnBlockRemovedFromChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
-        base.OnBlockRemoved(world, _chunk, _blockPos, _blockValue);
-        _chunk.RemoveTileEntityAt<TileEntityForge>((World)world, World.toBlock(_blockPos));
+        base.OnBlockRemovedFromChunk(world, _chunk, _x, _y, _z, _blockValue);
+        _chunk.RemoveTileEntityAt<TileEntityForge>((World)world, new Vector3i(World.toBlockXZ(_x), _y, World.toBlockXZ(_z)));
     }
 
     public override byte GetLightValue(BlockValue _blockValue)
@@ -155,42 +152,43 @@ public class BlockForge : BlockParticle
         return (byte)0;
     }
 
-    public override void OnBlockValueChanged(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, BlockValue _newBlockValue)
+    public override void OnBlockValueChanged(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue, BlockValue _newBlockValue)
     {
-        base.OnBlockValueChanged(_world, _clrIdx, _blockPos, _blockValue, _newBlockValue);
-        this.checkParticles(_world, _clrIdx, _blockPos, _newBlockValue);
+        base.OnBlockValueChanged(_world, _chunk, _x, _y, _z, _blockValue, _newBlockValue);
+        this.checkParticles(_world, new Vector3i(_x, _y, _z), _newBlockValue);
     }
 
-    public override bool OnBlockActivated(WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
+    public override bool OnBlockActivated(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
     {
         // With no tile entity at this position there is nothing to open, so activation reports
         // false.
-        TileEntityForge blockEntity = (TileEntityForge)_world.GetTileEntity(_cIdx, _blockPos);
+        TileEntityForge blockEntity = (TileEntityForge)((World)_world).GetTileEntity(new Vector3i(_x, _y, _z));
         if (blockEntity == null)
             return false;
-        _player.AimingGun = false;
+        if (_player is EntityPlayer)
+            ((EntityPlayer)_player).AimingGun = false;
         // Asks the game manager for a server lock on this tile entity on behalf of the player.
-        _world.GetGameManager().TELockServer(_cIdx, blockEntity.ToWorldPos(), blockEntity.entityId, _player.EntityId);
+        _world.GetGameManager().TELockServer(blockEntity.ToWorldPos(), blockEntity.entityId, _player.EntityId);
         return true;
     }
 
-    protected override void checkParticles(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue)
+    protected override void checkParticles(Chunk2 _world, Vector3i _blockPos, BlockValue _blockValue)
     {
         bool flag = _world.GetGameManager().HasBlockParticleEffect(_blockPos);
         // Nonzero meta wants particles. The effect is added only when missing and removed only
         // when present, so repeated value changes never stack effects.
-        if (((_blockValue.meta != (byte)0)) && !flag)
+        if (((_blockValue.Meta != (byte)0)) && !flag)
             this.addParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
-        else if ((_blockValue.meta == (byte)0) && flag)
+        else if ((_blockValue.Meta == (byte)0) && flag)
             this.removeParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
     }
 
-    public override string GetActivationText(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+    public override string GetActivationText(BlockValue _blockValue)
     {
         return "Press <{0}> to use";
     }
 
-    public override bool OnBlockActivated(int _indexInBlockActivationCommands, WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
+    public override bool OnBlockActivated(int _indexInBlockActivationCommands, Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
     {
         int num = _indexInBlockActivationCommands;
         // Only command 0 ("open") does anything. Any other index returns false.
@@ -198,11 +196,11 @@ public class BlockForge : BlockParticle
         {
         }
         else
-            return this.OnBlockActivated(_world, _cIdx, _blockPos, _blockValue, _player);
+            return this.OnBlockActivated(_world, _x, _y, _z, _blockValue, _player);
         return false;
     }
 
-    public override BlockActivationCommand[] GetBlockActivationCommands(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+    public override BlockActivationCommand[] GetBlockActivationCommands(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _entityFocusing)
     {
         return this.cmds;
     }
@@ -210,7 +208,7 @@ public class BlockForge : BlockParticle
 
 public class BlockGore : BlockUpgradeRated
 {
-    public override bool IsMovementBlocked(IBlockAccess _world, Vector3i _blockPos, BlockValue _blockValue, BlockFaceFlag _sides)
+    public override bool IsMovementBlocked(Vector3i _blockPos, BlockValue _blockValue, EntityBase _entity)
     {
         return false;
     }
@@ -218,42 +216,32 @@ public class BlockGore : BlockUpgradeRated
 
 public class BlockHay : Block
 {
-    public override void GetCollisionAABB(BlockValue _blockValue, int _x, int _y, int _z, float _distortedY, List<Bounds> _result)
+    public override void AddCollisionBoxes(BlockValue _blockValue, int _x, int _y, int _z, float _distortedY, List<BoundingBox> _result)
     {
         // The box sits on the bottom face but is inset by 1/16 on the sides and top. At x=10 it
         // spans 10.0625 to 10.9375.
         float inset = 0.0625f;
-        _result.Add(BoundsUtils.BoundsForMinMax(_x + inset, _y, _z + inset, _x + 1 - inset, _y + 1 - inset, _z + 1 - inset));
+        _result.Add(BoundingBox.bob(_x + inset, _y, _z + inset, _x + 1 - inset, _y + 1 - inset, _z + 1 - inset));
     }
 
-    public override IList<Bounds> GetClipBoundsList(BlockValue _blockValue, Vector3 _blockPos)
-    {
-        // The shared static list is cleared and then returned, so callers must use the result
-        // before the next call refills it.
-        Block.staticList_IntersectRayWithBlockList.Clear();
-        this.GetCollisionAABB(_blockValue, (int)_blockPos.x, (int)_blockPos.y, (int)_blockPos.z, 0.0f, Block.staticList_IntersectRayWithBlockList);
-        return Block.staticList_IntersectRayWithBlockList;
-    }
-
-    public override bool OnEntityCollidedWithBlockImpl(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, Entity _e)
+    public override void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _e)
     {
         // Each collision takes 5 off the fall distance, floored at zero. For example, 12 becomes 7
         // and 3 becomes 0.
-        _e.fallDistance = Mathf.Max(_e.fallDistance - 5f, 0.0f);
-        return true;
+        _e.FallDistance = Mathf.Max(_e.FallDistance - 5f, 0.0f);
     }
 }
 
 public class BlockJumpPad : Block
 {
-    public override void OnEntityWalking(WorldBase _world, int _x, int _y, int _z, BlockValue _blockValue, Entity entity)
+    public override void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase entity)
     {
         // Upward speed is set outright rather than added, so every step on the pad gives the same
         // 3.
-        entity.motion.y = 3f;
+        entity.MotionY = 3f;
     }
 
-    public override BlockFace GetFacePriority()
+    public override BlockFace GetDefaultFace()
     {
         return BlockFace.Top;
     }
@@ -269,8 +257,6 @@ public class BlockLadder : Block
 
 public class BlockLight : Block
 {
-    private BlockEntityData blockEntityData;
-    private Vector3 localPos;
     private BlockActivationCommand[] cmds = new BlockActivationCommand[1]
     {
       new BlockActivationCommand("light", "fire", true)
@@ -279,43 +265,31 @@ public class BlockLight : Block
     public override byte GetLightValue(BlockValue _blockValue)
     {
         // Bit value 2 of meta is the on/off switch. With it clear the block gives no light.
-        return (_blockValue.meta & 2) == 0 ? (byte)0 : base.GetLightValue(_blockValue);
+        return (_blockValue.Meta & 2) == 0 ? (byte)0 : base.GetLightValue(_blockValue);
     }
 
-    public override string GetActivationText(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+    public override string GetActivationText(BlockValue _blockValue)
     {
-        return _world.IsEditor() ? ((_blockValue.meta & 2) == 0 ? "Switch light on" : "Switch light off") : (string)null;
+        return Block.IsEditorMode ? ((_blockValue.Meta & 2) == 0 ? "Switch light on" : "Switch light off") : (string)null;
     }
 
-    public override bool OnBlockActivated(WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityAlive _player)
+    public override bool OnBlockActivated(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
     {
         // Switching lights works only in the editor. Elsewhere activation does nothing and no
         // commands are offered.
         if (!_world.IsEditor())
             return false;
-        ChunkCluster chunkCluster = _world.ChunkClusters[_cIdx];
-        if (chunkCluster == null)
-            return false;
-        IChunk chunk = chunkCluster.GetChunkSync(World.toChunkXZ(_blockPos.x), World.toChunkY(_blockPos.y), World.toChunkXZ(_blockPos.z));
-        if (chunk == null)
-            return false;
-        BlockEntityData blockEntity = chunk.GetBlockEntity(_blockPos);
-        if ((blockEntity == null) || !blockEntity.bHasTransform)
-            return false;
         // Flips bit value 2: num is 1 when the bit was clear and 0 when it was set, and 253 clears
         // just that bit before num is put back. For example, meta 6 becomes 4 and meta 4 becomes
         // 6.
-        byte num = (byte)(1 - (((int)_blockValue.meta & 2) >> 1));
-        _blockValue.meta = (byte)((uint)_blockValue.meta & 253U);
-        _blockValue.meta = (byte)((uint)_blockValue.meta | (uint)((int)num << 1));
-        // The light component is switched locally before SetBlockRPC sends the new meta to the
-        // world.
-        blockEntity.transform.Find("Light").GetComponent<LightLOD>().SwitchOnOff((_blockValue.meta & 2) != 0);
-        _world.SetBlockRPC(_cIdx, _blockPos, _blockValue);
+        byte num = (byte)(1 - (((int)_blockValue.Meta & 2) >> 1));
+        _blockValue.Meta = (byte)((uint)_blockValue.Meta & 253U);
+        _blockValue.Meta = (byte)((uint)_blockValue.Meta | (uint)((int)num << 1));
+        _world.SetBlockRPC(new Vector3i(_x, _y, _z), _blockValue);
         return true;
     }
 
-    public override BlockActivationCommand[] GetBlockActivationCommands(WorldBase _world, BlockValue _blockValue, int _clrIdx, Vector3i _blockPos, EntityAlive _entityFocusing)
+    public override BlockActivationCommand[] GetBlockActivationCommands(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _entityFocusing)
     {
         return !_world.IsEditor() ? new BlockActivationCommand[0] : this.cmds;
     }
@@ -325,24 +299,26 @@ public abstract class BlockLiquid : Block
 {
     protected BlockLiquid()
     {
-        this.isAllSidedFaces = true;
     }
 
-    public override bool ShouldSideBeRendered(IBlockAccess _world, Vector3i _blockPos, BlockValue _blockValue, BlockFace crossingFace)
+    /// <summary>
+    /// The liquid's own block type.
+    /// </summary>
+    protected int liquidID
     {
-        return false;
+        get { return BlockId; }
     }
 
-    public int GetLiquidHeight(WorldBase _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public int GetLiquidHeight(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
         // Meta counts as liquid height only when the block's type shares this material. Otherwise
         // the result is -1.
-        return (object)Block.list[(int)_blockValue.type].blockMaterial != (object)this.blockMaterial ? -1 : (int)_blockValue.meta;
+        return (object)Block.Blocks[(int)_blockValue.Type].Material != (object)this.Material ? -1 : (int)_blockValue.Meta;
     }
 
-    public override ulong GetTickRate()
+    public override int GetTickRate()
     {
-        // Flowing liquids get a tick rate of 40, and non-flowing ones get 0.
-        return this.blockMaterial.isFlowing ? 40UL : 0UL;
+        // Liquids get a tick rate of 40, other materials 0.
+        return this.Material.IsLiquid ? 40 : 0;
     }
 }

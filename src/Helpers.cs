@@ -32,6 +32,11 @@ public class Helpers
 		return new Vector3(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
 	}
 
+	public static string DecryptString(char[] _s)
+	{
+		return new string(_s);
+	}
+
 	public static string decrypt(string _s)
 	{
 		return _s;

@@ -23,6 +23,8 @@ public abstract class TileEntity
 		{
 			case TileEntityType.MobSpawner:
 				return new TileEntityMobSpawner(_chunk);
+			case TileEntityType.Forge:
+				return new TileEntityForge(_chunk);
 		}
 		return null;
 	}

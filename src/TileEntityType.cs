@@ -4,5 +4,6 @@
 public enum TileEntityType
 {
 	None,
-	MobSpawner
+	MobSpawner,
+	Forge
 }

@@ -135,6 +135,15 @@ public class World : Chunk2
 		AddToChunk(_entity);
 	}
 
+	/// <summary>
+	/// The tile entity of the block, or null.
+	/// </summary>
+	public TileEntity GetTileEntity(Vector3i _blockPos)
+	{
+		Chunk chunk = GetChunkFromWorldPos(_blockPos);
+		return chunk == null ? null : chunk.GetTileEntities().Find(te => te.ToWorldPos() == _blockPos);
+	}
+
 	public EntityBase GetEntity(int _id)
 	{
 		EntityBase entity;

@@ -3,9 +3,9 @@ using System.Xml;
 
 /// <summary>
 /// Reads blocks.xml: a block element with id and name for each block, and property elements:
-/// Class (the block class is "Block" + Class), Material, Texture, LightValue, Collide (false for
-/// blocks one walks through) and what the blocks read themselves, such as CanPickup and
-/// SiblingBlock.
+/// Class (the block class is "Block" + Class, made by BlockClassFactory), Shape (the shape class
+/// is "BlockShape" + Shape), Material, Texture, LightValue, Collide (false for blocks one walks
+/// through) and what the blocks read themselves, such as CanPickup and SiblingBlock.
 /// </summary>
 public class cl00b7
 {
@@ -16,10 +16,15 @@ public class cl00b7
 			DynamicProperties properties = new DynamicProperties();
 			properties.Read(element);
 			string className = "Block" + (properties.Values.ContainsKey("Class") ? properties.Values["Class"] : string.Empty);
-			Block block = (Block)Activator.CreateInstance(Type.GetType(className));
+			Block block = (Block)new BlockClassFactory().Instantiate(className);
 			block.BlockId = int.Parse(element.GetAttribute("id"));
 			block.Properties = properties;
 			block.SetName(element.GetAttribute("name"));
+			if (properties.Values.ContainsKey("Shape"))
+			{
+				block.Shape = (BlockPath)Activator.CreateInstance(Type.GetType("BlockShape" + properties.Values["Shape"]));
+				block.Shape.Init(block);
+			}
 			if (properties.Values.ContainsKey("Material"))
 			{
 				block.Material = BlockMaterial.materials[properties.Values["Material"]];

@@ -84,10 +84,11 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene: its window manager, the main camera with its gun camera, and GameManager, which opens the world the prefs name.</summary>
+	/// <summary>The game scene: its window managers, the main camera with its gun camera, and GameManager, which opens the world the prefs name.</summary>
 	public static void BuildScene1()
 	{
 		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
+		BuildNGUIWindows();
 		GameObject camera = new GameObject("Camera", typeof(Camera));
 		camera.tag = "MainCamera";
 		new GameObject("GunCamera", typeof(Camera)).transform.parent = camera.transform;

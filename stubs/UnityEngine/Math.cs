@@ -391,7 +391,7 @@ namespace UnityEngine
 		public Vector3 GetPoint(float d) { return origin + m_Direction * d; }
 	}
 
-	public static class Random
+	public class Random
 	{
 		private static System.Random rand = new System.Random();
 

@@ -1,0 +1,12 @@
+/// <summary>
+/// A window known by its id.
+/// </summary>
+public class GUIWindow : BaseWindow
+{
+	public string ID;
+
+	public GUIWindow(string _id, int _w, int _h, bool _bDrawBackground) : base(_w, _h, _bDrawBackground)
+	{
+		ID = _id;
+	}
+}
