@@ -57,9 +57,9 @@ public class ExplosionDamage
 						num5 /= num6;
 						// Each ray starts with 0.7 to 1.3 times size as its power.
 						float num7 = this.size * (0.7f + UnityEngine.Random.value * 0.6f);
-						double num8 = (double)this.originX;
-						double num9 = (double)this.originY;
-						double num10 = (double)this.originZ;
+						double num8 = (double)this.originX + 0.5;
+						double num9 = (double)this.originY + 0.5;
+						double num10 = (double)this.originZ + 0.5;
 						float num11 = 0.3f;
 						while (num7 > 0f)
 						{

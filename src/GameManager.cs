@@ -251,11 +251,16 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
-	/// A block's explosion: its size is Block.ExplosionRadius. The share of block damage at the
-	/// centre and the rotation are the callers'; ExplosionDamage works the damage out itself.
+	/// A block's explosion: its size is Block.ExplosionRadius, and the block goes first when
+	/// _bRemoveBlockAtExplPosition is set. The share of block damage at the centre and the
+	/// rotation are the callers'; ExplosionDamage works the damage out itself.
 	/// </summary>
 	public void ExplosionServer(int _clrIdx, Vector3 _worldPos, Vector3i _blockPos, Quaternion _rotation, int[] _blocksToIgnore, int _entityId, float _blockDamagePercentAtCenter, bool _bRemoveBlockAtExplPosition)
 	{
+		if (_bRemoveBlockAtExplPosition)
+		{
+			World.SetBlockRPC(_blockPos, BlockValue.Air);
+		}
 		explode(_worldPos, Block.ExplosionRadius, _blocksToIgnore, _entityId);
 	}
 

@@ -90,4 +90,38 @@ public class BlockTests : ServerSceneTests
 		Frames(100);
 		Assert.Equal(Constants.cMaxEntitiesPerMobSpawner, gm.World.Entities.Values.OfType<EntityZombie02>().Count());
 	}
+
+	[Fact]
+	public void TNTBlowsAwayTheBlocksAroundIt()
+	{
+		Vector3i pos = new Vector3i(5, grass - 1, 5);
+		gm.SetBlock(pos, Value("tnt"), true);
+		Block tnt = Block.Blocks[Value("tnt").Type];
+		tnt.DamageBlock(gm.World, pos, gm.World.GetBlock(pos), 1f, player.EntityId);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+		Assert.Equal(0, gm.World.GetBlock(pos.x + 1, pos.y, pos.z).Type);
+		Assert.Equal(0, gm.World.GetBlock(pos.x, pos.y - 1, pos.z).Type);
+		Assert.NotEqual(0, gm.World.GetBlock(pos.x + 8, pos.y, pos.z).Type);
+	}
+
+	[Fact]
+	public void LiquidSpreadsOverTheGround()
+	{
+		gm.SetBlock(new Vector3i(8, grass, 8), Value("water"), true);
+		gm.SetBlock(new Vector3i(-8, grass, 8), Value("waterBucket"), true);
+		Frames(45);
+		BlockValue water = gm.World.GetBlock(9, grass, 8), bucket = gm.World.GetBlock(-7, grass, 8);
+		Assert.Equal(Value("water").Type, water.Type);
+		Assert.Equal(1, water.Meta);
+		Assert.Equal(Value("waterBucket").Type, bucket.Type);
+		Assert.Equal(3, bucket.Meta);
+	}
+
+	[Fact]
+	public void BlockClassFactoryMakesABlockByItsReadableName()
+	{
+		Assert.IsType<BlockTNT>(new BlockClassFactory().Instantiate("BlockTNT"));
+		Assert.IsType<BlockTNT>(Block.Blocks[Value("tnt").Type]);
+		Assert.Null(new BlockClassFactory().Instantiate("BlockNoSuchBlock"));
+	}
 }
