@@ -43,6 +43,10 @@ public class NetTelnetServer
 		catch (ObjectDisposedException)
 		{
 		}
+		catch (InvalidOperationException)
+		{
+			// Stopped before the first accept.
+		}
 	}
 
 	private void thread_Client(TcpClient _client)

@@ -22,6 +22,8 @@ public abstract class ServerSceneTests : IDisposable
 		Application.persistentFolder = folder;
 		Application.dataFolder = AppContext.BaseDirectory;
 		Network.InitializeServer(4, 25000, false);
+		// The server's start is told in the next frame; it is over before the game starts.
+		Engine.Frame();
 		gm = WorldTests.StartGame("Level", "Game");
 		player = gm.ss.myEntityPlayerMP;
 	}
