@@ -87,6 +87,24 @@ public class BlockPath
 		_meshes[MeshIndex].AddQuad(_vertices, _colors, block.GetUvRect(MeshIndex, _face, _vertices, _blockValue));
 	}
 
+	/// <summary>
+	/// The rotation after _rotation when the block is turned; a shape that does not turn keeps it.
+	/// </summary>
+	public virtual byte Rotate(byte _rotation)
+	{
+		return _rotation;
+	}
+
+	public virtual BlockValue RotateY(bool _bLeft, BlockValue _blockValue)
+	{
+		return _blockValue;
+	}
+
+	public virtual Quaternion GetRotation(BlockValue _blockValue)
+	{
+		return Quaternion.identity;
+	}
+
 	public virtual bool isRenderTopDecorations()
 	{
 		return false;

@@ -61,7 +61,7 @@ public class BlockShapeBillboardScaled : BlockShapeBillboardRotatedAbstract
 		return result;
 	}
 
-	public override void renderFull(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
+	public override void renderInnerDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
 	{
 		byte sun = _lightingAround[LightingAround.Pos.Middle].sun;
 		byte block = _lightingAround[LightingAround.Pos.Middle].block;

@@ -3,7 +3,8 @@ using UnityEngine;
 public class BlockShapeLeaves : BlockShapeBillboardAbstract
 {
 	/// <summary>
-	/// Holds four variants, one for each value of the 0–3 pattern index computed in renderFull.
+	/// Holds four variants, one for each value of the 0–3 pattern index computed in
+	/// renderInnerDecorations.
 	/// </summary>
 	private BlockPath[] leafShapes = new BlockPath[]
 	{
@@ -33,7 +34,7 @@ public class BlockShapeLeaves : BlockShapeBillboardAbstract
 		}
 	}
 
-	public override void renderFull(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
+	public override void renderInnerDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
 	{
 		int num = (int)_drawPos.x;
 		int num2 = (int)_drawPos.y;
@@ -43,6 +44,6 @@ public class BlockShapeLeaves : BlockShapeBillboardAbstract
 		// is 0.
 		uint num4 = (uint)(num % 3 + num3 % 3 + num2 % 3 & 3);
 		_blockValue.Texture = (byte)num4;
-		this.leafShapes[(int)num4].renderFull(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
+		this.leafShapes[(int)num4].renderInnerDecorations(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
 	}
 }

@@ -36,6 +36,17 @@ public class ChunkMesh
 	}
 
 	/// <summary>
+	/// A quad of the block's texture for the face, lit by the sun and block light and shaded by
+	/// _shade.
+	/// </summary>
+	public void AddBlockSide(Vector3 _v0, Vector3 _v1, Vector3 _v2, Vector3 _v3, BlockValue _blockValue, float _shade, BlockFace _face, byte _sun, byte _block, int _meshIndex)
+	{
+		Vector3[] vertices = new Vector3[] { _v0, _v1, _v2, _v3 };
+		Color color = Lighting.ToColor(_sun, _block, _shade, 15);
+		AddQuad(vertices, new Color[] { color, color, color, color }, Block.Blocks[_blockValue.Type].GetUvRect(_meshIndex, _face, vertices, _blockValue));
+	}
+
+	/// <summary>
 	/// Two triangles over the four corners, the texture rect spread over them in corner order.
 	/// </summary>
 	public void AddQuad(Vector3[] _vertices, Color[] _colors, Rect _uv)

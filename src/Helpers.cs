@@ -32,6 +32,17 @@ public class Helpers
 		return new Vector3(float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
 	}
 
+	/// <summary>
+	/// The password as it is kept: its SHA-256 hash, in base 64.
+	/// </summary>
+	public static string HashPassword(string _password)
+	{
+		using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
+		{
+			return Convert.ToBase64String(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(_password)));
+		}
+	}
+
 	public static string DecryptString(char[] _s)
 	{
 		return new string(_s);

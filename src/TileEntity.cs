@@ -25,6 +25,10 @@ public abstract class TileEntity
 				return new TileEntityMobSpawner(_chunk);
 			case TileEntityType.Forge:
 				return new TileEntityForge(_chunk);
+			case TileEntityType.Loot:
+				return new TileEntityLootContainer(_chunk);
+			case TileEntityType.SecureDoor:
+				return new TileEntitySecureDoor(_chunk);
 		}
 		return null;
 	}

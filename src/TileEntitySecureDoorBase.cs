@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class TileEntitySecureDoorBase : TileEntityLoot, ISecureTileEntity
+public class TileEntitySecureDoorBase : TileEntityLootContainer, ISecureTileEntity
 {
     private const int cVersion = 1;
     private bool isLocked;
@@ -58,7 +58,7 @@ public class TileEntitySecureDoorBase : TileEntityLoot, ISecureTileEntity
 
     public bool HasPassword()
     {
-        return this.password != null && !this.password.IsEmpty<char>();
+        return this.password != null && !this.password.IsEmpty();
     }
 
     public bool CheckPassword(string _password, string _steamID, out bool changed)

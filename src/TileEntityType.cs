@@ -5,5 +5,7 @@ public enum TileEntityType
 {
 	None,
 	MobSpawner,
-	Forge
+	Forge,
+	Loot,
+	SecureDoor
 }

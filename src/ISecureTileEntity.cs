@@ -1,0 +1,6 @@
+/// <summary>
+/// A tile entity with an owner, a lock and a password.
+/// </summary>
+public interface ISecureTileEntity
+{
+}
