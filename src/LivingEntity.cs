@@ -61,7 +61,7 @@ public class LivingEntity : EntityBase
 	private float aiMoveSpeed;
 
 	/// <summary>
-	/// Set while the entity climbs; it does not fight then.
+	/// Set while the entity is in a block one climbs; it does not fight then.
 	/// </summary>
 	public bool Climbing;
 
@@ -412,6 +412,13 @@ public class LivingEntity : EntityBase
 		}
 		moveFree(moveStrafing, moveForward, OnGround || IsFlying ? GetSpeed() * 0.1f : 0.02f);
 		moveEntity(MotionX, MotionY, MotionZ);
+		// In a block one climbs, such as a ladder, it goes up against a wall and sinks slowly.
+		Climbing = Block.Blocks[GameWorld.GetBlock(GetBlockPosition()).Type].IsElevator();
+		if (Climbing)
+		{
+			FallDistance = 0f;
+			MotionY = CollidedHorizontally ? 0.2f : Mathf.Max(MotionY, -0.15f);
+		}
 		float friction = OnGround ? 0.546f : 0.91f;
 		MotionX *= friction;
 		MotionZ *= friction;
