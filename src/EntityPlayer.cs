@@ -27,7 +27,6 @@ public class EntityPlayer : LivingEntity
 
 	public bool JetpackActive;
 
-	public bool bAimingGun;
 
 	public bool IsMale = true;
 
@@ -49,19 +48,6 @@ public class EntityPlayer : LivingEntity
 	protected float C31AA;
 
 	private bool spawned;
-
-	public bool AimingGun
-	{
-		get { return bAimingGun; }
-		set
-		{
-			if (bAimingGun != value && (!value || isAimingGunPossible()))
-			{
-				bAimingGun = value;
-				updateCameraPosition();
-			}
-		}
-	}
 
 	public bool Spawned
 	{
@@ -138,28 +124,7 @@ public class EntityPlayer : LivingEntity
 		return false;
 	}
 
-	public virtual void OnFired()
-	{
-	}
-
-	public virtual void OnReloadStart()
-	{
-	}
-
-	public virtual void OnReloadEnd()
-	{
-	}
-
 	public virtual void OnHoldingItemChanged()
-	{
-	}
-
-	protected virtual bool isAimingGunPossible()
-	{
-		return false;
-	}
-
-	protected virtual void updateCameraPosition()
 	{
 	}
 

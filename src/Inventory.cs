@@ -17,6 +17,11 @@ public class Inventory
 	/// </summary>
 	public ItemStack itemOnBack = new ItemStack(ItemValue.None, 0);
 
+	/// <summary>
+	/// The armour the owner wears.
+	/// </summary>
+	public ItemStack itemArmor = new ItemStack(ItemValue.None, 0);
+
 	public Inventory(int _size) : this(null, _size)
 	{
 	}
@@ -47,6 +52,56 @@ public class Inventory
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// The stack in the slot; an empty one for an empty slot.
+	/// </summary>
+	public ItemStack GetItem(int _idx)
+	{
+		return slots[_idx] ?? new ItemStack(ItemValue.None, 0);
+	}
+
+	/// <summary>
+	/// Takes _count from the held stack; a stack used up leaves its slot empty.
+	/// </summary>
+	public void DecHoldingItem(int _count)
+	{
+		DecSlot(holdingItemIdx, _count);
+	}
+
+	private int DecSlot(int _idx, int _count)
+	{
+		int taken = System.Math.Min(_count, slots[_idx] == null ? 0 : slots[_idx].count);
+		if (taken > 0 && (slots[_idx].count -= taken) <= 0)
+		{
+			slots[_idx] = null;
+		}
+		return taken;
+	}
+
+	public int GetItemCount(ItemValue _itemValue)
+	{
+		int count = 0;
+		foreach (ItemStack stack in slots)
+		{
+			count += stack != null && stack.itemValue.Equals(_itemValue) ? stack.count : 0;
+		}
+		return count;
+	}
+
+	/// <summary>
+	/// Takes _count of the item from the slots that hold it, first slot first.
+	/// </summary>
+	public void DecItem(ItemValue _itemValue, int _count)
+	{
+		for (int i = 0; i < slots.Length && _count > 0; i++)
+		{
+			if (slots[i] != null && slots[i].itemValue.Equals(_itemValue))
+			{
+				_count -= DecSlot(i, _count);
+			}
+		}
 	}
 
 	public void SetItem(int _idx, ItemValue _itemValue, int _count)

@@ -37,11 +37,27 @@ public class ItemOld : MonoBehaviour
     }
 
     /// <summary>
-    /// Always returns null; callers must handle that.
+    /// The held object of the item: a copy of the prefab its HoldPrefab property names under
+    /// Resources/Items, Block for a block, with its ItemOld component on it; it knows its holder.
     /// </summary>
     public static ItemOld CreateItem(LivingEntity _entity, BlockValue _blockValue, int _count, int _playerId)
     {
-        return null;
+        ItemValue itemValue = _blockValue.ToItemValue();
+        DynamicProperties properties = ItemBase.itemsList[itemValue.type].Properties;
+        string prefab = properties.Values.ContainsKey("HoldPrefab") ? properties.Values["HoldPrefab"] : "Block";
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Items/" + prefab, typeof(GameObject)));
+        ItemOld item = go.GetComponent<ItemOld>();
+        item.entity = _entity;
+        item.data = new ItemStack(itemValue, _count);
+        return item;
+    }
+
+    /// <summary>
+    /// The block the holder looks at, zero for none.
+    /// </summary>
+    public void SetLastFocusedBlock(Vector3i _blockPos)
+    {
+        this.lastFocusedBlockPos = _blockPos;
     }
 
     public static void DestroyItem(ItemOld _item)

@@ -71,6 +71,22 @@ public class LivingEntity : EntityBase
 	public bool IsBreakingBlocks;
 
 	/// <summary>
+	/// The arm swings to attack or to use what it holds.
+	/// </summary>
+	public bool RightArmAnimationAttack;
+
+	public bool RightArmAnimationUse;
+
+	/// <summary>
+	/// The kick of the last shot, taken off its aim.
+	/// </summary>
+	public float recoilX;
+
+	public float recoilY;
+
+	public float recoilZ;
+
+	/// <summary>
 	/// Set: it walks by the paths of its navigator.
 	/// </summary>
 	public bool navigatesByPath = true;
@@ -89,7 +105,7 @@ public class LivingEntity : EntityBase
 	{
 		base.Awake();
 		StepHeight = 0.5f;
-		inventory = new Inventory(this, 8);
+		inventory = new Inventory(this, 9);
 		modelTransform = transform.Find("Graphics/Model");
 		ragdoll = GetComponentInChildren<Ragdoll>();
 		senses = new EntitySenses(this);
@@ -507,6 +523,42 @@ public class LivingEntity : EntityBase
 	}
 
 	public virtual void ChangeSkinIndex(int _idx)
+	{
+	}
+
+	public bool bAimingGun;
+
+	public bool AimingGun
+	{
+		get { return bAimingGun; }
+		set
+		{
+			if (bAimingGun != value && (!value || isAimingGunPossible()))
+			{
+				bAimingGun = value;
+				updateCameraPosition();
+			}
+		}
+	}
+
+	public virtual void OnFired()
+	{
+	}
+
+	public virtual void OnReloadStart()
+	{
+	}
+
+	public virtual void OnReloadEnd()
+	{
+	}
+
+	protected virtual bool isAimingGunPossible()
+	{
+		return false;
+	}
+
+	protected virtual void updateCameraPosition()
 	{
 	}
 

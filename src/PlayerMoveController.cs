@@ -4,6 +4,10 @@ using UnityEngine;
 /// The local player's controls: while the player is active and controllable, each frame the keys
 /// become its MovementInput (W/S forward and back, A/D sideways, left shift runs, space jumps, C
 /// crouches, the arrow keys look around) and move it. It also respawns the player.
+/// It holds the item of the held toolbelt slot, which the number keys pick: the item's object
+/// focuses the block the player looks at and hears the keys, the left mouse button (its action,
+/// and the attack of an item that has one) and the right one (its other action; a block is
+/// placed on the face looked at). The toolbelt and the item's HUD are drawn.
 /// </summary>
 public class PlayerMoveController : MonoBehaviour
 {
@@ -15,6 +19,17 @@ public class PlayerMoveController : MonoBehaviour
 	/// Degrees the view turns in a frame while an arrow key is held.
 	/// </summary>
 	public float lookSpeed = 2f;
+
+	/// <summary>
+	/// How far the player reaches to the block it looks at.
+	/// </summary>
+	public float reach = 8f;
+
+	private ItemOld holdingItem;
+
+	private ItemStack holdingStack;
+
+	private GUICompToolbarInventory toolbar;
 
 	/// <summary>
 	/// The player on the same object, which is added after the controller wakes.
@@ -44,6 +59,124 @@ public class PlayerMoveController : MonoBehaviour
 		input.rotationX += Axis(KeyCode.RightArrow, KeyCode.LeftArrow) * lookSpeed;
 		input.rotationY = Mathf.Clamp(input.rotationY + Axis(KeyCode.DownArrow, KeyCode.UpArrow) * lookSpeed, -89f, 89f);
 		entityPlayer.Move();
+		updateHolding();
+	}
+
+	/// <summary>
+	/// The held object follows the held stack, is told the block looked at, and hears the keys
+	/// and the mouse buttons.
+	/// </summary>
+	private void updateHolding()
+	{
+		Inventory inventory = entityPlayer.inventory;
+		for (int i = 0; i < 9; i++)
+		{
+			if (Input.GetKeyDown(KeyCode.Alpha1 + i) && (holdingItem == null || holdingItem.ConsumeShortkey(i) != -1))
+			{
+				inventory.SetHoldingItemIdx(i);
+			}
+		}
+		ItemStack stack = inventory.GetItem(inventory.holdingItemIdx);
+		if (stack != holdingStack)
+		{
+			if (holdingItem != null)
+			{
+				holdingItem.StopHolding();
+				ItemOld.DestroyItem(holdingItem);
+				holdingItem = null;
+			}
+			holdingStack = stack;
+			if (!stack.IsEmpty())
+			{
+				holdingItem = ItemOld.CreateItem(entityPlayer, stack.itemValue.ToBlockValue(), stack.count, entityPlayer.EntityId);
+				// The object holds the stack itself, so what it uses up leaves the toolbelt.
+				holdingItem.data = stack;
+				holdingItem.StartHolding();
+			}
+		}
+		if (holdingItem == null)
+		{
+			return;
+		}
+		Ray ray = entityPlayer.GetLookRay();
+		bool focused = Voxel.Raycast(entityPlayer.GameWorld, ray.origin, ray.direction, reach, true, false);
+		Voxel.HitInfo hit = Voxel.voxelRayHitInfo;
+		holdingItem.SetLastFocusedBlock(focused ? hit.blockPos : Vector3i.zero);
+		holdingItem.CheckKeys();
+		if (Input.GetKeyDown(KeyCode.Mouse0))
+		{
+			holdingItem.ExecuteAction();
+			attack(inventory, false);
+		}
+		if (Input.GetKeyUp(KeyCode.Mouse0))
+		{
+			holdingItem.ExecuteActionReleased();
+			attack(inventory, true);
+		}
+		if (Input.GetKeyDown(KeyCode.Mouse1))
+		{
+			holdingItem.ExecuteAlternativeAction();
+			if (focused && holdingItem.CanPlace() && stack.itemValue.type < Block.BlockCount)
+			{
+				entityPlayer.GameWorld.GetGameManager().SetBlock(hit.blockPos + FaceOffset(hit.blockFace), stack.itemValue.ToBlockValue(), true);
+				inventory.DecHoldingItem(1);
+			}
+		}
+		if (Input.GetKeyUp(KeyCode.Mouse1))
+		{
+			holdingItem.ExecuteAlternativeActionReleased();
+		}
+	}
+
+	private void attack(Inventory _inventory, bool _bReleased)
+	{
+		if (_inventory.holdingItem.AttackAction != null)
+		{
+			entityPlayer.Attack(_bReleased);
+		}
+	}
+
+	/// <summary>
+	/// The step from a block to the cell in front of its face.
+	/// </summary>
+	private static Vector3i FaceOffset(BlockFace _face)
+	{
+		switch (_face)
+		{
+			case BlockFace.Top:
+				return new Vector3i(0, 1, 0);
+			case BlockFace.Bottom:
+				return new Vector3i(0, -1, 0);
+			case BlockFace.North:
+				return new Vector3i(0, 0, 1);
+			case BlockFace.South:
+				return new Vector3i(0, 0, -1);
+			case BlockFace.East:
+				return new Vector3i(1, 0, 0);
+			case BlockFace.West:
+				return new Vector3i(-1, 0, 0);
+		}
+		return Vector3i.zero;
+	}
+
+	/// <summary>
+	/// The toolbelt at the bottom of the screen, and the held item's HUD.
+	/// </summary>
+	private void OnGUI()
+	{
+		if (!bActivePlayer)
+		{
+			return;
+		}
+		if (toolbar == null)
+		{
+			toolbar = new GUICompToolbarInventory(entityPlayer.GameWorld.GetGameManager(), entityPlayer);
+		}
+		toolbar.OnGUI();
+		if (holdingItem != null)
+		{
+			holdingItem.OnHUD(Screen.width / 2, Screen.height / 2);
+		}
 	}
 
 	/// <summary>

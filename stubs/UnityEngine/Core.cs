@@ -232,8 +232,9 @@ namespace UnityEngine
 		/// A prefab, kept out of the scene: blank but for what its file lists, a line each: a
 		/// transform path under the root ("Graphics/Model"), after an @ the last one's local position
 		/// and after another its local euler angles ("Model/Head@0,0.9,0@0,-90,-90"), and after a
-		/// colon a component to put there
-		/// ("Graphics/Model:Animation", ":BoxCollider" for the root).
+		/// colon a component to put there ("Graphics/Model:Animation", ":BoxCollider" for the
+		/// root), with the fields the prefab sets, name=value, where a value for a field of an
+		/// engine object is the resource of that path (":ItemOldGun prefabShot=Items/Shot").
 		/// </summary>
 		private static GameObject LoadPrefab(string _path, string _file)
 		{
@@ -268,10 +269,30 @@ namespace UnityEngine
 				}
 				if (parts.Length > 1)
 				{
-					t.gameObject.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[1]) ?? a.GetType("UnityEngine." + parts[1])).First(type => type != null));
+					string[] component = parts[1].Split(' ');
+					Component c = t.gameObject.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component[0]) ?? a.GetType("UnityEngine." + component[0])).First(type => type != null));
+					foreach (string[] field in component.Skip(1).Select(f => f.Split('=')))
+					{
+						System.Reflection.FieldInfo info = c.GetType().GetField(field[0]);
+						info.SetValue(c, FieldValue(info.FieldType, field[1]));
+					}
 				}
 			}
 			return go;
+		}
+
+		private static object FieldValue(Type _type, string _value)
+		{
+			if (typeof(Component).IsAssignableFrom(_type))
+			{
+				GameObject go = (GameObject)Load(_value, typeof(GameObject));
+				return _type == typeof(Transform) ? go.transform : go.GetComponent(_type);
+			}
+			if (typeof(Object).IsAssignableFrom(_type))
+			{
+				return Load(_value, _type);
+			}
+			return _type.IsEnum ? Enum.Parse(_type, _value) : Convert.ChangeType(_value, _type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static Object[] LoadAll(string _path) { return LoadAll(_path, typeof(Object)); }
