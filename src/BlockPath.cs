@@ -88,6 +88,14 @@ public class BlockPath
 	}
 
 	/// <summary>
+	/// Set for a shape that is one part of a prefab of several blocks.
+	/// </summary>
+	public virtual bool Prefab_IsPartOfLargerPrefab
+	{
+		get { return false; }
+	}
+
+	/// <summary>
 	/// The rotation after _rotation when the block is turned; a shape that does not turn keeps it.
 	/// </summary>
 	public virtual byte Rotate(byte _rotation)

@@ -205,7 +205,7 @@ public class ItemOldBlock: ItemOld
                 SelectionLockMove = !SelectionLockMove;
             }
         }
-        if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.X))
+        if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.X))
         {
             if (SelectionActive)
             {
@@ -215,12 +215,12 @@ public class ItemOldBlock: ItemOld
             {
                 if (lastFocusedBlockPos != Vector3i.zero)
                 {
-                    // With no selection, Shift+X rotates the focused block's meta through its
+                    // With no selection, Ctrl+X rotates the focused block's meta through its
                     // shape, but only for shapes that are part of a larger prefab.
-                    if (Block.Blocks[gameManager.World.GetBlock(lastFocusedBlockPos).type].Shape.Prefab_IsPartOfLargerPrefab)
+                    if (Block.Blocks[gameManager.World.GetBlock(lastFocusedBlockPos).Type].Shape.Prefab_IsPartOfLargerPrefab)
                     {
                         BlockValue bv = gameManager.World.GetBlock(lastFocusedBlockPos);
-                        bv.meta = Block.Blocks[bv.type].Shape.Rotate(bv.meta);
+                        bv.Meta = Block.Blocks[bv.Type].Shape.Rotate(bv.Meta);
                         SetNewBlock(lastFocusedBlockPos, bv);
                     }
                 }
@@ -263,26 +263,12 @@ public class ItemOldBlock: ItemOld
 
         if (lastFocusedBlockPos != Vector3i.zero)
         {
-            if (Input.GetKeyDown(KeyCode.KeypadEnter) && Input.GetKey(KeyCode.LeftControl))
-            {
-                //mirror X
-                BlockValue bv = gameManager.World.GetBlock(lastFocusedBlockPos);
-                bv.mirror = !bv.mirror;
-                SetNewBlock(lastFocusedBlockPos, bv);
-            }
             if (Input.GetKeyDown(KeyCode.KeypadMinus) && Input.GetKey(KeyCode.LeftControl))
             {
                 //rotate Y
                 BlockValue bv = gameManager.World.GetBlock(lastFocusedBlockPos);
                 // Masking with 3 wraps the rotation through 0..3, so 3 goes back to 0.
-                bv.rotation = (byte)((bv.rotation + 1) & 3);
-                SetNewBlock(lastFocusedBlockPos, bv);
-            }
-            if (Input.GetKeyDown(KeyCode.KeypadPlus) && Input.GetKey(KeyCode.LeftControl))
-            {
-                //rotate Z
-                BlockValue bv = gameManager.World.GetBlock(lastFocusedBlockPos);
-                bv.rotationZ = (byte)((bv.rotationZ + 1) & 3);
+                bv.Rotation = (byte)((bv.Rotation + 1) & 3);
                 SetNewBlock(lastFocusedBlockPos, bv);
             }
         }
@@ -361,9 +347,13 @@ public class ItemOldBlock: ItemOld
     {
     }
 
+    /// <summary>
+    /// The selection goes to the copy and is cleared.
+    /// </summary>
     private void CutSelectionToClipboard()
     {
-        
+        CopyPrefabFromWorld(prefabCopied);
+        BlockTools.Cube(gameManager, SelectionStart, SelectionEnd, BlockValue.Air, 0);
     }
 
     private void WalkSelectDirection(Vector3i _direction)
@@ -511,7 +501,7 @@ public class ItemOldBlock: ItemOld
 
     public override bool isHoldable()
     {
-        return !data.itemValue.Equals(BlockValue.Air);
+        return !data.itemValue.ToBlockValue().Equals(BlockValue.Air);
 	}
 	
     public override void StartHolding()
@@ -570,8 +560,26 @@ public class ItemOldBlock: ItemOld
         return (startPos);
     }
 
+    /// <summary>
+    /// Sets the prefab's blocks with _startPos as the lowest corner, each on the undo list; air is
+    /// left out with _ignoreAir.
+    /// </summary>
     private void CopyPrefabToWorld(Vector3i _startPos, Prefab _prefab, bool _ignoreAir)
     {
+        for (int x = 0; x < _prefab.size.x; x++)
+        {
+            for (int y = 0; y < _prefab.size.y; y++)
+            {
+                for (int z = 0; z < _prefab.size.z; z++)
+                {
+                    BlockValue blockValue = _prefab.GetBlock(x, y, z);
+                    if (!_ignoreAir || blockValue.Type != 0)
+                    {
+                        SetNewBlock(_startPos + new Vector3i(x, y, z), blockValue);
+                    }
+                }
+            }
+        }
     }
 
     //Undo the previous action

@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The items the local player holds, used through its keys and mouse buttons.
+/// </summary>
+public class ItemTests : ServerSceneTests
+{
+	private void Frames(int _n)
+	{
+		for (int i = 0; i < _n; i++)
+		{
+			Engine.Frame();
+		}
+	}
+
+	/// <summary>
+	/// The player at the world's centre holds the stack and looks down at the ground ahead.
+	/// </summary>
+	private void Hold(string _item, int _count)
+	{
+		player.inventory.SetItem(0, ItemBase.GetItem(_item), _count);
+		player.movementInput.rotationY = 60f;
+		Frames(3);
+	}
+
+	private void Press(KeyCode _key)
+	{
+		Input.Press(_key);
+		Frames(2);
+	}
+
+	[Fact]
+	public void BlockToolPlacesAndRemovesABlockAndUndoes()
+	{
+		Hold("dirt", 5);
+		Vector3i pos = new Vector3i(0, grass, 1);
+		Press(KeyCode.Mouse1);
+		Assert.Equal(Value("dirt").Type, gm.World.GetBlock(pos).Type);
+		Assert.Equal(4, player.inventory.GetItem(0).count);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+		Press(KeyCode.U);
+		Assert.Equal(Value("dirt").Type, gm.World.GetBlock(pos).Type);
+	}
+}
