@@ -39,10 +39,11 @@ public class ItemOld : MonoBehaviour
     /// <summary>
     /// The held object of the item: a copy of the prefab its HoldPrefab property names under
     /// Resources/Items, Block for a block, with its ItemOld component on it; it knows its holder.
+    /// The block value carries the item's raw data, as an item's type may pass a block's.
     /// </summary>
     public static ItemOld CreateItem(LivingEntity _entity, BlockValue _blockValue, int _count, int _playerId)
     {
-        ItemValue itemValue = _blockValue.ToItemValue();
+        ItemValue itemValue = new ItemValue { type = (int)(_blockValue.rawData & 0xFFFF), blockinst = (byte)(_blockValue.rawData >> 16) };
         DynamicProperties properties = ItemBase.itemsList[itemValue.type].Properties;
         string prefab = properties.Values.ContainsKey("HoldPrefab") ? properties.Values["HoldPrefab"] : "Block";
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Items/" + prefab, typeof(GameObject)));

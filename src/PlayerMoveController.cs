@@ -88,7 +88,7 @@ public class PlayerMoveController : MonoBehaviour
 			holdingStack = stack;
 			if (!stack.IsEmpty())
 			{
-				holdingItem = ItemOld.CreateItem(entityPlayer, stack.itemValue.ToBlockValue(), stack.count, entityPlayer.EntityId);
+				holdingItem = ItemOld.CreateItem(entityPlayer, new BlockValue(stack.itemValue.rawData), stack.count, entityPlayer.EntityId);
 				// The object holds the stack itself, so what it uses up leaves the toolbelt.
 				holdingItem.data = stack;
 				holdingItem.StartHolding();

@@ -43,4 +43,14 @@ public class ItemTests : ServerSceneTests
 		Press(KeyCode.U);
 		Assert.Equal(Value("dirt").Type, gm.World.GetBlock(pos).Type);
 	}
+
+	[Fact]
+	public void TerrainToolFlattensAroundTheAimedBlock()
+	{
+		Hold("terrainTool", 1);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(Value("grass").Type, gm.World.GetBlock(new Vector3i(1, grass, 2)).Type);
+		Assert.Equal(Value("grass").Type, gm.World.GetBlock(new Vector3i(-1, grass, 0)).Type);
+		Assert.Equal(0, gm.World.GetBlock(new Vector3i(2, grass, 1)).Type);
+	}
 }
