@@ -39,6 +39,7 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 		{
 			WorldStaticData.Init(false, new GameObject("MeshDescriptionCollection").AddComponent<MeshDescriptionCollection>(), GameManager.IsDedicatedServer);
 		}
+		prefabDecorator.Init(_world, GamePaths.GetPath("Data/Worlds") + "/" + levelName);
 		RegionFileCache = new RegionFileCache(GamePaths.GetPath("Data/Worlds") + "/" + levelName + "/Region", RegionFileCache.MakeSaveDirName(levelName, gameName), dim * dim + 1, true);
 	}
 

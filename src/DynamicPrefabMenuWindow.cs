@@ -25,16 +25,16 @@ public class DynamicPrefabMenuWindow : BaseWindow
         gameManager = _gm;
     }
 
-    public override void DrawContents(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        base.DrawContents(_inputActive);
+        base.DrawWindow(_inputActive);
 
         int contentX = 10;
         int contentY = 15;
         int width = 135;
         int buttonSize = 22;
 
-        BlockSelectionToolHelper tool = gameManager.GetSelectionTool();
+        ItemOldSelectionTool tool = gameManager.GetSelectionTool();
         // True only when a decorator exists and has an active prefab; pi is non-null exactly when
         // this is true, so every use of pi below is gated on it.
         bool bPrefabDecoratorIsThere = gameManager.GetDynamicPrefabDecorator() != null && gameManager.GetDynamicPrefabDecorator().ActivePrefab != null;
@@ -49,7 +49,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
         // GUI.enabled is global state: each button below sets it first, otherwise it would inherit
         // the previous button's state.
         GUI.enabled = tool.SelectionActive;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Clear selection"))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Clear selection"))
         {
             BlockTools.Cube(gameManager, tool.SelectionStart, tool.SelectionEnd, BlockValue.Air, 0);
         }
@@ -58,7 +58,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
         GUI.enabled = true;
         // The decorator check comes after Button so the button still draws even with no decorator;
         // a click then does nothing.
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Save all prefab positions") && gameManager.GetDynamicPrefabDecorator() != null)
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Save all prefab positions") && gameManager.GetDynamicPrefabDecorator() != null)
         {
             gameManager.GetDynamicPrefabDecorator().Save();
         }
@@ -68,14 +68,14 @@ public class DynamicPrefabMenuWindow : BaseWindow
         // the copy from the world lines up with the stored layout.
         GUI.enabled = bPrefabDecoratorIsThere && pi.IsBBInSyncWithPrefab() && pi.rotation == 0;
         string strPrefab = bPrefabDecoratorIsThere ? ("'" + pi.prefab.filename + "'") : string.Empty;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Save selected prefab " + strPrefab))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Save selected prefab " + strPrefab))
         {
             pi.CopyFromWorld(gameManager.World);
             pi.prefab.Save(pi.prefab.filename);
         }
         contentY += 25;
         GUI.enabled = tool.SelectionActive || bPrefabDecoratorIsThere;
-        if (Button(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Create new prefab"))
+        if (DrawButton(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Create new prefab"))
         {
             // A selection takes precedence: a new prefab is created at the selection start.
             // Without one, the active prefab is saved under the new name and its rotation reset to
@@ -97,10 +97,10 @@ public class DynamicPrefabMenuWindow : BaseWindow
         contentY += 25;
 
         GUI.enabled = tool.SelectionActive;
-        if (Button(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Save new prefab:"))
+        if (DrawButton(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Save new prefab:"))
         {
-            tool.clipboard.CopyFromWorldWithEntities(gameManager.World, tool.SelectionStart, tool.SelectionEnd, new List<int>());
-            tool.clipboard.Save(newEntry);
+            tool.storage.CopyFromWorldWithEntities(gameManager.World, tool.SelectionStart, tool.SelectionEnd, new List<int>());
+            tool.storage.Save(newEntry);
             guiEntryList.UpdateLevels();
             WindowManager.Close(this);
         }
@@ -113,19 +113,19 @@ public class DynamicPrefabMenuWindow : BaseWindow
         width = 135;
         // Clipboard loading needs a selected file entry; an empty entry disables the button.
         GUI.enabled = guiEntryList.Entry.Length > 0;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Load into clipboard"))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Load into clipboard"))
         {
-            if (tool.clipboard.Load(guiEntryList.Entry))
+            if (tool.storage.Load(guiEntryList.Entry))
             {
                 // The selection is resized only when the load succeeds, so a failed load leaves
                 // the selection unchanged.
-                tool.SelectionSizeSet(tool.clipboard.size);
+                tool.SelectionSizeSet(tool.storage.size.ToVector3());
                 WindowManager.Close(this);
             }
         }
         contentY += 25;
         GUI.enabled = tool.SelectionActive;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Load into prefab") && gameManager.GetDynamicPrefabDecorator() != null)
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Load into prefab") && gameManager.GetDynamicPrefabDecorator() != null)
         {
             Prefab prefab = new Prefab();
             prefab.Load(guiEntryList.Entry);
@@ -134,7 +134,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
         }
         contentY += 25;
         GUI.enabled = bPrefabDecoratorIsThere;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Repl. active prefab") && gameManager.GetDynamicPrefabDecorator() != null)
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Repl. active prefab") && gameManager.GetDynamicPrefabDecorator() != null)
         {
             Prefab prefab = new Prefab();
             prefab.Load(guiEntryList.Entry);
@@ -150,7 +150,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
         // Enabled only after the bounding box has been moved away from the position the prefab was
         // last copied to.
         GUI.enabled = bPrefabDecoratorIsThere && !pi.boundingBoxPosition.Equals(pi.lastCopiedPrefabPosition);
-        if (Button(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Apply BB position"))
+        if (DrawButton(new Rect(contentX, contentY, width / 2 - 10, buttonSize), "Apply BB position"))
         {
             // Clean before copying, so blocks at the old position are removed before the prefab is
             // written at the new one.
@@ -158,14 +158,14 @@ public class DynamicPrefabMenuWindow : BaseWindow
             pi.CopyIntoWorld(gameManager.World, true);
         }
         GUI.enabled = bPrefabDecoratorIsThere && !pi.boundingBoxSize.Equals(pi.prefab.size);
-        if (Button(new Rect(contentX + width / 2 + 10, contentY, width / 2 - 10, buttonSize), "Apply BB size"))
+        if (DrawButton(new Rect(contentX + width / 2 + 10, contentY, width / 2 - 10, buttonSize), "Apply BB size"))
         {
             pi.ResizePrefabToBoundingBoxSize(gameManager.World);
         }
         contentY += 25;
 
         GUI.enabled = bPrefabDecoratorIsThere && !pi.IsBBInSyncWithPrefab() && pi.bPrefabCopiedIntoWorld;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Revert bounding box changes"))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Revert bounding box changes"))
         {
             // Reverts both position and size to the last copied state. This needs the prefab to
             // have been copied into the world already.
@@ -175,7 +175,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
         contentY += 25;
 
         GUI.enabled = bPrefabDecoratorIsThere;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Delete prefab"))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Delete prefab"))
         {
             gameManager.GetDynamicPrefabDecorator().RemoveActivePrefab(gameManager.World);
         }
@@ -184,23 +184,23 @@ public class DynamicPrefabMenuWindow : BaseWindow
         GUI.enabled = bPrefabDecoratorIsThere;
         // With no active prefab the toggle shows false and its result is discarded.
         bool bCopyAirBlocks = bPrefabDecoratorIsThere ? pi.prefab.bCopyAirBlocks : false;
-        bCopyAirBlocks = Toggle(new Rect(contentX, contentY, width, buttonSize), bCopyAirBlocks, " Also copy air blocks");
+        bCopyAirBlocks = DrawToggle(new Rect(contentX, contentY, width, buttonSize), bCopyAirBlocks, " Also copy air blocks");
         if (bPrefabDecoratorIsThere)
             pi.prefab.bCopyAirBlocks = bCopyAirBlocks;
         contentY += 25;
 
         GUI.enabled = bPrefabDecoratorIsThere;
         bool bAllowTopSoilDecos = bPrefabDecoratorIsThere ? pi.prefab.bAllowTopSoilDecorations : false;
-        bAllowTopSoilDecos = Toggle(new Rect(contentX, contentY, width, buttonSize), bAllowTopSoilDecos, " Allow top soil decorations");
+        bAllowTopSoilDecos = DrawToggle(new Rect(contentX, contentY, width, buttonSize), bAllowTopSoilDecos, " Allow top soil decorations");
         if (bPrefabDecoratorIsThere)
             pi.prefab.bAllowTopSoilDecorations = bAllowTopSoilDecos;
         contentY += 25;
 
         GUI.enabled = bPrefabDecoratorIsThere;
-        if (Button(new Rect(contentX, contentY, width, buttonSize), "Replace block/instance"))
+        if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Replace block/instance"))
         {
-            pi.ReplaceBlocks(gameManager.World, new BlockValue().Set(blockToReplaceId, 0, 0, 0, (byte) blockToReplaceRotation),
-                                    new BlockValue().Set(blockId, 0, 0, 0, (byte) blockType));
+            pi.ReplaceBlocks(gameManager.World, new BlockValue().SetAll(blockToReplaceId, 0, 0, 0, (byte) blockToReplaceRotation),
+                                    new BlockValue().SetAll(blockId, 0, 0, 0, (byte) blockType));
         }
         contentY += 25;
         // TryParse writes 0 to the field when parsing fails, so invalid or empty text resets the

@@ -73,6 +73,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		console.RegisterCommand(new Command_sounddebug(console));
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
+		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
 		// The console is also served over telnet, on the port after the game's.
 		telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
 		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
@@ -144,6 +145,19 @@ public class GameManager : MonoBehaviour, IGameManager
 	public void SetGameState(EnumGameState _state)
 	{
 		gameState = _state;
+	}
+
+	/// <summary>
+	/// The selection tool the local player holds, or null.
+	/// </summary>
+	public ItemOldSelectionTool GetSelectionTool()
+	{
+		return (ItemOldSelectionTool)FindObjectOfType(typeof(ItemOldSelectionTool));
+	}
+
+	public DynamicPrefabDecorator GetDynamicPrefabDecorator()
+	{
+		return ChunkProvider.GetDynamicPrefabDecorator();
 	}
 
 	public void SetBlock(Vector3i _pos, BlockValue _blockValue, bool _bNotify)

@@ -177,8 +177,15 @@ public class ItemOldSelectionTool : ItemOld{
         this.selectionBox.renderer.material.color = ItemOldSelectionTool.colorUnselected;
     }
 
+	/// <summary>
+	/// While "Set Selection" is edited, the selection point follows the block looked at.
+	/// </summary>
 	public override void Update()
 	{
+        if (this.toolbar != null && this.toolbar.IsSelected && this.toolbar.selectedIndex == 0 && this.lastFocusedBlockPos != Vector3i.zero)
+        {
+            this.SelectionStart = this.lastFocusedBlockPos;
+        }
 	}
 		
 	public override void OnHUD(int _x, int _y)

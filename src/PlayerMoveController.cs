@@ -69,12 +69,19 @@ public class PlayerMoveController : MonoBehaviour
 	private void updateHolding()
 	{
 		Inventory inventory = entityPlayer.inventory;
-		for (int i = 0; i < 9; i++)
+		// The keys 1 to 9 and 0 are the short keys 0 to 9; the held item may take them, else the
+		// first nine pick the toolbelt slot, as the scroll wheel steps through it.
+		for (int i = 0; i < 10; i++)
 		{
-			if (Input.GetKeyDown(KeyCode.Alpha1 + i) && (holdingItem == null || holdingItem.ConsumeShortkey(i) != -1))
+			if (Input.GetKeyDown(i == 9 ? KeyCode.Alpha0 : KeyCode.Alpha1 + i) && (holdingItem == null || holdingItem.ConsumeShortkey(i) != -1) && i < 9)
 			{
 				inventory.SetHoldingItemIdx(i);
 			}
+		}
+		float scroll = Input.GetAxis("Mouse ScrollWheel");
+		if (scroll != 0f && (holdingItem == null || !holdingItem.ConsumeScrollWheel(scroll)))
+		{
+			inventory.SetHoldingItemIdx((inventory.holdingItemIdx + (scroll < 0f ? 1 : 8)) % 9);
 		}
 		ItemStack stack = inventory.GetItem(inventory.holdingItemIdx);
 		if (stack != holdingStack)

@@ -127,6 +127,9 @@ public static class Host
 				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), key[0]), held);
 				frames = Math.Max(frames, held);
 				break;
+			case "scroll":
+				Input.Scroll(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				break;
 			case "open":
 				GUIWindowManager windows = UnityEngine.Object.FindObjectOfType<GUIWindowManager>();
 				if (windows == null || windows.GetWindow(rest) == null)
@@ -146,7 +149,7 @@ public static class Host
 				frames = 0;
 				break;
 			default:
-				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], open <window name>, frames <n>, quit");
+				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], scroll <steps>, open <window name>, frames <n>, quit");
 				return;
 		}
 		for (int i = 0; i < frames; i++)

@@ -347,6 +347,14 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode _key) { return held.ContainsKey(_key); }
 		public static bool GetKeyUp(KeyCode _key) { return up.Contains(_key); }
 
+		private static float scrollWheel;
+
+		/// <summary>"Mouse ScrollWheel": the steps the wheel turned this frame, up positive; other axes rest.</summary>
+		public static float GetAxis(string _axis) { return _axis == "Mouse ScrollWheel" ? scrollWheel : 0f; }
+
+		/// <summary>Turns the wheel in the next frame.</summary>
+		public static void Scroll(float _steps) { scrollWheel = _steps; }
+
 		/// <summary>Presses a key for the next frame, or holds it for the next _frames frames.</summary>
 		public static void Press(KeyCode _key, int _frames = 1)
 		{
@@ -357,6 +365,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
+			scrollWheel = 0f;
 			up.Clear();
 			down.Clear();
 			foreach (KeyCode key in held.Keys.ToList())

@@ -53,4 +53,44 @@ public class ItemTests : ServerSceneTests
 		Assert.Equal(Value("grass").Type, gm.World.GetBlock(new Vector3i(-1, grass, 0)).Type);
 		Assert.Equal(0, gm.World.GetBlock(new Vector3i(2, grass, 1)).Type);
 	}
+
+	[Fact]
+	public void SelectionToolCopiesSavesLoadsAndPastesAPrefab()
+	{
+		gm.SetBlock(new Vector3i(-1, grass, 1), Value("stone"), true);
+		gm.SetBlock(new Vector3i(1, grass, 1), Value("dirt"), true);
+		Hold("selectionTool", 1);
+		// Opens the tool's menu; "Set Selection" takes the ground looked at, then "Scale Y" and
+		// "Scale X" grow it a step each.
+		Press(KeyCode.Mouse0);
+		foreach (KeyCode key in new[] { KeyCode.Alpha1, KeyCode.Alpha1, KeyCode.Alpha4, KeyCode.Mouse2, KeyCode.Alpha4, KeyCode.Alpha5, KeyCode.Mouse2, KeyCode.Alpha5, KeyCode.Alpha2 })
+		{
+			if (key == KeyCode.Mouse2)
+			{
+				Input.Scroll(1f);
+				Frames(2);
+			}
+			else
+			{
+				Press(key);
+			}
+		}
+		GUI.Type(1, "house");
+		Frames(1);
+		GUI.Click("Save new prefab:");
+		Frames(2);
+		Press(KeyCode.Alpha2);
+		GUI.Click("Clear selection");
+		Frames(2);
+		Assert.Equal(0, gm.World.GetBlock(new Vector3i(1, grass, 1)).Type);
+		Assert.Equal(0, gm.World.GetBlock(new Vector3i(0, grass - 1, 1)).Type);
+		GUI.Click("Load into clipboard");
+		Frames(2);
+		Press(KeyCode.Alpha3);
+		Assert.Equal("house", gm.GetSelectionTool().storage.filename);
+		Assert.Equal(Value("stone").Type, gm.World.GetBlock(new Vector3i(-1, grass, 1)).Type);
+		Assert.Equal(Value("dirt").Type, gm.World.GetBlock(new Vector3i(1, grass, 1)).Type);
+		Assert.Equal(Value("grass").Type, gm.World.GetBlock(new Vector3i(0, grass - 1, 1)).Type);
+		Assert.Equal(0, gm.World.GetBlock(new Vector3i(0, grass, 1)).Type);
+	}
 }
