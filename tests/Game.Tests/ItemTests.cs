@@ -45,6 +45,20 @@ public class ItemTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void PickaxeDigsTheBlockLookedAt()
+	{
+		Hold("pickaxe", 1);
+		Vector3i pos = new Vector3i(0, grass - 1, 1);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(5, gm.World.GetBlock(pos).Damage);
+		Frames(30);
+		Press(KeyCode.Mouse0);
+		Frames(30);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+	}
+
+	[Fact]
 	public void TerrainToolFlattensAroundTheAimedBlock()
 	{
 		Hold("terrainTool", 1);
