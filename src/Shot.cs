@@ -54,7 +54,7 @@ public class Shot : MonoBehaviour
 		lastHitPos = transform.position;
 		col = 0.1f;
 		col2 = col * (1 - COL2_PART);
-		col2Sqr = col * col;
+		col2Sqr = col2 * col2;
 		Transform t;
 		if ((t = transform.Find ("ParticleEffect")) != null) {
 			t.gameObject.SetActive (true);

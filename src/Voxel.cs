@@ -27,6 +27,22 @@ public class Voxel
 	}
 
 	/// <summary>
+	/// The blocks along the ray, as below, and, with _bHitEntities, the colliders in the scene, such
+	/// as a zombie's bone colliders: a collider nearer than the block is the hit, with its tag.
+	/// </summary>
+	public static bool Raycast(World _world, Ray _ray, float _distance, bool _bOnlyCollidable, bool _bHitEntities, bool _bHitLiquid)
+	{
+		bool hitBlock = Raycast(_world, _ray.origin, _ray.direction, _distance, _bOnlyCollidable, _bHitLiquid);
+		RaycastHit hit;
+		if (!_bHitEntities || !Physics.Raycast(_ray, out hit, hitBlock ? Vector3.Distance(_ray.origin, voxelRayHitInfo.point) : _distance))
+		{
+			return hitBlock;
+		}
+		voxelRayHitInfo = new HitInfo { point = hit.point, blockPos = World.worldToBlockPos(hit.point), tag = hit.collider.tag };
+		return true;
+	}
+
+	/// <summary>
 	/// Walks the blocks along the ray, cell by cell, up to _distance and stops at the first block
 	/// that is not air. Blocks without collision, such as plants, are passed when
 	/// _bOnlyCollidable is set; liquids only stop the ray when _bHitLiquid is set.

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): rendering, audio, physics and animation. Nothing is
-// drawn, heard or simulated: these keep the values they are given, and a physics cast hits nothing.
+// drawn, heard or simulated: these keep the values they are given; a physics ray tests the colliders'
+// boxes, and the other casts hit nothing.
 using System;
 using System.Collections.Generic;
 
@@ -158,7 +159,16 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Bounds bounds;
+
+		/// <summary>The world box round the collider's shape, placed, turned and scaled with its transform.</summary>
+		public virtual Bounds bounds { get { return WorldBox(Vector3.zero, Vector3.zero); } }
+
+		protected Bounds WorldBox(Vector3 _center, Vector3 _extents)
+		{
+			Vector3 e = Vector3.Scale(_extents, transform.lossyScale), x = transform.rotation * new Vector3(e.x, 0f, 0f), y = transform.rotation * new Vector3(0f, e.y, 0f), z = transform.rotation * new Vector3(0f, 0f, e.z);
+			Vector3 size = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z)) * 2f;
+			return new Bounds(transform.TransformPoint(_center), size);
+		}
 	}
 
 	public class BoxCollider : Collider
@@ -166,12 +176,14 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+		public override Bounds bounds { get { return WorldBox(center, extents); } }
 	}
 
 	public class SphereCollider : Collider
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
+		public override Bounds bounds { get { return WorldBox(center, Vector3.one * radius); } }
 	}
 
 	public class CapsuleCollider : Collider
@@ -180,6 +192,16 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 		public int direction = 1;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 e = Vector3.one * radius;
+				e[direction] = Math.Max(radius, height * 0.5f);
+				return WorldBox(center, e);
+			}
+		}
 	}
 
 	public class MeshCollider : Collider
@@ -219,10 +241,27 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int i) { return new LayerMask { value = i }; }
 	}
 
-	/// <summary>No physics world: every cast and overlap hits nothing.</summary>
+	/// <summary>
+	/// No physics world: a ray (Raycast of a Ray, a hit and a distance) hits the nearest enabled
+	/// collider by its world box, but for those it starts in; every other cast and overlap hits nothing.
+	/// </summary>
 	public static class Physics
 	{
-		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
+		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _distance)
+		{
+			_hit = new RaycastHit();
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				Bounds b = c.bounds;
+				float t;
+				if (c.enabled && !b.Contains(_ray.origin) && b.IntersectRay(_ray, out t) && t <= _distance && (_hit.collider == null || t < _hit.distance))
+				{
+					_hit = new RaycastHit { point = _ray.GetPoint(t), distance = t, collider = c };
+				}
+			}
+			return _hit.collider != null;
+		}
+
 		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 _from, Vector3 _dir, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }

@@ -374,6 +374,25 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
+
+		/// <summary>Where the ray enters the box, by the slabs of its three axes.</summary>
+		public bool IntersectRay(Ray _ray, out float _distance)
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float d = _ray.direction[i], o = _ray.origin[i];
+				if (d == 0f)
+				{
+					near = o < min[i] || o > max[i] ? float.PositiveInfinity : near;
+					continue;
+				}
+				near = Math.Max(near, Math.Min((min[i] - o) / d, (max[i] - o) / d));
+				far = Math.Min(far, Math.Max((min[i] - o) / d, (max[i] - o) / d));
+			}
+			_distance = Math.Max(near, 0f);
+			return near <= far && far >= 0f;
+		}
 	}
 
 	public struct Ray

@@ -1,0 +1,6 @@
+/// <summary>
+/// How a gun is aimed; the guns tell no kinds apart yet.
+/// </summary>
+public enum GunAimingType
+{
+}
