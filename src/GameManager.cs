@@ -298,6 +298,56 @@ public class GameManager : MonoBehaviour, IGameManager
 	}
 
 	/// <summary>
+	/// The network view the game's RPCs go through: the one on this object, else one added now.
+	/// </summary>
+	public NetworkView GetRPCNetworkView()
+	{
+		return networkView ?? gameObject.AddComponent<NetworkView>();
+	}
+
+	/// <summary>
+	/// Another peer's entity fired: the gun it holds here shows the nozzle's flash and smoke.
+	/// </summary>
+	[RPC]
+	public void ShowGunFire(int _entityId)
+	{
+		ItemOldGun gun = heldGun(_entityId);
+		if (gun != null)
+		{
+			gun.ShowGunFire();
+		}
+	}
+
+	/// <summary>
+	/// Another peer's entity reloads the gun it holds.
+	/// </summary>
+	[RPC]
+	public void ReloadGun(int _entityId)
+	{
+		ItemOldGun gun = heldGun(_entityId);
+		if (gun != null)
+		{
+			gun.ReloadGun();
+		}
+	}
+
+	/// <summary>
+	/// The gun object made for the stack the entity holds, or null.
+	/// </summary>
+	private ItemOldGun heldGun(int _entityId)
+	{
+		LivingEntity entity = World.GetEntity(_entityId) as LivingEntity;
+		foreach (ItemOldGun gun in FindObjectsOfType(typeof(ItemOldGun)))
+		{
+			if (entity != null && gun.data == entity.inventory.GetItem(entity.inventory.holdingItemIdx))
+			{
+				return gun;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
 	/// A player asks to use the tile entity; it is his until he lets it go (TEUnlockServer),
 	/// unless another player holds it.
 	/// </summary>

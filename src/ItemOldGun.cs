@@ -40,7 +40,7 @@ public class ItemOldGun : ItemOld
     private ParticleSystemUpdater psuNozzlSmoke = new ParticleSystemUpdater();
     public GunAimingType gunAimingType;
 
-    private BlockValue ammoType;
+    private ItemValue ammoType;
 
     public ItemOldGun()
     {
@@ -86,6 +86,8 @@ public class ItemOldGun : ItemOld
 
     public override void Start()
     {
+        // The gun item's Ammo property names the item a reload takes.
+        ammoType = ItemBase.GetItem(ItemBase.itemsList[data.itemValue.type].Properties.Values["Ammo"]);
         if (gunTrans.animation["default"] != null)
         {
             gunTrans.animation.CrossFade("default");
@@ -163,7 +165,7 @@ public class ItemOldGun : ItemOld
     {
         // A reload needs no reload in progress, a magazine that isn't full, and at least one ammo
         // item in the inventory.
-        if (reloadingTimeElapsed <= 0.0f && ammo < bulletsPerMagazine && _inv.GetItemCount(ammoType.ToItemValue()) > 0)
+        if (reloadingTimeElapsed <= 0.0f && ammo < bulletsPerMagazine && _inv.GetItemCount(ammoType) > 0)
         {
             return true;
         }
@@ -208,14 +210,14 @@ public class ItemOldGun : ItemOld
             }
 
             ShowGunFire();
-            gameManager.networkView.RPC("ShowGunFire", RPCMode.Others, entity.EntityId);
+            gameManager.GetRPCNetworkView().RPC("ShowGunFire", RPCMode.Others, entity.EntityId);
 
             // Auto-reload triggers on the last round, before SpawnShot decrements it, and the shot
             // still goes out.
             if (ammo == 1 && CanReload(entity.inventory)) // autoreload
             {
                 ReloadGun();
-                gameManager.networkView.RPC("ReloadGun", RPCMode.Others, entity.EntityId);
+                gameManager.GetRPCNetworkView().RPC("ReloadGun", RPCMode.Others, entity.EntityId);
             }
             return true;
         }
@@ -270,9 +272,11 @@ public class ItemOldGun : ItemOld
         if (shot != null)
         {
             shot.transform.parent = null;
-            shot.transform.position = transEnd.transform.position;
+            shot.transform.position = _position;
             Shot sht = shot.GetComponent<Shot>();
             sht.Direction = _direction;
+            sht.Velocity = GetShotVelocity();
+            sht.EntityIdxSource = _shootingEntity.EntityId;
             sht.SetArmed();
         }
 
@@ -307,7 +311,7 @@ public class ItemOldGun : ItemOld
 
         // One ammo item is taken from the inventory per reload, however many rounds the magazine
         // was missing.
-        entity.inventory.DecItem(ammoType.ToItemValue(), 1);
+        entity.inventory.DecItem(ammoType, 1);
 
         entity.OnReloadStart();
     }
@@ -347,6 +351,7 @@ public class ItemOldGun : ItemOld
         Vector3 dirShoot, startShoot;
         if (this.allowedToShoot(out dirShoot, out startShoot))
         {
+            SpawnShot(entity, startShoot, dirShoot);
             Vector3 kickback = GetKickbackForce(dirShoot);
             // Aiming reduces recoil to 0.2 of the kick; firing from the hip uses 0.5.
             entity.recoilX += kickback.x * (entity.AimingGun? 0.2f: 0.5f);
@@ -357,7 +362,7 @@ public class ItemOldGun : ItemOld
 
     public override void OnHUD(int _x, int _y)
     {
-        if (gunScope != null && entity.AimingGun && Event.current.type.Equals(EventType.repaint))
+        if (gunScope != null && entity.AimingGun && Event.current.type.Equals(EventType.Repaint))
         {
             // The scope texture is centred and the four bands around it are filled black. Drawing
             // happens only on the repaint event, so it happens once per frame.

@@ -116,7 +116,13 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 _p) { return new Ray(transform.position, transform.forward); }
 		public Vector3 WorldToScreenPoint(Vector3 _p) { return _p; }
-		public Vector3 ScreenToWorldPoint(Vector3 _p) { return _p; }
+
+		/// <summary>The point _p.z ahead of the camera under the screen point, by its field of view.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 _p)
+		{
+			float unitsPerPixel = 2f * _p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) / Screen.height;
+			return transform.position + transform.rotation * new Vector3((_p.x - Screen.width * 0.5f) * unitsPerPixel, (_p.y - Screen.height * 0.5f) * unitsPerPixel, _p.z);
+		}
 	}
 
 	public enum LightType { Spot, Directional, Point }
