@@ -121,6 +121,13 @@ public class Shot : MonoBehaviour
 		if (exhaust != null) {
 			exhaust.particleSystem.Stop ();
 		}
+		// The explosion stays where the shot hit and plays its sound, for a while.
+		Transform explosion = transform.Find ("Explosion");
+		if (explosion != null) {
+			explosion.parent = null;
+			explosion.gameObject.AddComponent<TemporaryObject> ().life = 2f;
+			explosion.GetComponent<ExplosionScript> ().StartExplostion (Strength);
+		}
 		Destroy (transform.gameObject);
 		// Every peer removes the shot locally, but only the server starts the explosion.
 		if (!Network.isServer)

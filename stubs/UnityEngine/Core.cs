@@ -234,7 +234,8 @@ namespace UnityEngine
 		/// and after another its local euler angles ("Model/Head@0,0.9,0@0,-90,-90"), and after a
 		/// colon a component to put there ("Graphics/Model:Animation", ":BoxCollider" for the
 		/// root), with the fields the prefab sets, name=value, where a value for a field of an
-		/// engine object is the resource of that path (":ItemOldGun prefabShot=Items/Shot").
+		/// engine object is the resource of that path (":ItemOldGun prefabShot=Items/Shot") and one for
+		/// an array lists its values with commas.
 		/// </summary>
 		private static GameObject LoadPrefab(string _path, string _file)
 		{
@@ -283,6 +284,16 @@ namespace UnityEngine
 
 		private static object FieldValue(Type _type, string _value)
 		{
+			if (_type.IsArray)
+			{
+				string[] values = _value.Split(',');
+				Array array = Array.CreateInstance(_type.GetElementType(), values.Length);
+				for (int i = 0; i < values.Length; i++)
+				{
+					array.SetValue(FieldValue(_type.GetElementType(), values[i]), i);
+				}
+				return array;
+			}
 			if (typeof(Component).IsAssignableFrom(_type))
 			{
 				GameObject go = (GameObject)Load(_value, typeof(GameObject));
