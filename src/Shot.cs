@@ -54,7 +54,7 @@ public class Shot : MonoBehaviour
 		lastHitPos = transform.position;
 		col = 0.1f;
 		col2 = col * (1 - COL2_PART);
-		col2Sqr = col * col;
+		col2Sqr = col2 * col2;
 		Transform t;
 		if ((t = transform.Find ("ParticleEffect")) != null) {
 			t.gameObject.SetActive (true);
@@ -120,6 +120,13 @@ public class Shot : MonoBehaviour
 		((Transform)transform).GetComponent<Shot> ().enabled = false;
 		if (exhaust != null) {
 			exhaust.particleSystem.Stop ();
+		}
+		// The explosion stays where the shot hit and plays its sound, for a while.
+		Transform explosion = transform.Find ("Explosion");
+		if (explosion != null) {
+			explosion.parent = null;
+			explosion.gameObject.AddComponent<TemporaryObject> ().life = 2f;
+			explosion.GetComponent<ExplosionScript> ().StartExplostion (Strength);
 		}
 		Destroy (transform.gameObject);
 		// Every peer removes the shot locally, but only the server starts the explosion.
