@@ -148,8 +148,12 @@ public class LivingEntity : EntityBase
 		return modelTransform.GetChild(0).name;
 	}
 
+	/// <summary>
+	/// What it holds goes into its right hand.
+	/// </summary>
 	public virtual void SetHoldingItemTransform(Transform _transform)
 	{
+		gameObjectEntity.SetInRightHand(_transform);
 	}
 
 	public LivingEntity getEntityTarget()

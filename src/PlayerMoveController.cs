@@ -98,6 +98,7 @@ public class PlayerMoveController : MonoBehaviour
 				holdingItem = ItemOld.CreateItem(entityPlayer, new BlockValue(stack.itemValue.rawData), stack.count, entityPlayer.EntityId);
 				// The object holds the stack itself, so what it uses up leaves the toolbelt.
 				holdingItem.data = stack;
+				entityPlayer.SetHoldingItemTransform(holdingItem.transform);
 				holdingItem.StartHolding();
 			}
 		}
