@@ -508,7 +508,6 @@ public class ItemOldBlock: ItemOld
     {
 		if (!bHolding)
 		{
-			BlockPath shape = Block.Blocks[data.itemValue.type].Shape;
 			createHoldObject (data.itemValue.ToBlockValue (), false);
 			bHolding = true;
 		}

@@ -32,9 +32,8 @@ public class ItemZombieDetector : ItemOldBlock{
 	public override void Update()
 	{
 		base.Update();
-        // The cast runs on frames where the counter is not a multiple of 20, and the counter
-        // increases on every call.
-        if (this.brightnessUpdateCounter++ % 20 != 0)
+        // The cast runs on every 20th frame; the counter increases on every call.
+        if (this.brightnessUpdateCounter++ % 20 == 0)
         {
             bool flag = false;
             Vector3 look = this.entity.GetLook(1f);
@@ -53,9 +52,15 @@ public class ItemZombieDetector : ItemOldBlock{
                     Transform transform = raycastHit.collider.transform;
                     if (raycastHit.collider.tag.StartsWith("E_BP_"))
                     {
-                        transform = WorldHelpers.ResolveHitTransform(Voxel.voxelRayHitInfo.tag, transform);
+                        transform = WorldHelpers.ResolveHitTransform(raycastHit.collider.tag, transform);
                     }
                     EntityBase entityBase = transform.GetComponent<EntityBase>();
+                    // A living zombie is detected; the nearest sets the distance.
+                    if (entityBase is EntityZombie && !entityBase.IsDead)
+                    {
+                        flag = true;
+                        this.closestDistance = Mathf.Min(this.closestDistance, raycastHit.distance);
+                    }
                 }
             }
             this.detected = flag;

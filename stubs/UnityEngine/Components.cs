@@ -249,7 +249,10 @@ namespace UnityEngine
 
 	/// <summary>
 	/// No physics world: a ray (Raycast of a Ray, a hit and a distance) hits the nearest enabled
-	/// collider by its world box, but for those it starts in; every other cast and overlap hits nothing.
+	/// collider by its world box, but for those it starts in; a sphere swept along a ray
+	/// (SphereCastAll of a Ray, a radius and a distance) hits every one whose box, grown by the
+	/// radius, it passes, at distance 0 for those it starts in; every other cast and overlap hits
+	/// nothing.
 	/// </summary>
 	public static class Physics
 	{
@@ -276,7 +279,21 @@ namespace UnityEngine
 		public static bool SphereCast(Ray _ray, float _radius, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
 		public static bool SphereCast(Ray _ray, float _radius, out RaycastHit _hit, float _distance, int _mask) { _hit = new RaycastHit(); return false; }
 		public static bool SphereCast(Vector3 _from, float _radius, Vector3 _dir, out RaycastHit _hit, float _distance) { _hit = new RaycastHit(); return false; }
-		public static RaycastHit[] SphereCastAll(Ray _ray, float _radius, float _distance) { return new RaycastHit[0]; }
+		public static RaycastHit[] SphereCastAll(Ray _ray, float _radius, float _distance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				Bounds b = c.bounds;
+				b.extents += Vector3.one * _radius;
+				float t;
+				if (c.enabled && b.IntersectRay(_ray, out t) && t <= _distance)
+				{
+					hits.Add(new RaycastHit { point = _ray.GetPoint(t), distance = t, collider = c });
+				}
+			}
+			return hits.ToArray();
+		}
 		public static RaycastHit[] SphereCastAll(Ray _ray, float _radius, float _distance, int _mask) { return new RaycastHit[0]; }
 		public static RaycastHit[] SphereCastAll(Vector3 _from, float _radius, Vector3 _dir, float _distance) { return new RaycastHit[0]; }
 		public static Collider[] OverlapSphere(Vector3 _p, float _radius) { return new Collider[0]; }

@@ -107,4 +107,16 @@ public class ItemTests : ServerSceneTests
 		Assert.Equal(Value("grass").Type, gm.World.GetBlock(new Vector3i(0, grass - 1, 1)).Type);
 		Assert.Equal(0, gm.World.GetBlock(new Vector3i(0, grass, 1)).Type);
 	}
+
+	[Fact]
+	public void DetectorBeepsWhenAZombieIsAhead()
+	{
+		Hold("detector", 1);
+		player.movementInput.rotationY = 0f;
+		Frames(25);
+		Assert.DoesNotContain(player.GetComponents<AudioSource>(), _source => _source.isPlaying);
+		gm.World.SpawnEntityInWorld(EntityFactory.CreateEntity(gm.World, EntityClass.FromString("zombie01"), new Vector3(0.5f, grass, 20.5f)), false);
+		Frames(25);
+		Assert.Contains(player.GetComponents<AudioSource>(), _source => _source.isPlaying && _source.loop);
+	}
 }
