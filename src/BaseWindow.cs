@@ -130,10 +130,10 @@ public class BaseWindow
         return DrawLayoutToggle(_v, _s, null);
     }
 
-    public bool DrawLayoutToggle(bool _v, string _s, GUILayoutOption options)
+    public bool DrawLayoutToggle(bool _v, string _s, params GUILayoutOption[] options)
     {
         // A null option falls back to an empty option array.
-        bool flag = options == null ? GUILayout.Toggle(_v, _s, new GUILayoutOption[0]) : GUILayout.Toggle(_v, _s, new GUILayoutOption[] {options});
+        bool flag = options == null ? GUILayout.Toggle(_v, _s, new GUILayoutOption[0]) : GUILayout.Toggle(_v, _s, options);
         if (flag != _v)
         {
             PlayClickSound();

@@ -9,4 +9,9 @@ public class GUIWindow : BaseWindow
 	{
 		ID = _id;
 	}
+
+	public GUIWindow(string _id, UnityEngine.Rect _rect, bool _bDrawBackground) : base(_rect, _bDrawBackground)
+	{
+		ID = _id;
+	}
 }

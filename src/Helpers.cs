@@ -60,4 +60,20 @@ public class Helpers
 	{
 		return _milliseconds;
 	}
+
+	/// <summary>
+	/// The folder of what the game writes, such as the bundles it downloads.
+	/// </summary>
+	public static string md0041()
+	{
+		return Application.persistentDataPath;
+	}
+
+	/// <summary>
+	/// An asset's name comes unchanged: nothing here is encoded.
+	/// </summary>
+	public static string md0011(string _s)
+	{
+		return _s;
+	}
 }

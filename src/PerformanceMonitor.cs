@@ -71,16 +71,16 @@ internal static class PerformanceMonitor
         if (GUI.Button(new Rect(550f, 2f, 60f, 22f), "Reset"))
         {
             PerformanceMonitor.Clear();
-            PerformanceMonitor.elapsed_.ResetAndRestart();
+            PerformanceMonitor.elapsed_.Restart();
         }
         PerformanceMonitor.ResetEvery3Seconds__ = GUI.Toggle(new Rect(630f, 2f, 200f, 22f), PerformanceMonitor.ResetEvery3Seconds__, " Reset every 3s");
         // With auto reset on, counters and the elapsed clock restart every 3 s, so Perc covers at
         // most that window.
         if (PerformanceMonitor.ResetEvery3Seconds__ && PerformanceMonitor.ResetEvery3SecTimer__.HasPassed())
         {
-            PerformanceMonitor.ResetEvery3SecTimer__.ResetAndRestart();
+            PerformanceMonitor.ResetEvery3SecTimer__.Restart();
             PerformanceMonitor.Clear();
-            PerformanceMonitor.elapsed_.ResetAndRestart();
+            PerformanceMonitor.elapsed_.Restart();
         }
         GUI.color = Color.black;
         GUI.Label(new Rect(551f, 31f, 230f, 30f), string.Format("Name", new object[0]));

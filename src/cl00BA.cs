@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class cl00ba : cl00bb
+public class cl00ba : GUIWindow
 {
 	public static string WindowId = nameof(cl00ba);
 
@@ -14,30 +14,30 @@ public class cl00ba : cl00bb
 		Callback = _callback;
 	}
 
-	public override void mdv0035(bool _inputActive)
+	public override void DrawWindow(bool _inputActive)
 	{
-		base.mdv0035(_inputActive);
+		base.DrawWindow(_inputActive);
 		GUILayout.BeginVertical();
 		GUILayout.Space(10f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
 		// Subtracting 40 leaves 20 pixels on each side after the 20-pixel indent. A 480-wide
 		// window gives 440-wide rows.
-		GUILayout.Label(Names, GUILayout.Width(prop0000.width - 40f));
+		GUILayout.Label(Names, GUILayout.Width(Bounds.width - 40f));
 		GUILayout.EndHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		GUILayout.Label(Message, GUILayout.Width(prop0000.width - 40f));
+		GUILayout.Label(Message, GUILayout.Width(Bounds.width - 40f));
 		GUILayout.EndHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
-		if (md000b("Ok", GUILayout.Width(prop0000.width - 40f)))
+		if (DrawLayoutButton("Ok", GUILayout.Width(Bounds.width - 40f)))
 		{
 			// The window closes before the callback runs, so the callback sees it already closed.
 			// With no callback, OK just closes it.
-			fd0007.Close(this);
+			WindowManager.Close(this);
 			if (Callback != null)
 			{
 				Callback.GUIWindowMessageBox_OnOkPressed();

@@ -85,6 +85,7 @@ public class cl00b3
             cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
             scl.Bundle = assetBundle;
             this.bundles.Add(text2, scl);
+            this.loadedBundles.Add(text2);
         }
     }
 
@@ -142,6 +143,7 @@ public class cl00b3
             scl.Bundle = assetBundle;
             scl.Version = 0;
             this.bundles.Add(text2, scl);
+            this.loadedBundles.Add(text2);
         }
         yield break;
     }
@@ -156,6 +158,7 @@ public class cl00b3
             scl.Bundle.Unload(true);
             scl.Bundle = null;
             this.bundles.Remove(key);
+            this.loadedBundles.Remove(key);
         }
     }
 
@@ -169,6 +172,7 @@ public class cl00b3
             this.bundles[current].Bundle = null;
         }
         this.bundles.Clear();
+        this.loadedBundles.Clear();
     }
 
     private class BundleEntry

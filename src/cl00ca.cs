@@ -4,7 +4,7 @@ using UnityEngine;
 /// Info dialog with a single Ok button; it takes a GameManager but keeps nothing from it, and
 /// md0003 ignores its tile entity.
 /// </summary>
-public class cl00ca : cl00bb
+public class cl00ca : GUIWindow
 {
     public static string fd0000 = typeof(cl00ca).Name;
 
@@ -13,9 +13,9 @@ public class cl00ca : cl00bb
     {
     }
 
-    public override void mdv0035(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        base.mdv0035(_inputActive);
+        base.DrawWindow(_inputActive);
 
         GUILayout.Space(20);
         GUILayout.BeginVertical();
@@ -23,9 +23,9 @@ public class cl00ca : cl00bb
         GUILayout.BeginHorizontal();
         GUILayout.Space(20);
         // Closing goes through fd0007, so the base class's close path runs, not just this panel's.
-        if (md000a("Ok"))
+        if (DrawLayoutButton("Ok"))
         {
-            fd0007.Close(this);
+            WindowManager.Close(this);
         }
         GUILayout.EndHorizontal();
         GUILayout.Space(10);

@@ -388,6 +388,8 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
+		/// <summary>A bundle of the file, null when there is none; its objects are not read.</summary>
+		public static AssetBundle CreateFromFile(string _path) { return System.IO.File.Exists(_path) ? new AssetBundle { name = _path } : null; }
 		public Object Load(string _name) { return null; }
 		public Object Load(string _name, Type _t) { return null; }
 		public void Unload(bool _all) { }

@@ -158,7 +158,7 @@ namespace UnityEngine
 		/// <summary>Presses, in the next pass, the first enabled button or toggle with this caption; a caption that pass does not draw is dropped.</summary>
 		public static void Click(string _caption) { pendingClick = _caption; }
 
-		/// <summary>Sets, in the next pass, the n-th text field (from 1) to this text.</summary>
+		/// <summary>Sets, in the next pass, the n-th text field or slider (from 1) to this text.</summary>
 		public static void Type(int _field, string _text)
 		{
 			pendingField = _field;
@@ -206,7 +206,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static string Field(string _text)
+		internal static string Field(string _text, string _kind = "field")
 		{
 			fieldIndex++;
 			string text = _text;
@@ -216,8 +216,15 @@ namespace UnityEngine
 				pendingText = null;
 				changed = true;
 			}
-			Record("field", text);
+			Record(_kind, text);
 			return text;
+		}
+
+		/// <summary>A slider is numbered with the text fields; a number typed into it sets it, within its bounds.</summary>
+		internal static float Slider(float _value, float _low, float _high)
+		{
+			float value = float.Parse(Field(_value.ToString(System.Globalization.CultureInfo.InvariantCulture), "slider"), System.Globalization.CultureInfo.InvariantCulture);
+			return Math.Min(Math.Max(value, _low), _high);
 		}
 
 		internal static bool ToggleValue(bool _value, string _text)
@@ -250,7 +257,7 @@ namespace UnityEngine
 		public static string TextField(Rect _r, string _text, GUIStyle _s) { return Field(_text); }
 		public static string TextField(Rect _r, string _text, int _max, GUIStyle _s) { return Field(_text); }
 		public static string TextArea(Rect _r, string _text) { return Field(_text); }
-		public static float HorizontalSlider(Rect _r, float _v, float _l, float _h) { Record("slider", _v.ToString()); return _v; }
+		public static float HorizontalSlider(Rect _r, float _v, float _l, float _h) { return Slider(_v, _l, _h); }
 		public static void DrawTexture(Rect _r, Texture _t) { }
 		public static void DrawTexture(Rect _r, Texture _t, ScaleMode _m) { }
 		public static void DrawTexture(Rect _r, Texture _t, ScaleMode _m, bool _alpha) { }
@@ -303,7 +310,7 @@ namespace UnityEngine
 		public static string TextField(string _text, int _max, params GUILayoutOption[] _o) { return GUI.Field(_text); }
 		public static string TextField(string _text, GUIStyle _s, params GUILayoutOption[] _o) { return GUI.Field(_text); }
 		public static string TextArea(string _text, params GUILayoutOption[] _o) { return GUI.Field(_text); }
-		public static float HorizontalSlider(float _v, float _l, float _h, params GUILayoutOption[] _o) { GUI.Record("slider", _v.ToString()); return _v; }
+		public static float HorizontalSlider(float _v, float _l, float _h, params GUILayoutOption[] _o) { return GUI.Slider(_v, _l, _h); }
 		public static void Space(float _pixels) { }
 		public static void BeginHorizontal(params GUILayoutOption[] _o) { }
 		public static void BeginHorizontal(GUIStyle _s, params GUILayoutOption[] _o) { }
