@@ -10,22 +10,22 @@ public class CreativeModeWindow : BaseWindow {
     public CreativeModeWindow(GameManager _gm)
         : base(0, 0, false) {
 		// Only y is forced to 10; x and size keep whatever the base constructor set.
-		this.windowRect = new Rect(this.windowRect.x, 10f, this.windowRect.width, this.windowRect.height);
+		this.Bounds = new Rect(this.Bounds.x, 10f, this.Bounds.width, this.Bounds.height);
     }
 
-    public override void Draw(bool _inputActive) {
+    public override void DrawWindow(bool _inputActive) {
     }
 
     void addControls() {
     }
 
-    public override void Open() {
+    public override void OnOpen() {
 		NGUIWindowManager.Instance.Open (EnumNGUIWindow.CreativeMenu); 
     }
 
-	public override void SaveAndClose ()
+	public override void OnClose ()
 	{
-		base.SaveAndClose ();
+		base.OnClose ();
 
 
 		// Dirty groups are read from the NGUI menu before it closes, while "ListGroups" can still

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The entity spawners placed in a world, by the name of their position.
+/// The entity spawners placed in a world, by the name of their position. It owns their selection
+/// boxes: they may be hidden, and the selected one shows its properties.
 /// </summary>
-public class DynamicEntitySpawnerDecorator
+public class DynamicEntitySpawnerDecorator : ISelectionBoxCallback
 {
 	private Dictionary<string, EntitySpawner> spawners = new Dictionary<string, EntitySpawner>();
 
@@ -22,7 +23,32 @@ public class DynamicEntitySpawnerDecorator
 		if (_bAddSelectionBox)
 		{
 			SelectionBoxManager.Instance.AddSelectionBox("EntitySpawner", name, _spawner.position, _spawner.size);
+			SelectionBoxManager.Instance.GetCategories()["EntitySpawner"].callback = this;
 		}
 		return name;
+	}
+
+	public EntitySpawner Get(string _name)
+	{
+		EntitySpawner spawner;
+		spawners.TryGetValue(_name, out spawner);
+		return spawner;
+	}
+
+	public bool OnSelectionBoxIsAvailable(string _category, EnumSelectionBoxAvailabilities _criteria)
+	{
+		return true;
+	}
+
+	public void OnSelectionBoxShowProperties(bool _bVisible, GUIWindowManager _windowManager)
+	{
+		if (_bVisible)
+		{
+			_windowManager.Open(GUIWindowWOPropsEntitySpawner.ID, false);
+		}
+		else
+		{
+			_windowManager.Close(GUIWindowWOPropsEntitySpawner.ID);
+		}
 	}
 }

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// An entity spawner of spawning.xml: its name and properties.
+/// An entity spawner of spawning.xml: its name and properties, and what they set: the entity group
+/// it spawns from, at what time of day, whether they go for the player who woke it at once, the
+/// delay in seconds between two spawns, how many may be alive, the delay to the next wave and how
+/// many a wave has.
 /// </summary>
 public class EntitySpawnerClass
 {
@@ -15,6 +18,20 @@ public class EntitySpawnerClass
 	public string name;
 
 	public DynamicProperties Properties = new DynamicProperties();
+
+	public string entityGroupName;
+
+	public string spawnAtTimeOfDay;
+
+	public bool bAttackPlayerImmediately;
+
+	public float delayToNextSpawn;
+
+	public int totalAlive;
+
+	public float delayToNextWave;
+
+	public int totalPerWave;
 
 	public static void Cleanup()
 	{

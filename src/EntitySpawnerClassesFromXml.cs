@@ -1,7 +1,9 @@
 using System.Xml;
 
 /// <summary>
-/// Reads the entityspawner elements of spawning.xml, each with a name and property elements.
+/// Reads the entityspawner elements of spawning.xml, each with a name and property elements:
+/// EntityGroup, SpawnAtTimeOfDay, AttackPlayerImmediately, DelayToNextSpawn, TotalAlive,
+/// DelayToNextWave and TotalPerWave.
 /// </summary>
 public class EntitySpawnerClassesFromXml
 {
@@ -12,6 +14,13 @@ public class EntitySpawnerClassesFromXml
 		{
 			EntitySpawnerClass spawner = new EntitySpawnerClass { name = element.GetAttribute("name") };
 			spawner.Properties.Read(element);
+			spawner.Properties.Values.TryGetValue("EntityGroup", out spawner.entityGroupName);
+			spawner.Properties.Values.TryGetValue("SpawnAtTimeOfDay", out spawner.spawnAtTimeOfDay);
+			spawner.bAttackPlayerImmediately = spawner.Properties.GetBool("AttackPlayerImmediately");
+			spawner.delayToNextSpawn = spawner.Properties.GetFloat("DelayToNextSpawn");
+			spawner.totalAlive = spawner.Properties.GetInt("TotalAlive");
+			spawner.delayToNextWave = spawner.Properties.GetFloat("DelayToNextWave");
+			spawner.totalPerWave = spawner.Properties.GetInt("TotalPerWave");
 			EntitySpawnerClass.list[spawner.name] = spawner;
 			if (EntitySpawnerClass.list.Count == 1)
 			{

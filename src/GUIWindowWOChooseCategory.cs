@@ -17,9 +17,9 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
     /// </summary>
     public GUIWindowWOChooseCategory() : base(0, 0, true) {}
 
-    public virtual void OnGUI( bool _inputActive )
+    public override void DrawWindow( bool _inputActive )
     {
-        base.OnGUI(_inputActive);
+        base.DrawWindow(_inputActive);
         GUILayout.BeginVertical(new GUILayoutOption[0]);
         GUILayout.Space(10f);
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -30,9 +30,8 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
         DictionarySave<string, SelectionCategory> a = SelectionBoxManager.Instance.GetCategories();
         foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
         {
-            // Rows are filtered by CanSetInvisible, not by getProp, so the drawn rows can differ
-            // from the count used for sizing.
-            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, EnumSelectionBoxAvailabilities.CanSetInvisible))
+            // Rows are filtered by getProp, as the count used for sizing.
+            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, this.getProp()))
             {
                 continue;
             }
@@ -44,7 +43,7 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
         GUILayout.EndVertical();
     }
 
-    public virtual void OnOpen()
+    public override void OnOpen()
     {
         int a = 0;
         foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
@@ -57,6 +56,6 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
             a++;
         }
         // 50 pixels base plus 30 per category; three categories give 180 by 140.
-        this.aiy(180f, 50 + (a * 30));
+        this.SetCenteredSize(180f, 50 + (a * 30));
     }
 }

@@ -14,7 +14,7 @@ public class GUIWindowWOChooseVisible : GUIWindowWOChooseCategory
     protected override void showActionLine(SelectionCategory cat)
     {
         bool vis = SelectionBoxManager.Instance.IsVisible(cat.name);
-        bool newVis = Toggle(vis, " " + cat.name, GUILayout.Width(140));
+        bool newVis = DrawLayoutToggle(vis, " " + cat.name, GUILayout.Width(140));
         // SetVisible is called only on an actual change, not on every GUI frame.
         if (newVis != vis)
         {
@@ -41,7 +41,7 @@ public class GUIWindowWOChooseEditProperties : GUIWindowWOChooseCategory
 
     protected override void showActionLine(SelectionCategory _cat)
     {
-        if (Button(_cat.name, GUILayout.Width(140)))
+        if (DrawLayoutButton(_cat.name, GUILayout.Width(140)))
         {
             _cat.callback.OnSelectionBoxShowProperties(true, WindowManager);
         }
@@ -91,10 +91,10 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
     {
         gameManager = _gm;
     }
-    public virtual void OnGUI(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
         // With no selected spawner found, only the base contents are drawn.
-        base.DrawContents(_inputActive);
+        base.DrawWindow(_inputActive);
 
         if (spawner == null)
             return;
@@ -174,7 +174,7 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
 
         GUILayout.EndVertical();
     }
-    public virtual void OnOpen()
+    public override void OnOpen()
     {
         // The class list is rebuilt on every open from the current keys of
         // EntitySpawnerClass.list.
@@ -186,7 +186,7 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
         string name, boxName;
         if (SelectionBoxManager.Instance.GetSelected(out name, out boxName))
         {
-            StaticEntitySpawnerDecorator ds = gameManager.ChunkProvider.GetDynamicEntitySpawnerDecorator();
+            DynamicEntitySpawnerDecorator ds = gameManager.ChunkProvider.GetDynamicEntitySpawnerDecorator();
             // The selected box's name is used as the spawner key.
             spawner = ds.Get(boxName);
             if (spawner != null)
@@ -195,7 +195,7 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
             }
         }
     }
-    public virtual void OnClose()
+    public override void OnClose()
     {
     }
 }

@@ -17,9 +17,9 @@ public class GUIWindowWorldProperties : BaseWindow
         this.gameManager = _gameManager;
     }
 
-    public virtual void OnGUI( bool _inputActive )
+    public override void DrawWindow( bool _inputActive )
     {
-        base.OnGUI(_inputActive);
+        base.DrawWindow(_inputActive);
         GUILayout.BeginVertical(new GUILayoutOption[0]);
         GUILayout.Space(10f);
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -28,7 +28,7 @@ public class GUIWindowWorldProperties : BaseWindow
         GUILayout.EndVertical();
     }
 
-    public virtual void OnOpen()
+    public override void OnOpen()
     {
         base.OnOpen();
     }

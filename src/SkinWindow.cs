@@ -39,9 +39,9 @@ public class SkinWindow : BaseWindow
 
     public static string EditPlayerWindowId = "GUIWindowEditPlayer";
 
-    public override void OnGUI( bool _inputActive )
+    public override void DrawWindow( bool _inputActive )
     {
-        base.OnGUI(_inputActive);
+        base.DrawWindow(_inputActive);
     }
 
     public override void OnClose()
@@ -57,7 +57,7 @@ public class SkinWindow : BaseWindow
     {
     }
 
-    public override void OnFocus()
+    public override void RequestFocus()
     {
     }
 }

@@ -63,6 +63,16 @@ public struct Vector3i
 		return new Vector3i(_f * _a.x, _f * _a.y, _f * _a.z);
 	}
 
+	public static UnityEngine.Vector3 operator *(Vector3i _a, float _f)
+	{
+		return new UnityEngine.Vector3(_a.x * _f, _a.y * _f, _a.z * _f);
+	}
+
+	public static UnityEngine.Vector3 operator -(Vector3i _a, UnityEngine.Vector3 _b)
+	{
+		return _a.ToVector3() - _b;
+	}
+
 	public static bool operator ==(Vector3i _a, Vector3i _b)
 	{
 		return _a.x == _b.x && _a.y == _b.y && _a.z == _b.z;
