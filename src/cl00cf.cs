@@ -63,9 +63,9 @@ public class cl00cf
 
     public void md0004(string _msg, int _teamNo, string _playerName)
     {
-        // Team -1 uses the default grey; any other value indexes cl0011.fd007b directly,
+        // Team -1 uses the default grey; any other value indexes Constants.cTeamColors directly,
         // unchecked.
-        md0003(_msg, (_teamNo == -1) ? defaultColor : cl0011.fd007b[_teamNo], _playerName);
+        md0003(_msg, (_teamNo == -1) ? defaultColor : Constants.cTeamColors[_teamNo], _playerName);
     }
 
     public void md0005(string _msg)
