@@ -307,6 +307,34 @@ public class AudioManager
         }
     }
 
+    /// <summary>
+    /// The server's side of the sound: what a client's player plays is heard here and at the
+    /// other clients.
+    /// </summary>
+    public AudioManager ServerAudio
+    {
+        get { return Network.isServer ? this : null; }
+    }
+
+    public AudioManager ClientAudio
+    {
+        get { return Network.isClient ? this : null; }
+    }
+
+    public void PlaySoundFromPlayer(int _playerId, EntityBase _entity, string _clipName, EnumSoundPlayMode _playMode)
+    {
+        PlayLocalSound(_entity, _clipName, _playMode);
+        NetPackage_AudioManagerClientMessage package = new NetPackage_AudioManagerClientMessage(_playerId, _entity.EntityId, _clipName, _playMode);
+        // Not back to the player's own client, whose id is its player's.
+        package.wz = _playerId;
+        SingletonMonoBehaviour<ConnectionManager>.Instance.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
+    }
+
+    public void PlayLocalSound(EntityBase _entity, string _clipName, EnumSoundPlayMode _playMode)
+    {
+        _entity.PlayAudio(GetAudioClip(_clipName), _playMode);
+    }
+
     public string GetAudioClipName(EnumAudioClip _clipEnum)
     {
         if (clipEnumNameCache.ContainsKey(_clipEnum))

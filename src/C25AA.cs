@@ -2,6 +2,8 @@ using System.IO;
 
 public partial class C25AA : Package
 {
+	private ii iinst;
+
 	public C25AA()
 	{
 	}
@@ -16,20 +18,20 @@ public partial class C25AA : Package
 		return PackageType.ItemInstance;
 	}
 
-	public override void read(BinaryReader _reader)
+	public override void Read(BinaryReader _reader)
 	{
 		this.iinst = ii.Empty;
 		this.iinst.read(_reader);
 	}
 
-	public override void write(BinaryWriter _writer)
+	public override void Write(BinaryWriter _writer)
 	{
 		// Base data is written before the item's own fields.
-		base.write(_writer);
+		base.Write(_writer);
 		this.iinst.write(_writer);
 	}
 
-	public override void ProcessPackage(World _world, INetConnectionCallbacks _netConnectionCallback)
+	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
 	{
 		// With no world, the received item is discarded.
 		if (_world == null)
@@ -39,7 +41,7 @@ public partial class C25AA : Package
 		_world.questItem = this.iinst;
 	}
 
-	public override int GetLength()
+	public override int GetEstimatedPackageSize()
 	{
 		return 8;
 	}

@@ -39,6 +39,16 @@ public class Chunk : IMemoryPoolableObject
 	public ChunkMesh[] Meshes;
 
 	/// <summary>
+	/// The cluster the chunk belongs to; set while a package sends it, and on a client, whose
+	/// chunks are the server's.
+	/// </summary>
+	public int ClrIdx;
+
+	public bool InProgressNetworking;
+
+	public bool isReadOnly;
+
+	/// <summary>
 	/// The entities in the chunk, one list for each 16 blocks of height.
 	/// </summary>
 	public List<EntityBase>[] EntityLists = new List<EntityBase>[Chunk2.ChunkBlockYDim >> 4];
@@ -204,18 +214,7 @@ public class Chunk : IMemoryPoolableObject
 	/// </summary>
 	public void save(BinaryWriter _bw)
 	{
-		_bw.Write(X);
-		_bw.Write(Z);
-		_bw.Write(heights);
-		byte[] buf = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim * 4];
-		foreach (ChunkData layer in layers)
-		{
-			_bw.Write(layer != null);
-			if (layer != null)
-			{
-				layer.Write(_bw, null, false, buf);
-			}
-		}
+		writeBlocks(_bw);
 		List<EntityBase> entities = new List<EntityBase>();
 		foreach (List<EntityBase> list in EntityLists)
 		{
@@ -229,16 +228,80 @@ public class Chunk : IMemoryPoolableObject
 		{
 			entity.write(_bw);
 		}
+		writeTileEntities(_bw, false);
+		doe = false;
+	}
+
+	/// <summary>
+	/// The chunk as the server sends it to a client: its blocks and tile entities. The entity
+	/// tracker sends its entities.
+	/// </summary>
+	public void write(BinaryWriter _bw)
+	{
+		writeBlocks(_bw);
+		writeTileEntities(_bw, true);
+	}
+
+	public void read(BinaryReader _br, uint _version)
+	{
+		readBlocks(_br, _version);
+		readTileEntities(_br, true);
+	}
+
+	private void writeBlocks(BinaryWriter _bw)
+	{
+		_bw.Write(X);
+		_bw.Write(Z);
+		_bw.Write(heights);
+		byte[] buf = new byte[Chunk2.ChunkBlockXDim * Chunk2.ChunkBlockZDim * 4];
+		foreach (ChunkData layer in layers)
+		{
+			_bw.Write(layer != null);
+			if (layer != null)
+			{
+				layer.Write(_bw, null, false, buf);
+			}
+		}
+	}
+
+	private void writeTileEntities(BinaryWriter _bw, bool _eStreamMode)
+	{
 		_bw.Write(tileEntities.Count);
 		foreach (TileEntity te in tileEntities.Values)
 		{
 			_bw.Write((int)te.GetTileEntityType());
-			te.write(_bw, false);
+			te.write(_bw, _eStreamMode);
+		}
+	}
+
+	private void readTileEntities(BinaryReader _br, bool _eStreamMode)
+	{
+		tileEntities.Clear();
+		for (int i = _br.ReadInt32(); i > 0; i--)
+		{
+			TileEntity te = TileEntity.Instantiate((TileEntityType)_br.ReadInt32(), this);
+			te.read(_br, _eStreamMode);
+			tileEntities[te.localChunkPos] = te;
+		}
+	}
+
+	public void load(BinaryReader _br, uint _version)
+	{
+		readBlocks(_br, _version);
+		entityStubs.Clear();
+		for (int i = _version >= 10 ? _br.ReadInt32() : 0; i > 0; i--)
+		{
+			entityStubs.Add(EntityBase.read(_br));
+		}
+		tileEntities.Clear();
+		if (_version >= 11)
+		{
+			readTileEntities(_br, false);
 		}
 		doe = false;
 	}
 
-	public void load(BinaryReader _br, uint _version)
+	private void readBlocks(BinaryReader _br, uint _version)
 	{
 		X = _br.ReadInt32();
 		Z = _br.ReadInt32();
@@ -253,19 +316,6 @@ public class Chunk : IMemoryPoolableObject
 				layers[y].RecountSpecialBlocks();
 			}
 		}
-		entityStubs.Clear();
-		for (int i = _version >= 10 ? _br.ReadInt32() : 0; i > 0; i--)
-		{
-			entityStubs.Add(EntityBase.read(_br));
-		}
-		tileEntities.Clear();
-		for (int i = _version >= 11 ? _br.ReadInt32() : 0; i > 0; i--)
-		{
-			TileEntity te = TileEntity.Instantiate((TileEntityType)_br.ReadInt32(), this);
-			te.read(_br, false);
-			tileEntities[te.localChunkPos] = te;
-		}
-		doe = false;
 	}
 
 	public override string ToString()

@@ -26,4 +26,32 @@ public class DamageSource
 	{
 		return Vector3.zero;
 	}
+
+	public string GetSourceName()
+	{
+		return Name;
+	}
+
+	/// <summary>
+	/// The entity that did the damage; -1 for none.
+	/// </summary>
+	public virtual int GetSourceEntityId()
+	{
+		return EntityBase.NextEntityId;
+	}
+
+	public virtual string GetDamageText()
+	{
+		return null;
+	}
+
+	public virtual Vector3 GetHitPosition()
+	{
+		return Vector3.zero;
+	}
+
+	public virtual Vector2 GetDamageHit()
+	{
+		return Vector2.zero;
+	}
 }

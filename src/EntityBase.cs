@@ -40,6 +40,8 @@ public class EntityBase : MonoBehaviour {
     public float PrevPosZ;
     // The position the server last sent, in 1/32 blocks.
     public Vector3i serverPos;
+    // The entity that rides this one: its own client moves it, so the server's moves skip it.
+    public EntityBase AttachedEntities;
     protected float rotationRoll = 0;
     public float MotionX;
     public float MotionY;

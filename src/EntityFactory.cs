@@ -32,7 +32,13 @@ public class EntityFactory
 		go.name = ec.entityClassName;
 		// Inactive, the entity wakes only once it knows its class.
 		go.SetActive(false);
-		EntityBase entity = (EntityBase)go.AddComponent(Type.GetType(ec.Properties.Values[EntityClass.PropClass]));
+		Type type = Type.GetType(ec.Properties.Values[EntityClass.PropClass]);
+		// Another machine's player is only seen here: it has no camera or controls.
+		if (type == typeof(EntityPlayerMP) && _ecd.id != EntityBase.NextEntityId && _ecd.id != _world.GetLocalPlayerId())
+		{
+			type = typeof(EntityPlayer);
+		}
+		EntityBase entity = (EntityBase)go.AddComponent(type);
 		entity.EntityClassId = _ecd.entityClass;
 		entity.EntityId = _ecd.id != EntityBase.NextEntityId ? _ecd.id : _world.nextEntityID++;
 		go.SetActive(true);

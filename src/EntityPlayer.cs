@@ -32,6 +32,26 @@ public class EntityPlayer : LivingEntity
 
 	public int Score;
 
+	public int KilledZombies;
+
+	public int KilledPlayers;
+
+	/// <summary>
+	/// On a server, the connection to the client whose player it is; none for the local player.
+	/// </summary>
+	public NetConnection netConnection;
+
+	public int pingToServer;
+
+	public ChunkObserver ChunkObserver = new ChunkObserver();
+
+	public void AddScore(int _score, int _zombieKills, int _playerKills, int _otherTeamNumber)
+	{
+		Score += _score;
+		KilledZombies += _zombieKills;
+		KilledPlayers += _playerKills;
+	}
+
 	/// <summary>
 	/// Where the player respawns, such as its sleeping bag, and which of them it chose.
 	/// </summary>

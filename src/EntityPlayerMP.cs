@@ -43,6 +43,12 @@ public class EntityPlayerMP : EntityPlayer
     private float cameraBlendEndFov;
     private AudioSource biomeAudioCurrent;
     private AudioSource biomeAudioFading;
+    public AIDirector.StealthState StealthState;
+    public AIDirector.StealthReason StealthReason;
+    public void HandleHordeEvent(AIDirector.HordeEvent _event)
+    {
+        Log.Out("Horde event " + _event + " near the player");
+    }
     public EntityPlayerMP()
         : base()
     {

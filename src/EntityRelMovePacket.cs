@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// Server->Client package for a relative entity move and rotation.
 /// </summary>
-public class EntityRelMovePacket : C23AA
+public class EntityRelMovePacket : Package
 {
 	public int EntityId;
 	public int DeltaX;
@@ -28,9 +28,9 @@ public class EntityRelMovePacket : C23AA
 		Pitch = _pitch;
 	}
 
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.EntityRelPosAndRotation;
+		return PackageType.EntityRelPosAndRot;
 	}
 
 	public override void Read(BinaryReader _reader)
@@ -76,7 +76,7 @@ public class EntityRelMovePacket : C23AA
 		}
 	}
 
-	public override int GetPacketSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 24;
 	}

@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// Server->Client package for entity spawning.
 /// </summary>
-public class EntitySpawnPacket : C23AA
+public class EntitySpawnPacket : Package
 {
 	public EntityCreationData SpawnData;
 
@@ -18,9 +18,9 @@ public class EntitySpawnPacket : C23AA
 		SpawnData = _es;
 	}
 	
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.EntitySpawn;
+		return PackageType.EntitySpawn;
 	}
 	
 	public override void Read(BinaryReader _reader)
@@ -41,7 +41,7 @@ public class EntitySpawnPacket : C23AA
     	_world.SpawnEntityInWorld(entity, true);	
 	}
 	
-	public override int GetPacketSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 20;
 	}

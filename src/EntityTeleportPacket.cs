@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// Server->Client package for entity teleportation.
 /// </summary>
-public class EntityTeleportPacket : C23AA
+public class EntityTeleportPacket : Package
 {
 	public int EntityId;
 	public float PosX;
@@ -30,9 +30,9 @@ public class EntityTeleportPacket : C23AA
 		OnGround = _entity.OnGround;
 	}
 	
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.EntityTeleport;
+		return PackageType.EntityTeleport;
 	}
 	
 	public override void Read(BinaryReader _reader)
@@ -64,9 +64,9 @@ public class EntityTeleportPacket : C23AA
 
 		if (entity != null)
 		{
-			entity.serverPos.x = (int)(PosX*32);
-			entity.serverPos.y = (int)(PosY*32);
-			entity.serverPos.z = (int)(PosZ*32);
+			entity.serverPos.x = MathUtil.FloorToInt(PosX*32);
+			entity.serverPos.y = MathUtil.FloorToInt(PosY*32);
+			entity.serverPos.z = MathUtil.FloorToInt(PosZ*32);
 
 			entity.setPosition(PosX, PosY, PosZ);
 			entity.setRotation(Pitch, Yaw);
@@ -83,7 +83,7 @@ public class EntityTeleportPacket : C23AA
 	}
 	
 	//defines the max package size
-	public override int GetPacketSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 20;
 	}

@@ -19,9 +19,7 @@ public class EntityTracker
 		new TrackingInfo(typeof(EntityHumanoid),	80,3, true),
 		new TrackingInfo(typeof(EntityItem),			64,3, true),
 		new TrackingInfo(typeof(EntityFallingBlock),	64,3, true),
-		new TrackingInfo(typeof(EntityAnimalStag),	80,3, true),	
-		new TrackingInfo(typeof(EntityAnimalRabbit),	64,3, true),	
-		new TrackingInfo(typeof(EntityCar),			100,3, true),	
+		new TrackingInfo(typeof(EntityStag),	80,3, true),	
 	};
 	
 	/// <summary>
@@ -47,8 +45,10 @@ public class EntityTracker
 			if(info.eType.IsAssignableFrom(_entity.GetType()))
 			{
 				TrackEntity(_entity, info.distance, info.update, info.motion);
+				break;
 			}
-		
+		} //for entityTrackPairs
+
 			if(_entity is EntityPlayer)
 			{
 				EntityPlayer entityPlayer = (EntityPlayer)_entity;
@@ -60,7 +60,6 @@ public class EntityTracker
 					}
 				}
 			}
-		} //for entityTrackPairs
 	}
 	
 	public void TrackEntity(EntityBase _entity, int par2, int par3)
@@ -81,7 +80,7 @@ public class EntityTracker
 			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, par2, par3, par4);
 			trackedEntries.Add(entitytrackerentry);
 			entriesById.Put(_entity.EntityId, entitytrackerentry);
-			entitytrackerentry.UpdateAllViewers(world.aej);
+			entitytrackerentry.UpdateAllViewers(world.Players);
 		}
 	}
 	
@@ -112,7 +111,7 @@ public class EntityTracker
 
 		foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 		{
-			entitytrackerentry.Tick(world.aej);
+			entitytrackerentry.Tick(world.Players);
 			
 			if (entitytrackerentry.PositionChanged && entitytrackerentry.TrackedEntity is EntityPlayer)
 			{
@@ -134,7 +133,7 @@ public class EntityTracker
 		}
 	}
 
-	public void SendToTrackers(int _entityId, int _excludePlayer, C23AA par2Packet)
+	public void SendToTrackers(int _entityId, int _excludePlayer, Package par2Packet)
 	{
 		EntityTrackerEntry etEntry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 
@@ -144,7 +143,7 @@ public class EntityTracker
 		}
 	}
 	
-	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, C23AA par2Packet)
+	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, Package par2Packet)
 	{
 		EntityTrackerEntry entitytrackerentry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 		

@@ -113,26 +113,26 @@ public class EntityTrackerEntry
 			int j1 = i - LastSentX;
 			int k1 = j - LastSentY;
 			int l1 = k - LastSentZ;
-			C23AA packet297 = null;
+			Package packet297 = null;
 			bool flag = (Mathf.Abs(j1) >= 2) || (Mathf.Abs(k1) >= 2) || (Mathf.Abs(l1) >= 2);
 			bool flag1 = (Mathf.Abs(l - LastSentYaw) >= 4) || (Mathf.Abs(i1 - LastSentPitch) >= 4);
 			
 			if (j1 < -128 || j1 >= 128 || k1 < -128 || k1 >= 128 || l1 < -128 || l1 >= 128 || forceTeleportCounter > 400)
 			{
 				forceTeleportCounter = 0;
-				packet297 = new EntityTeleportPacket(TrackedEntity);
+				packet297 = new NetPackage_EntityTeleport(TrackedEntity);
 			}
             else if (flag && flag1)
             {
-                packet297 = new EntityRelMovePacket(TrackedEntity.EntityId, j1, k1, l1, l, i1);
+                packet297 = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(j1, k1, l1), new Vector3i(i1, l, 0), TrackedEntity.OnGround);
             }
             else if (flag)
             {
-                packet297 = new EntityRelMovePacket(TrackedEntity.EntityId, j1, k1, l1, l, i1);
+                packet297 = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(j1, k1, l1), new Vector3i(i1, l, 0), TrackedEntity.OnGround);
             }
             else if (flag1)
             {
-                packet297 = new bu(TrackedEntity.EntityId, l, i1);
+                packet297 = new NetPackage_EntityRotation(TrackedEntity.EntityId, new Vector3i(i1, l, 0));
             }
 
 			if (sendVelocity)
@@ -148,7 +148,7 @@ public class EntityTrackerEntry
 					LastMotionX = TrackedEntity.MotionX;
 					LastMotionY = TrackedEntity.MotionY;
 					LastMotionZ = TrackedEntity.MotionZ;
-					SendToViewers(new bw(TrackedEntity.EntityId, (float)LastMotionX, (float)LastMotionY, (float)LastMotionZ), -1);
+					SendToViewers(new NetPackage_EntityVelocity(TrackedEntity.EntityId, (float)LastMotionX, (float)LastMotionY, (float)LastMotionZ), -1);
 				}
 			}
 
@@ -160,7 +160,7 @@ public class EntityTrackerEntry
 			//player server-client dirty
 			if(TrackedEntity is LivingEntity && ((LivingEntity)TrackedEntity).bPlayerStatsChanged)
 			{	
-				C23AA playerStats = new bx((LivingEntity)TrackedEntity);
+				Package playerStats = new NetPackage_PlayerStats((LivingEntity)TrackedEntity);
 				playerStats.wz = TrackedEntity.EntityId;
 				SendToViewers(playerStats, -1);
 
@@ -199,7 +199,7 @@ public class EntityTrackerEntry
 	/// <summary>
 	/// Sends packet to every client
 	/// </summary>
-	public void SendToViewers(C23AA _packet, int _excludePlayer)
+	public void SendToViewers(Package _packet, int _excludePlayer)
 	{
 		foreach(EntityPlayer player in Viewers)
 		{
@@ -211,7 +211,7 @@ public class EntityTrackerEntry
 	/// <summary>
 	/// Sends packet only to all clients that track this entity and the entity (if it's a player).
 	/// </summary>
-	public void SendToViewersAndSelf(C23AA _packet, int _excludePlayer)
+	public void SendToViewersAndSelf(Package _packet, int _excludePlayer)
 	{
 		SendToViewers(_packet,_excludePlayer);
 
@@ -223,7 +223,7 @@ public class EntityTrackerEntry
 	
 	public void NotifyDestroyed()
 	{
-		SendToViewers(new EntityDestroyPacket(TrackedEntity.EntityId), -1);
+		SendToViewers(new NetPackage_EntityRemove(TrackedEntity.EntityId), -1);
 	}
 	
 	public void RemoveViewer(EntityPlayer _entity)
@@ -236,8 +236,8 @@ public class EntityTrackerEntry
 	
 	public void UpdateViewer(EntityPlayer _entityPlayer)
 	{
-		// do not track yourself...stupid!
-		if (_entityPlayer == TrackedEntity)
+		// do not track yourself...stupid! The local player of a hosted game sees the world itself.
+		if (_entityPlayer == TrackedEntity || _entityPlayer.netConnection == null)
 		{
 			return;
 		}
@@ -254,13 +254,13 @@ public class EntityTrackerEntry
 				
 				if (TrackedEntity is LivingEntity)
 				{
-					_entityPlayer.netConnection.AddToSendQueue(new bx((LivingEntity)TrackedEntity));
+					_entityPlayer.netConnection.AddToSendQueue(new NetPackage_PlayerStats((LivingEntity)TrackedEntity));
 				}
 				
 				//if we are sending the velocity too, send it...
 				if (sendVelocity)
 				{
-					_entityPlayer.netConnection.AddToSendQueue(new bw(TrackedEntity.EntityId, TrackedEntity.MotionX, TrackedEntity.MotionY, TrackedEntity.MotionZ));
+					_entityPlayer.netConnection.AddToSendQueue(new NetPackage_EntityVelocity(TrackedEntity.EntityId, TrackedEntity.MotionX, TrackedEntity.MotionY, TrackedEntity.MotionZ));
 				}
 			} //if its not in list, add it
 			
@@ -268,7 +268,7 @@ public class EntityTrackerEntry
 		else if (Viewers.Contains(_entityPlayer))
 		{
 			Viewers.Remove(_entityPlayer);
-			_entityPlayer.netConnection.AddToSendQueue(new EntityDestroyPacket(TrackedEntity.EntityId));
+			_entityPlayer.netConnection.AddToSendQueue(new NetPackage_EntityRemove(TrackedEntity.EntityId));
 		}
 	}
 	
@@ -280,9 +280,9 @@ public class EntityTrackerEntry
 		}
 	}
 	
-	private C23AA CreateSpawnPacket()
+	private Package CreateSpawnPacket()
 	{
-		return new EntitySpawnPacket(new EntityCreationData(TrackedEntity));
+		return new NetPackage_EntitySpawn(new EntityCreationData(TrackedEntity));
 	}
 	
 	public void DespawnFor(EntityPlayer _player)
@@ -291,7 +291,7 @@ public class EntityTrackerEntry
 		if (Viewers.Contains(_player))
 		{
 			Viewers.Remove(_player);
-			_player.netConnection.AddToSendQueue(new EntityDestroyPacket(TrackedEntity.EntityId));
+			_player.netConnection.AddToSendQueue(new NetPackage_EntityRemove(TrackedEntity.EntityId));
 		}
 	}
 }

@@ -5,8 +5,10 @@ using UnityEngine;
 /// Lives in the game scene "Scene1": loads the static data, opens the world of the save named by
 /// the prefs GameLevelName and GameName, loads its chunks and ticks it once a fixed update;
 /// saves on Shutdown and when the application quits. A hosted game has a local player.
+/// A server takes clients on the game port; a client joins its server, whose world it plays in.
+/// Either side is the callbacks of the packages that arrive.
 /// </summary>
-public class GameManager : MonoBehaviour, IGameManager
+public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks, IGameStateManager
 {
 	public static bool bPhysicsActive = true;
 
@@ -55,6 +57,18 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	private Dictionary<Vector3i, GameObject> blockParticleEffects = new Dictionary<Vector3i, GameObject>();
 
+	private ConnectionManager connectionManager;
+
+	/// <summary>
+	/// The players who joined, as the server keeps them and the clients hear of them.
+	/// </summary>
+	private PersistentPlayerList persistentPlayers = new PersistentPlayerList();
+
+	/// <summary>
+	/// On a server, the name of each client's player.
+	/// </summary>
+	private Dictionary<int, string> clientNames = new Dictionary<int, string>();
+
 	/// <summary>
 	/// Starts the game the prefs name: GameLevelName is the world, GameName the save.
 	/// </summary>
@@ -74,8 +88,11 @@ public class GameManager : MonoBehaviour, IGameManager
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
-		// The console is also served over telnet, on the port after the game's.
-		telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
+		// The console of a server is also served over telnet, on the port after the game's.
+		if (!Network.isClient)
+		{
+			telnetServer = new NetTelnetServer(console, GamePrefs.GetInt(GamePrefsEnum.GameServerPort) + 1);
+		}
 		IsDedicatedServer = GamePrefs.GetBool(GamePrefsEnum.GameDedicatedServer);
 		StartGame(GamePrefs.GetString(GamePrefsEnum.GameLevelName), GamePrefs.GetString(GamePrefsEnum.GameName));
 	}
@@ -95,7 +112,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		{
 			worldHeader.Load(GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/main.ttw");
 		}
-		World = new World(this, new WorldChunkCache(), null, false);
+		World = new World(this, new ChunkCluster(), null, false);
 		World.posWorldMin = worldHeader.posWorldMin;
 		World.posWorldMax = worldHeader.posWorldMax;
 		World.worldTime = worldHeader.worldTime;
@@ -104,6 +121,20 @@ public class GameManager : MonoBehaviour, IGameManager
 		noiseManager = new NoiseManager(World, audioManager);
 		pathFinderThread = new PathFinderThread(World);
 		pathFinderThread.StartWorkerThreads();
+		connectionManager = SingletonMonoBehaviour<ConnectionManager>.Instance;
+		if (Network.isClient)
+		{
+			JoinServer();
+			return;
+		}
+		if (Network.isServer)
+		{
+			World.entityTracker = new EntityTracker(World, EntityTracker.DefaultUpdateFrequency);
+			World.ChunkClusters[0].ParentTransform = transform;
+			World.ChunkClusters[0].ChunkMinPos = World.posWorldMin;
+			World.ChunkClusters[0].ChunkMaxPos = World.posWorldMax;
+			connectionManager.StartServer(this, GamePrefs.GetInt(GamePrefsEnum.GameServerPort));
+		}
 		ChunkProvider = new ChunkProviderGenerateFlat(worldHeader.posWorldMax.x - worldHeader.posWorldMin.x, _levelName, _gameName);
 		ChunkProvider.Init(World);
 		for (int x = World.posWorldMin.x; x <= World.posWorldMax.x; x++)
@@ -126,12 +157,20 @@ public class GameManager : MonoBehaviour, IGameManager
 	/// </summary>
 	private void CreateLocalPlayer()
 	{
-		EntityPlayerMP player = (EntityPlayerMP)EntityFactory.CreateEntity(World, EntityClass.FromString("playerMale"), Vector3.zero);
+		EntityPlayerMP player = (EntityPlayerMP)EntityFactory.CreateEntity(World, new EntityCreationData { entityClass = EntityClass.FromString("playerMale"), id = ss.myPlayerId });
 		ss.myEntityPlayerMP = player;
 		ss.myPlayerId = player.EntityId;
 		World.SpawnEntityInWorld(player, false);
 		player.EnableCamera(true);
 		player.Respawn(RespawnType.NewGame);
+		// A client's player stands where it left the server's game last time.
+		PlayerDataFile data = ss.tempMyPlayerDataFile;
+		if (data != null && data.bLoaded)
+		{
+			player.setPosition(data.pos.x, data.pos.y, data.pos.z);
+			player.setRotation(data.rot.y, data.rot.x);
+			player.ResetLastTickPos(data.pos);
+		}
 	}
 
 	private void FixedUpdate()
@@ -139,6 +178,24 @@ public class GameManager : MonoBehaviour, IGameManager
 		if (World != null)
 		{
 			World.Tick(activeChunks, ss.myEntityPlayerMP);
+			if (Network.isClient && ss.myEntityPlayerMP != null)
+			{
+				sendPlayerPosition();
+			}
+		}
+	}
+
+	/// <summary>
+	/// A client tells its server where its player went, when it moved and at least once a second.
+	/// </summary>
+	private void sendPlayerPosition()
+	{
+		Vector3i pos = NetPositionUtils.ToServerPos(ss.myEntityPlayerMP.GetPosition());
+		if (pos != ss.myEntityPlayerMPLastPosSentToServer || (int)World.worldTime - ss.lastTimePosSentToServer >= 20)
+		{
+			ss.myEntityPlayerMPLastPosSentToServer = pos;
+			ss.lastTimePosSentToServer = (int)World.worldTime;
+			connectionManager.SendToServer(new NetPackage_EntityPosAndRot(ss.myEntityPlayerMP));
 		}
 	}
 
@@ -160,9 +217,17 @@ public class GameManager : MonoBehaviour, IGameManager
 		return ChunkProvider.GetDynamicPrefabDecorator();
 	}
 
+	/// <summary>
+	/// The other sides set the block too: a client's change goes to its server, a server's to its
+	/// clients.
+	/// </summary>
 	public void SetBlock(Vector3i _pos, BlockValue _blockValue, bool _bNotify)
 	{
 		World.SetBlock(_pos, _blockValue, _bNotify);
+		if (connectionManager != null)
+		{
+			connectionManager.SendToOthers(NetworkNotificationType.BlocksChanged, new NetPackage_SetBlock(null, new List<BlockChangeInfo> { new BlockChangeInfo(_pos, _blockValue) }));
+		}
 	}
 
 	/// <summary>
@@ -170,7 +235,8 @@ public class GameManager : MonoBehaviour, IGameManager
 	/// </summary>
 	public void SaveWorld()
 	{
-		if (World == null || !bSavingActive)
+		// A client's world is the server's.
+		if (World == null || !bSavingActive || Network.isClient)
 		{
 			return;
 		}
@@ -188,7 +254,18 @@ public class GameManager : MonoBehaviour, IGameManager
 		if (!bShutdown)
 		{
 			bShutdown = true;
-			telnetServer.Stop();
+			if (Network.isClient && ss.myEntityPlayerMP != null)
+			{
+				connectionManager.SendToServer(new NetPackage_PlayerData(ss.myPlayerId, ss.myEntityPlayerMP));
+			}
+			if (connectionManager != null)
+			{
+				connectionManager.Stop();
+			}
+			if (telnetServer != null)
+			{
+				telnetServer.Stop();
+			}
 			console.UnregisterLogCallback();
 			pathFinderThread.StopWorkerThreads();
 			SaveWorld();
@@ -214,7 +291,10 @@ public class GameManager : MonoBehaviour, IGameManager
 	/// </summary>
 	private void OnDestroy()
 	{
-		telnetServer.Stop();
+		if (telnetServer != null)
+		{
+			telnetServer.Stop();
+		}
 		pathFinderThread.StopWorkerThreads();
 		console.UnregisterLogCallback();
 	}
@@ -326,7 +406,7 @@ public class GameManager : MonoBehaviour, IGameManager
 		return true;
 	}
 
-	public void TEUnlockServer(Vector3i _blockPos)
+	public void TEUnlockServer(int _clrIdx, Vector3i _blockPos, int _lootEntityId)
 	{
 		lockedTileEntities.Remove(_blockPos);
 	}
@@ -365,5 +445,286 @@ public class GameManager : MonoBehaviour, IGameManager
 			Object.Destroy(go);
 			blockParticleEffects.Remove(_blockPos);
 		}
+	}
+
+	/// <summary>
+	/// A client joins the server the prefs name, the address the player typed, and asks to enter;
+	/// the server sends its world then.
+	/// </summary>
+	private void JoinServer()
+	{
+		try
+		{
+			int clientId = connectionManager.Connect(this, GamePrefs.GetString(GamePrefsEnum.GameConnectToServerIP), GamePrefs.GetInt(GamePrefsEnum.GameConnectToServerPort));
+			connectionManager.SendToServer(new NetPackage_RequestToEnterGame(clientId, GamePrefs.GetString(GamePrefsEnum.PlayerName)));
+		}
+		catch (System.Exception e)
+		{
+			Log.Error("Could not join the server: " + e.Message);
+		}
+	}
+
+	/// <summary>
+	/// Where a player new to the game stands first: at the first start point, or else on the ground
+	/// at the world's centre.
+	/// </summary>
+	private Vector3 spawnPosition()
+	{
+		if (World.PlayerStartPoints.Count > 0)
+		{
+			return World.blockToTransformPos(World.PlayerStartPoints[0]);
+		}
+		return new Vector3(0.5f, World.GetChunkFromWorldPos(Vector3i.zero).GetHeight(ChunkData.WrapToOffset(0, 0)), 0.5f);
+	}
+
+	private string playerDataPath(int _clientId)
+	{
+		return saveDirectory + "/Player/" + clientNames[_clientId] + ".ttp";
+	}
+
+	/// <summary>
+	/// The server answers a client who asks to enter: its player's id and saved data, the world,
+	/// the chunks around the spawn and the start points. The other clients hear of the player.
+	/// </summary>
+	public void RequestToEnterGame(int _clientId, string _playerName)
+	{
+		clientNames[_clientId] = _playerName;
+		PlayerDataFile data = new PlayerDataFile();
+		if (System.IO.File.Exists(playerDataPath(_clientId)))
+		{
+			using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(playerDataPath(_clientId))))
+			{
+				data.Read(reader, 0);
+			}
+		}
+		PersistentPlayerData ppData;
+		if (!persistentPlayers.Players.TryGetValue(_playerName, out ppData))
+		{
+			ppData = persistentPlayers.Players[_playerName] = new PersistentPlayerData(_playerName);
+		}
+		connectionManager.SendToClient(_clientId, new NetPackage_PlayerId(_clientId, 0, data));
+		connectionManager.SendToClient(_clientId, new NetPackage_WorldInfo(((EnumConnectionMode)GamePrefs.GetInt(GamePrefsEnum.GameConnectionMode)).ToString(), GamePrefs.GetString(GamePrefsEnum.GameLevelName), GamePrefs.GetString(GamePrefsEnum.GameName), persistentPlayers, World.worldTime));
+		connectionManager.SendToClient(_clientId, new NetPackage_ChunkClusterInfo(World.ChunkClusters[0]));
+		Vector3i spawn = World.worldToBlockPos(data.bLoaded ? data.pos : spawnPosition());
+		int range = GamePrefs.GetInt(GamePrefsEnum.OptionsChunksViewDim) / 2;
+		for (int x = (spawn.x >> 4) - range; x <= (spawn.x >> 4) + range; x++)
+		{
+			for (int z = (spawn.z >> 4) - range; z <= (spawn.z >> 4) + range; z++)
+			{
+				Chunk chunk = World.ChunkCache.GetChunkSync(x, z);
+				if (chunk != null)
+				{
+					connectionManager.SendToClient(_clientId, new NetPackage_Chunk(chunk));
+				}
+			}
+		}
+		connectionManager.SendToClient(_clientId, new NetPackage_WorldSpawnPoints(new SpawnPointList(World.PlayerStartPoints)));
+		NetPackage_PersistentPlayerData login = new NetPackage_PersistentPlayerData(ppData, null, EnumPersistentPlayerDataReason.Login);
+		login.wz = _clientId;
+		connectionManager.SendToAllConnectedClients(NetworkNotificationType.ClientsInfo, login);
+	}
+
+	/// <summary>
+	/// The server spawns the client's player, where it left the game or at the spawn; the entity
+	/// tracker shows it to the others, and them to it.
+	/// </summary>
+	public void RequestToSpawnPlayer(int _clientId, string _playerName, int _chunkViewDim, PlayerProfile _playerProfile)
+	{
+		PlayerDataFile data = new PlayerDataFile();
+		if (System.IO.File.Exists(playerDataPath(_clientId)))
+		{
+			using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(playerDataPath(_clientId))))
+			{
+				data.Read(reader, 0);
+			}
+		}
+		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(World, new EntityCreationData { entityClass = EntityClass.FromString("playerMale"), id = _clientId, pos = data.bLoaded ? data.pos : spawnPosition(), rot = data.rot });
+		player.netConnection = connectionManager.GetConnection(_clientId);
+		World.SpawnEntityInWorld(player, false);
+	}
+
+	/// <summary>
+	/// The server keeps a client's player data in the save, under the player's name.
+	/// </summary>
+	public void SavePlayerData(int _clientId, PlayerDataFile _playerDataFile)
+	{
+		System.IO.Directory.CreateDirectory(saveDirectory + "/Player");
+		using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(System.IO.File.Create(playerDataPath(_clientId))))
+		{
+			_playerDataFile.Write(writer);
+		}
+	}
+
+	/// <summary>
+	/// A block change that arrived: a server sets it as its own (the neighbours hear of it), a
+	/// client as the server's copy.
+	/// </summary>
+	public void ChangeBlocks(string _persistentPlayerId, List<BlockChangeInfo> _blockChanges)
+	{
+		foreach (BlockChangeInfo change in _blockChanges)
+		{
+			World.SetBlock(change.pos, change.blockValue, !World.IsRemote());
+		}
+	}
+
+	/// <summary>
+	/// All clients but the one the change came from, and but _exceptThisEntityId's.
+	/// </summary>
+	public void SetBlocksOnClients(int _exceptThisEntityId, NetPackage_SetBlock _package)
+	{
+		if (_exceptThisEntityId != EntityBase.NextEntityId)
+		{
+			_package.wz = _exceptThisEntityId;
+		}
+		connectionManager.SendToAllConnectedClients(NetworkNotificationType.BlocksChanged, _package);
+	}
+
+	public void PlayerId(int _id, int _teamNumber, PlayerDataFile _playerDataFile)
+	{
+		ss.myPlayerId = _id;
+		ss.tempMyPlayerTeamNumber = _teamNumber;
+		ss.tempMyPlayerDataFile = _playerDataFile;
+	}
+
+	public void WorldInfo(string _gameMode, string _levelName, string _gameName, PersistentPlayerList _playerList, ulong _ticks)
+	{
+		Log.Out("Joined game " + _gameName + " on world " + _levelName + " (" + _gameMode + ")");
+		World.worldTime = _ticks;
+		persistentPlayers = _playerList;
+	}
+
+	/// <summary>
+	/// A client's world holds the server's chunk cluster and bounds.
+	/// </summary>
+	public void ChunkClusterInfo(string _name, int _idx, int _blockSize, int _layerMappingId, bool _variableSize, Vector2i _chunkMinPos, Vector2i _chunkMaxPos, string _parentTransformName, Vector3 _position, Quaternion _rotation)
+	{
+		World.ChunkCache = World.ChunkClusters[_idx] = new ChunkCluster { ClusterIdx = _idx, Name = _name, BlockSize = _blockSize, LayerMappingId = _layerMappingId, IsFixedSize = !_variableSize, ChunkMinPos = _chunkMinPos, ChunkMaxPos = _chunkMaxPos, ParentTransform = transform, Position = _position, Rotation = _rotation };
+		World.posWorldMin = _chunkMinPos;
+		World.posWorldMax = _chunkMaxPos;
+	}
+
+	/// <summary>
+	/// The last of the server's answer: with the start points in, the client spawns its player and
+	/// asks the server to spawn it there too.
+	/// </summary>
+	public void SetSpawnPointList(SpawnPointList _spawnPoints)
+	{
+		World.PlayerStartPoints = _spawnPoints;
+		if (ss.myEntityPlayerMP == null)
+		{
+			connectionManager.SendToServer(new NetPackage_RequestToSpawnPlayer(ss.myPlayerId, GamePrefs.GetString(GamePrefsEnum.PlayerName), GamePrefs.GetInt(GamePrefsEnum.OptionsChunksViewDim), new PlayerProfile { PlayerClass = GamePrefs.GetString(GamePrefsEnum.OptionsPlayerClass), SkinIndex = GamePrefs.GetInt(GamePrefsEnum.OptionsPlayerSkinIndex) }));
+			CreateLocalPlayer();
+		}
+	}
+
+	public void RemoveChunk(long _chunkKey)
+	{
+		World.ChunkCache.RemoveChunk(_chunkKey);
+	}
+
+	/// <summary>
+	/// Nothing in this game sends its config files to a client; one that came is told in the log.
+	/// </summary>
+	public void ConfigFileReceived(string _name, byte[] _data)
+	{
+		Log.Out("Config file " + _name + " received, " + _data.Length + " bytes");
+	}
+
+	public void ShowMessagePlayerDenied(string _reason)
+	{
+		MessageBoxWindow box = new MessageBoxWindow(null);
+		box.Title = "Denied:";
+		box.Message = _reason;
+		windowManager.Open(box, false);
+	}
+
+	public void PersistentPlayerLogin(PersistentPlayerData _ppData)
+	{
+		persistentPlayers.Players[_ppData.PlayerId] = _ppData;
+	}
+
+	/// <summary>
+	/// A player's ACL takes the other player in when he accepted its invite, and lets him go when
+	/// removed.
+	/// </summary>
+	public void PersistentPlayerEvent(string _playerId, string _otherPlayerId, EnumPersistentPlayerDataReason _reason)
+	{
+		PersistentPlayerData data;
+		if (persistentPlayers.Players.TryGetValue(_playerId, out data))
+		{
+			if (_reason == EnumPersistentPlayerDataReason.ACL_AcceptedInvite)
+			{
+				data.ACL.Add(_otherPlayerId);
+			}
+			else if (_reason == EnumPersistentPlayerDataReason.ACL_Removed)
+			{
+				data.ACL.Remove(_otherPlayerId);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The RPC is a message to the game manager named by its type, with the entity's id; the
+	/// other sides run it too unless it is only local.
+	/// </summary>
+	public void SimpleRPC(int _entityId, SimpleRPCType _type, bool _bExeLocal, bool _bOnlyLocal)
+	{
+		if (_bExeLocal)
+		{
+			gameObject.SendMessage(_type.ToString(), _entityId, SendMessageOptions.DontRequireReceiver);
+		}
+		if (!_bOnlyLocal)
+		{
+			NetPackage_SimpleRPC package = new NetPackage_SimpleRPC(_entityId, _type);
+			package.wz = _entityId;
+			connectionManager.SendToOthers(NetworkNotificationType.Effects, package);
+		}
+	}
+
+	public IGameStateManager GetGameStateManager()
+	{
+		return this;
+	}
+
+	public void OnUpdateTick()
+	{
+		SetGameState(GameStats.Instance.gameState);
+	}
+
+	/// <summary>
+	/// An item action's effects that a client's player made: the server shows them and sends them
+	/// to the other clients.
+	/// </summary>
+	public void ItemActionEffectsServer(int _entityId, int _slotIdx, int _actionIdx, int _firingState, Vector3 _startPos, Vector3 _direction)
+	{
+		ItemActionEffectsClient(_entityId, _slotIdx, _actionIdx, _firingState, _startPos, _direction);
+		NetPackage_ItemActionEffects package = new NetPackage_ItemActionEffects(_entityId, _slotIdx, _actionIdx, (ItemActionFiringState)_firingState, _startPos, _direction);
+		package.wz = _entityId;
+		connectionManager.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
+	}
+
+	/// <summary>
+	/// The entity shows its attack.
+	/// </summary>
+	public void ItemActionEffectsClient(int _entityId, int _slotIdx, int _actionIdx, int _firingState, Vector3 _startPos, Vector3 _direction)
+	{
+		LivingEntity entity = World.GetEntity(_entityId) as LivingEntity;
+		if (entity != null)
+		{
+			entity.gameObjectEntity.StartAnimationAttack();
+		}
+	}
+
+	public void SpawnParticleEffectServer(ParticleEffect _pe, int _entityId)
+	{
+		SpawnParticleEffect(_pe, false, _entityId);
+		NetPackage_ParticleEffect package = new NetPackage_ParticleEffect(_pe, _entityId);
+		package.wz = _entityId;
+		connectionManager.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
+	}
+
+	public void SpawnParticleEffectClient(ParticleEffect _pe, int _entityId)
+	{
+		SpawnParticleEffect(_pe, false, _entityId);
 	}
 }

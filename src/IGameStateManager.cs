@@ -4,4 +4,8 @@
 /// </summary>
 public interface IGameStateManager
 {
+	/// <summary>
+	/// The game's state follows GameStats, as the server sent it.
+	/// </summary>
+	void OnUpdateTick();
 }

@@ -31,6 +31,16 @@ public class LivingEntity : EntityBase
 
 	public IGameObjectEntity gameObjectEntity;
 
+	/// <summary>
+	/// The steps left to glide to the position the server sent.
+	/// </summary>
+	public int networkIncrements;
+
+	/// <summary>
+	/// Set when the health changed, until the entity tracker sent it.
+	/// </summary>
+	public bool bPlayerStatsChanged;
+
 	public Inventory inventory;
 
 	protected Transform modelTransform;
@@ -479,6 +489,7 @@ public class LivingEntity : EntityBase
 			return false;
 		}
 		Health = Mathf.Max(Health - _strength, 0);
+		bPlayerStatsChanged = true;
 		hasBeenAttackedTime = 10;
 		return true;
 	}

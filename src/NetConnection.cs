@@ -36,33 +36,33 @@ public class NetConnection
 		bDisconnected = true;
 	}
 
-	public C23AA[] GetPackages()
+	public Package[] GetPackages()
 	{
 		lock( ((ICollection)receivedPackages).SyncRoot )
 		{
-			C23AA[] packages = new C23AA[receivedPackages.Count];
+			Package[] packages = new Package[receivedPackages.Count];
 			receivedPackages.CopyTo( packages );
 			receivedPackages.Clear();
 			return packages;
 		}
 	}
 
-	public virtual void AddToSendQueue(C23AA _package)
+	public virtual void AddToSendQueue(Package _package)
 	{
 		lock(sendQueue)
 		{
 			sendQueue.Add(_package);
-			estimatedSendStreamSize += _package.GetPacketSize();
+			estimatedSendStreamSize += _package.GetEstimatedPackageSize();
 		}
 	}
 	
-	public virtual void AddToSendQueue(TList<C23AA> _packages)
+	public virtual void AddToSendQueue(List<Package> _packages)
 	{
 		lock(sendQueue)
 		{
 			sendQueue.AddRange(_packages);
-			foreach (C23AA p in _packages)
-				estimatedSendStreamSize += p.GetPacketSize();
+			foreach (Package p in _packages)
+				estimatedSendStreamSize += p.GetEstimatedPackageSize();
 		}
 	}
 
@@ -85,7 +85,9 @@ public class NetConnection
 		System.Net.Sockets.TcpClient client = (System.Net.Sockets.TcpClient)_tcpClient;
 		System.Net.Sockets.NetworkStream tcpStream = client.GetStream();
 
-		Debug.Log("Started thread_CommReader (" + client.Client.RemoteEndPoint + ")");
+		// The socket may be closed by the time the thread ends, so its address is kept.
+		string remote = "" + client.Client.RemoteEndPoint;
+		Debug.Log("Started thread_CommReader (" + remote + ")");
 
 		byte[] sharedBuf = new byte[4096];
 		try
@@ -146,8 +148,8 @@ public class NetConnection
 				while(numPackages-->0)
 				{
 					//read package
-					NetPackageType packageId	= C23AA.xb(reader);
-					C23AA package			= C23AA.xa(packageId);
+					PackageType packageId	= Package.ReadPackageType(reader);
+					Package package			= Package.CreatePackage(packageId);
 					package.__n7b21986ea82750fe3b683820(id);
 					package.Read(reader);
 					
@@ -170,7 +172,7 @@ public class NetConnection
 			onClientDisconnected();
 		}
 		
-		Debug.Log("Exited thread_CommReader(" + client.Client.RemoteEndPoint + ")");
+		Debug.Log("Exited thread_CommReader(" + remote + ")");
 	}
 
 	
@@ -180,11 +182,12 @@ public class NetConnection
 		System.Net.Sockets.TcpClient	client = (System.Net.Sockets.TcpClient) _tcpClient;
 		System.Net.Sockets.NetworkStream tcpStream = client.GetStream();
 
-		Debug.Log("Started thread_CommWriter (" + client.Client.RemoteEndPoint + ")");
+		string remote = "" + client.Client.RemoteEndPoint;
+		Debug.Log("Started thread_CommWriter (" + remote + ")");
 
 		byte[] sharedBuf = new byte[4096];
 
-		TList<C23AA> packagesToSend = new TList<C23AA>();
+		List<Package> packagesToSend = new List<Package>();
 		while(!bDisconnected)
 		{
 			//-------
@@ -204,7 +207,7 @@ public class NetConnection
 			lock(sendQueue)
 			{
 				//reuse the old buffer
-				TList<C23AA> temp = packagesToSend;
+				List<Package> temp = packagesToSend;
 				packagesToSend = sendQueue;
 				sendQueue = temp;
 				sendQueue.Clear();
@@ -222,7 +225,7 @@ public class NetConnection
 				MemoryStream	memStream = new MemoryStream();
 				BinaryWriter	writer = new BinaryWriter(memStream);
 				int numToSend = 0;
-				foreach(C23AA package in packagesToSend)
+				foreach(Package package in packagesToSend)
 				{
 					//make sure that the package is only send to the remote client and not back to the sender
 					if (package.wz == EntityBase.NextEntityId || package.wz != id)
@@ -278,18 +281,18 @@ public class NetConnection
 		if(client.Connected)
 			client.Close();
 		
-		Debug.Log("Exited thread_CommWriter(" + client.Client.RemoteEndPoint + ")");
+		Debug.Log("Exited thread_CommWriter(" + remote + ")");
 	}
 
 	//----------------------------
 	// virtual functions
 	//----------------------------
 	protected virtual void onClientDisconnected(){}
-	protected virtual bool onPackageReceived(NetPackageType _packageId,C23AA _package){ return true; }
+	protected virtual bool onPackageReceived(PackageType _packageId,Package _package){ return true; }
 	//----------------------------
 
 	//package pool
-	protected System.Collections.Generic.List<C23AA> receivedPackages = new System.Collections.Generic.List<C23AA>();
-	protected TList<C23AA> sendQueue = new TList<C23AA>();
+	protected List<Package> receivedPackages = new List<Package>();
+	protected List<Package> sendQueue = new List<Package>();
 	protected System.Threading.AutoResetEvent writerThreadWaitHandle = new System.Threading.AutoResetEvent(false); //flag to signal that main thread has prepared data to send
 }

@@ -34,7 +34,7 @@ public class NetPackageGameWorldStateSync : Package
         state.Write(_writer);
     }
 
-    public override void ProcessPackage(World _world, INetConnectionCallbacks _netConnectionCallback)
+    public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
     {
         // With no world loaded the received state is dropped, not queued for later.
         if (_world == null)
@@ -44,7 +44,7 @@ public class NetPackageGameWorldStateSync : Package
         _world.SetGameWorldState(state);
     }
 
-    public override int GetLength()
+    public override int GetEstimatedPackageSize()
     {
         return 8;
     }

@@ -5,7 +5,7 @@ public class NetPackage_AudioManagerClientMessage : Package
   public int playerId;
   public int entityId;
   public string clipName;
-  public AudioManager.EnumSoundPlayMode playMode;
+  public EnumSoundPlayMode playMode;
 
   public NetPackage_AudioManagerClientMessage()
   {
@@ -15,7 +15,7 @@ public class NetPackage_AudioManagerClientMessage : Package
     int playerId,
     int entityId,
     string clipName,
-    AudioManager.EnumSoundPlayMode playMode)
+    EnumSoundPlayMode playMode)
   {
     this.playerId = playerId;
     this.entityId = entityId;
@@ -33,8 +33,8 @@ public class NetPackage_AudioManagerClientMessage : Package
 		this.playerId = _reader.ReadInt32();
 		this.entityId = _reader.ReadInt32();
 		this.clipName = _reader.ReadString();
-		this.playMode = (AudioManager.EnumSoundPlayMode)_reader.ReadByte();
-		if (this.clipName.IsEmpty<char>())
+		this.playMode = (EnumSoundPlayMode)_reader.ReadByte();
+		if (this.clipName.IsEmpty())
 			this.clipName = null;
 	}
 
@@ -53,7 +53,7 @@ public class NetPackage_AudioManagerClientMessage : Package
       return;
     if (_world.audioManager == null)
       return;
-    Entity entity = _world.GetEntity(this.entityId);
+    EntityBase entity = _world.GetEntity(this.entityId);
     if (entity != null)
     {
       if (_world.audioManager.ServerAudio != null)

@@ -55,10 +55,12 @@ public class NetPackage_Chunk : Package
 		if (chunkCluster == null)
 		{
 			Log.Error(base.GetType().Name + ": not existing idx=" + chunk.ClrIdx);
+			ChunkMemoryPools.PoolChunks.FreeSync(chunk);
 		}
 		else if (chunkCluster.GetChunkSync(chunk.Key) != null)
 		{
 			Log.Error(base.GetType().Name + ": chunk already loaded " + chunk);
+			ChunkMemoryPools.PoolChunks.FreeSync(chunk);
 		}
 		else
 		{

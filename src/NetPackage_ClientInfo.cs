@@ -12,7 +12,7 @@ public class NetPackage_ClientInfo : Package
 	{
 	}
 
-	public NetPackage_ClientInfo(WorldBase _world, ICollection<ClientInfo> _clients, ConnectionManager _cm)
+	public NetPackage_ClientInfo(World _world, ICollection<ClientInfo> _clients, ConnectionManager _cm)
 	{
 		entityIds.Clear();
 		pings.Clear();

@@ -47,9 +47,9 @@ public class NetPackage_ConfigFile : Package
 		return this.name.Length * 2 + this.data.Length;
 	}
 
-	public override NetPackage.PackageDirection GetPackageDirection()
+	public override NetPackageSendDirection GetPackageDirection()
 	{
-		return NetPackage.PackageDirection.ToClient;
+		return NetPackageSendDirection.ToClient;
 	}
 
 	private string name;

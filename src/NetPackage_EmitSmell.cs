@@ -51,11 +51,11 @@ public class NetPackage_EmitSmell : Package
 		}
 		if (_world.aiDirector != null)
 		{
-			Entity entity = _world.GetEntity(this.entityId);
+			EntityBase entity = _world.GetEntity(this.entityId);
 			// Unknown entity ids and missing smell names are dropped without error.
 			if (entity != null && this.smellName != null)
 			{
-				_world.aiDirector.EmitSmell(entity, entity.position, this.smellName);
+				_world.aiDirector.EmitSmell(entity, entity.GetPosition(), this.smellName);
 			}
 		}
 	}

@@ -15,12 +15,12 @@ public class NetPackage_EntityPosAndRot : Package
 	{
 	}
 
-	public NetPackage_EntityPosAndRot(Entity _entity)
+	public NetPackage_EntityPosAndRot(EntityBase _entity)
 	{
-		entityId = _entity.entityId;
-		pos = _entity.position;
-		rot = _entity.rotation;
-		onGround = _entity.onGround;
+		entityId = _entity.EntityId;
+		pos = _entity.GetPosition();
+		rot = new Vector3(_entity.RotationPitch, _entity.RotationYaw, 0f);
+		onGround = _entity.OnGround;
 	}
 
 	public override PackageType GetPackageType()
@@ -53,12 +53,12 @@ public class NetPackage_EntityPosAndRot : Package
 	{
 		if (_world != null)
 		{
-			Entity entity = _world.GetEntity(entityId);
+			EntityBase entity = _world.GetEntity(entityId);
 			if (entity != null)
 			{
 				entity.serverPos = NetPositionUtils.ToServerPos(pos);
-				entity.RotateTo(pos, rot, 3);
-				entity.onGround = onGround;
+				entity.SetPosAndRotFromNetwork(pos.x, pos.y, pos.z, rot.y, rot.x, 3);
+				entity.OnGround = onGround;
 			}
 		}
 	}

@@ -45,14 +45,14 @@ public class NetPackage_EntityRelPosAndRot : NetPackage_EntityRotation
 		{
 			return;
 		}
-		Entity entity = _world.GetEntity(entityId);
-		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.entityId)))
+		EntityBase entity = _world.GetEntity(entityId);
+		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.EntityId)))
 		{
 			entity.serverPos += changeAmount;
 			Vector3 _vector = entity.serverPos.ToVector3() / 32f;
 			Vector3 _angle = new Vector3((float)(rot.x * 360) / 256f, (float)(rot.y * 360) / 256f, (float)(rot.z * 360) / 256f);
-			entity.RotateTo(_vector, _angle, 3);
-			entity.onGround = onGround;
+			entity.SetPosAndRotFromNetwork(_vector.x, _vector.y, _vector.z, _angle.y, _angle.x, 3);
+			entity.OnGround = onGround;
 		}
 	}
 

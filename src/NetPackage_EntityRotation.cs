@@ -43,11 +43,11 @@ public class NetPackage_EntityRotation : Package
 		{
 			return;
 		}
-		Entity entity = _world.GetEntity(entityId);
-		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.entityId)))
+		EntityBase entity = _world.GetEntity(entityId);
+		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.EntityId)))
 		{
 			Vector3 _rot = new Vector3((float)(rot.x * 360) / 256f, (float)(rot.y * 360) / 256f, (float)(rot.z * 360) / 256f);
-			entity.SetRotation(_rot, 3);
+			entity.SetRotFromNetwork(_rot.y, _rot.x, 3);
 		}
 	}
 

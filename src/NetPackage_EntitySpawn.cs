@@ -22,13 +22,13 @@ public class NetPackage_EntitySpawn : Package
 	public override void Read(BinaryReader _reader)
 	{
 		es = new EntityCreationData();
-		es.read(_reader, true);
+		es.read(_reader);
 	}
 
 	public override void Write(BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		es.write(_writer, true);
+		es.write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -37,7 +37,7 @@ public class NetPackage_EntitySpawn : Package
 		{
 			return;
 		}
-		Entity _entity = EntityFactory.CreateEntity(es);
+		EntityBase _entity = EntityFactory.CreateEntity(_world, es);
 		_world.SpawnEntityInWorld(_entity, true);
 	}
 

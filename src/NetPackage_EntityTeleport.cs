@@ -4,7 +4,7 @@ public class NetPackage_EntityTeleport : NetPackage_EntityPosAndRot
 	{
 	}
 
-	public NetPackage_EntityTeleport(Entity _entity)
+	public NetPackage_EntityTeleport(EntityBase _entity)
 		: base(_entity)
 	{
 	}
@@ -20,15 +20,15 @@ public class NetPackage_EntityTeleport : NetPackage_EntityPosAndRot
 		{
 			return;
 		}
-		Entity entity = _world.GetEntity(entityId);
+		EntityBase entity = _world.GetEntity(entityId);
 		if (entity != null)
 		{
 			entity.serverPos = NetPositionUtils.ToServerPos(pos);
-			entity.RotateTo(pos, rot, 0);
-			entity.SetPosition(pos);
-			entity.SetRotation(rot);
+			entity.SetPosAndRotFromNetwork(pos.x, pos.y, pos.z, rot.y, rot.x, 0);
+			entity.setPosition(pos.x, pos.y, pos.z);
+			entity.setRotation(rot.y, rot.x);
 			entity.SetLastTickPos(pos);
-			entity.onGround = onGround;
+			entity.OnGround = onGround;
 		}
 		else
 		{

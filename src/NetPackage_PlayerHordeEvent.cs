@@ -45,7 +45,7 @@ public class NetPackage_PlayerHordeEvent : Package
 		{
 			return;
 		}
-		EntityPlayerLocal localPlayer = _world.GetLocalPlayer();
+		EntityPlayerMP localPlayer = _world.GetLocalPlayer();
 		if (localPlayer == null)
 		{
 			return;

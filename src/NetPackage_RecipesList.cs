@@ -3,13 +3,13 @@ using System.IO;
 
 public class NetPackage_RecipesList : Package
 {
-	private List<Recipe> recipes;
+	private List<CraftingManager.Recipe> recipes;
 
 	private static int estimatedPackageSize;
 
 	public NetPackage_RecipesList()
 	{
-		recipes = new List<Recipe>();
+		recipes = new List<CraftingManager.Recipe>();
 	}
 
 	public override PackageType GetPackageType()
@@ -23,7 +23,7 @@ public class NetPackage_RecipesList : Package
 		int num = _reader.ReadInt32();
 		for (int i = 0; i < num; i++)
 		{
-			Recipe recipe = new Recipe();
+			CraftingManager.Recipe recipe = new CraftingManager.Recipe();
 			recipe.Read(_reader);
 			recipes.Add(recipe);
 		}
@@ -32,10 +32,10 @@ public class NetPackage_RecipesList : Package
 	public override void Write(BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		Recipe[] allRecipes = CraftingManager.GetAllRecipes();
+		CraftingManager.Recipe[] allRecipes = CraftingManager.GetAllRecipes();
 		_writer.Write(allRecipes.Length);
-		Recipe[] array = allRecipes;
-		foreach (Recipe recipe in array)
+		CraftingManager.Recipe[] array = allRecipes;
+		foreach (CraftingManager.Recipe recipe in array)
 		{
 			recipe.Write(_writer);
 		}
@@ -44,7 +44,7 @@ public class NetPackage_RecipesList : Package
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
 	{
 		CraftingManager.ClearAllRecipes();
-		foreach (Recipe recipe in recipes)
+		foreach (CraftingManager.Recipe recipe in recipes)
 		{
 			recipe.Init();
 			CraftingManager.AddRecipe(recipe);
@@ -53,7 +53,7 @@ public class NetPackage_RecipesList : Package
 
 	public override int GetEstimatedPackageSize()
 	{
-		if (estimatedPackageSize == 0 && recipes.Count > 0)
+		if (estimatedPackageSize == 0)
 		{
 			MemoryStream memoryStream = new MemoryStream();
 			BinaryWriter binaryWriter = new BinaryWriter(memoryStream);

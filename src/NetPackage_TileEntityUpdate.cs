@@ -50,7 +50,7 @@ public class NetPackage_TileEntityUpdate : Package
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
 	{
-		if (_world == null)
+		if (_world == null || te == null)
 		{
 			return;
 		}

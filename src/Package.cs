@@ -2,8 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
+/// <summary>
+/// A message between server and clients: its type byte, its data, and what it does where it
+/// arrives (Process). The registry makes the class of each type.
+/// </summary>
 public abstract class Package
 {
+  /// <summary>
+  /// The id of the connection the package came in on; -1 (EntityBase.NextEntityId) for one made
+  /// here. A connection sends no package back to where it came from.
+  /// </summary>
+  public int wz = EntityBase.NextEntityId;
+
   protected static Dictionary<PackageType, Type> m_PackageTypeToClass = new Dictionary<PackageType, Type>();
   protected int channel;
 
@@ -28,7 +38,6 @@ public abstract class Package
       Package.m_PackageTypeToClass.Add(PackageType.AddScore, typeof (NetPackage_AddScore));
       Package.m_PackageTypeToClass.Add(PackageType.SetBlock, typeof (NetPackage_SetBlock));
       Package.m_PackageTypeToClass.Add(PackageType.PlayerDenied, typeof (NetPackage_PlayerDenied));
-      Package.m_PackageTypeToClass.Add(PackageType.PlayerDisconnect, typeof (NetPackage_PlayerDisconnect));
       Package.m_PackageTypeToClass.Add(PackageType.PlayerData, typeof (NetPackage_PlayerData));
       Package.m_PackageTypeToClass.Add(PackageType.EntityLookAt, typeof (NetPackage_EntityLookAt));
       Package.m_PackageTypeToClass.Add(PackageType.WorldSpawnPoints, typeof (NetPackage_WorldSpawnPoints));
@@ -38,22 +47,18 @@ public abstract class Package
       Package.m_PackageTypeToClass.Add(PackageType.ClientInfo, typeof (NetPackage_ClientInfo));
       Package.m_PackageTypeToClass.Add(PackageType.TileEntityUpdate, typeof (NetPackage_TileEntityUpdate));
       Package.m_PackageTypeToClass.Add(PackageType.PlayerStealthState, typeof (NetPackage_PlayerStealthState));
-      Package.m_PackageTypeToClass.Add(PackageType.PlayerInventory, typeof (NetPackage_PlayerInventory));
-      Package.m_PackageTypeToClass.Add(PackageType.SetAttackTarget, typeof (NetPackage_SetAttackTarget));
       Package.m_PackageTypeToClass.Add(PackageType.PlayerHordeEvent, typeof (NetPackage_PlayerHordeEvent));
       Package.m_PackageTypeToClass.Add(PackageType.ChunkClusterInfo, typeof (NetPackage_ChunkClusterInfo));
       Package.m_PackageTypeToClass.Add(PackageType.EmitSmell, typeof (NetPackage_EmitSmell));
-      Package.m_PackageTypeToClass.Add(PackageType.EntityStatBuff, typeof (NetPackage_EntityStatBuff));
-      Package.m_PackageTypeToClass.Add(PackageType.EntityStatChanged, typeof (NetPackage_EntityStatChanged));
-      Package.m_PackageTypeToClass.Add(PackageType.MultiBuffClassActionExecute, typeof (NetPackage_MultiBuffClassActionExecute));
       Package.m_PackageTypeToClass.Add(PackageType.PersistentPlayerData, typeof (NetPackage_PersistentPlayerData));
       Package.m_PackageTypeToClass.Add(PackageType.TEUnlockServer, typeof (NetPackage_TEUnlockServer));
       Package.m_PackageTypeToClass.Add(PackageType.ItemActionEffects, typeof (NetPackage_ItemActionEffects));
       Package.m_PackageTypeToClass.Add(PackageType.ConfigFile, typeof (NetPackage_ConfigFile));
-      Package.m_PackageTypeToClass.Add(PackageType.EntitySpeeds, typeof (NetPackage_EntitySpeeds));
       Package.m_PackageTypeToClass.Add(PackageType.MapChunks, typeof (NetPackage_MapChunks));
-      Package.m_PackageTypeToClass.Add(PackageType.MapPosition, typeof (NetPackage_MapPosition));
       Package.m_PackageTypeToClass.Add(PackageType.ParticleEffect, typeof (NetPackage_ParticleEffect));
+      Package.m_PackageTypeToClass.Add(PackageType.ItemInstance, typeof (C25AA));
+      Package.m_PackageTypeToClass.Add(PackageType.SkyManager, typeof (PackageSkyManager));
+      Package.m_PackageTypeToClass.Add(PackageType.GameWorldStateSync, typeof (NetPackageGameWorldStateSync));
     }
 
   public static Package CreatePackage(PackageType _type)
@@ -62,6 +67,14 @@ public abstract class Package
   }
 
   public abstract PackageType GetPackageType();
+
+  /// <summary>
+  /// Stamps the id of the connection the package came in on.
+  /// </summary>
+  public void __n7b21986ea82750fe3b683820(int _id)
+  {
+    this.wz = _id;
+  }
 
   public virtual void SetChannel(int _channel)
   {

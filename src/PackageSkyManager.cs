@@ -1,4 +1,6 @@
 public partial class PackageSkyManager : Package {
+	private hw gcy;
+
 	public PackageSkyManager() {
 	}
 
@@ -29,7 +31,7 @@ public partial class PackageSkyManager : Package {
 		_world.B77AA = gcy;
 	}
 
-	public override int GetLength() {
+	public override int GetEstimatedPackageSize() {
 		return 8;
 	}
 }

@@ -312,7 +312,7 @@ public class RegionFileCache : WorldChunkCache
             ZipEntry nextEntry = zipInputStream.GetNextEntry();
             MemoryStream memoryStream = new MemoryStream();
             byte[] buffer = new byte[4096];
-            StreamUtils.Copy(zipInputStream, memoryStream, buffer);
+            ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zipInputStream, memoryStream, buffer);
             memoryStream.Position = 0L;
             BinaryReader _br = new BinaryReader(memoryStream);
             Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
@@ -375,7 +375,7 @@ public class RegionFileCache : WorldChunkCache
             ZipEntry entry = new ZipEntry(string.Empty + a);
             zipOutputStream.PutNextEntry(entry);
             byte[] buffer = new byte[4096];
-            StreamUtils.Copy(memoryStream, zipOutputStream, buffer);
+            ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(memoryStream, zipOutputStream, buffer);
             // Lets Close finish the zip data without closing outputStream, which is closed next.
             zipOutputStream.IsStreamOwner = false;
             zipOutputStream.Close();

@@ -92,6 +92,9 @@ public class ServerWindow : MasterServerWindow
 				}
 
 				WindowManager.Close(this);
+				// The game joins the server at this address once connected.
+				GamePrefs.Set(GamePrefsEnum.GameConnectToServerIP, remoteIp);
+				GamePrefs.Set(GamePrefsEnum.GameConnectToServerPort, remotePort);
 				Network.Connect(remoteIp, remotePort);
 			}
 			GUI.enabled = true;

@@ -12,6 +12,11 @@ public abstract class TileEntity
 
 	protected Chunk chunk;
 
+	/// <summary>
+	/// Set on the copy the server took from a client's update.
+	/// </summary>
+	public bool IsSetToServer;
+
 	public TileEntity(Chunk _chunk)
 	{
 		chunk = _chunk;
@@ -60,12 +65,39 @@ public abstract class TileEntity
 		return null;
 	}
 
+	public int GetClrIdx()
+	{
+		return chunk.ClrIdx;
+	}
+
 	/// <summary>
-	/// The chunk is saved with the change.
+	/// The chunk is saved with the change, which goes to the other sides: from a client to its
+	/// server, from a server to its clients.
 	/// </summary>
 	protected void setModified()
 	{
 		chunk.doe = true;
+		ConnectionManager connectionManager = SingletonMonoBehaviour<ConnectionManager>.Instance;
+		if (connectionManager != null)
+		{
+			connectionManager.SendToOthers(NetworkNotificationType.TileEntitiyChanged, new NetPackage_TileEntityUpdate(this));
+		}
+	}
+
+	/// <summary>
+	/// The chunk is saved with a change that came from a client.
+	/// </summary>
+	public void SetChunkModified()
+	{
+		chunk.doe = true;
+	}
+
+	/// <summary>
+	/// A change came from the other side. Nothing here watches a tile entity: its window reads it
+	/// as it draws.
+	/// </summary>
+	public void NotifyListeners()
+	{
 	}
 
 	public virtual void read(BinaryReader _br, bool _eStreamMode)

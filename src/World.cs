@@ -48,6 +48,25 @@ public class World : Chunk2
 
 	private IGameStateManager gameStateManager;
 
+	/// <summary>
+	/// The world's chunk clusters: it has one, its ChunkCache, which a client gets from the server.
+	/// </summary>
+	public ChunkCluster[] ChunkClusters = new ChunkCluster[1];
+
+	/// <summary>
+	/// On a server, it sends the entities to the players who see them.
+	/// </summary>
+	public EntityTracker entityTracker;
+
+	public AIDirector aiDirector;
+
+	/// <summary>
+	/// The quest item and the sky's state, as the server sends them.
+	/// </summary>
+	public ii questItem;
+
+	public hw B77AA;
+
 	public World(GameManager _gameManager, WorldChunkCache _chunkCache, IGameStateManager _gameStateManager, bool _bEditor)
 	{
 		gameManager = _gameManager;
@@ -55,6 +74,28 @@ public class World : Chunk2
 		gameStateManager = _gameStateManager;
 		bEditor = _bEditor;
 		TickScheduler = new BlockTickScheduler(this);
+		ChunkClusters[0] = _chunkCache as ChunkCluster;
+		aiDirector = new AIDirector(this);
+	}
+
+	public AudioManager audioManager
+	{
+		get { return gameManager == null ? null : gameManager.audioManager; }
+	}
+
+	public EntityPlayerMP GetLocalPlayer()
+	{
+		return gameManager.ss.myEntityPlayerMP;
+	}
+
+	public int GetLocalPlayerId()
+	{
+		return gameManager.ss.myPlayerId;
+	}
+
+	public void SetGameWorldState(GameWorldState _state)
+	{
+		worldTime = _state.worldTime;
 	}
 
 	/// <summary>
@@ -118,7 +159,11 @@ public class World : Chunk2
 				te.UpdateTick(this);
 			}
 		}
-		TickEntities();
+		TickEntities(_player);
+		if (entityTracker != null)
+		{
+			entityTracker.UpdateTrackers();
+		}
 	}
 
 	/// <summary>
@@ -133,6 +178,10 @@ public class World : Chunk2
 			Players[_entity.EntityId] = (EntityPlayer)_entity;
 		}
 		AddToChunk(_entity);
+		if (entityTracker != null)
+		{
+			entityTracker.TrackEntity(_entity);
+		}
 	}
 
 	/// <summary>
@@ -142,6 +191,20 @@ public class World : Chunk2
 	{
 		Chunk chunk = GetChunkFromWorldPos(_blockPos);
 		return chunk == null ? null : chunk.GetTileEntities().Find(te => te.ToWorldPos() == _blockPos);
+	}
+
+	public TileEntity GetTileEntity(int _clrIdx, Vector3i _blockPos)
+	{
+		return GetTileEntity(_blockPos);
+	}
+
+	/// <summary>
+	/// The tile entity that belongs to the entity: its loot container.
+	/// </summary>
+	public TileEntity GetTileEntity(int _entityId)
+	{
+		EntityBase entity = GetEntity(_entityId);
+		return entity == null ? null : entity.LootContainer;
 	}
 
 	public EntityBase GetEntity(int _id)
@@ -163,6 +226,10 @@ public class World : Chunk2
 			Players.Remove(_id);
 			RemoveFromChunk(entity);
 			entity.onEntityUnload();
+			if (entityTracker != null)
+			{
+				entityTracker.UntrackEntity(entity);
+			}
 		}
 	}
 
@@ -203,15 +270,19 @@ public class World : Chunk2
 
 	/// <summary>
 	/// Each entity keeps the position it had, updates, and moves to the list of the chunk it is
-	/// now in; those marked to unload leave the world.
+	/// now in; those marked to unload leave the world. A client updates its own player only: the
+	/// server moves the others.
 	/// </summary>
-	private void TickEntities()
+	private void TickEntities(EntityPlayer _player)
 	{
 		foreach (EntityBase entity in new List<EntityBase>(Entities.Values))
 		{
 			entity.SetLastTickPos(entity.GetPosition());
 			RemoveFromChunk(entity);
-			entity.OnUpdate();
+			if (!IsRemote() || entity == _player)
+			{
+				entity.OnUpdate();
+			}
 			AddToChunk(entity);
 			if (entity.IsMarkedForUnload())
 			{

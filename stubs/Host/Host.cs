@@ -84,7 +84,7 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene: its window managers, the main camera with its gun camera, and GameManager, which opens the world the prefs name.</summary>
+	/// <summary>The game scene: its window managers, the main camera with its gun camera, the connection manager, and GameManager, which opens the world the prefs name.</summary>
 	public static void BuildScene1()
 	{
 		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
@@ -92,6 +92,7 @@ public static class Host
 		GameObject camera = new GameObject("Camera", typeof(Camera));
 		camera.tag = "MainCamera";
 		new GameObject("GunCamera", typeof(Camera)).transform.parent = camera.transform;
+		new GameObject("ConnectionManager", typeof(ConnectionManager));
 		new GameObject("GameManager", typeof(GameManager));
 	}
 

@@ -270,7 +270,7 @@ namespace UnityEngine
 				if (parts.Length > 1)
 				{
 					string[] component = parts[1].Split(' ');
-					Component c = t.gameObject.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component[0]) ?? a.GetType("UnityEngine." + component[0])).First(type => type != null));
+					Component c = t.gameObject.AddComponent(System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Component).Assembly).Assemblies.Select(a => a.GetType(component[0]) ?? a.GetType("UnityEngine." + component[0])).First(type => type != null));
 					foreach (string[] field in component.Skip(1).Select(f => f.Split('=')))
 					{
 						System.Reflection.FieldInfo info = c.GetType().GetField(field[0]);

@@ -177,8 +177,8 @@ public class MenuTests : IDisposable
 		Assert.Contains("[field] 127.0.0.1", Screen());
 		Type(2, ((IPEndPoint)server.LocalEndpoint).Port.ToString());
 		Click("Connect");
-		Engine.Frame();
 		server.Stop();
+		Engine.Frame();
 		Assert.True(Network.isClient);
 		Assert.Equal("Scene1", Application.loadedLevelName);
 	}

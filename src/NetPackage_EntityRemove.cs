@@ -4,23 +4,23 @@ using System.IO;
 /// <summary>
 /// Server->Client package. Defines destruction of entity.
 /// </summary>
-public class EntityDestroyPacket : C23AA
+public class NetPackage_EntityRemove : Package
 {
 	public int EntityId;
 	
-	public EntityDestroyPacket ()
+	public NetPackage_EntityRemove ()
 	{
 	
 	}
 	
-	public EntityDestroyPacket (int _entityId)
+	public NetPackage_EntityRemove (int _entityId)
 	{
 		EntityId = _entityId;
 	}
 	
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.EntityDestroy;
+		return PackageType.EntityRemove;
 	}
 
 	public override void Read(BinaryReader _reader)
@@ -40,7 +40,7 @@ public class EntityDestroyPacket : C23AA
 		_world.RemoveEntity(EntityId);
 	}
 
-	public override int GetPacketSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 4;
 	}

@@ -2,24 +2,24 @@ using System;
 using UnityEngine;
 using System.IO;
 
-public class NetPackageEntityLookAt : NetPackageBase
+public class NetPackage_EntityLookAt : Package
 {
 	public int entityId;
 	public Vector3 lookAtPosition;
 
-	public NetPackageEntityLookAt()
+	public NetPackage_EntityLookAt()
 	{
 	}
 
-	public NetPackageEntityLookAt(int _entityId, Vector3 _lookAtPosition)
+	public NetPackage_EntityLookAt(int _entityId, Vector3 _lookAtPosition)
 	{
 		entityId = _entityId;
 		lookAtPosition = _lookAtPosition;
 	}
 
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.EntityLookAt;
+		return PackageType.EntityLookAt;
 	}
 
 	public override void Read(BinaryReader _reader)
@@ -37,7 +37,7 @@ public class NetPackageEntityLookAt : NetPackageBase
 		_writer.Write((Int32)lookAtPosition.z);
 	}
 
-	public override void ProcessPackage(World _world, INetConnectionCallbacks _netConnectionCallback)
+	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
 	{
         LivingEntity entity = (LivingEntity)_world.GetEntity(entityId);
         if (entity != null)
@@ -46,7 +46,7 @@ public class NetPackageEntityLookAt : NetPackageBase
         }
 	}
 
-	public override int GetPackageSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 8;
 	}

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class NetPackageDamageEntity : NetPackageBase
+public class NetPackage_DamageEntity : Package
 {
 	public int targetEntityId;
 	public int sourceEntityId;
@@ -16,11 +16,11 @@ public class NetPackageDamageEntity : NetPackageBase
 	public float damageHitY;
 	public bool isHitBoxDataSet;
 
-	public NetPackageDamageEntity()
+	public NetPackage_DamageEntity()
 	{
 	}
 
-	public NetPackageDamageEntity(int _targetEntityId, DamageSource _damageSource, int _strength)
+	public NetPackage_DamageEntity(int _targetEntityId, DamageSource _damageSource, int _strength)
 	{
 		targetEntityId = _targetEntityId;
 		damageSourceName = _damageSource.GetSourceName();
@@ -35,9 +35,9 @@ public class NetPackageDamageEntity : NetPackageBase
 		damageHitY = _damageSource.GetDamageHit().y;
 	}
 
-	public override NetPackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return NetPackageType.DamageEntity;
+		return PackageType.DamageEntity;
 	}
 
 	public override void Read(System.IO.BinaryReader _reader)
@@ -73,17 +73,17 @@ public class NetPackageDamageEntity : NetPackageBase
 		_writer.Write(damageHitY);
 	}
 
-	public override void ProcessPackage(World _world, INetConnectionCallbacks _netConnectionCallback)
+	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
 	{
 		EntityBase entity = _world.GetEntity(targetEntityId);
 		if (entity != null)
 		{
             DamageSource damageSource = new EntityDamageSource(damageSourceName, sourceEntityId != EntityBase.NextEntityId ? _world.GetEntity(sourceEntityId) : null, new Vector3(damageX, damageY, damageZ), damageText, hitPosition, new Vector2(damageHitX, damageHitY));
-			entity.DamageEntity(damageSource, strength, _world.IsRemoteClient);
+			entity.DamageEntity(damageSource, strength, _world.IsRemote());
 		}
 	}
 
-	public override int GetPackageSize()
+	public override int GetEstimatedPackageSize()
 	{
 		return 50;
 	}

@@ -1,0 +1,18 @@
+using System.IO;
+
+/// <summary>
+/// The sky manager's state, one instance (gda), as PackageSkyManager carries it. The sky here
+/// follows the world time and is drawn by the engine's stand-in, so it holds nothing of its own.
+/// </summary>
+public class hw
+{
+	public static hw gda = new hw();
+
+	public void B2AAA(BinaryReader _br)
+	{
+	}
+
+	public void gdo(BinaryWriter _bw)
+	{
+	}
+}
