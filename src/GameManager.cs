@@ -483,12 +483,10 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	}
 
 	/// <summary>
-	/// The server answers a client who asks to enter: its player's id and saved data, the world,
-	/// the chunks around the spawn and the start points. The other clients hear of the player.
+	/// What the save keeps of the client's player; empty for a player new to the game.
 	/// </summary>
-	public void RequestToEnterGame(int _clientId, string _playerName)
+	private PlayerDataFile loadPlayerData(int _clientId)
 	{
-		clientNames[_clientId] = _playerName;
 		PlayerDataFile data = new PlayerDataFile();
 		if (System.IO.File.Exists(playerDataPath(_clientId)))
 		{
@@ -497,6 +495,17 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 				data.Read(reader, 0);
 			}
 		}
+		return data;
+	}
+
+	/// <summary>
+	/// The server answers a client who asks to enter: its player's id and saved data, the world,
+	/// the chunks around the spawn and the start points. The other clients hear of the player.
+	/// </summary>
+	public void RequestToEnterGame(int _clientId, string _playerName)
+	{
+		clientNames[_clientId] = _playerName;
+		PlayerDataFile data = loadPlayerData(_clientId);
 		PersistentPlayerData ppData;
 		if (!persistentPlayers.Players.TryGetValue(_playerName, out ppData))
 		{
@@ -530,14 +539,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// </summary>
 	public void RequestToSpawnPlayer(int _clientId, string _playerName, int _chunkViewDim, PlayerProfile _playerProfile)
 	{
-		PlayerDataFile data = new PlayerDataFile();
-		if (System.IO.File.Exists(playerDataPath(_clientId)))
-		{
-			using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(playerDataPath(_clientId))))
-			{
-				data.Read(reader, 0);
-			}
-		}
+		PlayerDataFile data = loadPlayerData(_clientId);
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(World, new EntityCreationData { entityClass = EntityClass.FromString("playerMale"), id = _clientId, pos = data.bLoaded ? data.pos : spawnPosition(), rot = data.rot });
 		player.netConnection = connectionManager.GetConnection(_clientId);
 		World.SpawnEntityInWorld(player, false);
