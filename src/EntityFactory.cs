@@ -40,7 +40,8 @@ public class EntityFactory
 		}
 		EntityBase entity = (EntityBase)go.AddComponent(type);
 		entity.EntityClassId = _ecd.entityClass;
-		entity.EntityId = _ecd.id != EntityBase.NextEntityId ? _ecd.id : _world.nextEntityID++;
+		// The server's accept thread takes ids for its clients' players from the same count.
+		entity.EntityId = _ecd.id != EntityBase.NextEntityId ? _ecd.id : System.Threading.Interlocked.Increment(ref _world.nextEntityID) - 1;
 		go.SetActive(true);
 		entity.SetAlive();
 		entity.CopyPropertiesFromEntityClass();
