@@ -24,6 +24,8 @@ public class NetworkTests : IDisposable
 
 	private GameManager server;
 
+	private System.Collections.Generic.List<Client> clients = new System.Collections.Generic.List<Client>();
+
 	private static Vector3i changed = new Vector3i(3, ChunkProviderGenerateFlat.cGroundHeight, 3);
 
 	public NetworkTests()
@@ -44,6 +46,10 @@ public class NetworkTests : IDisposable
 
 	public void Dispose()
 	{
+		foreach (Client client in clients)
+		{
+			client.GameManager.Shutdown();
+		}
 		WorldTests.EndScene();
 		Network.Disconnect();
 		Application.persistentFolder = oldPersistent;
@@ -80,6 +86,7 @@ public class NetworkTests : IDisposable
 	private Client Join(string _name)
 	{
 		Client client = new Client(Path.Combine(folder, _name), port, _name);
+		clients.Add(client);
 		Until(() => client.GameManager != null && client.GameManager.ss.myEntityPlayerMP != null && server.World.Players.ContainsKey((int)client.GameManager.ss.myPlayerId), client);
 		return client;
 	}
