@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Threading;
@@ -32,15 +30,11 @@ public class NetworkTests : IDisposable
 	{
 		Application.persistentFolder = folder;
 		Application.dataFolder = AppContext.BaseDirectory;
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		GamePrefs.Set(GamePrefsEnum.GameServerPort, port);
 		GamePrefs.Set(GamePrefsEnum.GameDedicatedServer, true);
-		Network.InitializeServer(4, port, false);
+		Network.InitializeServer(4, GamePrefs.GetInt(GamePrefsEnum.GameServerPort), false);
 		Engine.Frame();
 		server = WorldTests.StartGame("Level", "Game");
+		port = GamePrefs.GetInt(GamePrefsEnum.GameServerPort);
 		server.SetBlock(changed, new BlockValue(1), true);
 	}
 

@@ -63,12 +63,17 @@ public class WorldTests : IDisposable
 	}
 
 	/// <summary>
-	/// Scene1 as the host builds it, on the save _game of the level _level.
+	/// Scene1 as the host builds it, on the save _game of the level _level; a server listens on a
+	/// free port.
 	/// </summary>
 	internal static GameManager StartGame(string _level, string _game)
 	{
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, _level);
 		GamePrefs.Set(GamePrefsEnum.GameName, _game);
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		GamePrefs.Set(GamePrefsEnum.GameServerPort, ((System.Net.IPEndPoint)free.LocalEndpoint).Port);
+		free.Stop();
 		Host.BuildScene1();
 		return (GameManager)UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Last();
 	}
