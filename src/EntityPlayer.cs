@@ -47,6 +47,11 @@ public class EntityPlayer : LivingEntity
 
 	protected float C31AA;
 
+	/// <summary>
+	/// The biome the player is in; entering another one is told to onNewBiomeEntered.
+	/// </summary>
+	private BiomeDefinition biome;
+
 	private bool spawned;
 
 	public bool Spawned
@@ -89,6 +94,12 @@ public class EntityPlayer : LivingEntity
 		base.OnUpdateLive();
 		ry = Mathf.Sqrt((PosX - pos.x) * (PosX - pos.x) + (PosZ - pos.z) * (PosZ - pos.z));
 		C31AA = Mathf.Max(PosY - pos.y, 0f);
+		Vector3i blockPos = GetBlockPosition();
+		if (GameWorld.GetBiome(blockPos.x, blockPos.z) != biome)
+		{
+			biome = GameWorld.GetBiome(blockPos.x, blockPos.z);
+			onNewBiomeEntered(biome);
+		}
 	}
 
 	/// <summary>

@@ -136,6 +136,14 @@ public class World : Chunk2
 	}
 
 	/// <summary>
+	/// The biome at the block column: a flat world is all one biome, the first of biomes.xml.
+	/// </summary>
+	public BiomeDefinition GetBiome(int _x, int _z)
+	{
+		return BiomesFromXml.biomes[0];
+	}
+
+	/// <summary>
 	/// The tile entity of the block, or null.
 	/// </summary>
 	public TileEntity GetTileEntity(Vector3i _blockPos)

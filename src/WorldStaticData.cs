@@ -56,6 +56,7 @@ public class WorldStaticData {
         XmlFile _xmlFile = new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "spawning");
         EntitySpawnerClassesFromXml.LoadEntitySpawnerClasses(_xmlFile.xmlDoc);
         BiomeSpawningFromXml.Load(_xmlFile);
+        BiomesFromXml.Load(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "biomes"));
 
         // Runs after buffs and materials are loaded because smells are looked up in
         // AIDirectorData, which is initialised with the materials.
