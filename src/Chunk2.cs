@@ -29,6 +29,11 @@ public class Chunk2 : IBlockAccess
 
 	public static int NumberOfLightShades = 16;
 
+	/// <summary>
+	/// The height of the sea round the level, a block below the flat world's ground.
+	/// </summary>
+	public static int WaterLevel = 63;
+
 	public WorldChunkCache ChunkCache;
 
 	protected System.Random rand = new System.Random();
@@ -179,7 +184,13 @@ public class Chunk2 : IBlockAccess
 	public Lighting GetLighting(int _x, int _y, int _z)
 	{
 		Chunk chunk = GetChunkFromWorldPos(new Vector3i(_x, _y, _z));
-		byte sun = (byte)(chunk == null || _y >= chunk.GetHeight(ChunkData.WrapToOffset(_x & ChunkBlockXMask, _z & ChunkBlockZDimM1)) ? NumberOfLightShades - 1 : 0);
+		// The mesh builder counts plants in a column's height: the sun shines through them.
+		int top = _y;
+		while (chunk != null && top < chunk.GetHeight(ChunkData.WrapToOffset(_x & ChunkBlockXMask, _z & ChunkBlockZDimM1)) && Block.LightOpacities[GetBlock(_x, top, _z).Type] == 0)
+		{
+			top++;
+		}
+		byte sun = (byte)(chunk == null || top >= chunk.GetHeight(ChunkData.WrapToOffset(_x & ChunkBlockXMask, _z & ChunkBlockZDimM1)) ? NumberOfLightShades - 1 : 0);
 		int block = LightValue(GetBlock(_x, _y, _z));
 		for (int i = 0; i < 6; i++)
 		{

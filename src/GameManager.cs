@@ -45,6 +45,11 @@ public class GameManager : MonoBehaviour, IGameManager
 
 	public IChunkProvider ChunkProvider;
 
+	/// <summary>
+	/// The chunks' mesh objects, in a game with a screen.
+	/// </summary>
+	public ChunkManager m_ChunkManager;
+
 	private WorldFileHeader worldHeader;
 
 	private string saveDirectory;
@@ -104,6 +109,10 @@ public class GameManager : MonoBehaviour, IGameManager
 		noiseManager = new NoiseManager(World, audioManager);
 		pathFinderThread = new PathFinderThread(World);
 		pathFinderThread.StartWorkerThreads();
+		if (!IsDedicatedServer)
+		{
+			m_ChunkManager = new ChunkManager(World);
+		}
 		ChunkProvider = new ChunkProviderGenerateFlat(worldHeader.posWorldMax.x - worldHeader.posWorldMin.x, _levelName, _gameName);
 		ChunkProvider.Init(World);
 		for (int x = World.posWorldMin.x; x <= World.posWorldMax.x; x++)
@@ -191,6 +200,7 @@ public class GameManager : MonoBehaviour, IGameManager
 			telnetServer.Stop();
 			console.UnregisterLogCallback();
 			pathFinderThread.StopWorkerThreads();
+			StopChunkManager();
 			SaveWorld();
 			if (ChunkProvider is ChunkProviderGenerateFlat)
 			{
@@ -216,7 +226,16 @@ public class GameManager : MonoBehaviour, IGameManager
 	{
 		telnetServer.Stop();
 		pathFinderThread.StopWorkerThreads();
+		StopChunkManager();
 		console.UnregisterLogCallback();
+	}
+
+	private void StopChunkManager()
+	{
+		if (m_ChunkManager != null)
+		{
+			m_ChunkManager.Stop();
+		}
 	}
 
 	/// <summary>

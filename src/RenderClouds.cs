@@ -59,12 +59,12 @@ public class RenderClouds : UnityEngine.MonoBehaviour
     private bool generateMesh ()
     {
         // With no player yet this returns false, so Update tries again next frame.
-        if (gm.session.myEntityPlayerMP == null)
+        if (gm.ss.myEntityPlayerMP == null)
             return false;
 
         // Clouds appends to the lists without clearing them. It runs only once because of
         // meshCreated.
-        this.Clouds(gm.session.myEntityPlayerMP, 0, 120, 0);
+        this.Clouds(gm.ss.myEntityPlayerMP, gm.World.worldTime, 120, 0);
 
         meshFilter = gameObject.GetComponent<UnityEngine.MeshFilter>();
         meshRenderer = gameObject.GetComponent<UnityEngine.MeshRenderer>();
@@ -113,7 +113,7 @@ public class RenderClouds : UnityEngine.MonoBehaviour
         byte tileRange = 4;
         float epsilon = 9.765625E-4F;
         this.setScale(cloudScale, 1f, cloudScale);
-        for (int layer = 0; layer < 2; ++layer)
+        for (int layer = 0; layer < 1; ++layer)
         {
             // Tiles run from -3 to 4 on each axis, giving 8 x 8 tiles of 8 units around the
             // player.

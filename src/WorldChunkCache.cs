@@ -10,6 +10,11 @@ public class WorldChunkCache
 
 	private object syncRoot = new object();
 
+	/// <summary>
+	/// Told of each chunk added and removed: the chunks' mesh objects of a game with a screen.
+	/// </summary>
+	public ChunkManager chunkManager;
+
 	public static long makeKey(int _x, int _z)
 	{
 		return ((long)_z << 32) | (uint)_x;
@@ -55,6 +60,10 @@ public class WorldChunkCache
 		{
 			chunks[_chunk.Key] = _chunk;
 		}
+		if (chunkManager != null)
+		{
+			chunkManager.ChunkLoaded(_chunk);
+		}
 	}
 
 	public virtual bool ContainsChunk(long _key)
@@ -70,6 +79,10 @@ public class WorldChunkCache
 		lock (syncRoot)
 		{
 			chunks.Remove(_key);
+		}
+		if (chunkManager != null)
+		{
+			chunkManager.ChunkUnloaded(_key);
 		}
 	}
 

@@ -41,6 +41,25 @@ public class WorldGameObject : MonoBehaviour {
     }
 
     /// <summary>
+    /// A game with a screen shows the world: the level border box, the sky and ground planes,
+    /// and the water planes round the world as far as the chunks are seen (8 chunks).
+    /// </summary>
+    protected void Start()
+    {
+        World world = m_GameManager.World;
+        if (GameManager.IsDedicatedServer)
+        {
+            return;
+        }
+        float worldXDim = (world.posWorldMax.x - world.posWorldMin.x + 1) * Chunk2.ChunkBlockXDim;
+        float worldZDim = (world.posWorldMax.y - world.posWorldMin.y + 1) * Chunk2.ChunkBlockZDim;
+        float waterSize = 8 * Chunk2.ChunkBlockXDim;
+        CreateLevelBorderBox(world);
+        CreateSkyAndGroundPlane((Mathf.Max(worldXDim, worldZDim) + 2 * waterSize) / 10f);
+        SetColliders(world.posWorldMin.x * Chunk2.ChunkBlockXDim, world.posWorldMin.y * Chunk2.ChunkBlockZDim, worldXDim, worldZDim, waterSize, waterSize);
+    }
+
+    /// <summary>
     /// Leaves the box untouched when both world bounds are zero, which is taken as "no bounds set".
     /// It also does nothing if BorderCube has no RenderCube.
     /// </summary>
@@ -160,22 +179,21 @@ public class WorldGameObject : MonoBehaviour {
         }
         m_UpdateTimer.Restart();
 
-        // The cast happens before the shift. A shift floors negative values, so block -1 maps to
-        // chunk -1.
-        int playerChunkX = (int)m_GameManager.ss.myEntityPlayerMP.PosX >> Chunk2.ChunkBlockXPow;
-        int playerChunkZ = (int)m_GameManager.ss.myEntityPlayerMP.PosZ >> Chunk2.ChunkBlockZPow;
+        // Floored before the shift, so x -0.5 is in block -1 and chunk -1.
+        int playerChunkX = MathUtil.FloorToInt(m_GameManager.ss.myEntityPlayerMP.PosX) >> Chunk2.ChunkBlockXPow;
+        int playerChunkZ = MathUtil.FloorToInt(m_GameManager.ss.myEntityPlayerMP.PosZ) >> Chunk2.ChunkBlockZPow;
         foreach (ChunkGameObject current in m_GameManager.m_ChunkManager.GetChunks())
         {
-            int chunkXDistanceSqr = (playerChunkX - current.chunk.ChunkX) * (playerChunkX - current.chunk.ChunkX) + (playerChunkZ - current.chunk.ChunkZ) * (playerChunkZ - current.chunk.ChunkZ);
+            int chunkXDistanceSqr = (playerChunkX - current.chunk.X) * (playerChunkX - current.chunk.X) + (playerChunkZ - current.chunk.Z) * (playerChunkZ - current.chunk.Z);
             // The comparisons are strict on squared chunk distance. At dx 4, dz 3 (25) transparent
             // meshes hide but grass stays.
             bool showTransparentMesh = chunkXDistanceSqr < 25;
             bool showGrassMesh = chunkXDistanceSqr < 49;
             bool showOtherMeshses = chunkXDistanceSqr < 64;
             // Checking activeSelf first skips SetActive calls that would not change anything.
-            if (current.m_MeshesGO[BlockDescriptions.MESH_TRANSPARENT].activeSelf != showTransparentMesh)
+            if (current.m_MeshesGO[BlockDescriptions.MESH_WATER].activeSelf != showTransparentMesh)
             {
-                current.m_MeshesGO[BlockDescriptions.MESH_TRANSPARENT].SetActive(showTransparentMesh);
+                current.m_MeshesGO[BlockDescriptions.MESH_WATER].SetActive(showTransparentMesh);
             }
             if (current.m_MeshesGO[BlockDescriptions.MESH_GRASS].activeSelf != showGrassMesh)
             {
@@ -186,13 +204,9 @@ public class WorldGameObject : MonoBehaviour {
             {
                 current.m_MeshesGO[BlockDescriptions.MESH_DECALS].SetActive(showGrassMesh);
             }
-            if (current.m_MeshesGO[BlockDescriptions.MESH_CUTOUT].activeSelf != showOtherMeshses)
+            if (current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].activeSelf != showOtherMeshses)
             {
-                current.m_MeshesGO[BlockDescriptions.MESH_CUTOUT].SetActive(showOtherMeshses);
-            }
-            if (current.m_MeshesGO[BlockDescriptions.MESH_MODELS].activeSelf != showOtherMeshses)
-            {
-                current.m_MeshesGO[BlockDescriptions.MESH_MODELS].SetActive(showOtherMeshses);
+                current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].SetActive(showOtherMeshses);
             }
         }
     }

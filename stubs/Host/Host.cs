@@ -84,7 +84,7 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene: its window managers, the main camera with its gun camera, and GameManager, which opens the world the prefs name.</summary>
+	/// <summary>The game scene: its window managers, the main camera with its gun camera, GameManager, which opens the world the prefs name, and the world object.</summary>
 	public static void BuildScene1()
 	{
 		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
@@ -93,6 +93,31 @@ public static class Host
 		camera.tag = "MainCamera";
 		new GameObject("GunCamera", typeof(Camera)).transform.parent = camera.transform;
 		new GameObject("GameManager", typeof(GameManager));
+		BuildWorldObject();
+	}
+
+	/// <summary>WorldGameObject with blank placeholders for its planes and materials, and what it looks up: the sun and moon, the sky with its clouds (RenderClouds), the level border box and the border planes.</summary>
+	public static void BuildWorldObject()
+	{
+		Transform sunAndMoon = new GameObject("SunAndMoon").transform;
+		new GameObject("PlaneMoon").transform.parent = sunAndMoon;
+		new GameObject("PlaneSun").transform.parent = sunAndMoon;
+		Transform light = new GameObject("SunAndMoonLight").transform;
+		new GameObject("LightSun").transform.parent = light;
+		new GameObject("LightMoon").transform.parent = light;
+		Transform sky = new GameObject("Sky").transform;
+		new GameObject("Horizon").transform.parent = sky;
+		GameObject clouds = new GameObject("Clouds");
+		clouds.transform.parent = sky;
+		clouds.AddComponent<RenderClouds>();
+		new GameObject("BorderCube", typeof(RenderCube));
+		new GameObject("BorderPlanes");
+		GameObject plane = new GameObject("Plane", typeof(MeshRenderer));
+		plane.SetActive(false);
+		WorldGameObject world = new GameObject("WorldGameObject").AddComponent<WorldGameObject>();
+		world.prefabWorldPlane = world.prefabSkyPlane = plane.transform;
+		world.materialWaterPlane = new Material((Shader)null);
+		world.materialGroundPlane = new Material((Shader)null);
 	}
 
 	/// <summary>NGUIWindowManager with a closed, blank placeholder for each NGUI window.</summary>
