@@ -1,24 +1,27 @@
+using UnityEngine;
+
 /// <summary>
-/// Counts its time in seconds down, on the clock, from its start or its last Restart.
+/// Counts down a fixed number of seconds of game time from its start or its last restart.
 /// </summary>
 public class CountdownTimer
 {
 	private float seconds;
 
-	private System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+	private float start;
 
 	public CountdownTimer(float _seconds)
 	{
 		seconds = _seconds;
+		start = Time.time;
 	}
 
 	public bool HasPassed()
 	{
-		return watch.Elapsed.TotalSeconds >= seconds;
+		return Time.time - start >= seconds;
 	}
 
 	public void Restart()
 	{
-		watch.Restart();
+		start = Time.time;
 	}
 }

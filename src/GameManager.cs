@@ -47,6 +47,11 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 
 	public IChunkProvider ChunkProvider;
 
+	/// <summary>
+	/// The chunks' mesh objects, in a game with a screen.
+	/// </summary>
+	public ChunkManager m_ChunkManager;
+
 	private WorldFileHeader worldHeader;
 
 	private string saveDirectory;
@@ -121,6 +126,10 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		noiseManager = new NoiseManager(World, audioManager);
 		pathFinderThread = new PathFinderThread(World);
 		pathFinderThread.StartWorkerThreads();
+		if (!IsDedicatedServer)
+		{
+			m_ChunkManager = new ChunkManager(World);
+		}
 		connectionManager = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		if (Network.isClient)
 		{
@@ -268,6 +277,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 			}
 			console.UnregisterLogCallback();
 			pathFinderThread.StopWorkerThreads();
+			StopChunkManager();
 			SaveWorld();
 			if (ChunkProvider is ChunkProviderGenerateFlat)
 			{
@@ -296,7 +306,16 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 			telnetServer.Stop();
 		}
 		pathFinderThread.StopWorkerThreads();
+		StopChunkManager();
 		console.UnregisterLogCallback();
+	}
+
+	private void StopChunkManager()
+	{
+		if (m_ChunkManager != null)
+		{
+			m_ChunkManager.Stop();
+		}
 	}
 
 	/// <summary>
