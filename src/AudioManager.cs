@@ -330,6 +330,15 @@ public class AudioManager
         SingletonMonoBehaviour<ConnectionManager>.Instance.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
     }
 
+    /// <summary>
+    /// The clip plays once at the entity of this id, here only.
+    /// </summary>
+    public void PlayOneShot(int _entityId, string _clipName)
+    {
+        GameManager gameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+        PlayLocalSound(gameManager.World.GetEntity(_entityId), _clipName, EnumSoundPlayMode.OneShot);
+    }
+
     public void PlayLocalSound(EntityBase _entity, string _clipName, EnumSoundPlayMode _playMode)
     {
         _entity.PlayAudio(GetAudioClip(_clipName), _playMode);

@@ -16,4 +16,16 @@ public class BlockDescriptions
 	public const int MESH_TOTAL = 5;
 
 	public static MeshDescription[] descriptionsList = new MeshDescription[0];
+
+	/// <summary>
+	/// Set: the chunks are drawn with the shader that shows the blocks' stability, which the
+	/// meshes' vertex colours hold in their alpha.
+	/// </summary>
+	public static bool bDebugStability;
+
+	public static void setShader(bool _bDebugStability)
+	{
+		bDebugStability = _bDebugStability;
+		UnityEngine.Shader.SetGlobalFloat("_DebugStability", _bDebugStability ? 1f : 0f);
+	}
 }

@@ -49,6 +49,12 @@ public class Chunk : IMemoryPoolableObject
 	public bool isReadOnly;
 
 	/// <summary>
+	/// Set when the chunk's light was worked out again: the chunk objects' thread builds its
+	/// meshes again.
+	/// </summary>
+	public bool NeedsChunkColumnSunLightRecalc;
+
+	/// <summary>
 	/// The entities in the chunk, one list for each 16 blocks of height.
 	/// </summary>
 	public List<EntityBase>[] EntityLists = new List<EntityBase>[Chunk2.ChunkBlockYDim >> 4];
@@ -186,6 +192,47 @@ public class Chunk : IMemoryPoolableObject
 	{
 		ChunkData layer = layers[_y];
 		return layer == null ? (byte)0 : layer.GetMetadata(_x, _z);
+	}
+
+	public void SetStability(int _x, int _y, int _z, byte _stability)
+	{
+		layers[_y].SetMetadata(_x, _z, _stability);
+	}
+
+	public void ResetStability()
+	{
+		foreach (ChunkData layer in layers)
+		{
+			if (layer != null)
+			{
+				layer.ClearMetadata();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The sun reaches no block until RefreshSunlight works out the column heights again.
+	/// </summary>
+	public void ResetLights()
+	{
+		System.Array.Clear(heights, 0, heights.Length);
+	}
+
+	/// <summary>
+	/// Each column's height is worked out again from its blocks: the lowest y above every block
+	/// that stops light.
+	/// </summary>
+	public void RefreshSunlight()
+	{
+		for (int offs = 0; offs < heights.Length; offs++)
+		{
+			int y = Chunk2.ChunkBlockYDim - 1;
+			while (y > 0 && Block.LightOpacities[GetBlock(ChunkData.GetLocalX(offs), y - 1, ChunkData.GetLocalZ(offs)).Type] == 0)
+			{
+				y--;
+			}
+			heights[offs] = (byte)y;
+		}
 	}
 
 	private static int VertexKey(int _x, int _y, int _z)

@@ -15,7 +15,7 @@ public class ChunkGameObject : MonoBehaviour
 	/// </summary>
 	public volatile bool bMeshesBuilt;
 
-	private bool bMeshesShown;
+	public volatile bool bMeshesShown;
 
 	private void Awake()
 	{

@@ -64,6 +64,17 @@ public class ChunkManager : IChunkGameObjectCreator
 	}
 
 	/// <summary>
+	/// Every chunk's meshes are built again, with the light as it is now.
+	/// </summary>
+	public void ReletiveRelightAll()
+	{
+		foreach (ChunkGameObject chunkGameObject in GetChunks())
+		{
+			chunkGameObject.chunk.NeedsChunkColumnSunLightRecalc = true;
+		}
+	}
+
+	/// <summary>
 	/// Ends the thread once it has built the chunk it is at.
 	/// </summary>
 	public void Stop()
@@ -81,9 +92,13 @@ public class ChunkManager : IChunkGameObjectCreator
 			{
 				foreach (ChunkGameObject chunkGameObject in GetChunks())
 				{
-					if (isRunning && !chunkGameObject.bMeshesBuilt && world.NeighbourChunksLoaded(chunkGameObject.chunk))
+					if (isRunning && (!chunkGameObject.bMeshesBuilt || chunkGameObject.chunk.NeedsChunkColumnSunLightRecalc) && world.NeighbourChunksLoaded(chunkGameObject.chunk))
 					{
+						// A chunk lit again is hidden from its object while its meshes are built.
+						chunkGameObject.chunk.NeedsChunkColumnSunLightRecalc = false;
+						chunkGameObject.bMeshesBuilt = false;
 						builder.RebuildChunkMeshes(chunkGameObject.chunk);
+						chunkGameObject.bMeshesShown = false;
 						chunkGameObject.bMeshesBuilt = true;
 					}
 				}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -22,6 +23,8 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 	private string levelName;
 
 	private string gameName;
+
+	private bool bDecorationsEnabled = true;
 
 	public ChunkProviderGenerateFlat(int _dim, string _levelName, string _gameName)
 	{
@@ -116,6 +119,37 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 	public DynamicEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator()
 	{
 		return entitySpawnerDecorator;
+	}
+
+	/// <summary>
+	/// Whether the chunks it makes are decorated; those of a flat world have no decorations.
+	/// </summary>
+	public bool IsDecorationsEnabled()
+	{
+		return bDecorationsEnabled;
+	}
+
+	public void SetDecorationsEnabled(bool _bEnabled)
+	{
+		bDecorationsEnabled = _bEnabled;
+	}
+
+	/// <summary>
+	/// Drops the chunks in memory and loads them again, from the save or made anew, so what changed
+	/// since the last save is lost. Their entities but the players go to World.fd0004, to leave the
+	/// world, as the chunks bring their saved ones again.
+	/// </summary>
+	public void ReloadAllChunks()
+	{
+		foreach (Chunk chunk in world.ChunkCache.GetChunkArray())
+		{
+			foreach (List<EntityBase> entities in chunk.EntityLists)
+			{
+				world.fd0004.AddRange(entities == null ? new List<EntityBase>() : entities.FindAll(e => !(e is EntityPlayer)));
+			}
+			world.ChunkCache.RemoveChunk(chunk.Key);
+			GetChunk(chunk.X, chunk.Z);
+		}
 	}
 
 	public void Cleanup()

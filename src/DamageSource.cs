@@ -19,6 +19,10 @@ public class DamageSource
 		Name = _name;
 	}
 
+	public DamageSource(EnumDamageSourceType _type) : this(_type.ToString())
+	{
+	}
+
 	/// <summary>
 	/// The direction the damage came from; none for these sources.
 	/// </summary>

@@ -30,9 +30,9 @@ public class DebugMenuWindow : BaseWindow
     private string g_z = string.Empty;
     private string g_rpc_cmd = string.Empty;
 
-    public override void Draw(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        base.Draw(_inputActive);
+        base.DrawWindow(_inputActive);
 
         GUI.color = Color.white;
 
@@ -48,7 +48,7 @@ public class DebugMenuWindow : BaseWindow
         // not a dedicated server.
         if(!GameManager.IsDedicatedServer)
         {
-            if(this.AddButton("Respawn me", GUILayout.Width(120f)))
+            if(this.DrawLayoutButton("Respawn me", GUILayout.Width(120f)))
             {
                 // The window closes before the respawn runs.
                 WindowManager.Close(this);
@@ -57,7 +57,7 @@ public class DebugMenuWindow : BaseWindow
 
             GUILayout.Space(5f);
 
-            if(this.AddButton("Set position", GUILayout.Width(120f)))
+            if(this.DrawLayoutButton("Set position", GUILayout.Width(120f)))
             {
                 // SetPosition my player
                 WindowManager.Close(this);
@@ -92,11 +92,11 @@ public class DebugMenuWindow : BaseWindow
         }
 
         // refresh light
-        if(this.AddButton("Recalc light", GUILayout.Width(120f)))
+        if(this.DrawLayoutButton("Recalc light", GUILayout.Width(120f)))
         {
             // All passes run under the buffer's sync root, so other code locking it cannot change
             // the chunk set between passes.
-            lock (gameManager.m_ChunkManager.m_PrefabBuffer.GetSyncRoot())
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
                 LightProcessor lightProcessor = new LightProcessor(gameManager.World);
                 System.Diagnostics.Stopwatch stopWatch = new System.Diagnostics.Stopwatch();
@@ -104,17 +104,17 @@ public class DebugMenuWindow : BaseWindow
 
                 // Each pass finishes on every chunk before the next starts: sunlight with false,
                 // then with true, then LightChunk.
-                foreach(Chunk chunk in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.GenerateSunlight(chunk, false);
                 }
 
-                foreach(Chunk chunk2 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.GenerateSunlight(chunk2, true);
                 }
 
-                foreach(Chunk chunk3 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk3 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.LightChunk(chunk3);
                 }
@@ -125,14 +125,14 @@ public class DebugMenuWindow : BaseWindow
 
                 UnityEngine.Debug.Log(
                     "#" 
-                    + gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray().Count 
+                    + gameManager.World.ChunkClusters[0].GetChunkArray().Count 
                     + " chunks needed " 
                     + stopWatch.ElapsedMilliseconds 
                     + "ms"
                 );
 
                 // Afterwards every chunk is flagged so its column sunlight is recalculated again.
-                foreach (Chunk chunk4 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach (Chunk chunk4 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     chunk4.NeedsChunkColumnSunLightRecalc = true;
                 }
@@ -141,9 +141,9 @@ public class DebugMenuWindow : BaseWindow
 
         GUILayout.Space(5f);
         
-        if(this.AddButton("Recalc stability", GUILayout.Width(120f)))
+        if(this.DrawLayoutButton("Recalc stability", GUILayout.Width(120f)))
         {
-            lock (gameManager.m_ChunkManager.m_PrefabBuffer.GetSyncRoot())
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
                 StabilityInitializer stabilityInitializer = new StabilityInitializer(gameManager.World);
 
@@ -152,19 +152,19 @@ public class DebugMenuWindow : BaseWindow
                 MicroStopwatch stopWatch = new MicroStopwatch();
 
                 // Every chunk is reset before any stability is distributed.
-                foreach(Chunk chunk in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     chunk.ResetStability();
                 }
 
-                foreach(Chunk chunk2 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     stabilityInitializer.DistributeStability(chunk2);
                 }
 
                 UnityEngine.Debug.Log(
                     "#" 
-                    + gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray().Count 
+                    + gameManager.World.ChunkClusters[0].GetChunkArray().Count 
                     + " chunks needed " 
                     + stopWatch.ElapsedMilliseconds
                     + "ms"
@@ -175,7 +175,7 @@ public class DebugMenuWindow : BaseWindow
         GUILayout.Space(5f);
 
         //refresh chunk
-        if(this.AddButton("Reload chunks", GUILayout.Width(120f)))
+        if(this.DrawLayoutButton("Reload chunks", GUILayout.Width(120f)))
         {
             gameManager.m_ChunkManager.ReletiveRelightAll();
         }
@@ -183,25 +183,25 @@ public class DebugMenuWindow : BaseWindow
         GUILayout.Space(5f);
 
         // refresh light
-        if(this.AddButton("Recalc light", GUILayout.Width(120f)))
+        if(this.DrawLayoutButton("Recalc light", GUILayout.Width(120f)))
         {
-            lock (gameManager.m_ChunkManager.m_PrefabBuffer.GetSyncRoot())
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
                 LightProcessor lightProcessor = new LightProcessor(gameManager.World);
                 Stopwatch stopWatch = new Stopwatch();
                 stopWatch.Start();
 
-                foreach(Chunk chunk in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.GenerateSunlight(chunk, false);
                 }
 
-                foreach(Chunk chunk2 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.GenerateSunlight(chunk2, true);
                 }
 
-                foreach(Chunk chunk3 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk3 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     lightProcessor.LightChunk(chunk3);
                 }
@@ -209,13 +209,13 @@ public class DebugMenuWindow : BaseWindow
                 stopWatch.Stop();
 
                 UnityEngine.Debug.Log(
-                    "#" + gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray().Count + 
+                    "#" + gameManager.World.ChunkClusters[0].GetChunkArray().Count + 
                     " chunks needed " + 
                     stopWatch.ElapsedMilliseconds + 
                     "ms"
                 );
 
-                foreach(Chunk chunk4 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk4 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     chunk4.NeedsChunkColumnSunLightRecalc = true;
                 }
@@ -225,26 +225,26 @@ public class DebugMenuWindow : BaseWindow
         GUILayout.Space(5f);
 
         // calc stability
-        if(this.AddButton("Recalc stability", GUILayout.Width(120f)))
+        if(this.DrawLayoutButton("Recalc stability", GUILayout.Width(120f)))
         {
-            lock (gameManager.m_ChunkManager.m_PrefabBuffer.GetSyncRoot())
+            lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
                 StabilityInitializer stabilityInitializer2 = new StabilityInitializer(gameManager.World);
                 Stopwatch stopWatch2 = new MicroStopwatch();
 
-                foreach(Chunk chunk in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     chunk.ResetStability();
                 }
 
-                foreach(Chunk chunk2 in gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray())
+                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     stabilityInitializer2.DistributeStability(chunk2);
                 }
 
                 UnityEngine.Debug.Log(
                     "#" + 
-                    gameManager.m_ChunkManager.m_PrefabBuffer.GetChunkArray().Count + 
+                    gameManager.World.ChunkClusters[0].GetChunkArray().Count + 
                     " chunks needed " + 
                     stopWatch2.ElapsedMilliseconds + 
                     "ms"
@@ -255,14 +255,14 @@ public class DebugMenuWindow : BaseWindow
         GUILayout.Space(5f);
 
         // reload chunks
-        if(AddButton("Reload chunks", GUILayout.Width(120f)))
+        if(DrawLayoutButton("Reload chunks", GUILayout.Width(120f)))
         {
             gameManager.m_ChunkManager.ReletiveRelightAll();
         }  
 
         GUILayout.Space(5f);
         
-        if(AddButton("Add Light", GUILayout.Width(120f)))
+        if(DrawLayoutButton("Add Light", GUILayout.Width(120f)))
         {
             // A light is added only when the look ray hits a voxel within 100 units; the position
             // comes from Voxel.voxelRayHitInfo.
@@ -352,7 +352,7 @@ public class DebugMenuWindow : BaseWindow
             GUILayout.Space(5f);
 
             // Switch Saving
-            bool flag = this.Toggle(GameManager.bSavingActive, " Saving active", new GUILayoutOption[]
+            bool flag = this.DrawLayoutToggle(GameManager.bSavingActive, " Saving active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
@@ -364,7 +364,7 @@ public class DebugMenuWindow : BaseWindow
             GUILayout.Space(5f);
 
             // Switch Physics
-            bool flag2 = this.Toggle(GameManager.bPhysicsActive, " Physics active", new GUILayoutOption[]
+            bool flag2 = this.DrawLayoutToggle(GameManager.bPhysicsActive, " Physics active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
@@ -374,7 +374,7 @@ public class DebugMenuWindow : BaseWindow
             GUILayout.Space(5f);
 
             // Switch Tick
-            bool flag3 = this.Toggle(GameManager.bTickingActive, " Ticking active", new GUILayoutOption[]
+            bool flag3 = this.DrawLayoutToggle(GameManager.bTickingActive, " Ticking active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
@@ -388,7 +388,7 @@ public class DebugMenuWindow : BaseWindow
             {
                 GamePrefs.Set(
                     GamePrefsEnum.DebugShowEntityTasks, 
-                    this.Toggle(GamePrefs.GetBool(GamePrefsEnum.DebugShowEntityTasks), " '6H0AA' tasks", new GUILayoutOption[]
+                    this.DrawLayoutToggle(GamePrefs.GetBool(GamePrefsEnum.DebugShowEntityTasks), " '6H0AA' tasks", new GUILayoutOption[]
                     {
                         GUILayout.Width(120f)
                     })
@@ -396,7 +396,7 @@ public class DebugMenuWindow : BaseWindow
                 GUILayout.Space(5f);
             }
             
-            bool flag4 = this.Toggle(BlockDescriptions.bDebugStability, " Debug Shader", new GUILayoutOption[]
+            bool flag4 = this.DrawLayoutToggle(BlockDescriptions.bDebugStability, " Debug Shader", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
@@ -425,8 +425,8 @@ public class DebugMenuWindow : BaseWindow
 
     public override void OnClose()
     {
-        // Closing also closes the window with WindowIds.ID through the game manager's window
+        // Closing also closes the in-game menu, cl00cd, through the game manager's window
         // manager.
-        this.gameManager.windowManager.Close(WindowIds.ID);
+        this.gameManager.windowManager.Close(cl00cd.ID);
     }
 }

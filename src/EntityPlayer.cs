@@ -57,7 +57,32 @@ public class EntityPlayer : LivingEntity
 	/// </summary>
 	public System.Collections.Generic.List<Vector3i> SpawnPoints = new System.Collections.Generic.List<Vector3i>();
 
-	public int selectedSpawnPointKey;
+	public long selectedSpawnPointKey = -1;
+
+	/// <summary>
+	/// The player's name, its team (0 for none) and how often it died, which the ranking shows.
+	/// </summary>
+	public string EntityName = string.Empty;
+
+	public int TeamNumber;
+
+	public int Died;
+
+	public Color GetTeamColor()
+	{
+		return Constants.cTeamColors[TeamNumber];
+	}
+
+	public override void SetEntityName(string _name)
+	{
+		EntityName = _name;
+	}
+
+	public override void OnEntityDeath()
+	{
+		base.OnEntityDeath();
+		Died++;
+	}
 
 	/// <summary>
 	/// ry is how far the player went on the ground and C31AA how far it climbed in the last tick:

@@ -74,6 +74,19 @@ public class GUIWindowManager : MonoBehaviour
 		_window.OnClose();
 	}
 
+	/// <summary>
+	/// Opens the local player's toolbelt and bag (cl00c2), beside a window that trades with them.
+	/// </summary>
+	public void OpenBag(bool _bModal)
+	{
+		Open(cl00c2.fd0000, _bModal);
+	}
+
+	public void CloseBag()
+	{
+		Close(cl00c2.fd0000);
+	}
+
 	public void SwitchVisible(string _name)
 	{
 		if (IsWindowOpen(_name))

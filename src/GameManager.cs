@@ -41,6 +41,18 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// </summary>
 	public bool bDebugStopEnemiesMoving;
 
+	/// <summary>
+	/// Set: the AI director's nodes are shown.
+	/// </summary>
+	public static bool bShowDirectorNodes;
+
+	/// <summary>
+	/// The picture of the world that the map shows.
+	/// </summary>
+	public Texture2D MapTexture;
+
+	private cl00cf chat;
+
 	private ConsoleWindow console;
 
 	private NetTelnetServer telnetServer;
@@ -93,6 +105,23 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
+		windowManager.Add(cl00cd.ID, new cl00cd(this));
+		windowManager.Add(cl00cc.fd0000, new cl00cc(this, null));
+		windowManager.Add(DebugMenuWindow.WindowName, new DebugMenuWindow(this, null));
+		windowManager.Add(CreativeModeWindow.CreativeModeWindowName, new CreativeModeWindow(this));
+		windowManager.Add(GUIWindowWOChooseVisible.ID, new GUIWindowWOChooseVisible());
+		windowManager.Add(GUIWindowWOChooseEditProperties.ID, new GUIWindowWOChooseEditProperties());
+		windowManager.Add(GUIWindowWOPropsEntitySpawner.ID, new GUIWindowWOPropsEntitySpawner(this));
+		windowManager.Add(GUIWindowWorldProperties.ID, new GUIWindowWorldProperties(this));
+		windowManager.Add(SkinWindow.EditPlayerWindowId, new SkinWindow());
+		windowManager.Add(RankingWindow.RankingWindowName, new RankingWindow(this));
+		windowManager.Add(cl00ba.WindowId, new cl00ba(null));
+		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
+		windowManager.Add(cl00cb.fd0000, new cl00cb(this));
+		windowManager.Add(cl00ce.fd0000, new cl00ce(this));
+		windowManager.Add(cl00c2.fd0000, new cl00c2(this));
+		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
+		chat = new cl00cf(this);
 		// The console of a server is also served over telnet, on the port after the game's.
 		if (!Network.isClient)
 		{
@@ -129,6 +158,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		if (!IsDedicatedServer)
 		{
 			m_ChunkManager = new ChunkManager(World);
+			MapTexture = (Texture2D)Resources.Load("Textures/Map", typeof(Texture2D));
 		}
 		connectionManager = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		if (Network.isClient)
@@ -168,6 +198,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		EntityPlayerMP player = (EntityPlayerMP)EntityFactory.CreateEntity(World, new EntityCreationData { entityClass = EntityClass.FromString("playerMale"), id = ss.myPlayerId });
 		ss.myEntityPlayerMP = player;
+		player.SetEntityName(GamePrefs.GetString(GamePrefsEnum.PlayerName));
 		ss.myPlayerId = player.EntityId;
 		World.SpawnEntityInWorld(player, false);
 		player.EnableCamera(true);
@@ -180,6 +211,19 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 			player.setRotation(data.rot.y, data.rot.x);
 			player.ResetLastTickPos(data.pos);
 		}
+	}
+
+	/// <summary>
+	/// Escape opens and closes the in-game menu, but while the console takes it; the chat's queued
+	/// lines go to its window.
+	/// </summary>
+	private void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Escape) && !windowManager.IsWindowOpen(ConsoleWindow.WindowName))
+		{
+			windowManager.SwitchVisible(cl00cd.ID);
+		}
+		chat.md0002();
 	}
 
 	private void FixedUpdate()
@@ -206,6 +250,22 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 			ss.lastTimePosSentToServer = (int)World.worldTime;
 			connectionManager.SendToServer(new NetPackage_EntityPosAndRot(ss.myEntityPlayerMP));
 		}
+	}
+
+	/// <summary>
+	/// The game mode the game window chose.
+	/// </summary>
+	public EnumGameMode GetGameMode()
+	{
+		return (EnumGameMode)PlayerPrefs.GetInt("game.playmode");
+	}
+
+	/// <summary>
+	/// The world's chunks are this side's own, to decorate and reload: not a client's.
+	/// </summary>
+	public bool md0044()
+	{
+		return !World.IsRemote();
 	}
 
 	public void SetGameState(EnumGameState _state)
@@ -611,6 +671,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		PlayerDataFile data = loadPlayerData(_clientId);
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(World, new EntityCreationData { entityClass = EntityClass.FromString("playerMale"), id = _clientId, pos = data.bLoaded ? data.pos : spawnPosition(), rot = data.rot });
 		player.netConnection = connectionManager.GetConnection(_clientId);
+		player.SetEntityName(_playerName);
 		World.SpawnEntityInWorld(player, false);
 	}
 

@@ -111,4 +111,13 @@ public class GamePaths
 			ll(child.gameObject, _layer);
 		}
 	}
+
+	/// <summary>
+	/// How far left a number's label moves so that numbers stand right-aligned: the width of a
+	/// digit for each digit after the first.
+	/// </summary>
+	public static float GetDigitOffset(int _value, float _digitWidth)
+	{
+		return -(_value.ToString().Length - 1) * _digitWidth;
+	}
 }

@@ -76,4 +76,13 @@ public class Helpers
 	{
 		return _s;
 	}
+
+	/// <summary>
+	/// A number written with a point; 0 for a blank or other text.
+	/// </summary>
+	public static float ParseFloat(string _s)
+	{
+		float value;
+		return float.TryParse(_s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0f;
+	}
 }

@@ -12,4 +12,10 @@ public interface IChunkProvider
 	DynamicPrefabDecorator GetDynamicPrefabDecorator();
 
 	DynamicEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator();
+
+	bool IsDecorationsEnabled();
+
+	void SetDecorationsEnabled(bool _bEnabled);
+
+	void ReloadAllChunks();
 }

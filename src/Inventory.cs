@@ -33,6 +33,11 @@ public class Inventory
 		holdingItemData = new ItemInventoryData(_holder);
 	}
 
+	public int SlotCount
+	{
+		get { return slots.Length; }
+	}
+
 	public bool AddItem(ItemStack _stack)
 	{
 		for (int i = 0; i < slots.Length; i++)

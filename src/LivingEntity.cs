@@ -498,6 +498,14 @@ public class LivingEntity : EntityBase
 		return true;
 	}
 
+	/// <summary>
+	/// The entity takes damage of all its health from the response's source.
+	/// </summary>
+	public void Kill(DamageResponse _dmResponse)
+	{
+		DamageEntity(_dmResponse.Source, Health, false);
+	}
+
 	public virtual void OnEntityDeath()
 	{
 		gameObjectEntity.StartDeathAnimation();

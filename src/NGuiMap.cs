@@ -75,7 +75,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         if (this.bAllowSelecting && Input.GetKeyDown(KeyCode.Mouse0))
         {
             Vector3 mousePos = this.screenToMapPos(Input.mousePosition);
-            foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.aej)
+            foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.Players)
             {
                 for (int index = 0; index < entityPlayer.Value.SpawnPoints.Count; ++index)
                 {
@@ -173,7 +173,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
     private void updateSprites()
     {
         this.activeSpriteKeys.Clear();
-        foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.aej)
+        foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.Players)
         {
             int playerId = entityPlayer.Value.EntityId;
             GameObject gameObject1 = (GameObject) null;

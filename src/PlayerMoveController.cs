@@ -190,14 +190,21 @@ public class PlayerMoveController : MonoBehaviour
 	/// <summary>
 	/// Puts the player at its own spawn point, such as its sleeping bag, else at a random player
 	/// start point of the world, or else on the ground at the world's centre, alive and at rest,
-	/// and gives it back its controls.
+	/// and gives it back its controls. A teleported player lands on the ground where it was put, or
+	/// stays there outside the world's chunks.
 	/// </summary>
 	public void Respawn(RespawnType _reason)
 	{
 		World world = entityPlayer.GameWorld;
 		entityPlayer.BeforePlayerRespawn(_reason);
 		Vector3 pos;
-		if (entityPlayer.SpawnPoints.Count > 0)
+		Vector3i at = World.worldToBlockPos(entityPlayer.GetPosition());
+		Chunk chunkAt = world.GetChunkFromWorldPos(at);
+		if (_reason == RespawnType.Teleport)
+		{
+			pos = chunkAt == null ? entityPlayer.GetPosition() : new Vector3(entityPlayer.PosX, chunkAt.GetHeight(ChunkData.WrapToOffset(World.toBlockXZ(at.x), World.toBlockXZ(at.z))), entityPlayer.PosZ);
+		}
+		else if (entityPlayer.SpawnPoints.Count > 0)
 		{
 			pos = World.blockToTransformPos(entityPlayer.SpawnPoints[0]);
 		}

@@ -23,9 +23,9 @@ public class RankingWindow : BaseWindow
     /// Rows are laid out with manual x offsets; headers and values use separate offsets, so
     /// changing one column means adjusting both.
     /// </summary>
-    public override void Draw(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        base.Draw(_inputActive);
+        base.DrawWindow(_inputActive);
 
         int c = 0;
         int i = 10;
@@ -214,7 +214,7 @@ public class RankingWindow : BaseWindow
         });
     }
 
-    public override void Open()
+    public override void OnOpen()
     {
         this.UpdateRankings();
     }

@@ -150,6 +150,7 @@ public class World : Chunk2
 	public void Tick(System.Collections.Generic.HashSet<long> _activeChunks, EntityPlayer _player)
 	{
 		worldTime++;
+		cl004d.Instance.fd000a++;
 		TickScheduler.Tick(_activeChunks, _player);
 		foreach (long key in _activeChunks)
 		{
@@ -220,6 +221,24 @@ public class World : Chunk2
 		EntityBase entity;
 		Entities.TryGetValue(_id, out entity);
 		return entity;
+	}
+
+	/// <summary>
+	/// The entities of the chunks the provider reloaded (ReloadAllChunks), which are to leave the
+	/// world, since the chunks bring their saved ones again.
+	/// </summary>
+	public List<EntityBase> fd0004 = new List<EntityBase>();
+
+	/// <summary>
+	/// The entities leave the world, and the list is emptied.
+	/// </summary>
+	public void UnloadEntities(List<EntityBase> _entities)
+	{
+		foreach (EntityBase entity in _entities)
+		{
+			RemoveEntity(entity.EntityId);
+		}
+		_entities.Clear();
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Forge panel: binds one TileEntityForge to the four NGUI forge grids while open and releases the
 /// server lock on close.
 /// </summary>
-public class cl00cb : cl00bb
+public class cl00cb : GUIWindow
 {
     public static string fd0000 = typeof(cl00cb).Name;
 
@@ -26,13 +26,13 @@ public class cl00cb : cl00bb
         forge = _te;
     }
 
-    public override void mdv0026()
+    public override void OnOpen()
     {
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_open");
         // Grids are bound before the NGUI window opens, so they never show without a forge.
         SetForgeOnGrids(forge);
         NGUIWindowManager.Instance.Open(EnumNGUIWindow.Forge);
-        fd0007.OpenBag(false);
+        WindowManager.OpenBag(false);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class cl00cb : cl00bb
         }
     }
 
-    public override void mdv0027()
+    public override void OnClose()
     {
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Forge/forge_close");
         // Unbinding first keeps the grids from touching the forge after the lock below is
@@ -83,6 +83,6 @@ public class cl00cb : cl00bb
         // and the bag close.
         Vector3i blockPos = forge.ToWorldPos();
         gameManager.TEUnlockServer(forge.GetClrIdx(), blockPos, forge.entityId);
-        fd0007.CloseBag();
+        WindowManager.CloseBag();
     }
 }

@@ -5,9 +5,9 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Developer panel; drawn only while GameState equals 1. Chunk work always targets cluster 0.
+/// Developer panel; drawn only while the game runs. Chunk work always targets cluster 0.
 /// </summary>
-public class cl00cc : cl00bb
+public class cl00cc : GUIWindow
 {
     public static string fd0000 = typeof(cl00cc).Name;
 
@@ -21,14 +21,14 @@ public class cl00cc : cl00bb
         gameManager = _gm;
     }
 
-    public override void mdv0035(bool _inputActive)
+    public override void DrawWindow(bool _inputActive)
     {
-        if (GameStats.GetInt(EnumGameStats.GameState) != 1)
+        if (gameManager.gameState != EnumGameState.Running)
         {
             return;
         }
 
-        base.mdv0035(_inputActive);
+        base.DrawWindow(_inputActive);
 
         GUI.color = Color.white;
         GUILayout.BeginHorizontal();
@@ -37,21 +37,21 @@ public class cl00cc : cl00bb
         GUILayout.Space(10f);
         if (!GameManager.IsDedicatedServer)
         {
-            if (md000b("Kill me", GUILayout.Width(120f)))
+            if (DrawLayoutButton("Kill me", GUILayout.Width(120f)))
             {
-                fd0007.Close(this);
+                WindowManager.Close(this);
                 // The panel is closed before the kill, so it does not stay up over the death
                 // screen.
                 gameManager.World.GetLocalPlayer().Kill(DamageResponse.New(new DamageSource(EnumDamageSourceType.Suicide), true));
             }
 
             GUILayout.Space(5f);
-            if (md000b("Set position", GUILayout.Width(120f)))
+            if (DrawLayoutButton("Set position", GUILayout.Width(120f)))
             {
-                fd0007.Close(this);
+                WindowManager.Close(this);
                 // Blank or unparsable fields go through Helpers.ParseFloat; Y is fixed at 240, and
                 // Respawn(Teleport) then places the player from there.
-                gameManager.World.GetLocalPlayer().SetPosition(new Vector3(Helpers.ParseFloat(posX), 240f, Helpers.ParseFloat(posZ)));
+                gameManager.World.GetLocalPlayer().setPosition(Helpers.ParseFloat(posX), 240f, Helpers.ParseFloat(posZ));
                 gameManager.World.GetLocalPlayer().Respawn(RespawnType.Teleport);
             }
 
@@ -70,7 +70,7 @@ public class cl00cc : cl00bb
             GUILayout.Space(5f);
         }
 
-        if (md000b("Recalc light", GUILayout.Width(120f)))
+        if (DrawLayoutButton("Recalc light", GUILayout.Width(120f)))
         {
             // The cluster lock is held for the whole rebuild so chunks cannot be added or removed
             // halfway.
@@ -79,7 +79,7 @@ public class cl00cc : cl00bb
                 LightProcessor lightProcessor = new LightProcessor(gameManager.World);
                 Stopwatch stopwatch = new Stopwatch();
                 stopwatch.Start();
-                List<Chunk> list = gameManager.World.ChunkClusters[0].GetChunkArrayCopySync();
+                List<Chunk> list = gameManager.World.ChunkClusters[0].GetChunkArray();
 
                 // The passes must run in this order over every chunk: reset, sunlight without then
                 // with the true flag, then block light. Each pass reads the state left by the pass
@@ -110,9 +110,9 @@ public class cl00cc : cl00bb
 
                 foreach (Chunk chunk5 in list)
                 {
-                    // prop0008 is set after all passes, so no chunk is flagged while neighbours
+                    // The flag is set after all passes, so no chunk is flagged while neighbours
                     // are still half-lit.
-                    chunk5.prop0008 = true;
+                    chunk5.NeedsChunkColumnSunLightRecalc = true;
                 }
 
                 Log.Out("#" + list.Count + " chunks needed " + stopwatch.ElapsedMilliseconds + "ms");
@@ -120,11 +120,11 @@ public class cl00cc : cl00bb
         }
 
         GUILayout.Space(5f);
-        if (md000b("Recalc stability", GUILayout.Width(120f)))
+        if (DrawLayoutButton("Recalc stability", GUILayout.Width(120f)))
         {
             lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
-                cl00af stabilityInitializer = new cl00af(gameManager.World);
+                StabilityInitializer stabilityInitializer = new StabilityInitializer(gameManager.World);
                 MicroStopwatch microStopwatch = new MicroStopwatch();
 
                 // All chunks are reset before any is initialized, so stability never reads a stale
@@ -136,8 +136,8 @@ public class cl00cc : cl00bb
 
                 foreach (Chunk chunk6 in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    stabilityInitializer.md0002(chunk6);
-                    chunk6.prop0008 = true;
+                    stabilityInitializer.DistributeStability(chunk6);
+                    chunk6.NeedsChunkColumnSunLightRecalc = true;
                 }
 
                 Log.Out("#" + gameManager.World.ChunkClusters[0].GetChunkArray().Count + " chunks needed " + microStopwatch.ElapsedMilliseconds + "ms");
@@ -148,34 +148,34 @@ public class cl00cc : cl00bb
         // Decorations and chunk reload are disabled unless md0044 allows them; GUI.enabled is
         // restored below.
         GUI.enabled = gameManager.md0044();
-        bool val = gameManager.World.ChunkClusters[0].ChunkProvider.IsDecorationsEnabled();
-        // md000e returns the toggle's new state; a difference means the user clicked it.
-        if (val != md000e(val, " Decorations", GUILayout.Width(120f)))
+        bool val = gameManager.ChunkProvider.IsDecorationsEnabled();
+        // DrawLayoutToggle returns the toggle's new state; a difference means the user clicked it.
+        if (val != DrawLayoutToggle(val, " Decorations", GUILayout.Width(120f)))
         {
             val = !val;
-            gameManager.World.ChunkClusters[0].ChunkProvider.SetDecorationsEnabled(val);
-            // Reload order: md0015 on the chunk manager, then chunk reload, then entities from
+            gameManager.ChunkProvider.SetDecorationsEnabled(val);
+            // Reload order: the chunk manager relights all, then chunk reload, then entities from
             // fd0004 are unloaded.
-            gameManager.m_ChunkManager.md0015();
-            gameManager.World.ChunkClusters[0].ChunkProvider.ReloadAllChunks();
+            gameManager.m_ChunkManager.ReletiveRelightAll();
+            gameManager.ChunkProvider.ReloadAllChunks();
             gameManager.World.UnloadEntities(gameManager.World.fd0004);
         }
 
         GUILayout.Space(5f);
-        if (md000b("Reload Chunks", GUILayout.Width(120f)))
+        if (DrawLayoutButton("Reload Chunks", GUILayout.Width(120f)))
         {
-            gameManager.m_ChunkManager.md0015();
-            gameManager.World.ChunkClusters[0].ChunkProvider.ReloadAllChunks();
+            gameManager.m_ChunkManager.ReletiveRelightAll();
+            gameManager.ChunkProvider.ReloadAllChunks();
             gameManager.World.UnloadEntities(gameManager.World.fd0004);
         }
 
         GUI.enabled = true;
         GUILayout.Space(5f);
         // The button draws first and the raycast runs only on click, over up to 100 units.
-        if (md000b("Add Light", GUILayout.Width(120f)) && Voxel.Raycast(gameManager.World, gameManager.World.GetLocalPlayer().GetLookRay(), 100f, 255, 0f))
+        if (DrawLayoutButton("Add Light", GUILayout.Width(120f)) && Voxel.Raycast(gameManager.World, gameManager.World.GetLocalPlayer().GetLookRay(), 100f))
         {
             GameObject gameObject = new GameObject();
-            gameObject.transform.position = Voxel.voxelRayHitInfo.hit.pos;
+            gameObject.transform.position = Voxel.voxelRayHitInfo.point;
             gameObject.AddComponent<Light>();
             gameObject.GetComponent<Light>().light.type = LightType.Point;
             gameObject.GetComponent<Light>().light.range = 15f;
@@ -183,7 +183,7 @@ public class cl00cc : cl00bb
         }
 
         GUILayout.Space(5f);
-        if (md000b("Mem Dump", GUILayout.Width(120f)))
+        if (DrawLayoutButton("Mem Dump", GUILayout.Width(120f)))
         {
             // Collect and unload first so the dump shows live memory only.
             GC.Collect();
@@ -230,30 +230,30 @@ public class cl00cc : cl00bb
         GUILayout.Space(5f);
         if (Network.isServer)
         {
-            GUILayout.Label("Speed: " + GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), new GUILayoutOption[0]);
+            GUILayout.Label("Speed: " + gameManager.ss.timeOfDayInc, new GUILayoutOption[0]);
             // Speed runs 1–500 time-of-day units per second; the value is cut to int before
             // compare and save.
-            float num3 = GUILayout.HorizontalSlider(GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec), 1f, 500f, new GUILayoutOption[]
+            float num3 = GUILayout.HorizontalSlider(gameManager.ss.timeOfDayInc, 1f, 500f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if ((int)num3 != GameStats.GetInt(EnumGameStats.TimeOfDayIncPerSec))
+            if ((int)num3 != gameManager.ss.timeOfDayInc)
             {
-                GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)num3);
+                gameManager.ss.timeOfDayInc = (int)num3;
             }
 
             GUILayout.Space(5f);
-            GameManager.bSavingActive = md000e(GameManager.bSavingActive, " Saving active", GUILayout.Width(120f));
+            GameManager.bSavingActive = DrawLayoutToggle(GameManager.bSavingActive, " Saving active", GUILayout.Width(120f));
             GUILayout.Space(5f);
-            GameManager.bPhysicsActive = md000e(GameManager.bPhysicsActive, " Physics active", GUILayout.Width(120f));
+            GameManager.bPhysicsActive = DrawLayoutToggle(GameManager.bPhysicsActive, " Physics active", GUILayout.Width(120f));
             GUILayout.Space(5f);
-            GameManager.bTickingActive = md000e(GameManager.bTickingActive, " Ticking active", GUILayout.Width(120f));
+            GameManager.bTickingActive = DrawLayoutToggle(GameManager.bTickingActive, " Ticking active", GUILayout.Width(120f));
             GUILayout.Space(5f);
-            GameManager.bShowDirectorNodes = md000e(GameManager.bShowDirectorNodes, " Director Nodes", GUILayout.Width(120f));
+            GameManager.bShowDirectorNodes = DrawLayoutToggle(GameManager.bShowDirectorNodes, " Director Nodes", GUILayout.Width(120f));
             GUILayout.Space(5f);
-            if (md000e(MeshDescription.fd001f, " Debug Shader", GUILayout.Width(120f)) != MeshDescription.fd001f)
+            if (DrawLayoutToggle(BlockDescriptions.bDebugStability, " Debug Shader", GUILayout.Width(120f)) != BlockDescriptions.bDebugStability)
             {
-                MeshDescription.md0004(!MeshDescription.fd001f);
+                BlockDescriptions.setShader(!BlockDescriptions.bDebugStability);
             }
 
             GUILayout.Space(5f);
@@ -263,11 +263,11 @@ public class cl00cc : cl00bb
         GUILayout.EndHorizontal();
     }
 
-    public override void mdv0026()
+    public override void OnOpen()
     {
     }
 
-    public override void mdv0027()
+    public override void OnClose()
     {
         // Closing this panel also closes the in-game menu window.
         gameManager.windowManager.Close(cl00cd.ID);

@@ -3,24 +3,29 @@ using UnityEngine;
 /// <summary>
 /// In-game menu opener; opens the developer panel beside it when the debug pref is on.
 /// </summary>
-public class cl00cd : cl00bb, INGuiButtonOnClick
+public class cl00cd : GUIWindow, INGuiButtonOnClick
 {
+    public cl00cd(GameManager _gm) : base(ID, 0, 0, false)
+    {
+        gameManager = _gm;
+    }
+
     public void NGuiButtonOnClick(Transform _t)
     {
     }
 
-    public override void mdv0026()
+    public override void OnOpen()
     {
         NGUIWindowManager.Instance.Open(EnumNGUIWindow.InGameMenu);
         // The panel is moved to 150 px from the right edge before it opens.
-        if (GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled) && gameManager.windowManager.IsWindowOpen(ID))
+        if (GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) && gameManager.windowManager.IsWindowOpen(ID))
         {
-            gameManager.windowManager.GetWindow(cl00cc.fd0000).md0010((float)(Screen.width - 150), 20f);
+            gameManager.windowManager.GetWindow(cl00cc.fd0000).SetPosition((float)(Screen.width - 150), 20f);
             gameManager.windowManager.Open(cl00cc.fd0000, false);
         }
     }
 
-    public override void mdv0027()
+    public override void OnClose()
     {
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.InGameMenu);
         // Closed every time, even if it never opened.

@@ -3,13 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Inventory shell; remembers which sub-window was last shown.
 /// </summary>
-public class cl00ce : cl00bb
+public class cl00ce : GUIWindow
 {
     public static string fd0000 = typeof(cl00ce).Name;
 
     private GameManager gameManager;
 
-    private cl00bb activeWindow;
+    private BaseWindow activeWindow;
 
     public cl00ce(GameManager _gameManager) :
         base(fd0000, 0, 0, false)
@@ -17,7 +17,7 @@ public class cl00ce : cl00bb
         gameManager = _gameManager;
     }
 
-    public override void mdv0026()
+    public override void OnOpen()
     {
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/open_inventory");
         NGUIWindowManager.Instance.Open(EnumNGUIWindow.InventoryMenu);
@@ -30,7 +30,7 @@ public class cl00ce : cl00bb
         gameManager.windowManager.Open(activeWindow, false);
     }
 
-    public override void mdv0027()
+    public override void OnClose()
     {
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.InventoryMenu);
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/close_inventory");

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player that runs the game: the program's start. It points the engine at the
 // game's data (src/), builds the objects each scene's scripts look up, loads the menu scene, runs
 // about 50 frames a second and takes one command a line on stdin:
-//   screen | click <caption> | type <n> <text> | key <KeyCode> [frames held] | open <window name> | frames <n> | quit
+//   screen | click <caption> | type <n> <text> | key <KeyCode> [frames held] | mouse <x> <y> [button] | open <window name> | frames <n> | quit
 // It prints the screen after each command, and ends on quit, at the end of input (but for a dedicated
 // server, which runs until it is shut down) or when the game quits.
 using System;
@@ -84,17 +84,35 @@ public static class Host
 		new GameObject("ConnectionHandler", typeof(ConnectionHandler));
 	}
 
-	/// <summary>The game scene: its window managers, the main camera with its gun camera, the connection manager, GameManager, which opens the world the prefs name, and the world object.</summary>
+	/// <summary>The game scene: its window managers, the chat and the map, the main camera with its gun camera, the connection manager, GameManager, which opens the world the prefs name, and the world object.</summary>
 	public static void BuildScene1()
 	{
 		new GameObject("GUIWindowManager", typeof(GUIWindowManager));
 		BuildNGUIWindows();
+		BuildChatAndMap();
 		GameObject camera = new GameObject("Camera", typeof(Camera));
 		camera.tag = "MainCamera";
 		new GameObject("GunCamera", typeof(Camera)).transform.parent = camera.transform;
 		new GameObject("ConnectionManager", typeof(ConnectionManager));
 		new GameObject("GameManager", typeof(GameManager));
 		BuildWorldObject();
+	}
+
+	/// <summary>The chat window, and the map window's widgets that NGuiMap takes: the map's texture, the parent of its sprites, the marker of the chosen bed, the NGUI camera under the UI root and a blank sprite for its prefabs.</summary>
+	public static void BuildChatAndMap()
+	{
+		new GameObject("Chat", typeof(UILabel), typeof(NGuiWindowChat));
+		Transform map = UnityEngine.Object.FindObjectOfType<NGUIWindowManager>().transform.Find("Map");
+		NGuiMap ngmap = map.gameObject.AddComponent<NGuiMap>();
+		new GameObject("Map", typeof(UITexture)).transform.parent = map;
+		ngmap.transformSpritesParent = new GameObject("Sprites").transform;
+		ngmap.transformSpritesParent.parent = map;
+		ngmap.spriteSelected = new GameObject("Selected", typeof(UISprite)).transform;
+		ngmap.spriteSelected.parent = map;
+		ngmap.NGUICamera = new GameObject("NGUICamera", typeof(Camera), typeof(UIRoot)).transform;
+		GameObject sprite = new GameObject("MapSprite", typeof(UISprite));
+		sprite.SetActive(false);
+		ngmap.prefabMapSpritePlayer = ngmap.prefabMapSpriteOther = ngmap.prefabMapSpriteSleepingBagPlayer = ngmap.prefabMapSpriteSleepingBagOther = sprite.transform;
 	}
 
 	/// <summary>WorldGameObject with blank placeholders for its planes and materials, and what it looks up: the sun and moon, the sky with its clouds (RenderClouds), the level border box and the border planes.</summary>
@@ -153,6 +171,11 @@ public static class Host
 				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), key[0]), held);
 				frames = Math.Max(frames, held);
 				break;
+			case "mouse":
+				string[] at = rest.Split(' ');
+				Input.mousePosition = new Vector3(float.Parse(at[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(at[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
+				Input.Press(at.Length > 2 ? (KeyCode)Enum.Parse(typeof(KeyCode), at[2]) : KeyCode.Mouse0);
+				break;
 			case "scroll":
 				Input.Scroll(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
 				break;
@@ -163,7 +186,7 @@ public static class Host
 					Console.WriteLine("no window " + rest);
 					return;
 				}
-				windows.Open(rest, false);
+				windows.SwitchVisible(rest);
 				break;
 			case "frames":
 				frames = int.Parse(rest);
@@ -175,7 +198,7 @@ public static class Host
 				frames = 0;
 				break;
 			default:
-				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], scroll <steps>, open <window name>, frames <n>, quit");
+				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], mouse <x> <y> [button], scroll <steps>, open <window name>, frames <n>, quit");
 				return;
 		}
 		for (int i = 0; i < frames; i++)

@@ -9,6 +9,8 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string _name) { return new Shader { name = _name }; }
+		private static readonly Dictionary<string, float> globals = new Dictionary<string, float>();
+		public static void SetGlobalFloat(string _name, float _value) { globals[_name] = _value; }
 	}
 
 	public class Texture : Object

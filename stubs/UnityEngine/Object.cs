@@ -278,6 +278,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.renderer; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Camera camera { get { return go.camera; } }
+		public Light light { get { return go.GetComponent<Light>(); } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
 		public NetworkView networkView { get { return go.networkView; } }

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// The local player's toolbelt and bag, a line for each stack: the inventory's first sub-window,
+/// which the forge opens too (GUIWindowManager.OpenBag).
+/// </summary>
+public class cl00c2 : GUIWindow
+{
+	public static string fd0000 = typeof(cl00c2).Name;
+
+	private GameManager gameManager;
+
+	public cl00c2(GameManager _gm) : base(fd0000, 240, 400, true)
+	{
+		gameManager = _gm;
+	}
+
+	public override void DrawWindow(bool _inputActive)
+	{
+		base.DrawWindow(_inputActive);
+		GUILayout.Label("Toolbelt:");
+		drawStacks(gameManager.World.GetLocalPlayer().inventory);
+		GUILayout.Label("Bag:");
+		drawStacks(gameManager.World.GetLocalPlayer().bag);
+	}
+
+	private void drawStacks(Inventory _inventory)
+	{
+		for (int i = 0; i < _inventory.SlotCount; i++)
+		{
+			ItemStack stack = _inventory.GetItem(i);
+			if (!stack.IsEmpty())
+			{
+				GUILayout.Label((i + 1) + ". " + ItemBase.itemsList[stack.itemValue.type].Name + " " + stack.count);
+			}
+		}
+	}
+}
