@@ -40,7 +40,7 @@ public class Chunk2 : IBlockAccess
 
 	protected GameManager gameManager;
 
-	protected bool bEditor;
+	public bool bEditor;
 
 	public GameManager GetGameManager()
 	{

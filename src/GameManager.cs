@@ -146,7 +146,8 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		{
 			worldHeader.Load(GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/main.ttw");
 		}
-		World = new World(this, new ChunkCluster(), null, false);
+		Block.IsEditorMode = (EnumConnectionMode)GamePrefs.GetInt(GamePrefsEnum.GameConnectionMode) == EnumConnectionMode.Server_EditMode;
+		World = new World(this, new ChunkCluster(), null, Block.IsEditorMode);
 		World.posWorldMin = worldHeader.posWorldMin;
 		World.posWorldMax = worldHeader.posWorldMax;
 		World.worldTime = worldHeader.worldTime;
@@ -722,6 +723,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		Log.Out("Joined game " + _gameName + " on world " + _levelName + " (" + _gameMode + ")");
 		World.worldTime = _ticks;
+		World.bEditor = Block.IsEditorMode = _gameMode == EnumConnectionMode.Server_EditMode.ToString();
 		persistentPlayers = _playerList;
 	}
 

@@ -372,7 +372,8 @@ public class LivingEntity : EntityBase
 	}
 
 	/// <summary>
-	/// Each tick: the entity's own update while it lives, the death update once it is dead.
+	/// Each tick: the entity's own update while it lives (on a server with its AI tasks, but for a
+	/// player, whom the keys or its client move), the death update once it is dead.
 	/// </summary>
 	public override void OnUpdateEntity()
 	{
@@ -392,7 +393,7 @@ public class LivingEntity : EntityBase
 		else
 		{
 			senses.ClearSensedEntities();
-			if (!IsClientOnly)
+			if (!IsClientOnly && !(this is EntityPlayer))
 			{
 				updateAITasks();
 			}

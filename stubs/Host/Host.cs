@@ -1,7 +1,7 @@
 // Stand-in for the Unity player that runs the game: the program's start. It points the engine at the
 // game's data (src/), builds the objects each scene's scripts look up, loads the menu scene, runs
 // about 50 frames a second and takes one command a line on stdin:
-//   screen | click <caption> | type <n> <text> | key <KeyCode> [frames held] | mouse <x> <y> [button] | open <window name> | frames <n> | quit
+//   screen | click <caption> | type <n> <text> | key <KeyCode>[+<KeyCode>…] [frames held] | mouse <x> <y> [button] | open <window name> | frames <n> | quit
 // It prints the screen after each command, and ends on quit, at the end of input (but for a dedicated
 // server, which runs until it is shut down) or when the game quits.
 using System;
@@ -168,7 +168,10 @@ public static class Host
 			case "key":
 				string[] key = rest.Split(' ');
 				int held = key.Length > 1 ? int.Parse(key[1]) : 1;
-				Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), key[0]), held);
+				foreach (string name in key[0].Split('+'))
+				{
+					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), name), held);
+				}
 				frames = Math.Max(frames, held);
 				break;
 			case "mouse":
@@ -198,7 +201,7 @@ public static class Host
 				frames = 0;
 				break;
 			default:
-				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode> [frames held], mouse <x> <y> [button], scroll <steps>, open <window name>, frames <n>, quit");
+				Console.WriteLine("commands: screen, click <caption>, type <n> <text>, key <KeyCode>[+<KeyCode>…] [frames held], mouse <x> <y> [button], scroll <steps>, open <window name>, frames <n>, quit");
 				return;
 		}
 		for (int i = 0; i < frames; i++)

@@ -24,6 +24,7 @@ public class EntityTests : IDisposable
 	public void Dispose()
 	{
 		WorldTests.EndScene();
+		Network.Disconnect();
 		Application.quitRequested = false;
 		Application.persistentFolder = oldPersistent;
 		Application.dataFolder = oldData;
@@ -39,8 +40,9 @@ public class EntityTests : IDisposable
 	}
 
 	[Fact]
-	public void LocalPlayerLandsOnTheGrassAndWalksWithTheKey()
+	public void LocalPlayerOfAHostedGameLandsOnTheGrassWalksAndJumpsWithTheKeys()
 	{
+		Network.InitializeServer(4, 25000, false);
 		GameManager gm = WorldTests.StartGame("Walk", "Game");
 		EntityPlayerMP player = gm.ss.myEntityPlayerMP;
 		Assert.Same(player, gm.World.GetEntity(gm.ss.myPlayerId));
@@ -53,6 +55,9 @@ public class EntityTests : IDisposable
 		Frames(10);
 		Assert.True(player.PosZ > z + 0.1f);
 		Assert.Equal(grass, player.PosY, 3);
+		Input.Press(KeyCode.Space);
+		Frames(3);
+		Assert.True(player.PosY > grass + 0.1f);
 		Input.Press(KeyCode.W, 30);
 		Input.Press(KeyCode.LeftShift, 30);
 		Frames(31);
@@ -123,6 +128,5 @@ public class EntityTests : IDisposable
 		GUI.Click("Level Start Point");
 		Frames(1);
 		Assert.Equal(new Vector3i(4, grass, 4), gm.World.PlayerStartPoints.Single());
-		Network.Disconnect();
 	}
 }

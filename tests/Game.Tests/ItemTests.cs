@@ -45,6 +45,19 @@ public class ItemTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void BlockToolCutsTheShiftSelectionAndPastesIt()
+	{
+		Hold("dirt", 5);
+		Vector3i pos = new Vector3i(0, grass - 1, 1);
+		Input.Press(KeyCode.LeftShift);
+		Input.Press(KeyCode.LeftControl, 2);
+		Press(KeyCode.X);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+		Press(KeyCode.V);
+		Assert.Equal(Value("grass").Type, gm.World.GetBlock(pos).Type);
+	}
+
+	[Fact]
 	public void PickaxeDigsTheBlockLookedAt()
 	{
 		Hold("pickaxe", 1);

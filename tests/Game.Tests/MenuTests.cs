@@ -215,6 +215,9 @@ public class MenuTests : IDisposable
 		Assert.Equal("Flat", GamePrefs.GetString(GamePrefsEnum.GameLevelName));
 		Assert.Equal((int)EnumConnectionMode.Server_EditMode, GamePrefs.GetInt(GamePrefsEnum.GameConnectionMode));
 		Assert.Equal("Scene1", Application.loadedLevelName);
+		GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+		Assert.True(gm.World.IsEditor() && Block.IsEditorMode);
+		Assert.Equal(999, gm.ss.myEntityPlayerMP.inventory.GetItem(1).count);
 	}
 
 	[Fact]
