@@ -46,6 +46,7 @@ public class EntityFactory
 		entity.SetAlive();
 		entity.CopyPropertiesFromEntityClass();
 		entity.setPosition(_ecd.pos.x, _ecd.pos.y, _ecd.pos.z);
+		entity.serverPos = NetPositionUtils.ToServerPos(_ecd.pos);
 		entity.setRotation(_ecd.rot.y, _ecd.rot.x);
 		entity.ResetLastTickPos(_ecd.pos);
 		return entity;

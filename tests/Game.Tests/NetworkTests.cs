@@ -124,6 +124,20 @@ public class NetworkTests : IDisposable
 		Assert.True(File.Exists(folder + "/Data/Worlds/Level/Saves/Game/Player/Bob.ttp"));
 	}
 
+	[Fact]
+	public void SpawnedEntitysFirstMoveIsFromWhereItIs()
+	{
+		Client client = Join("Ann");
+		EntityBase zombie = EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(8.5f, 64f, 8.5f));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
+		dynamic seen = client.GameManager.World.GetEntity(zombie.EntityId);
+		float x = (float)seen.PosX;
+		zombie.setPosition(zombie.PosX + 1f, zombie.PosY, zombie.PosZ);
+		Until(() => Math.Abs((float)seen.PosX - x) > 0.5f, client);
+		Assert.True(Math.Abs((float)seen.PosX - zombie.PosX) < 2f && Math.Abs((float)seen.PosY - zombie.PosY) < 2f && Math.Abs((float)seen.PosZ - zombie.PosZ) < 2f);
+	}
+
 	/// <summary>
 	/// The program once more, in its own folder: it opens ServerWindow and connects to the
 	/// server at 127.0.0.1 as a player does.
