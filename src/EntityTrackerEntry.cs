@@ -215,7 +215,8 @@ public class EntityTrackerEntry
 	{
 		SendToViewers(_packet,_excludePlayer);
 
-		if (TrackedEntity is EntityPlayer)
+		// The local player of a hosted game has no connection.
+		if (TrackedEntity is EntityPlayer && ((EntityPlayer)TrackedEntity).netConnection != null)
 		{
 			((EntityPlayer)TrackedEntity).netConnection.AddToSendQueue(_packet);
 		}

@@ -483,10 +483,17 @@ public class LivingEntity : EntityBase
 	}
 
 	/// <summary>
-	/// Takes the damage from the health; true when it was taken.
+	/// Takes the damage from the health; true when it was taken. Damage that is not only local is
+	/// the server's: a client sends it there, and the server sends what it took to the entity's
+	/// trackers and its own client.
 	/// </summary>
 	public override bool DamageEntity(DamageSource _damageSource, int _strength, bool _bOnlyLocal)
 	{
+		if (!_bOnlyLocal && GameWorld.IsRemote())
+		{
+			SingletonMonoBehaviour<ConnectionManager>.Instance.SendToServer(new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
+			return false;
+		}
 		base.DamageEntity(_damageSource, _strength, _bOnlyLocal);
 		if (IsDead || IsInvulnerable || Health <= 0)
 		{
@@ -495,6 +502,10 @@ public class LivingEntity : EntityBase
 		Health = Mathf.Max(Health - _strength, 0);
 		bPlayerStatsChanged = true;
 		hasBeenAttackedTime = 10;
+		if (!_bOnlyLocal && GameWorld.entityTracker != null)
+		{
+			GameWorld.entityTracker.SendToTrackersAndSelf(EntityId, EntityBase.NextEntityId, new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
+		}
 		return true;
 	}
 

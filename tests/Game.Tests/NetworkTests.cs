@@ -138,6 +138,17 @@ public class NetworkTests : IDisposable
 		Assert.True(Math.Abs((float)seen.PosX - zombie.PosX) < 2f && Math.Abs((float)seen.PosY - zombie.PosY) < 2f && Math.Abs((float)seen.PosZ - zombie.PosZ) < 2f);
 	}
 
+	[Fact]
+	public void ClientSeesItsPlayerHurtByTheServersZombieAndWhole()
+	{
+		Client client = Join("Ann");
+		dynamic player = client.GameManager.ss.myEntityPlayerMP;
+		EntityBase zombie = EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3((float)player.PosX + 1.5f, (float)player.PosY, (float)player.PosZ));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => (int)player.Health < 100, client);
+		Assert.Equal(((LivingEntity)server.World.GetEntity((int)player.EntityId)).Health, (int)player.Health);
+	}
+
 	/// <summary>
 	/// The program once more, in its own folder: it opens ServerWindow and connects to the
 	/// server at 127.0.0.1 as a player does.
