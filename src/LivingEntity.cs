@@ -542,6 +542,7 @@ public class LivingEntity : EntityBase
 	{
 		base.SetAlive();
 		Health = GetMaxHealth();
+		bPlayerStatsChanged = true;
 		deathTime = 0;
 		gameObjectEntity.SetAlive();
 	}

@@ -149,6 +149,19 @@ public class NetworkTests : IDisposable
 		Assert.Equal(((LivingEntity)server.World.GetEntity((int)player.EntityId)).Health, (int)player.Health);
 	}
 
+	[Fact]
+	public void RespawnedEntitysHealthReachesTheClient()
+	{
+		Client client = Join("Ann");
+		LivingEntity zombie = (LivingEntity)EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(30.5f, 64f, 30.5f));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
+		zombie.DamageEntity(DamageSource.aqz, 100, false);
+		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == 0, client);
+		zombie.SetAlive();
+		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.GetMaxHealth(), client);
+	}
+
 	/// <summary>
 	/// The program once more, in its own folder: it opens ServerWindow and connects to the
 	/// server at 127.0.0.1 as a player does.
