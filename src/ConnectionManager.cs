@@ -140,7 +140,10 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 
 	public void SendToServer(Package _package)
 	{
-		server.AddToSendQueue(_package);
+		if (server != null)
+		{
+			server.AddToSendQueue(_package);
+		}
 	}
 
 	public void SendToClient(int _clientId, Package _package)

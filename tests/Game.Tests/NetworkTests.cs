@@ -162,6 +162,18 @@ public class NetworkTests : IDisposable
 		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.GetMaxHealth(), client);
 	}
 
+	[Fact]
+	public void ClientOfAServerThatShutDownQuitsCleanly()
+	{
+		Client client = Join("Ann");
+		server.Shutdown();
+		int frames = 0;
+		Until(() => ++frames > 100, client);
+		dynamic windows = client.Call("UnityEngine.Object", "FindObjectOfType", client.Type("GUIWindowManager"));
+		Assert.False(windows.IsWindowOpen("GUIWindowConsole"));
+		client.GameManager.Shutdown();
+	}
+
 	/// <summary>
 	/// The program once more, in its own folder: it opens ServerWindow and connects to the
 	/// server at 127.0.0.1 as a player does.
