@@ -124,6 +124,56 @@ public class NetworkTests : IDisposable
 		Assert.True(File.Exists(folder + "/Data/Worlds/Level/Saves/Game/Player/Bob.ttp"));
 	}
 
+	[Fact]
+	public void SpawnedEntitysFirstMoveIsFromWhereItIs()
+	{
+		Client client = Join("Ann");
+		EntityBase zombie = EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(8.5f, 64f, 8.5f));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
+		dynamic seen = client.GameManager.World.GetEntity(zombie.EntityId);
+		float x = (float)seen.PosX;
+		zombie.setPosition(zombie.PosX + 1f, zombie.PosY, zombie.PosZ);
+		Until(() => Math.Abs((float)seen.PosX - x) > 0.5f, client);
+		Assert.True(Math.Abs((float)seen.PosX - zombie.PosX) < 2f && Math.Abs((float)seen.PosY - zombie.PosY) < 2f && Math.Abs((float)seen.PosZ - zombie.PosZ) < 2f);
+	}
+
+	[Fact]
+	public void ClientSeesItsPlayerHurtByTheServersZombieAndWhole()
+	{
+		Client client = Join("Ann");
+		dynamic player = client.GameManager.ss.myEntityPlayerMP;
+		EntityBase zombie = EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3((float)player.PosX + 1.5f, (float)player.PosY, (float)player.PosZ));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => (int)player.Health < 100, client);
+		Assert.Equal(((LivingEntity)server.World.GetEntity((int)player.EntityId)).Health, (int)player.Health);
+	}
+
+	[Fact]
+	public void RespawnedEntitysHealthReachesTheClient()
+	{
+		Client client = Join("Ann");
+		LivingEntity zombie = (LivingEntity)EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(30.5f, 64f, 30.5f));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
+		zombie.DamageEntity(DamageSource.aqz, 100, false);
+		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == 0, client);
+		zombie.SetAlive();
+		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.GetMaxHealth(), client);
+	}
+
+	[Fact]
+	public void ClientOfAServerThatShutDownQuitsCleanly()
+	{
+		Client client = Join("Ann");
+		server.Shutdown();
+		int frames = 0;
+		Until(() => ++frames > 100, client);
+		dynamic windows = client.Call("UnityEngine.Object", "FindObjectOfType", client.Type("GUIWindowManager"));
+		Assert.False(windows.IsWindowOpen("GUIWindowConsole"));
+		client.GameManager.Shutdown();
+	}
+
 	/// <summary>
 	/// The program once more, in its own folder: it opens ServerWindow and connects to the
 	/// server at 127.0.0.1 as a player does.
