@@ -522,7 +522,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 
 	/// <summary>
 	/// A player asks to use the tile entity; it is his until he lets it go (TEUnlockServer),
-	/// unless another player holds it.
+	/// unless another player holds it. The local player's forge opens in the forge window.
 	/// </summary>
 	public bool TELockServer(Vector3i _blockPos, int _tileEntityId, int _entityIdThatOpened)
 	{
@@ -532,12 +532,25 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 			return false;
 		}
 		lockedTileEntities[_blockPos] = _entityIdThatOpened;
+		TileEntityForge forge = World.GetTileEntity(_blockPos) as TileEntityForge;
+		if (forge != null && ss.myEntityPlayerMP != null && _entityIdThatOpened == ss.myEntityPlayerMP.EntityId)
+		{
+			((cl00cb)windowManager.GetWindow(cl00cb.fd0000)).md0002(forge);
+			windowManager.Open(cl00cb.fd0000);
+		}
 		return true;
 	}
 
+	/// <summary>
+	/// The tile entity is free again; a client tells its server.
+	/// </summary>
 	public void TEUnlockServer(int _clrIdx, Vector3i _blockPos, int _lootEntityId)
 	{
 		lockedTileEntities.Remove(_blockPos);
+		if (Network.isClient)
+		{
+			connectionManager.SendToServer(new NetPackage_TEUnlockServer(_clrIdx, _blockPos.x, _blockPos.y, _blockPos.z, _lootEntityId));
+		}
 	}
 
 	/// <summary>

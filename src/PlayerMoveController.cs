@@ -7,7 +7,8 @@ using UnityEngine;
 /// It holds the item of the held toolbelt slot, which the number keys pick: the item's object
 /// focuses the block the player looks at and hears the keys, the left mouse button (its action,
 /// and the attack of an item that has one) and the right one (its other action; a block is
-/// placed on the face looked at). The toolbelt and the item's HUD are drawn.
+/// placed on the face looked at). The use key activates the block looked at, or else picks it up.
+/// The toolbelt, the item's HUD and what the use key does to the block looked at are drawn.
 /// </summary>
 public class PlayerMoveController : MonoBehaviour
 {
@@ -24,6 +25,16 @@ public class PlayerMoveController : MonoBehaviour
 	/// How far the player reaches to the block it looks at.
 	/// </summary>
 	public float reach = 8f;
+
+	/// <summary>
+	/// The key that uses the block looked at; its name fills the block's activation text.
+	/// </summary>
+	public KeyCode useKey = KeyCode.F;
+
+	/// <summary>
+	/// The block looked at, or zero for none.
+	/// </summary>
+	private Vector3i focusedBlockPos;
 
 	private ItemOld holdingItem;
 
@@ -102,14 +113,25 @@ public class PlayerMoveController : MonoBehaviour
 				holdingItem.StartHolding();
 			}
 		}
+		World world = entityPlayer.GameWorld;
+		Ray ray = entityPlayer.GetLookRay();
+		bool focused = Voxel.Raycast(world, ray.origin, ray.direction, reach, true, false);
+		Voxel.HitInfo hit = Voxel.voxelRayHitInfo;
+		focusedBlockPos = focused ? hit.blockPos : Vector3i.zero;
+		if (focused && Input.GetKeyDown(useKey))
+		{
+			BlockValue blockValue = world.GetBlock(hit.blockPos);
+			Block block = Block.Blocks[blockValue.Type];
+			if (!block.OnBlockActivated(world, hit.blockPos.x, hit.blockPos.y, hit.blockPos.z, blockValue, entityPlayer))
+			{
+				block.TryPickup(world, hit.blockPos.x, hit.blockPos.y, hit.blockPos.z, blockValue, entityPlayer);
+			}
+		}
 		if (holdingItem == null)
 		{
 			return;
 		}
-		Ray ray = entityPlayer.GetLookRay();
-		bool focused = Voxel.Raycast(entityPlayer.GameWorld, ray.origin, ray.direction, reach, true, false);
-		Voxel.HitInfo hit = Voxel.voxelRayHitInfo;
-		holdingItem.SetLastFocusedBlock(focused ? hit.blockPos : Vector3i.zero);
+		holdingItem.SetLastFocusedBlock(focusedBlockPos);
 		holdingItem.CheckKeys();
 		if (Input.GetKeyDown(KeyCode.Mouse0))
 		{
@@ -168,7 +190,8 @@ public class PlayerMoveController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The toolbelt at the bottom of the screen, and the held item's HUD.
+	/// The toolbelt at the bottom of the screen, the held item's HUD, and the activation text of
+	/// the block looked at with the use key's name.
 	/// </summary>
 	private void OnGUI()
 	{
@@ -184,6 +207,12 @@ public class PlayerMoveController : MonoBehaviour
 		if (holdingItem != null)
 		{
 			holdingItem.OnHUD(Screen.width / 2, Screen.height / 2);
+		}
+		BlockValue focusedBlock = entityPlayer.GameWorld.GetBlock(focusedBlockPos);
+		string text = focusedBlockPos == Vector3i.zero ? null : Block.Blocks[focusedBlock.Type].GetActivationText(focusedBlock);
+		if (text != null)
+		{
+			GUI.Label(new Rect(Screen.width / 2 + 10, Screen.height / 2 + 10, 300f, 22f), string.Format(text, useKey), GUIInGame.guiStyleUI);
 		}
 	}
 

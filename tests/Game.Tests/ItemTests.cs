@@ -45,6 +45,30 @@ public class ItemTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void UseKeyPicksUpTheBlockLookedAtAsTheHUDSays()
+	{
+		Vector3i pos = new Vector3i(0, grass - 1, 1);
+		gm.SetBlock(pos, Value("dirt"), true);
+		player.movementInput.rotationY = 60f;
+		Frames(3);
+		Assert.Contains(GUI.LastPass, _control => _control.Text == "Press <F> to pick up");
+		Press(KeyCode.F);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+		Assert.Equal("dirt", player.inventory.holdingItem.Name);
+	}
+
+	[Fact]
+	public void UseKeyFiresTNT()
+	{
+		Vector3i pos = new Vector3i(0, grass, 1);
+		gm.SetBlock(pos, Value("tnt"), true);
+		player.movementInput.rotationY = 60f;
+		Frames(3);
+		Press(KeyCode.F);
+		Assert.Equal(0, gm.World.GetBlock(pos).Type);
+	}
+
+	[Fact]
 	public void PickaxeDigsTheBlockLookedAt()
 	{
 		Hold("pickaxe", 1);

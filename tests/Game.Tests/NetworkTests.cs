@@ -114,6 +114,16 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void ClientLetsGoOfATileEntityOnTheServer()
+	{
+		Client client = Join("Ann");
+		Vector3i pos = new Vector3i(5, 70, 5);
+		Assert.True(server.TELockServer(pos, 0, 7));
+		client.GameManager.TEUnlockServer(0, client.New("Vector3i", 5, 70, 5), 0);
+		Until(() => server.TELockServer(pos, 0, 8), client);
+	}
+
+	[Fact]
 	public void ClientThatLeavesIsRemovedEverywhere()
 	{
 		Client ann = Join("Ann"), bob = Join("Bob");

@@ -90,18 +90,23 @@ public class WindowTests : ServerSceneTests
 	}
 
 	[Fact]
-	public void ForgeUnlocksItsTileEntityOnClose()
+	public void ForgeUsedOpensOnItsTileEntityAndUnlocksItOnClose()
 	{
-		Vector3i pos = new Vector3i(2, grass, 2);
+		Vector3i pos = new Vector3i(0, grass, 1);
 		gm.SetBlock(pos, Value("forge"), true);
 		TileEntityForge forge = (TileEntityForge)gm.World.GetTileEntity(pos);
-		Assert.True(gm.TELockServer(pos, forge.entityId, player.EntityId));
-		cl00cb window = (cl00cb)gm.windowManager.GetWindow(cl00cb.fd0000);
-		window.md0002(forge);
-		Open(cl00cb.fd0000);
+		NGuiInvGridForge fuel = new GameObject("InvFuel", typeof(NGuiInvGridForge)).GetComponent<NGuiInvGridForge>();
+		fuel.transform.parent = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Forge);
+		player.movementInput.rotationY = 60f;
+		Frames(3);
+		Assert.Contains("Press <F> to use", Screen());
+		Input.Press(KeyCode.F);
+		Frames(2);
+		Assert.Same(forge, fuel.tileEntityForge);
 		Assert.True(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.False(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
-		gm.windowManager.Close(window);
+		gm.windowManager.Close(cl00cb.fd0000);
+		Assert.Null(fuel.tileEntityForge);
 		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.True(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
 	}
