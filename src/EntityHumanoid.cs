@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// base class for humanoid mobs.
 /// </summary>
-public abstract class EntityHumanoid : LivingEntity
+public abstract class EntityHumanoid : EntityEnemy
 {
 	protected float rightArmsAngle = 0;
 	protected float leftArmsAngle = 0;

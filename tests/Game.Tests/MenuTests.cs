@@ -218,6 +218,13 @@ public class MenuTests : IDisposable
 		GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
 		Assert.True(gm.World.IsEditor() && Block.IsEditorMode);
 		Assert.Equal(999, gm.ss.myEntityPlayerMP.inventory.GetItem(1).count);
+		EntityBase zombie = EntityFactory.CreateEntity(gm.World, EntityClass.FromString("zombie01"), new Vector3(5.5f, 64f, 0.5f));
+		gm.World.SpawnEntityInWorld(zombie, false);
+		for (int i = 0; i < 100; i++)
+		{
+			Engine.Frame();
+		}
+		Assert.Equal(5.5f, zombie.PosX);
 	}
 
 	[Fact]
