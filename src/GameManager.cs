@@ -240,10 +240,16 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	}
 
 	/// <summary>
-	/// A client tells its server where its player went, when it moved and at least once a second.
+	/// A client tells its server where its player went, when it moved and at least once a second,
+	/// and its health when it changed, such as at a respawn.
 	/// </summary>
 	private void sendPlayerPosition()
 	{
+		if (ss.myEntityPlayerMP.bPlayerStatsChanged)
+		{
+			ss.myEntityPlayerMP.bPlayerStatsChanged = false;
+			connectionManager.SendToServer(new NetPackage_PlayerStats(ss.myEntityPlayerMP));
+		}
 		Vector3i pos = NetPositionUtils.ToServerPos(ss.myEntityPlayerMP.GetPosition());
 		if (pos != ss.myEntityPlayerMPLastPosSentToServer || (int)World.worldTime - ss.lastTimePosSentToServer >= 20)
 		{

@@ -1,7 +1,8 @@
 using System.IO;
 
 /// <summary>
-/// Server to client: a living entity's health, which the entity tracker sends when it changed.
+/// A living entity's health, when it changed: the entity tracker sends it to the clients, and a
+/// client its own player's to the server. Health again brings a dead entity back, as a respawn.
 /// </summary>
 public class NetPackage_PlayerStats : Package
 {
@@ -42,6 +43,10 @@ public class NetPackage_PlayerStats : Package
 		LivingEntity entity = _world.GetEntity(entityId) as LivingEntity;
 		if (entity != null)
 		{
+			if (entity.IsDead && health > 0)
+			{
+				entity.SetAlive();
+			}
 			entity.Health = health;
 		}
 	}

@@ -173,6 +173,16 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void ClientsPlayerThatRespawnsIsAliveOnTheServer()
+	{
+		Client client = Join("Ann");
+		LivingEntity copy = (LivingEntity)server.World.GetEntity((int)client.GameManager.ss.myPlayerId);
+		copy.DamageEntity(DamageSource.aqz, 100, false);
+		Until(() => (bool)client.GameManager.ss.myEntityPlayerMP.IsDead, client);
+		Until(() => !copy.IsDead && copy.Health == 100, client);
+	}
+
+	[Fact]
 	public void ClientOfAServerThatShutDownQuitsCleanly()
 	{
 		Client client = Join("Ann");
