@@ -42,10 +42,10 @@ public class NetPackage_DamageEntity : Package
 
 	public override void Read(System.IO.BinaryReader _reader)
 	{
-		targetEntityId = _reader.ReadInt16();
+		targetEntityId = _reader.ReadInt32();
 		damageSourceName = _reader.ReadString();
 		strength = _reader.ReadInt16();
-		sourceEntityId = _reader.ReadInt16();
+		sourceEntityId = _reader.ReadInt32();
 		damageX = _reader.ReadSingle();
 		damageY = _reader.ReadSingle();
 		damageZ = _reader.ReadSingle();
@@ -58,10 +58,10 @@ public class NetPackage_DamageEntity : Package
 	public override void Write(System.IO.BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		_writer.Write((Int16)targetEntityId);
+		_writer.Write(targetEntityId);
 		_writer.Write(damageSourceName);
 		_writer.Write((Int16)strength);
-		_writer.Write((Int16)sourceEntityId);
+		_writer.Write(sourceEntityId);
 		_writer.Write(damageX);
 		_writer.Write(damageY);
 		_writer.Write(damageZ);

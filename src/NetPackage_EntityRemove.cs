@@ -25,13 +25,13 @@ public class NetPackage_EntityRemove : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		EntityId = _reader.ReadInt16();
+		EntityId = _reader.ReadInt32();
 	}
 
 	public override void Write(BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		_writer.Write((short)EntityId);
+		_writer.Write(EntityId);
 	}
 	
 	

@@ -173,6 +173,20 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void EntityWithAnIdPast16BitsIsHurtAndRemovedOnTheClient()
+	{
+		server.World.nextEntityID = 40000;
+		Client client = Join("Ann");
+		LivingEntity zombie = (LivingEntity)EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(30.5f, 64f, 30.5f));
+		server.World.SpawnEntityInWorld(zombie, false);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
+		zombie.DamageEntity(DamageSource.aqz, 10, false);
+		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.Health, client);
+		server.World.RemoveEntity(zombie.EntityId);
+		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) == null, client);
+	}
+
+	[Fact]
 	public void ClientsPlayerThatRespawnsIsAliveOnTheServer()
 	{
 		Client client = Join("Ann");
