@@ -202,14 +202,12 @@ public class NetConnection
 			}
 
 			//-------
-			// switch out buffers
+			// take the queued packages
 			//-------			
 			lock(sendQueue)
 			{
-				//reuse the old buffer
-				List<Package> temp = packagesToSend;
-				packagesToSend = sendQueue;
-				sendQueue = temp;
+				//the queue itself stays, as it is what the producers lock
+				packagesToSend.AddRange(sendQueue);
 				sendQueue.Clear();
 				estimatedSendStreamSize = 0;
 			}
