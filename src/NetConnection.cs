@@ -34,6 +34,7 @@ public class NetConnection
 	public virtual void Disconnect()
 	{
 		bDisconnected = true;
+		writerThreadWaitHandle.Set();
 	}
 
 	public Package[] GetPackages()

@@ -13,10 +13,4 @@ public class NetConnectionTcp : NetConnection
 		ThreadMaster.Create("thread_CommReader", () => thread_CommReader(_client)).Start();
 		ThreadMaster.Create("thread_CommWriter", () => thread_CommWriter(_client)).Start();
 	}
-
-	public override void Disconnect()
-	{
-		base.Disconnect();
-		writerThreadWaitHandle.Set();
-	}
 }
