@@ -298,8 +298,8 @@ public class DebugMenuWindow : BaseWindow
             );
 
             // Changing the day keeps the time of day: at 30000, moving to index 3 gives 6000 +
-            // 72000 = 78000.
-            if(num != (int)(gameManager.World.worldTime / 24000ul))
+            // 72000 = 78000. A day beyond index 10 shows as 10 and changes only when moved.
+            if(num != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
             {
                 gameManager.World.worldTime = (gameManager.World.worldTime % 24000ul + (ulong)((long)num) * 24000ul);
             }
@@ -321,9 +321,9 @@ public class DebugMenuWindow : BaseWindow
             );
             if(num2 != (float)(gameManager.World.worldTime % 24000ul))
             {
-                // The day part comes from num, this frame's day slider value, so time 12000 on
-                // index 3 gives 84000.
-                gameManager.World.worldTime = (ulong)(num2 + num * 24000);
+                // The day part is the world's day, which the day slider has set if it moved this
+                // frame, so time 12000 on index 3 gives 84000.
+                gameManager.World.worldTime = (ulong)(num2 + (int)(gameManager.World.worldTime / 24000ul) * 24000);
             }
 
             GUILayout.Space(5f);

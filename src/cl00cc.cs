@@ -198,12 +198,12 @@ public class cl00cc : GUIWindow
         if (Network.isServer)
         {
             // Server only. Moves to day 0–10 and keeps the time of day: 30000 moved to day 3 gives
-            // 6000 + 72000 = 78000.
+            // 6000 + 72000 = 78000. A day beyond 10 shows as 10 and changes only when moved.
             num = (int)GUILayout.HorizontalSlider((int)(gameManager.World.worldTime / 24000ul), 0f, 10f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if (num != (int)(gameManager.World.worldTime / 24000ul))
+            if (num != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
             {
                 gameManager.World.worldTime = gameManager.World.worldTime % 24000ul + (ulong)((long)num * 24000L);
             }
@@ -214,8 +214,8 @@ public class cl00cc : GUIWindow
         GUILayout.Label(new GUIContent("Time: " + gameManager.World.worldTime), new GUILayoutOption[0]);
         if (Network.isServer)
         {
-            // Sets time within the day; num is 0 here unless the day slider ran this frame, which
-            // it does whenever this one does, since both need the server.
+            // Sets time within the day and keeps the world's day, which the day slider has set
+            // if it moved this frame.
             float num2 = GUILayout.HorizontalSlider((int)(gameManager.World.worldTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
@@ -223,7 +223,7 @@ public class cl00cc : GUIWindow
             if (num2 != (gameManager.World.worldTime % 24000ul))
             {
                 // worldTime is rebuilt through float, so at large values it loses whole ticks.
-                gameManager.World.worldTime = (ulong)(num2 + ((float)num * 24000f));
+                gameManager.World.worldTime = (ulong)(num2 + ((float)(gameManager.World.worldTime / 24000ul) * 24000f));
             }
         }
 

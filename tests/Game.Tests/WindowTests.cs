@@ -68,6 +68,21 @@ public class WindowTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void DevPanelAndDebugMenuKeepADayBeyondTenWhenTheTimeIsSet()
+	{
+		foreach (string window in new[] { cl00cc.fd0000, DebugMenuWindow.WindowName })
+		{
+			gm.World.worldTime = 12 * 24000ul + 6000ul;
+			Open(window);
+			Assert.Equal(12ul, gm.World.worldTime / 24000);
+			GUI.Type(4, "1000");
+			Frames(1);
+			Assert.InRange(gm.World.worldTime, 12 * 24000ul + 1000ul, 12 * 24000ul + 1010ul);
+			gm.windowManager.Close(window);
+		}
+	}
+
+	[Fact]
 	public void RankingListsThePlayersWithTheirKillsAndScore()
 	{
 		player.AddScore(0, 7, 0, 0);
