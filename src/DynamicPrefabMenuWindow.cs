@@ -80,7 +80,7 @@ public class DynamicPrefabMenuWindow : BaseWindow
             // A selection takes precedence: a new prefab is created at the selection start.
             // Without one, the active prefab is saved under the new name and its rotation reset to
             // 0.
-            if (tool.SelectionActive)
+            if (tool.SelectionActive && gameManager.GetDynamicPrefabDecorator() != null)
             {
                 gameManager.GetDynamicPrefabDecorator().CreateNewPrefabAndActivate(newEntry, tool.SelectionStart, null);
             }
@@ -128,17 +128,20 @@ public class DynamicPrefabMenuWindow : BaseWindow
         if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Load into prefab") && gameManager.GetDynamicPrefabDecorator() != null)
         {
             Prefab prefab = new Prefab();
-            prefab.Load(guiEntryList.Entry);
-            gameManager.GetDynamicPrefabDecorator().CreateNewPrefabAndActivate(guiEntryList.Entry, tool.SelectionStart, prefab);
-            WindowManager.Close(this);
+            // A prefab that fails to load is not placed, and the window stays open.
+            if (prefab.Load(guiEntryList.Entry))
+            {
+                gameManager.GetDynamicPrefabDecorator().CreateNewPrefabAndActivate(guiEntryList.Entry, tool.SelectionStart, prefab);
+                WindowManager.Close(this);
+            }
         }
         contentY += 25;
         GUI.enabled = bPrefabDecoratorIsThere;
         if (DrawButton(new Rect(contentX, contentY, width, buttonSize), "Repl. active prefab") && gameManager.GetDynamicPrefabDecorator() != null)
         {
             Prefab prefab = new Prefab();
-            prefab.Load(guiEntryList.Entry);
-            gameManager.GetDynamicPrefabDecorator().ReplaceActivePrefab(gameManager.World, prefab);
+            if (prefab.Load(guiEntryList.Entry))
+                gameManager.GetDynamicPrefabDecorator().ReplaceActivePrefab(gameManager.World, prefab);
         }
         contentY += 25;
 

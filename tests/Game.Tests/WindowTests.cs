@@ -83,6 +83,18 @@ public class WindowTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void PrefabWindowReplacesTheActivePrefabOnlyWithOneThatLoads()
+	{
+		player.inventory.SetItem(0, ItemBase.GetItem("selectionTool"), 1);
+		Frames(3);
+		gm.GetDynamicPrefabDecorator().CreateNewPrefabAndActivate("house", new Vector3i(0, grass, 3), null);
+		Open(DynamicPrefabMenuWindow.WindowId);
+		GUI.Click("Repl. active prefab");
+		Frames(2);
+		Assert.Equal("house", gm.GetDynamicPrefabDecorator().ActivePrefab.prefab.filename);
+	}
+
+	[Fact]
 	public void RankingListsThePlayersWithTheirKillsAndScore()
 	{
 		player.AddScore(0, 7, 0, 0);
