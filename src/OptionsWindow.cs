@@ -74,8 +74,9 @@ public class OptionsWindow : BaseWindow
 		GUILayout.BeginHorizontal();
 		GUILayout.Space(20f);
 		// Start is disabled only when a flat level is to be created and Data/Worlds already holds
-		// a folder with that name.
-		GUI.enabled = !(createMode == EnumCreateMode.CreateFlat && Directory.Exists(GamePaths.GetPath("Data/Worlds") + "/" + newLevelName));
+		// a folder with that name, or its size is no number.
+		int size;
+		GUI.enabled = !(createMode == EnumCreateMode.CreateFlat && (Directory.Exists(GamePaths.GetPath("Data/Worlds") + "/" + newLevelName) || !int.TryParse(levelSize, out size)));
 		if (DrawLayoutButton("Start"))
 		{
 			// levelName is set here and read by Close. For CreateFlat it names the world that
@@ -134,7 +135,9 @@ public class OptionsWindow : BaseWindow
 		GamePrefs.Set(GamePrefsEnum.GameLevelName, levelName);
 		PlayerPrefs.SetString("level.seed", seed);
 		PlayerPrefs.SetString("level.create.name", newLevelName);
-		// The size is parsed again for storing, so the same text rules apply.
-		PlayerPrefs.SetInt("level.dim", int.Parse(levelSize));
+		// The size is parsed again for storing; a size that is no number keeps the stored one.
+		int size;
+		if (int.TryParse(levelSize, out size))
+			PlayerPrefs.SetInt("level.dim", size);
 	}
 }

@@ -228,6 +228,19 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
+	public void OptionsWindowWithNoSizeCreatesNoFlatLevelAndGoesBack()
+	{
+		StartMenu();
+		Open(OptionsWindow.WindowName);
+		Type(3, "");
+		Click(" Create flat level");
+		Assert.Contains("[button, disabled] Start", Screen());
+		Click("Back");
+		Assert.True(TitleMenuOpen());
+		Assert.Equal((int)EnumConnectionMode.Server_EditMode, GamePrefs.GetInt(GamePrefsEnum.GameConnectionMode));
+	}
+
+	[Fact]
 	public void DemoInfoShowsTheTextAndOkAsksForThePlayerNameFirst()
 	{
 		StartMenu();
