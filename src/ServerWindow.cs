@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class ServerWindow : MasterServerWindow
@@ -7,7 +8,7 @@ public class ServerWindow : MasterServerWindow
 	int remotePort = Constants.cDefaultPort;
 	bool useHostList = true, hostListRequested;
 	GUICompList hostList;
-	HostData[] hosts;
+	List<HostData> hosts = new List<HostData>();
 
 	public ServerWindow() : base(560, 250) { }
 
@@ -20,18 +21,20 @@ public class ServerWindow : MasterServerWindow
 		if (useHostList && !hostListRequested)
 			RefreshHostList();
 
-		// Results are appended and then cleared from MasterServer so the same hosts aren't added
-		// again next frame. The comment holds ':'-separated fields. Fields 1 to 4 are shown, and
-		// int.Parse throws if field 3 isn't a number.
+		// Results are appended, to hosts as to the list, and then cleared from MasterServer so the
+		// same hosts aren't added again next frame. The comment holds ':'-separated fields. Fields
+		// 1 to 4 are shown, field 3 as it is when it isn't a number.
 		if (MasterServer.PollHostList().Length > 0)
 		{
-			hosts = MasterServer.PollHostList();
+			HostData[] polled = MasterServer.PollHostList();
+			hosts.AddRange(polled);
 
-			foreach (HostData item in hosts)
+			foreach (HostData item in polled)
 			{
 				string c = item.comment;
+				int mode;
 				hostList.AddLine(GamePaths.ls(':', c, 1) + " - " + item.gameName + " (" + item.connectedPlayers + " players, " +
-					GamePaths.ln(GamePaths.ls(':', c, 2)) + ", " + (EnumGameMode)int.Parse(GamePaths.ls(':', c, 3)) +
+					GamePaths.ln(GamePaths.ls(':', c, 2)) + ", " + (int.TryParse(GamePaths.ls(':', c, 3), out mode) ? ((EnumGameMode)mode).ToString() : GamePaths.ls(':', c, 3)) +
 					", " + GamePaths.ls(':', c, 4) + ")");
 			}
 
@@ -56,6 +59,7 @@ public class ServerWindow : MasterServerWindow
 			if (DrawLayoutButton("Update Host list"))
 			{
 				hostList.Clear();
+				hosts.Clear();
 				RefreshHostList();
 			}
 			GUILayout.EndHorizontal();
@@ -133,6 +137,7 @@ public class ServerWindow : MasterServerWindow
 			useHostList = PlayerPrefs.GetInt("client.usehostlist") == 1;
 
 		hostList = new GUICompList(new Rect(0f, 0f, 450f, 90f), new string[] { });
+		hosts.Clear();
 		hostListRequested = false;
 		
 		if(useHostList)
