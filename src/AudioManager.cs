@@ -234,7 +234,7 @@ public class AudioManager
         AddClip(EnumAudioClip.Ambient_Creepy1, "a_creepy1");
         AddClip(EnumAudioClip.Ambient_forest_lp01, "a_forest_lp01");
 
-        // Duct is the only clip marked as not one-shot; every other clip reports false through the
+        // Duct is the only clip marked as not one-shot; every other clip reports true through the
         // default in GetAudioClip.
         playAsOneShotBoolCache.Add(EnumAudioClip.Duct, false);
 
@@ -285,7 +285,7 @@ public class AudioManager
     /// </summary>
     public AudioClip GetAudioClip(EnumAudioClip _clipEnum, out bool _bPlayAsOneShot)
     {
-        _bPlayAsOneShot = false;
+        _bPlayAsOneShot = true;
         if (playAsOneShotBoolCache.ContainsKey(_clipEnum))
         {
             _bPlayAsOneShot = playAsOneShotBoolCache[_clipEnum];

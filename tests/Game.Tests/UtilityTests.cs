@@ -56,6 +56,18 @@ public class UtilityTests
 	}
 
 	[Fact]
+	public void AudioClipsPlayAsOneShotButTheDuct()
+	{
+		AudioManager audio = new AudioManager();
+		audio.LoadClips();
+		bool oneShot;
+		audio.GetAudioClip(EnumAudioClip.ShotPistol, out oneShot);
+		Assert.True(oneShot);
+		audio.GetAudioClip(EnumAudioClip.Duct, out oneShot);
+		Assert.False(oneShot);
+	}
+
+	[Fact]
 	public void XmlFileLoadsByNameWithAddedExtension()
 	{
 		string dir = Directory.CreateTempSubdirectory().FullName;
