@@ -106,8 +106,8 @@ internal static class PerformanceMonitor
         GUI.Label(new Rect(1081f, 31f, 80f, 30f), string.Format("Count", new object[0]));
         GUI.color = Color.white;
         GUI.Label(new Rect(1080f, 30f, 80f, 30f), string.Format("Count", new object[0]));
-        // Read without the lock, unlike the other accessors.
-        PerformanceMonitor.Counter[] array = Counters__.Values.ToArray<PerformanceMonitor.Counter>();
+        // A copy taken under the lock, like the other accessors.
+        PerformanceMonitor.Counter[] array = PerformanceMonitor.Counters.ToArray();
         for (int i = 0; i < array.Length; i++)
         {
             // Time is taken as microseconds: 1500 µs out of 3,000,000 µs elapsed gives 0.05%.
