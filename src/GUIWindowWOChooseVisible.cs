@@ -184,6 +184,8 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
             guiClassNameList.AddLine(cl);
         }
         string name, boxName;
+        // With no box selected the window shows no spawner, not the one of an earlier open.
+        spawner = null;
         if (SelectionBoxManager.Instance.GetSelected(out name, out boxName))
         {
             DynamicEntitySpawnerDecorator ds = gameManager.ChunkProvider.GetDynamicEntitySpawnerDecorator();
