@@ -29,6 +29,7 @@ public class GameWindow : MasterServerWindow
 	{
 		base.DrawWindow(_inputActive);
 
+		GUILayout.BeginVertical();
 		// In the web player no form is drawn. The first OnGUI call forces fixed settings, closes
 		// the window and starts a server for 32 connections on serverPort.
 		if (Application.isWebPlayer)
@@ -43,15 +44,20 @@ public class GameWindow : MasterServerWindow
 			spawnHealth = false;
 			playDimension = 100f;
 			minutesToPlay = 20f;
-			levelServerPort = Constants.cDefaultPort;
+			levelServerPort = Constants.cLevelServerPort;
 			bPublicGame = false;
+			// Close stores the other settings; these have no field in the form, so only the web
+			// player stores them.
+			PlayerPrefs.SetInt("level.playdim", (int)playDimension);
+			PlayerPrefs.SetInt("level.mobsdieatday", mobsDieAtDay ? 1 : 0);
+			PlayerPrefs.SetInt("level.spawnhealth", spawnHealth ? 1 : 0);
+			PlayerPrefs.SetInt("level.minutestoplay", (int)minutesToPlay);
 			WindowManager.Close(this);
 			Network.InitializeServer(32, serverPort, false);
 		}
 		else
 		{
 			GUILayout.Space(15f);
-			GUILayout.BeginVertical();
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(20f);
@@ -75,7 +81,7 @@ public class GameWindow : MasterServerWindow
 				bPublicGame = show;
 
 			// The test button is usable only for a public game.
-			GUI.enabled = bPublicGame;
+			GUI.enabled = bPublicGame && masterServerIp != null;
 			if (DrawLayoutButton("Test connection"))
 			{
 				((MessageBoxWindow)WindowManager.GetWindow(MessageBoxWindow.WindowName)).Title = "Information";
