@@ -105,9 +105,9 @@ public class Minimap
         float _textureCutWidth = _rectGrass.width / m_iScale;
         float _textureCutHeight = _rectGrass.height / m_iScale;
 
-        for (int chunkX = m_chunkMin.x; chunkX < m_chunkMax.x; chunkX++)
+        for (int chunkX = m_chunkMin.x + 1; chunkX < m_chunkMax.x; chunkX++)
         {
-            for (int chunkZ = m_chunkMin.y; chunkZ < m_chunkMax.y; chunkZ++)
+            for (int chunkZ = m_chunkMin.y + 1; chunkZ < m_chunkMax.y; chunkZ++)
             {
                 Chunk _chunk = m_World.GetChunk(chunkX, 0, chunkZ);
                 if (_chunk == null)

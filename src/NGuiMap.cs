@@ -291,9 +291,10 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
     protected void OnDrag(Vector2 delta)
     {
         float ratioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
-        // Dragging moves the centre against the drag, scaled by the UI pixel ratio. Clamping
-        // happens in the next clampMapView.
-        this.mapMiddlePos -= delta * ratioFactor;
+        // Dragging moves the centre against the drag, scaled by the UI pixel ratio into map units
+        // and by zoom into world units, as screenToWorldPos does. Clamping happens in the next
+        // clampMapView.
+        this.mapMiddlePos -= delta * ratioFactor / this.screenToWorldRatio * this.factorScale;
     }
  
     /// <summary>
