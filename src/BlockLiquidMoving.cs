@@ -146,9 +146,9 @@ public class BlockLiquidMoving : BlockLiquid
 			}
 		}
 
-		// The liquid falls into the cell below unless that cell holds the same material, lava, or
-		// a water-blocking block. Level 3 lands as 11.
-		if (IsLiquidBlockBelowGravity(_world, x, y - 1, z, block))
+		// The liquid falls into the cell below unless it was just removed (level -1) or that cell
+		// holds the same material, lava, or a water-blocking block. Level 3 lands as 11.
+		if (currentMeta >= 0 && IsLiquidBlockBelowGravity(_world, x, y - 1, z, block))
 		{
 			if (currentMeta >= 8)
 			{

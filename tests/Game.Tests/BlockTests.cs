@@ -118,6 +118,17 @@ public class BlockTests : ServerSceneTests
 	}
 
 	[Fact]
+	public void LiquidThatLosesItsSupplyLeavesNothingBelow()
+	{
+		Vector3i pos = new Vector3i(8, grass + 4, -8);
+		BlockValue water = Value("water");
+		water.Meta = 3;
+		gm.SetBlock(pos, water, true);
+		Assert.Equal(0, TickUntilChanged(pos, 50).Type);
+		Assert.Equal(0, gm.World.GetBlock(pos.x, pos.y - 1, pos.z).Type);
+	}
+
+	[Fact]
 	public void BlockClassFactoryMakesABlockByItsReadableName()
 	{
 		Assert.IsType<BlockTNT>(new BlockClassFactory().Instantiate("BlockTNT"));
