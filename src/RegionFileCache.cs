@@ -119,14 +119,15 @@ public class RegionFileCache : WorldChunkCache
             }
             else
             {
-                // Waits in 10 ms steps while this key is the chunk being written, so its file is
-                // read only once complete. The cache lock stays held meanwhile.
+                // Waits in 10 ms steps while this key is the chunk being written or still waits in
+                // the save queue, so its file is read only once complete. The cache lock stays
+                // held meanwhile.
                 while (true)
                 {
                     bool equal;
                     lock (chunksToSave)
                     {
-                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key;
+                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key || chunksToSave.Exists(c => WorldChunkCache.makeKey(c.X, c.Z) == _key);
                     }
                     if (!equal)
                     {

@@ -164,6 +164,32 @@ public class WorldTests : IDisposable
 		Assert.Equal(dirt.Type, gm.World.GetBlock(1, 70, 1).Type);
 	}
 
+	/// <summary>
+	/// A cache of one chunk, to which _count changed chunks are added in a row: each drops the one
+	/// before into the save queue.
+	/// </summary>
+	private static RegionFileCache DropChangedChunks(string _dir, int _count)
+	{
+		RegionFileCache cache = new RegionFileCache(null, _dir, 1, true);
+		for (int x = 0; x < _count; x++)
+		{
+			Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
+			chunk.X = x;
+			chunk.SetBlock(1, 70, 1, ItemBase.GetItem("dirt").ToBlockValue());
+			cache.AddChunk(chunk);
+		}
+		return cache;
+	}
+
+	[Fact]
+	public void ADroppedChunkStillWaitingToBeSavedIsReadBackWithItsChange()
+	{
+		StartGame("Dropped", "Game");
+		RegionFileCache cache = DropChangedChunks(RegionFileCache.MakeSaveDirName("Dropped", "Other"), 5);
+		Assert.Equal(ItemBase.GetItem("dirt").ToBlockValue().Type, cache.GetChunk(WorldChunkCache.makeKey(0, 0)).GetBlock(1, 70, 1).Type);
+		cache.Cleanup();
+	}
+
 	[Fact]
 	public void ABrokenChunkFileIsDroppedAndTheChunkMadeAgain()
 	{
