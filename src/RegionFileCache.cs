@@ -178,6 +178,10 @@ public class RegionFileCache : WorldChunkCache
                 // after writing; an unchanged one is handed there at once.
                 if (autoSaveOnChunkDrop && chunk.doe)
                 {
+                    lock (chunksToSave)
+                    {
+                        droppedChunks.Add(chunk);
+                    }
                     QueueChunkForSave(chunk);
                     saveEvent.Set();
                     RemoveChunk(num);
