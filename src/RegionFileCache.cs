@@ -55,7 +55,8 @@ public class RegionFileCache : WorldChunkCache
     {
         isSaveThreadRunning = false;
         saveEvent.Set();
-        Thread.Sleep(20);
+        // The thread drains the queue before the file access is closed.
+        WaitSaveDone();
         regionFileAccess.Close();
     }
 

@@ -191,6 +191,15 @@ public class WorldTests : IDisposable
 	}
 
 	[Fact]
+	public void CleanupSavesTheDroppedChunksStillInTheQueue()
+	{
+		StartGame("Queued", "Game");
+		string dir = RegionFileCache.MakeSaveDirName("Queued", "Other");
+		DropChangedChunks(dir, 201).Cleanup();
+		Assert.Equal(200, Directory.GetFiles(dir).Length);
+	}
+
+	[Fact]
 	public void ABrokenChunkFileIsDroppedAndTheChunkMadeAgain()
 	{
 		string region = RegionFileCache.MakeSaveDirName("Broken", "Game");
