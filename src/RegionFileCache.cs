@@ -359,9 +359,10 @@ public class RegionFileCache : WorldChunkCache
         {
             return;
         }
+        Stream outputStream = null;
         try
         {
-            Stream outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
+            outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
             if (outputStream == null)
             {
                 return;
@@ -396,6 +397,10 @@ public class RegionFileCache : WorldChunkCache
         catch (System.Exception ex)
         {
             Debug.LogError("In saveChunk: " + ex.Message);
+            if (outputStream != null)
+            {
+                outputStream.Close();
+            }
         }
     }
 
