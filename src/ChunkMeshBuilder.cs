@@ -425,9 +425,13 @@ public class ChunkMeshBuilder
 						block.Shape.renderInnerDecorations(blockValue, drawPos, vertices, lightingAround, meshes);
 					}
 				}
-				// Height is written after the column walk, so it reflects every y in the walked
-				// range; the cast to byte keeps it within the 254 cap.
-				neighborBlocks.Chunk(0, 0).SetHeight(blockX, blockZ, (byte)height);
+				// Height is written after the column walk, and only when the range is the whole
+				// column: a slice of it, such as BuildMeshesAroundPosition's, may start in an air
+				// pocket below the surface. The cast to byte keeps it within the 254 cap.
+				if (from.y == 0 && to.y == Chunk2.ChunkBlockYDimM1)
+				{
+					neighborBlocks.Chunk(0, 0).SetHeight(blockX, blockZ, (byte)height);
+				}
 			}
 		}
 	}

@@ -164,6 +164,19 @@ public class WorldTests : IDisposable
 		Assert.Equal(dirt.Type, gm.World.GetBlock(1, 70, 1).Type);
 	}
 
+	[Fact]
+	public void MeshesBuiltAroundAnAirPocketBelowTheSurfaceKeepTheColumnHeight()
+	{
+		GameManager gm = StartGame("Pocket", "Game");
+		for (int y = 40; y < 44; y++)
+		{
+			gm.SetBlock(new Vector3i(3, y, 3), BlockValue.Air, true);
+		}
+		WorldHelpers.BuildChunkColliderObject(gm.World, new Vector3(3.5f, 42f, 3.5f), 1, 0f, null);
+		Chunk chunk = gm.World.GetChunkFromWorldPos(new Vector3i(3, 0, 3));
+		Assert.Equal(ChunkProviderGenerateFlat.cGroundHeight, chunk.GetHeight(ChunkData.WrapToOffset(3, 3)));
+	}
+
 	/// <summary>
 	/// A cache of one chunk, to which _count changed chunks are added in a row: each drops the one
 	/// before into the save queue.
