@@ -77,38 +77,42 @@ public class PrefabRoadDecorator
 	/// </summary>
 	public byte Decorate(Chunk chunk, int blockX, int blockZ, int iLastY, int iDirection)
 	{
-		int num = chunk.getBlockWorldPosX(blockX);
-		int num2 = chunk.getBlockWorldPosZ(blockZ);
-		int num3 = 0;
-		int num4 = 255;
-		int num5 = 0;
-		for (int i = num; i < num + this.prefab.size.x; i++)
+		// The placement turns the shared model and back, so it holds the model meanwhile.
+		lock (this.prefab)
 		{
-			for (int j = num2; j < num2 + this.prefab.size.z; j++)
+			int num = chunk.getBlockWorldPosX(blockX);
+			int num2 = chunk.getBlockWorldPosZ(blockZ);
+			int num3 = 0;
+			int num4 = 255;
+			int num5 = 0;
+			for (int i = num; i < num + this.prefab.size.x; i++)
 			{
-				if (!this.heightMap.Contains(i, j))
+				for (int j = num2; j < num2 + this.prefab.size.z; j++)
 				{
-					// This only leaves the z loop, so later x columns are still sampled.
-					break;
+					if (!this.heightMap.Contains(i, j))
+					{
+						// This only leaves the z loop, so later x columns are still sampled.
+						break;
+					}
+					num3 += (int)this.heightMap[i, j];
+					num4 = (((int)this.heightMap[i, j] >= num4) ? num4 : ((int)this.heightMap[i, j]));
+					num5++;
 				}
-				num3 += (int)this.heightMap[i, j];
-				num4 = (((int)this.heightMap[i, j] >= num4) ? num4 : ((int)this.heightMap[i, j]));
-				num5++;
 			}
+			if (num5 != 0)
+			{
+				// Example: heights 10, 12 and 14 with offset 2 give 12 + 1 + 2 = 15.
+				num3 /= num5;
+				num3 = num3 + 1 + this.poiElement.m_iSurfaceOffset;
+				this.CreateDecorationAt(chunk, blockX, num3, blockZ, num4, iDirection);
+			}
+			return (byte)num3;
 		}
-		if (num5 != 0)
-		{
-			// Example: heights 10, 12 and 14 with offset 2 give 12 + 1 + 2 = 15.
-			num3 /= num5;
-			num3 = num3 + 1 + this.poiElement.m_iSurfaceOffset;
-			this.CreateDecorationAt(chunk, blockX, num3, blockZ, num4, iDirection);
-		}
-		return (byte)num3;
 	}
 
 	protected void CreateDecorationAt(Chunk c, int blockX, int blockY, int blockZ, int groundYmin, int iDirection)
 	{
-		// Directions 3, 5 and 7 rotate the shared model, and the rotations add up across calls.
+		// Directions 3, 5 and 7 rotate the shared model; it is turned back at the end.
 		switch (iDirection)
 		{
 		case 3:
@@ -166,6 +170,21 @@ public class PrefabRoadDecorator
 					}
 				}
 			}
+		}
+		switch (iDirection)
+		{
+		case 3:
+			this.prefab.RotateY(false);
+			break;
+		case 5:
+			this.prefab.RotateY(true);
+			break;
+		case 7:
+			this.prefab.RotateY(true);
+			this.prefab.RotateY(true);
+			break;
+		default:
+			break;
 		}
 	}
 
