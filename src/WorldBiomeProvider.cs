@@ -29,7 +29,7 @@ public class WorldBiomeProvider{
 
     public float getHumidityAt(int x, int z)
     {
-        double value = _humidityPerlinGen.fBm((x) * TerrainConfiguration.CONF_BASE_HUMI_FAKTOR, 0, TerrainConfiguration.CONF_BASE_TEMP_FAKTOR * z) + TerrainConfiguration.CONF_HUMIDITY_FAKTOR;
+        double value = _humidityPerlinGen.fBm((x) * TerrainConfiguration.CONF_BASE_HUMI_FAKTOR, 0, TerrainConfiguration.CONF_BASE_HUMI_FAKTOR * z) + TerrainConfiguration.CONF_HUMIDITY_FAKTOR;
         // (value + 1) / 2 maps -1..1 onto 0..1, so 0.4 becomes 0.7.
         return (float)TeraMath.clamp((value + 1) / 2);
     }
