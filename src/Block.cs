@@ -891,7 +891,7 @@ public class Block
         // surface category; they appear half a block above the block's position.
         if (text != null && bd.SurfaceCategory != null)
         {
-            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, Material.SurfaceCategory + "destroy", (Transform)null, true), false, _entityIdThatCaused);
+            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, bd.SurfaceCategory + "destroy", (Transform)null, true), false, _entityIdThatCaused);
         }
     }
 
