@@ -55,7 +55,8 @@ public class RegionFileCache : WorldChunkCache
     {
         isSaveThreadRunning = false;
         saveEvent.Set();
-        Thread.Sleep(20);
+        // The thread drains the queue before the file access is closed.
+        WaitSaveDone();
         regionFileAccess.Close();
     }
 
@@ -119,14 +120,15 @@ public class RegionFileCache : WorldChunkCache
             }
             else
             {
-                // Waits in 10 ms steps while this key is the chunk being written, so its file is
-                // read only once complete. The cache lock stays held meanwhile.
+                // Waits in 10 ms steps while this key is the chunk being written or still waits in
+                // the save queue, so its file is read only once complete. The cache lock stays
+                // held meanwhile.
                 while (true)
                 {
                     bool equal;
                     lock (chunksToSave)
                     {
-                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key;
+                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key || chunksToSave.Exists(c => WorldChunkCache.makeKey(c.X, c.Z) == _key);
                     }
                     if (!equal)
                     {
@@ -177,6 +179,10 @@ public class RegionFileCache : WorldChunkCache
                 // after writing; an unchanged one is handed there at once.
                 if (autoSaveOnChunkDrop && chunk.doe)
                 {
+                    lock (chunksToSave)
+                    {
+                        droppedChunks.Add(chunk);
+                    }
                     QueueChunkForSave(chunk);
                     saveEvent.Set();
                     RemoveChunk(num);
@@ -353,9 +359,10 @@ public class RegionFileCache : WorldChunkCache
         {
             return;
         }
+        Stream outputStream = null;
         try
         {
-            Stream outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
+            outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
             if (outputStream == null)
             {
                 return;
@@ -390,6 +397,10 @@ public class RegionFileCache : WorldChunkCache
         catch (System.Exception ex)
         {
             Debug.LogError("In saveChunk: " + ex.Message);
+            if (outputStream != null)
+            {
+                outputStream.Close();
+            }
         }
     }
 

@@ -165,6 +165,54 @@ public class WorldTests : IDisposable
 	}
 
 	[Fact]
+	public void MeshesBuiltAroundAnAirPocketBelowTheSurfaceKeepTheColumnHeight()
+	{
+		GameManager gm = StartGame("Pocket", "Game");
+		for (int y = 40; y < 44; y++)
+		{
+			gm.SetBlock(new Vector3i(3, y, 3), BlockValue.Air, true);
+		}
+		WorldHelpers.BuildChunkColliderObject(gm.World, new Vector3(3.5f, 42f, 3.5f), 1, 0f, null);
+		Chunk chunk = gm.World.GetChunkFromWorldPos(new Vector3i(3, 0, 3));
+		Assert.Equal(ChunkProviderGenerateFlat.cGroundHeight, chunk.GetHeight(ChunkData.WrapToOffset(3, 3)));
+	}
+
+	/// <summary>
+	/// A cache of one chunk, to which _count changed chunks are added in a row: each drops the one
+	/// before into the save queue.
+	/// </summary>
+	private static RegionFileCache DropChangedChunks(string _dir, int _count)
+	{
+		RegionFileCache cache = new RegionFileCache(null, _dir, 1, true);
+		for (int x = 0; x < _count; x++)
+		{
+			Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
+			chunk.X = x;
+			chunk.SetBlock(1, 70, 1, ItemBase.GetItem("dirt").ToBlockValue());
+			cache.AddChunk(chunk);
+		}
+		return cache;
+	}
+
+	[Fact]
+	public void ADroppedChunkStillWaitingToBeSavedIsReadBackWithItsChange()
+	{
+		StartGame("Dropped", "Game");
+		RegionFileCache cache = DropChangedChunks(RegionFileCache.MakeSaveDirName("Dropped", "Other"), 5);
+		Assert.Equal(ItemBase.GetItem("dirt").ToBlockValue().Type, cache.GetChunk(WorldChunkCache.makeKey(0, 0)).GetBlock(1, 70, 1).Type);
+		cache.Cleanup();
+	}
+
+	[Fact]
+	public void CleanupSavesTheDroppedChunksStillInTheQueue()
+	{
+		StartGame("Queued", "Game");
+		string dir = RegionFileCache.MakeSaveDirName("Queued", "Other");
+		DropChangedChunks(dir, 201).Cleanup();
+		Assert.Equal(200, Directory.GetFiles(dir).Length);
+	}
+
+	[Fact]
 	public void ABrokenChunkFileIsDroppedAndTheChunkMadeAgain()
 	{
 		string region = RegionFileCache.MakeSaveDirName("Broken", "Game");
