@@ -139,7 +139,8 @@ public class EAIApproachAndAttackTarget : EntityAITask
 				flag = true;
 			}
 			float num = this.entity.DistanceSqrTo(this.theTarget.PosX, this.theTarget.EntityBox.minY, this.theTarget.PosZ);
-			float num2 = this.entity.inventory.holdingItem.AttackAction.Range * this.entity.inventory.holdingItem.AttackAction.Range;
+			// An item with no attack action reaches nothing, so the entity only approaches.
+			float num2 = (this.entity.inventory.holdingItem.AttackAction != null) ? this.entity.inventory.holdingItem.AttackAction.Range * this.entity.inventory.holdingItem.AttackAction.Range : 0f;
 			// Inner radius is 70% of attack range; for range 2, num2 = 4 and num3 = 1.96, so the
 			// path is cleared within 1.4 units.
 			float num3 = num2 * 0.7f * 0.7f;

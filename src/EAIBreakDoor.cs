@@ -59,7 +59,10 @@ public class EAIBreakDoor : EntityAIDoorInteract
 				entityZombie.eyeHeightHackMod = 0.5f;
 			}
 			this.entity.SetLookPosition(Vector3.zero);
-			this.entity.inventory.holdingItem.AttackAction.ExecuteAction(this.entity.inventory.holdingItemData.attackActionData, false);
+			if (this.entity.inventory.holdingItem.AttackAction != null)
+			{
+				this.entity.inventory.holdingItem.AttackAction.ExecuteAction(this.entity.inventory.holdingItemData.attackActionData, false);
+			}
 			this.entity.IsBreakingBlocks = true;
 		}
 		this.delay--;

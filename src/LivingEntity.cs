@@ -344,10 +344,14 @@ public class LivingEntity : EntityBase
 
 	/// <summary>
 	/// Attack(false) starts a swing of what it holds, when the last one is over, and Attack(true)
-	/// releases it; what it holds does its action on each.
+	/// releases it; what it holds does its action on each; an item with no attack action swings not.
 	/// </summary>
 	public bool Attack(bool _bReleased)
 	{
+		if (inventory.holdingItem.AttackAction == null)
+		{
+			return false;
+		}
 		if (!_bReleased)
 		{
 			if (attackingTime > 0)

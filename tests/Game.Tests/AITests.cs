@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,49 @@ public class AITests : ServerSceneTests
 		Assert.True(Until(() => zombie.getEntityTarget() == player, 1500));
 		Assert.True(Until(() => player.Health < player.GetMaxHealth(), 1500));
 		Assert.True(zombie.DistanceTo(player) < 2.5f);
+	}
+
+	[Fact]
+	public void ZombieHoldingAnItemWithNoAttackStillChasesThePlayer()
+	{
+		player.setPosition(0.5f, grass, 0.5f);
+		EntityZombie zombie = Zombie(0.5f, 10.5f);
+		zombie.inventory.SetItem(0, ItemBase.GetItem("dirt"), 1);
+		Assert.True(Until(() => zombie.getEntityTarget() == player, 300));
+		Assert.True(Until(() => zombie.DistanceTo(player) < 2f, 1500));
+	}
+
+	[Fact]
+	public void ZombiesHoldingAnItemWithNoAttackBashNeitherDoorNorWall()
+	{
+		List<string> exceptions = new List<string>();
+		Application.RegisterLogCallback((_message, _stack, _type) => { if (_type == LogType.Exception) exceptions.Add(_message); });
+		player.setPosition(0.5f, grass, 12.5f);
+		// Shut in with a door two blocks wide, which its path leads through.
+		Wall(-2, 2, -2, -2);
+		Wall(-2, -2, -1, 2);
+		Wall(2, 2, -1, 2);
+		Wall(-1, -1, 2, 2);
+		for (int x = 0; x <= 1; x++)
+		{
+			gm.SetBlock(new Vector3i(x, grass, 2), Value("door"), true);
+			gm.SetBlock(new Vector3i(x, grass + 1, 2), Value("door"), true);
+		}
+		// Another one is shut in with no way out, so it would bash the wall.
+		Wall(5, 7, -1, 1);
+		gm.SetBlock(new Vector3i(6, grass, 0), BlockValue.Air, true);
+		gm.SetBlock(new Vector3i(6, grass + 1, 0), BlockValue.Air, true);
+		foreach (EntityZombie zombie in new[] { Zombie(0.5f, 0.5f), Zombie(6.5f, 0.5f) })
+		{
+			zombie.inventory.SetItem(0, ItemBase.GetItem("dirt"), 1);
+		}
+		Engine.Frame();
+		gm.PlaySoundAtEntity(player.EntityId, EnumAudioClip.SmallMoan, false);
+		Until(() => exceptions.Count > 0, 600);
+		Application.RegisterLogCallback(null);
+		Assert.Empty(exceptions);
+		Assert.Equal(0, gm.World.GetBlock(0, grass, 2).Damage);
+		Assert.Equal(0, gm.World.GetBlock(6, grass, 1).Damage);
 	}
 
 	[Fact]
