@@ -103,8 +103,7 @@ public abstract class EntityAIDoorInteract : EntityAITask
 			return null;
 		}
 		
-		// A block tagged as Window is cast to BlockDoor as well, so window blocks must also be
-		// BlockDoor instances.
-		return (BlockDoor)Block.Blocks[blockId];
+		// A block tagged as Window that is no BlockDoor gives null, as no door to interact with.
+		return Block.Blocks[blockId] as BlockDoor;
 	}
 }
