@@ -672,6 +672,8 @@ public class EntityPlayerMP : EntityPlayer
             }
             else
             {
+                // A blend still running toward the first person view or a scope ends here.
+                cameraBlendActive = false;
                 cameraTransform.position = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
                 cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
             }

@@ -47,4 +47,19 @@ public class GunTests : ServerSceneTests
 		Assert.Equal(8, player.inventory.GetItem(0).count);
 		Assert.Equal(2, player.inventory.GetItem(1).count);
 	}
+
+	[Fact]
+	public void PlayerWhoDiesAimingSeesHimselfFromBehind()
+	{
+		player.inventory.SetItem(0, ItemBase.GetItem("pistol"), 8);
+		Frames(15);
+		Input.Press(KeyCode.Mouse1);
+		Frames(3);
+		Assert.True(player.AimingGun);
+		player.setPosition(0.5f, -70f, 0.5f);
+		Frames(3);
+		Assert.False(player.bFirstPersonView);
+		Transform camera = player.cameraTransform;
+		Assert.Equal(EntityPlayerMP.DEFAULT_CAMERA_TPV_DISTANCE, Vector3.Distance(camera.position, camera.parent.position), 1);
+	}
 }
