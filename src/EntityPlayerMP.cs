@@ -341,7 +341,8 @@ public class EntityPlayerMP : EntityPlayer
             // The hit point is read from shared static state on Voxel, so it must be copied right
             // after each raycast before the next probe overwrites it.
             cameraProbeHitPoints[index] = Voxel.voxelRayHitInfo.point;
-            cameraProbeDistances[index] = Vector3.Distance(cameraProbeHitPoints[index], vector3_2);
+            // A probe that missed has no point of its own, so it counts as the farthest.
+            cameraProbeDistances[index] = cameraProbeHits[index] ? Vector3.Distance(cameraProbeHitPoints[index], vector3_2) : float.MaxValue;
         }
         Vector3 b4;
         if (!cameraProbeHits[0] && !cameraProbeHits[1]&& !cameraProbeHits[2] && !cameraProbeHits[3])
