@@ -266,9 +266,8 @@ public class EntityBase : MonoBehaviour {
                     // Restarts from the box as it was before this move.
                     EntityBox.boq(_boundingBox);
                     movementCollisionBoxes.Clear();
-                    // Queries at the starting height only; the raise is clipped against the same
-                    // list below.
-                    GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, 0f, mZ), movementCollisionBoxes);
+                    // The query spans the raise too, so a block overhead cuts the raise short below.
+                    GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
                         mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
