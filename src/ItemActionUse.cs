@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -18,9 +19,8 @@ public abstract class ItemActionUse : ItemAction
         }
         else
         {
-            // float.Parse uses the current culture, so a comma decimal separator can change how
-            // the value is read.
-            this.Delay = float.Parse(elementAttack.GetAttribute("delay"));
+            // Read with a point as decimal separator, as the XML writes it, whatever the culture.
+            this.Delay = float.Parse(elementAttack.GetAttribute("delay"), CultureInfo.InvariantCulture);
         }
         // A missing attribute leaves soundStart unchanged.
         if(elementAttack.HasAttribute("sound_start"))
