@@ -13,12 +13,11 @@ public class clskinetify : MonoBehaviour
         foreach (Rigidbody ragdollBodies in ragdollbodies)
         {
             ragdollBodies.isKinematic = false;
-            // The upward velocity change is applied once per child body, so the varsource body
-            // gets 1 unit/s times the number of bodies.
-            if(varsource!=null && varsource.GetComponent<Rigidbody>() != null)
-            {
-                varsource.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
-            }
+        }
+        // The varsource body gets one upward velocity change of 1 unit/s, however many bodies.
+        if(varsource!=null && varsource.GetComponent<Rigidbody>() != null)
+        {
+            varsource.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
         }
     }
 }
