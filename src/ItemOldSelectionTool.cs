@@ -36,6 +36,7 @@ public class ItemOldSelectionTool : ItemOld{
         this.selectionBox.transform.localScale = this.selectionSize + new Vector3(0.1f, 0.1f, 0.1f);
         this.selectionBox.renderer.material.color = ItemOldSelectionTool.colorUnselected;
         this.selectionBox.name = "SelectionBox";
+        this.selectionBox.gameObject.SetActive(this.selectionActive);
 	}
 
 	public override void StartHolding()
