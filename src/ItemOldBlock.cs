@@ -540,11 +540,12 @@ public class ItemOldBlock: ItemOld
 		}
 
         // Undo stores the block value from before the change. The world write happens after the
-        // record is made.
+        // record is made. A new edit leaves nothing to redo.
         listUndo.Add(new BlockPosType(_blockPos, oldBlockVal, true));
         if (listUndo.Count > maxNumEntriesForUndo) {
             listUndo.RemoveAt(0);
         }
+        listRepeat.Clear();
         gameManager.SetBlock(_blockPos, _blockValue, true);
 
         return true;
