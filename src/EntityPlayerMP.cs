@@ -196,9 +196,9 @@ public class EntityPlayerMP : EntityPlayer
             if ((double)biomeAudioCurrent.volume > (double)b * 0.949999988079071)
                 biomeAudioCurrent.volume = b;
         }
-        // The previous biome loop fades toward zero and is stopped once below 0.05, which also
-        // stops this branch from running again.
-        if (biomeAudioFading.isPlaying && (double)biomeAudioFading.volume > 0.0500000007450581)
+        // The previous biome loop fades toward zero and is stopped once below 0.05, however low
+        // it started, which also stops this branch from running again.
+        if (biomeAudioFading.isPlaying)
         {
             biomeAudioFading.volume = Mathf.Lerp(biomeAudioFading.volume, 0f, (Time.deltaTime));
             if ((double)biomeAudioFading.volume < 0.0500000007450581)
