@@ -313,7 +313,7 @@ public class PathNavigator
 			PathNode pathPoint = currentPath.GetPoint(i);
 			if (world.CanBlockSeeTheSky(pathPoint.X, pathPoint.Y, pathPoint.Z))
 			{
-				currentPath.SetPointCount(i - 1);
+				currentPath.SetPointCount(i);
 				break;
 			}
 		}
