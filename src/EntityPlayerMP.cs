@@ -196,9 +196,9 @@ public class EntityPlayerMP : EntityPlayer
             if ((double)biomeAudioCurrent.volume > (double)b * 0.949999988079071)
                 biomeAudioCurrent.volume = b;
         }
-        // The previous biome loop fades toward zero and is stopped once below 0.05, which also
-        // stops this branch from running again.
-        if (biomeAudioFading.isPlaying && (double)biomeAudioFading.volume > 0.0500000007450581)
+        // The previous biome loop fades toward zero and is stopped once below 0.05, however low
+        // it started, which also stops this branch from running again.
+        if (biomeAudioFading.isPlaying)
         {
             biomeAudioFading.volume = Mathf.Lerp(biomeAudioFading.volume, 0f, (Time.deltaTime));
             if ((double)biomeAudioFading.volume < 0.0500000007450581)
@@ -341,7 +341,8 @@ public class EntityPlayerMP : EntityPlayer
             // The hit point is read from shared static state on Voxel, so it must be copied right
             // after each raycast before the next probe overwrites it.
             cameraProbeHitPoints[index] = Voxel.voxelRayHitInfo.point;
-            cameraProbeDistances[index] = Vector3.Distance(cameraProbeHitPoints[index], vector3_2);
+            // A probe that missed has no point of its own, so it counts as the farthest.
+            cameraProbeDistances[index] = cameraProbeHits[index] ? Vector3.Distance(cameraProbeHitPoints[index], vector3_2) : float.MaxValue;
         }
         Vector3 b4;
         if (!cameraProbeHits[0] && !cameraProbeHits[1]&& !cameraProbeHits[2] && !cameraProbeHits[3])
@@ -672,6 +673,8 @@ public class EntityPlayerMP : EntityPlayer
             }
             else
             {
+                // A blend still running toward the first person view or a scope ends here.
+                cameraBlendActive = false;
                 cameraTransform.position = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
                 cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
             }
