@@ -366,7 +366,7 @@ public class Block
         BoundingBox[] array = Shape.GetBounds(_blockValue);
         for (int i = 0; i < array.Length; i++)
         {
-            _result.Add(BoundingBox.bob(_x + array[i].minX, _y + array[i].minY, _z + array[i].minZ, _x + array[i].maxX, _y + array[i].maxY + _distortedAddY, _z + array[i].maxZ));
+            _result.Add(BoundingBox.Create(_x + array[i].minX, _y + array[i].minY, _z + array[i].minZ, _x + array[i].maxX, _y + array[i].maxY + _distortedAddY, _z + array[i].maxZ));
         }
     }
 

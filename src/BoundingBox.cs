@@ -25,7 +25,7 @@ public class BoundingBox
 		maxZ = _maxZ;
 	}
 
-	public static BoundingBox bob(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	public static BoundingBox Create(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
 	{
 		return new BoundingBox(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
 	}

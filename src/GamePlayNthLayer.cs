@@ -221,7 +221,7 @@ public class BlockHay : Block
         // The box sits on the bottom face but is inset by 1/16 on the sides and top. At x=10 it
         // spans 10.0625 to 10.9375.
         float inset = 0.0625f;
-        _result.Add(BoundingBox.bob(_x + inset, _y, _z + inset, _x + 1 - inset, _y + 1 - inset, _z + 1 - inset));
+        _result.Add(BoundingBox.Create(_x + inset, _y, _z + inset, _x + 1 - inset, _y + 1 - inset, _z + 1 - inset));
     }
 
     public override void OnEntityWalking(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _e)
