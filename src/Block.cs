@@ -353,7 +353,7 @@ public class Block
         AddCollisionBoxes(_blockValue, _x, _y, _z, _distortedAddY, Block.collisionBoxes);
         foreach (BoundingBox current in Block.collisionBoxes)
         {
-            if (_aabb.boj(current))
+            if (_aabb.Intersects(current))
             {
                 _aabbList.Add(current);
             }

@@ -33,7 +33,7 @@ public class BoundingBox
 	/// <summary>
 	/// True when the two boxes overlap; touching faces do not count.
 	/// </summary>
-	public bool boj(BoundingBox _other)
+	public bool Intersects(BoundingBox _other)
 	{
 		return _other.maxX > minX && _other.minX < maxX && _other.maxY > minY && _other.minY < maxY && _other.maxZ > minZ && _other.minZ < maxZ;
 	}
