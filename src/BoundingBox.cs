@@ -43,7 +43,7 @@ public class BoundingBox
 		return new BoundingBox(minX, minY, minZ, maxX, maxY, maxZ);
 	}
 
-	public void boc(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	public void SetBounds(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
 	{
 		minX = _minX;
 		minY = _minY;
@@ -53,9 +53,9 @@ public class BoundingBox
 		maxZ = _maxZ;
 	}
 
-	public void boq(BoundingBox _other)
+	public void SetBounds(BoundingBox _other)
 	{
-		boc(_other.minX, _other.minY, _other.minZ, _other.maxX, _other.maxY, _other.maxZ);
+		SetBounds(_other.minX, _other.minY, _other.minZ, _other.maxX, _other.maxY, _other.maxZ);
 	}
 
 	/// <summary>
@@ -63,7 +63,7 @@ public class BoundingBox
 	/// </summary>
 	public BoundingBox C0AAA(float _x, float _y, float _z)
 	{
-		boc(minX + _x, minY + _y, minZ + _z, maxX + _x, maxY + _y, maxZ + _z);
+		SetBounds(minX + _x, minY + _y, minZ + _z, maxX + _x, maxY + _y, maxZ + _z);
 		return this;
 	}
 

@@ -264,7 +264,7 @@ public class EntityBase : MonoBehaviour {
                     BoundingBox _bbModified = EntityBox.Clone();
 
                     // Restarts from the box as it was before this move.
-                    EntityBox.boq(_boundingBox);
+                    EntityBox.SetBounds(_boundingBox);
                     movementCollisionBoxes.Clear();
                     // The query spans the raise too, so a block overhead cuts the raise short below.
                     GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
@@ -319,7 +319,7 @@ public class EntityBase : MonoBehaviour {
                         mX = oldVarX;
                         mY = oldVarY;
                         mZ = oldVarZ;
-                        EntityBox.boq(_bbModified);
+                        EntityBox.SetBounds(_bbModified);
                     } else {
                         // A fractional box bottom means the entity stood on a part-height surface;
                         // the step height goes into VerticalOffset so the drawn position rises
@@ -925,7 +925,7 @@ public class EntityBase : MonoBehaviour {
 
         // The box is rebuilt around the new centre, with the bottom at _y minus yOffset plus
         // VerticalOffset.
-        EntityBox.boc(_x - _width, _y - yOffset + VerticalOffset, _z - _depth, _x + _width, _y - yOffset + VerticalOffset + height, _z + _depth);
+        EntityBox.SetBounds(_x - _width, _y - yOffset + VerticalOffset, _z - _depth, _x + _width, _y - yOffset + VerticalOffset + height, _z + _depth);
     }
 
     public virtual Vector3 getHeadPosition() {
