@@ -61,7 +61,7 @@ public class BoundingBox
 	/// <summary>
 	/// Moves this box.
 	/// </summary>
-	public BoundingBox C0AAA(float _x, float _y, float _z)
+	public BoundingBox Move(float _x, float _y, float _z)
 	{
 		SetBounds(minX + _x, minY + _y, minZ + _z, maxX + _x, maxY + _y, maxZ + _z);
 		return this;
@@ -72,7 +72,7 @@ public class BoundingBox
 	/// </summary>
 	public BoundingBox bof(float _x, float _y, float _z)
 	{
-		return Clone().C0AAA(_x, _y, _z);
+		return Clone().Move(_x, _y, _z);
 	}
 
 	/// <summary>

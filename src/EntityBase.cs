@@ -216,7 +216,7 @@ public class EntityBase : MonoBehaviour {
             mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
         }
 
-        EntityBox.C0AAA(0f, mY, 0f);
+        EntityBox.Move(0f, mY, 0f);
 
         if (!keepMotionOnCollision && y != mY) {
             // With keepMotionOnCollision off, any clipped axis stops all movement. The flag is
@@ -231,7 +231,7 @@ public class EntityBase : MonoBehaviour {
             mX = ((BoundingBox) movementCollisionBoxes[i]).bog(EntityBox, mX);
         }
 
-        EntityBox.C0AAA(mX, 0f, 0f);
+        EntityBox.Move(mX, 0f, 0f);
 
         if (!keepMotionOnCollision && x != mX) {
             float _tmpZero = mZ = mY = mX = 0f;
@@ -241,7 +241,7 @@ public class EntityBase : MonoBehaviour {
             mZ = ((BoundingBox) movementCollisionBoxes[i]).boi(EntityBox, mZ);
         }
 
-        EntityBox.C0AAA(0f, 0f, mZ);
+        EntityBox.Move(0f, 0f, mZ);
 
         if (!keepMotionOnCollision && z != mZ) {
             float _tmpZero = mZ = mY = mX = 0f;
@@ -273,7 +273,7 @@ public class EntityBase : MonoBehaviour {
                         mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
                     }
 
-                    EntityBox.C0AAA(0f, mY, 0f);
+                    EntityBox.Move(0f, mY, 0f);
 
                     if (!keepMotionOnCollision && y != mY) {
                         float _tmpZero = mZ = mY = mX = 0f;
@@ -283,7 +283,7 @@ public class EntityBase : MonoBehaviour {
                         mX = ((BoundingBox) movementCollisionBoxes[i]).bog(EntityBox, mX);
                     }
 
-                    EntityBox.C0AAA(mX, 0f, 0f);
+                    EntityBox.Move(mX, 0f, 0f);
 
                     if (!keepMotionOnCollision && x != mX) {
                         float _tmpZero = mZ = mY = mX = 0f;
@@ -293,7 +293,7 @@ public class EntityBase : MonoBehaviour {
                         mZ = ((BoundingBox)movementCollisionBoxes[i]).boi(EntityBox, mZ);
                     }
 
-                    EntityBox.C0AAA(0f, 0f, mZ);
+                    EntityBox.Move(0f, 0f, mZ);
 
                     if (!keepMotionOnCollision && z != mZ) {
                         float _tmpZero = mZ = mY = mX = 0f;
@@ -310,7 +310,7 @@ public class EntityBase : MonoBehaviour {
                             mY = ((BoundingBox)movementCollisionBoxes[i]).boh(EntityBox, mY);
                         }
 
-                        EntityBox.C0AAA(0f, mY, 0f);
+                        EntityBox.Move(0f, mY, 0f);
                     }
 
                     // The step result is kept only if it covers strictly more horizontal distance;
