@@ -70,7 +70,7 @@ public class BoundingBox
 	/// <summary>
 	/// A moved copy.
 	/// </summary>
-	public BoundingBox bof(float _x, float _y, float _z)
+	public BoundingBox Moved(float _x, float _y, float _z)
 	{
 		return Clone().Move(_x, _y, _z);
 	}

@@ -165,7 +165,7 @@ public class EntityBase : MonoBehaviour {
     /// given offset.
     /// </summary>
     public bool IsSpaceFree(float _x, float _y, float _z) {
-        BoundingBox _bb = EntityBox.bof(_x, _y, _z);
+        BoundingBox _bb = EntityBox.Moved(_x, _y, _z);
 
         // The list is reused between calls, so it must be cleared before each query.
         collisionBoxes.Clear();
