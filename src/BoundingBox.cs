@@ -78,7 +78,7 @@ public class BoundingBox
 	/// <summary>
 	/// A copy stretched by the motion: each side grows on the side it moves to.
 	/// </summary>
-	public BoundingBox bod(float _x, float _y, float _z)
+	public BoundingBox Stretched(float _x, float _y, float _z)
 	{
 		return new BoundingBox(minX + System.Math.Min(_x, 0f), minY + System.Math.Min(_y, 0f), minZ + System.Math.Min(_z, 0f), maxX + System.Math.Max(_x, 0f), maxY + System.Math.Max(_y, 0f), maxZ + System.Math.Max(_z, 0f));
 	}

@@ -208,7 +208,7 @@ public class EntityBase : MonoBehaviour {
         movementCollisionBoxes.Clear();
         // Queries once over the whole swept box, then clips one axis at a time against the same
         // boxes.
-        GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
+        GameWorld.GetCollidingAABB(this, EntityBox.Stretched(mX, mY, mZ), movementCollisionBoxes);
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
             // Y is resolved first so the X and Z clipping below tests against the box at its new
@@ -267,7 +267,7 @@ public class EntityBase : MonoBehaviour {
                     EntityBox.SetBounds(_boundingBox);
                     movementCollisionBoxes.Clear();
                     // The query spans the raise too, so a block overhead cuts the raise short below.
-                    GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
+                    GameWorld.GetCollidingAABB(this, EntityBox.Stretched(mX, mY, mZ), movementCollisionBoxes);
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
                         mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
