@@ -86,7 +86,7 @@ public class BoundingBox
 	/// <summary>
 	/// A copy grown by the amounts on both sides of each axis.
 	/// </summary>
-	public BoundingBox boe(float _x, float _y, float _z)
+	public BoundingBox Grown(float _x, float _y, float _z)
 	{
 		return new BoundingBox(minX - _x, minY - _y, minZ - _z, maxX + _x, maxY + _y, maxZ + _z);
 	}
@@ -96,7 +96,7 @@ public class BoundingBox
 	/// </summary>
 	public BoundingBox bol(float _x, float _y, float _z)
 	{
-		return boe(-_x, -_y, -_z);
+		return Grown(-_x, -_y, -_z);
 	}
 
 	/// <summary>

@@ -370,7 +370,7 @@ public class EntityBase : MonoBehaviour {
                                 blockCollisionBoxes.Clear();
                                 // Tests against a box grown by 0.05 so blocks just touching the
                                 // entity still count.
-                                _bc.GetCollisionBoxesIntersecting(_block, blockX, blockY, blockZ, 0.0f, EntityBox.boe(0.05f, 0.05f, 0.05f), blockCollisionBoxes);
+                                _bc.GetCollisionBoxesIntersecting(_block, blockX, blockY, blockZ, 0.0f, EntityBox.Grown(0.05f, 0.05f, 0.05f), blockCollisionBoxes);
 
                                 if (blockCollisionBoxes.Count > 0) {
                                     // A value other than 1 is used as the slowdown multiplier for
@@ -569,7 +569,7 @@ public class EntityBase : MonoBehaviour {
     public bool IsSubmergedInWater() {
         // The box is lowered 0.4 from the top and shrunk 0.001 per side, so only the lower part
         // must be in water.
-        return GameWorld.afu(EntityBox.boe(0f, -0.4f, 0f).bol(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
+        return GameWorld.afu(EntityBox.Grown(0f, -0.4f, 0f).bol(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
     }
 
     public float width {
@@ -609,7 +609,7 @@ public class EntityBase : MonoBehaviour {
     }
 
     public bool IsInLava() {
-        return GameWorld.BA5AA(EntityBox.boe(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
+        return GameWorld.BA5AA(EntityBox.Grown(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
     }
 
     /// <summary>
