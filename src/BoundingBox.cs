@@ -94,7 +94,7 @@ public class BoundingBox
 	/// <summary>
 	/// A copy shrunk by the amounts on both sides of each axis.
 	/// </summary>
-	public BoundingBox bol(float _x, float _y, float _z)
+	public BoundingBox Shrunk(float _x, float _y, float _z)
 	{
 		return Grown(-_x, -_y, -_z);
 	}
