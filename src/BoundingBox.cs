@@ -103,7 +103,7 @@ public class BoundingBox
 	/// How far _box may move by _d on x before it hits this box: _d, or less when the two overlap
 	/// on y and z.
 	/// </summary>
-	public float bog(BoundingBox _box, float _d)
+	public float ClipMoveX(BoundingBox _box, float _d)
 	{
 		if (_box.maxY <= minY || _box.minY >= maxY || _box.maxZ <= minZ || _box.minZ >= maxZ)
 		{
@@ -120,7 +120,7 @@ public class BoundingBox
 		return _d;
 	}
 
-	public float boh(BoundingBox _box, float _d)
+	public float ClipMoveY(BoundingBox _box, float _d)
 	{
 		if (_box.maxX <= minX || _box.minX >= maxX || _box.maxZ <= minZ || _box.minZ >= maxZ)
 		{
@@ -137,7 +137,7 @@ public class BoundingBox
 		return _d;
 	}
 
-	public float boi(BoundingBox _box, float _d)
+	public float ClipMoveZ(BoundingBox _box, float _d)
 	{
 		if (_box.maxX <= minX || _box.minX >= maxX || _box.maxY <= minY || _box.minY >= maxY)
 		{
