@@ -1,16 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// What hurts an entity: aqv is burning, aqw catching fire, aqz falling, which comes from no
-/// direction.
+/// What hurts an entity: Burning, catching Fire, and a Fall, which comes from no direction.
 /// </summary>
 public class DamageSource
 {
-	public static DamageSource aqv = new DamageSource("burning");
+	public static DamageSource Burning = new DamageSource("burning");
 
-	public static DamageSource aqw = new DamageSource("fire");
+	public static DamageSource Fire = new DamageSource("fire");
 
-	public static DamageSource aqz = new DamageSource("fall");
+	public static DamageSource Fall = new DamageSource("fall");
 
 	public string Name;
 

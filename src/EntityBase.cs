@@ -801,7 +801,7 @@ public class EntityBase : MonoBehaviour {
                 // Fire counts ticks; damage is dealt every 20 ticks, so 15 seconds of fire gives
                 // 300 ticks and 15 hits of 5.
                 if (fire % 20 == 0) {
-                    DamageEntity(DamageSource.aqv, 5, false);
+                    DamageEntity(DamageSource.Burning, 5, false);
                 }
 
                 fire--;
@@ -892,7 +892,7 @@ public class EntityBase : MonoBehaviour {
 
     public void IgniteAndDamage() {
         if (!isFireImmune) {
-            DamageEntity(DamageSource.aqw, 4, false);
+            DamageEntity(DamageSource.Fire, 4, false);
             SetFireTicks(15);
         }
     }

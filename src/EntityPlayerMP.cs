@@ -695,7 +695,7 @@ public class EntityPlayerMP : EntityPlayer
         {
             // This damage source always reports a hit from behind; others derive the direction
             // from the look vector and the source's position.
-            if (_damageSource.Equals(DamageSource.aqz))
+            if (_damageSource.Equals(DamageSource.Fall))
                 lastHitDirection = GamePaths.HitDirection.Back;
             else
                 lastHitDirection = GamePaths.mh(GetLook(1f), _damageSource.GetDirection(), Vector3.up);

@@ -483,7 +483,7 @@ public class LivingEntity : EntityBase
 		int damage = Mathf.CeilToInt(_distance - 3f);
 		if (damage > 0)
 		{
-			DamageEntity(DamageSource.aqz, damage, false);
+			DamageEntity(DamageSource.Fall, damage, false);
 		}
 	}
 

@@ -87,10 +87,10 @@ public class EntityTests : IDisposable
 		SphereCollider head = zombie.GetComponentsInChildren<SphereCollider>().Single();
 		Assert.Equal("E_BP_Head", head.tag);
 		Assert.Same(zombie.transform, head.GetComponent<RootTransformReference>().RootTransform);
-		Assert.True(zombie.DamageEntity(DamageSource.aqv, 59, false));
+		Assert.True(zombie.DamageEntity(DamageSource.Burning, 59, false));
 		Frames(1);
 		Assert.True(zombie.IsAlive());
-		zombie.DamageEntity(DamageSource.aqv, 1, false);
+		zombie.DamageEntity(DamageSource.Burning, 1, false);
 		Frames(1);
 		Assert.False(zombie.IsAlive());
 		Frames(zombie.maxDeathTime);

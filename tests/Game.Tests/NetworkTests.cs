@@ -166,7 +166,7 @@ public class NetworkTests : IDisposable
 		LivingEntity zombie = (LivingEntity)EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(30.5f, 64f, 30.5f));
 		server.World.SpawnEntityInWorld(zombie, false);
 		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
-		zombie.DamageEntity(DamageSource.aqz, 100, false);
+		zombie.DamageEntity(DamageSource.Fall, 100, false);
 		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == 0, client);
 		zombie.SetAlive();
 		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.GetMaxHealth(), client);
@@ -180,7 +180,7 @@ public class NetworkTests : IDisposable
 		LivingEntity zombie = (LivingEntity)EntityFactory.CreateEntity(server.World, EntityClass.FromString("zombie01"), new Vector3(30.5f, 64f, 30.5f));
 		server.World.SpawnEntityInWorld(zombie, false);
 		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) != null, client);
-		zombie.DamageEntity(DamageSource.aqz, 10, false);
+		zombie.DamageEntity(DamageSource.Fall, 10, false);
 		Until(() => (int)client.GameManager.World.GetEntity(zombie.EntityId).Health == zombie.Health, client);
 		server.World.RemoveEntity(zombie.EntityId);
 		Until(() => client.GameManager.World.GetEntity(zombie.EntityId) == null, client);
@@ -191,7 +191,7 @@ public class NetworkTests : IDisposable
 	{
 		Client client = Join("Ann");
 		LivingEntity copy = (LivingEntity)server.World.GetEntity((int)client.GameManager.ss.myPlayerId);
-		copy.DamageEntity(DamageSource.aqz, 100, false);
+		copy.DamageEntity(DamageSource.Fall, 100, false);
 		Until(() => (bool)client.GameManager.ss.myEntityPlayerMP.IsDead, client);
 		Until(() => !copy.IsDead && copy.Health == 100, client);
 	}
