@@ -605,7 +605,7 @@ public class EntityPlayerMP : EntityPlayer
     public override void OnDeathUpdate()
     {
         base.OnDeathUpdate();
-        if (!Spawned || zq() < (double)maxDeathTime)
+        if (!Spawned || GetDeathTime() < (double)maxDeathTime)
             return;
         Respawn(RespawnType.RepositionPlayer);
     }

@@ -538,7 +538,7 @@ public class LivingEntity : EntityBase
 		}
 	}
 
-	public float zq()
+	public float GetDeathTime()
 	{
 		return deathTime;
 	}
