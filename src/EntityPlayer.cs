@@ -85,10 +85,10 @@ public class EntityPlayer : LivingEntity
 	}
 
 	/// <summary>
-	/// ry is how far the player went on the ground and C31AA how far it climbed in the last tick:
-	/// both make it hungry and thirsty.
+	/// distanceWalked is how far the player went on the ground and C31AA how far it climbed in the
+	/// last tick: both make it hungry and thirsty.
 	/// </summary>
-	protected float ry;
+	protected float distanceWalked;
 
 	protected float C31AA;
 
@@ -137,7 +137,7 @@ public class EntityPlayer : LivingEntity
 	{
 		Vector3 pos = GetPosition();
 		base.OnUpdateLive();
-		ry = Mathf.Sqrt((PosX - pos.x) * (PosX - pos.x) + (PosZ - pos.z) * (PosZ - pos.z));
+		distanceWalked = Mathf.Sqrt((PosX - pos.x) * (PosX - pos.x) + (PosZ - pos.z) * (PosZ - pos.z));
 		C31AA = Mathf.Max(PosY - pos.y, 0f);
 		Vector3i blockPos = GetBlockPosition();
 		if (GameWorld.GetBiome(blockPos.x, blockPos.z) != biome)
