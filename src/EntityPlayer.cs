@@ -85,12 +85,12 @@ public class EntityPlayer : LivingEntity
 	}
 
 	/// <summary>
-	/// distanceWalked is how far the player went on the ground and C31AA how far it climbed in the
-	/// last tick: both make it hungry and thirsty.
+	/// distanceWalked is how far the player went on the ground and distanceClimbed how far it
+	/// climbed in the last tick: both make it hungry and thirsty.
 	/// </summary>
 	protected float distanceWalked;
 
-	protected float C31AA;
+	protected float distanceClimbed;
 
 	/// <summary>
 	/// The biome the player is in; entering another one is told to onNewBiomeEntered.
@@ -138,7 +138,7 @@ public class EntityPlayer : LivingEntity
 		Vector3 pos = GetPosition();
 		base.OnUpdateLive();
 		distanceWalked = Mathf.Sqrt((PosX - pos.x) * (PosX - pos.x) + (PosZ - pos.z) * (PosZ - pos.z));
-		C31AA = Mathf.Max(PosY - pos.y, 0f);
+		distanceClimbed = Mathf.Max(PosY - pos.y, 0f);
 		Vector3i blockPos = GetBlockPosition();
 		if (GameWorld.GetBiome(blockPos.x, blockPos.z) != biome)
 		{

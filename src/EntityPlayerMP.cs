@@ -174,8 +174,8 @@ public class EntityPlayerMP : EntityPlayer
         base.moveFree(_mStrafe, _mForward, _factor);
         if (!IsFlying)
         {
-            foodStat.AddExhaustion(0.01f * (distanceWalked + C31AA));
-            drinkStat.AddExhaustion(0.01f * (distanceWalked + C31AA));
+            foodStat.AddExhaustion(0.01f * (distanceWalked + distanceClimbed));
+            drinkStat.AddExhaustion(0.01f * (distanceWalked + distanceClimbed));
         }
     }
     public override void SetAlive()
