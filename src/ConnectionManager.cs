@@ -198,7 +198,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	/// </summary>
 	public int GetEntityIdForClientId(int _clientId)
 	{
-		return gameManager.World.Players.ContainsKey(_clientId) ? _clientId : EntityBase.NextEntityId;
+		return gameManager.World.Players.ContainsKey(_clientId) ? _clientId : EntityBase.NoEntityId;
 	}
 
 	private System.Collections.Generic.List<NetConnection> Connections()

@@ -40,7 +40,7 @@ public class DamageSource
 	/// </summary>
 	public virtual int GetSourceEntityId()
 	{
-		return EntityBase.NextEntityId;
+		return EntityBase.NoEntityId;
 	}
 
 	public virtual string GetDamageText()

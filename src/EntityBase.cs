@@ -80,7 +80,7 @@ public class EntityBase : MonoBehaviour {
     public float Friction;
     protected AudioSource[] audioSource;
 
-    public static int NextEntityId = -1;
+    public static int NoEntityId = -1;
 
     protected virtual void Awake() {
         gameManager = (GameManager)FindObjectOfType(typeof(GameManager));

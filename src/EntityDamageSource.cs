@@ -32,7 +32,7 @@ public class EntityDamageSource : DamageSource
 
 	public override int GetSourceEntityId()
 	{
-		return sourceEntity != null ? sourceEntity.EntityId : EntityBase.NextEntityId;
+		return sourceEntity != null ? sourceEntity.EntityId : EntityBase.NoEntityId;
 	}
 
 	public override string GetDamageText()

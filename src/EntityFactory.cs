@@ -16,7 +16,7 @@ public class EntityFactory
 	{
 		EntityCreationData ecd = new EntityCreationData();
 		ecd.entityClass = _entityClass;
-		ecd.id = EntityBase.NextEntityId;
+		ecd.id = EntityBase.NoEntityId;
 		ecd.pos = _pos;
 		return CreateEntity(_world, ecd);
 	}
@@ -34,14 +34,14 @@ public class EntityFactory
 		go.SetActive(false);
 		Type type = Type.GetType(ec.Properties.Values[EntityClass.PropClass]);
 		// Another machine's player is only seen here: it has no camera or controls.
-		if (type == typeof(EntityPlayerMP) && _ecd.id != EntityBase.NextEntityId && _ecd.id != _world.GetLocalPlayerId())
+		if (type == typeof(EntityPlayerMP) && _ecd.id != EntityBase.NoEntityId && _ecd.id != _world.GetLocalPlayerId())
 		{
 			type = typeof(EntityPlayer);
 		}
 		EntityBase entity = (EntityBase)go.AddComponent(type);
 		entity.EntityClassId = _ecd.entityClass;
 		// The server's accept thread takes ids for its clients' players from the same count.
-		entity.EntityId = _ecd.id != EntityBase.NextEntityId ? _ecd.id : System.Threading.Interlocked.Increment(ref _world.nextEntityID) - 1;
+		entity.EntityId = _ecd.id != EntityBase.NoEntityId ? _ecd.id : System.Threading.Interlocked.Increment(ref _world.nextEntityID) - 1;
 		go.SetActive(true);
 		entity.SetAlive();
 		entity.CopyPropertiesFromEntityClass();

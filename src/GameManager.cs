@@ -724,7 +724,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// </summary>
 	public void SetBlocksOnClients(int _exceptThisEntityId, NetPackage_SetBlock _package)
 	{
-		if (_exceptThisEntityId != EntityBase.NextEntityId)
+		if (_exceptThisEntityId != EntityBase.NoEntityId)
 		{
 			_package.wz = _exceptThisEntityId;
 		}

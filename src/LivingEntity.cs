@@ -509,7 +509,7 @@ public class LivingEntity : EntityBase
 		hasBeenAttackedTime = 10;
 		if (!_bOnlyLocal && GameWorld.entityTracker != null)
 		{
-			GameWorld.entityTracker.SendToTrackersAndSelf(EntityId, EntityBase.NextEntityId, new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
+			GameWorld.entityTracker.SendToTrackersAndSelf(EntityId, EntityBase.NoEntityId, new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
 		}
 		return true;
 	}

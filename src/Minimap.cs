@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Builds an overhead texture of the world once all chunks are loaded, then draws overlays on it
-/// each GUI pass and maps clicks back to spawn points or teammates. EntityBase.NextEntityId serves
+/// each GUI pass and maps clicks back to spawn points or teammates. EntityBase.NoEntityId serves
 /// as the "none" value for entity ids.
 /// </summary>
 public class Minimap
@@ -30,10 +30,10 @@ public class Minimap
     private Texture2D m_textureFlag;
     private int m_MyPlayerId;
     private EntityPlayer m_MyPlayer;
-    private int m_PlayerIdSelected = EntityBase.NextEntityId;
+    private int m_PlayerIdSelected = EntityBase.NoEntityId;
     private Vector3i m_SpawnPointSelected = Vector3i.zero;
     private float m_fMapLastChanged = 0;
-    private int m_EntityIdHasFlag = EntityBase.NextEntityId;
+    private int m_EntityIdHasFlag = EntityBase.NoEntityId;
 
     public Minimap(int _myPlayerId, World _world, int _scale)
     {
@@ -267,7 +267,7 @@ public class Minimap
 
         EntityBase _entity = null;
         // draw flag
-        if (m_EntityIdHasFlag != EntityBase.NextEntityId)
+        if (m_EntityIdHasFlag != EntityBase.NoEntityId)
         {
             _entity = m_World.GetEntity(m_EntityIdHasFlag);
             if (_entity != null)
@@ -351,7 +351,7 @@ public class Minimap
         GUIHelper.EndGroup();
         // Selections last one Draw only, so callers set them again before every Draw.
         m_SpawnPointSelected = Vector3i.zero;
-        m_PlayerIdSelected = EntityBase.NextEntityId;
+        m_PlayerIdSelected = EntityBase.NoEntityId;
         return true;
     }
 

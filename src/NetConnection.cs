@@ -12,7 +12,7 @@ public class NetConnection
 {
 	//network stuff	
 	public bool bDisconnected;						
-	public int id = EntityBase.NextEntityId;
+	public int id = EntityBase.NoEntityId;
 
 	protected int estimatedSendStreamSize;
 
@@ -227,7 +227,7 @@ public class NetConnection
 				foreach(Package package in packagesToSend)
 				{
 					//make sure that the package is only send to the remote client and not back to the sender
-					if (package.wz == EntityBase.NextEntityId || package.wz != id)
+					if (package.wz == EntityBase.NoEntityId || package.wz != id)
 					{
 						package.Write(writer);
 						numToSend++;

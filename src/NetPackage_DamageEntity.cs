@@ -78,7 +78,7 @@ public class NetPackage_DamageEntity : Package
 		EntityBase entity = _world.GetEntity(targetEntityId);
 		if (entity != null)
 		{
-            DamageSource damageSource = new EntityDamageSource(damageSourceName, sourceEntityId != EntityBase.NextEntityId ? _world.GetEntity(sourceEntityId) : null, new Vector3(damageX, damageY, damageZ), damageText, hitPosition, new Vector2(damageHitX, damageHitY));
+            DamageSource damageSource = new EntityDamageSource(damageSourceName, sourceEntityId != EntityBase.NoEntityId ? _world.GetEntity(sourceEntityId) : null, new Vector3(damageX, damageY, damageZ), damageText, hitPosition, new Vector2(damageHitX, damageHitY));
 			entity.DamageEntity(damageSource, strength, _world.IsRemote());
 		}
 	}

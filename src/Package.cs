@@ -9,10 +9,10 @@ using System.IO;
 public abstract class Package
 {
   /// <summary>
-  /// The id of the connection the package came in on; -1 (EntityBase.NextEntityId) for one made
+  /// The id of the connection the package came in on; -1 (EntityBase.NoEntityId) for one made
   /// here. A connection sends no package back to where it came from.
   /// </summary>
-  public int wz = EntityBase.NextEntityId;
+  public int wz = EntityBase.NoEntityId;
 
   protected static Dictionary<PackageType, Type> m_PackageTypeToClass = new Dictionary<PackageType, Type>();
   protected int channel;

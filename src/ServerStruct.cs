@@ -13,7 +13,7 @@ public class ServerStruct
 	public int tempMyPlayerTeamNumber;
 	public PlayerDataFile tempMyPlayerDataFile;
 
-	public int myPlayerId = EntityBase.NextEntityId;
+	public int myPlayerId = EntityBase.NoEntityId;
 	public EntityPlayerMP myEntityPlayerMP;
 	public Vector3i myEntityPlayerMPLastPosSentToServer;
 	public int lastTimePosSentToServer;
@@ -52,7 +52,7 @@ public class ServerStruct
 
 	public bool bGUIMonsterDieAtDay = true;
 
-	public int entityIdThatHasFlag = EntityBase.NextEntityId;
+	public int entityIdThatHasFlag = EntityBase.NoEntityId;
 
 	public ServerStruct()
 	{
