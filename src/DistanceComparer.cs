@@ -13,10 +13,10 @@ public class DistanceComparer : IComparer<Entity>
         this.theEntity = _entity;
     }
 
-    private int Sort(Entity par1, Entity par2)
+    private int Sort(Entity _entity, Entity _otherEntity)
     {
-        float disToP1 = this.theEntity.GetDistanceSq(par1);
-        float disToP2 = this.theEntity.GetDistanceSq(par2);
+        float disToP1 = this.theEntity.GetDistanceSq(_entity);
+        float disToP2 = this.theEntity.GetDistanceSq(_otherEntity);
         if (disToP1 < disToP2) return -1;
         return disToP1 <= disToP2 ? 0 : 1;
     }

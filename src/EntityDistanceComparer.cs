@@ -10,10 +10,10 @@ public class EntityDistanceComparer : System.Collections.Generic.IComparer<Entit
 	
 	private EAISetNearestEntityAsTarget targetEntityRef;
 		
-	public EntityDistanceComparer(EAISetNearestEntityAsTarget _eai, EntityBase par2Entity)
+	public EntityDistanceComparer(EAISetNearestEntityAsTarget _eai, EntityBase _entity)
 	{
 		this.targetEntityRef = _eai;
-		this.theEntity = par2Entity;
+		this.theEntity = _entity;
 	}
 
 	public int CompareDistance(EntityBase _entity, EntityBase _otherEntity)
