@@ -213,7 +213,7 @@ public class EntityBase : MonoBehaviour {
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
             // Y is resolved first so the X and Z clipping below tests against the box at its new
             // height.
-            mY = ((BoundingBox) movementCollisionBoxes[i]).ClipMoveY(EntityBox, mY);
+            mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
         }
 
         EntityBox.Move(0f, mY, 0f);
@@ -228,7 +228,7 @@ public class EntityBase : MonoBehaviour {
         bool _onGround = OnGround || y != mY && y < 0f;
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-            mX = ((BoundingBox) movementCollisionBoxes[i]).ClipMoveX(EntityBox, mX);
+            mX = movementCollisionBoxes[i].ClipMoveX(EntityBox, mX);
         }
 
         EntityBox.Move(mX, 0f, 0f);
@@ -238,7 +238,7 @@ public class EntityBase : MonoBehaviour {
         }
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-            mZ = ((BoundingBox) movementCollisionBoxes[i]).ClipMoveZ(EntityBox, mZ);
+            mZ = movementCollisionBoxes[i].ClipMoveZ(EntityBox, mZ);
         }
 
         EntityBox.Move(0f, 0f, mZ);
@@ -270,7 +270,7 @@ public class EntityBase : MonoBehaviour {
                     GameWorld.GetCollidingAABB(this, EntityBox.Stretched(mX, mY, mZ), movementCollisionBoxes);
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mY = ((BoundingBox) movementCollisionBoxes[i]).ClipMoveY(EntityBox, mY);
+                        mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
                     }
 
                     EntityBox.Move(0f, mY, 0f);
@@ -280,7 +280,7 @@ public class EntityBase : MonoBehaviour {
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mX = ((BoundingBox) movementCollisionBoxes[i]).ClipMoveX(EntityBox, mX);
+                        mX = movementCollisionBoxes[i].ClipMoveX(EntityBox, mX);
                     }
 
                     EntityBox.Move(mX, 0f, 0f);
@@ -290,7 +290,7 @@ public class EntityBase : MonoBehaviour {
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mZ = ((BoundingBox)movementCollisionBoxes[i]).ClipMoveZ(EntityBox, mZ);
+                        mZ = movementCollisionBoxes[i].ClipMoveZ(EntityBox, mZ);
                     }
 
                     EntityBox.Move(0f, 0f, mZ);
@@ -307,7 +307,7 @@ public class EntityBase : MonoBehaviour {
                         mY = -StepHeight;
 
                         for (int i = 0; i < movementCollisionBoxes.Count; i++) {
-                            mY = ((BoundingBox)movementCollisionBoxes[i]).ClipMoveY(EntityBox, mY);
+                            mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
                         }
 
                         EntityBox.Move(0f, mY, 0f);
