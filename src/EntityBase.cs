@@ -221,7 +221,7 @@ public class EntityBase : MonoBehaviour {
         if (!keepMotionOnCollision && y != mY) {
             // With keepMotionOnCollision off, any clipped axis stops all movement. The flag is
             // always true here, so this only runs if a subclass clears it.
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         // The entity may step up if it was already grounded or a downward move was just stopped.
@@ -234,7 +234,7 @@ public class EntityBase : MonoBehaviour {
         EntityBox.Move(mX, 0f, 0f);
 
         if (!keepMotionOnCollision && x != mX) {
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
@@ -244,7 +244,7 @@ public class EntityBase : MonoBehaviour {
         EntityBox.Move(0f, 0f, mZ);
 
         if (!keepMotionOnCollision && z != mZ) {
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         // Step-up: when a grounded horizontal move was blocked, retry it from the starting box
@@ -276,7 +276,7 @@ public class EntityBase : MonoBehaviour {
                     EntityBox.Move(0f, mY, 0f);
 
                     if (!keepMotionOnCollision && y != mY) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
@@ -286,7 +286,7 @@ public class EntityBase : MonoBehaviour {
                     EntityBox.Move(mX, 0f, 0f);
 
                     if (!keepMotionOnCollision && x != mX) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
@@ -296,11 +296,11 @@ public class EntityBase : MonoBehaviour {
                     EntityBox.Move(0f, 0f, mZ);
 
                     if (!keepMotionOnCollision && z != mZ) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     if (!keepMotionOnCollision && y != mY) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     } else {
                         // Lowers the box again by up to StepHeight so it settles on the
                         // stepped-onto surface.
@@ -594,9 +594,7 @@ public class EntityBase : MonoBehaviour {
         int _material1 = GameWorld.GetBlock(_x, _y, _z).Type;
 
         if (_material1 != 0 && Block.Blocks[_material1].Material == _material) {
-            float _f = 0f;
-
-            float _eyeHeight = _y + 1 - _f;
+            float _eyeHeight = _y + 1;
 
             return _eyePos < _eyeHeight;
         }
@@ -623,8 +621,8 @@ public class EntityBase : MonoBehaviour {
 
             if (_distance > 0.01f || Mathf.Abs(MotionX) > 0.005f || Mathf.Abs(MotionZ) > 0.005f) {
                 // Rotates the strafe and forward input by yaw into world X/Z.
-                float _sin = Mathf.Sin(-RotationYaw * Mathf.PI / 180.0f); ;
-                float _cos = Mathf.Cos(-RotationYaw * Mathf.PI / 180.0f); ;
+                float _sin = Mathf.Sin(-RotationYaw * Mathf.PI / 180.0f);
+                float _cos = Mathf.Cos(-RotationYaw * Mathf.PI / 180.0f);
 
                 if (_distance > 0.01f) {
                     if (_distance < 1.0F) {
@@ -635,10 +633,8 @@ public class EntityBase : MonoBehaviour {
                     _mStrafe *= _distance;
                     _mForward *= _distance;
 
-                    double _multi = 1.0d;
-
-                    MotionX += (float)((_mStrafe * _cos - _mForward * _sin) * _multi);
-                    MotionZ += (float)((_mForward * _cos + _mStrafe * _sin) * _multi);
+                    MotionX += _mStrafe * _cos - _mForward * _sin;
+                    MotionZ += _mForward * _cos + _mStrafe * _sin;
                 }
             }
         } else {
