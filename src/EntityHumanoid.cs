@@ -70,7 +70,6 @@ public abstract class EntityHumanoid : EntityEnemy
 	
 	public void SetNoisySpot(Vector3 _position, NoiseManager.Noise _noise)
 	{
-		int validTicks = _noise.ValidTicks;
 		if( noisySpot.Prio < _noise.Prio && noisySpot.ValidTicks > 0)
 			return;
 
