@@ -380,14 +380,8 @@ public class EntityPlayerMP : EntityPlayer
     public void Move()
     {
         bool flag = false;
-        EntityPlayerMP entityPlayerMp = this;
-        int num;
         // Running needs both the run input and not being exhausted.
-        if (movementInput.running)
-            num = !bExhausted ? 1 : 0;
-        else
-            num = 0;
-        entityPlayerMp.MovementRunning = num != 0;
+        MovementRunning = movementInput.running && !bExhausted;
         if ((double)movementInput.moveForward != 0.0)
         {
             moveForward = movementInput.moveForward;
@@ -445,31 +439,20 @@ public class EntityPlayerMP : EntityPlayer
             GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, EnumAudioClip.Duct, false);
             if (!GameWorld.aeo)
             {
-                EntityPlayerMP entityPlayerMp1 = this;
                 // Post-decrement: the countdown drops one per moving update, and when it was
                 // already below zero it resets to 120 and burns one fuel unit from the back item's
                 // meta.
-                float lastTimeJetpackDecreased = this.lastTimeJetpackDecreased;
-                float num1 = lastTimeJetpackDecreased;
-                entityPlayerMp1.lastTimeJetpackDecreased = lastTimeJetpackDecreased - 1f;
-                if ((double)num1 < 0.0)
+                if (lastTimeJetpackDecreased-- < 0f)
                 {
-                    this.lastTimeJetpackDecreased = 120f;
-                    ref ItemValue local = ref inventory.itemOnBack.itemValue;
-                    local.meta = (byte)(local.meta - 1);
+                    lastTimeJetpackDecreased = 120f;
+                    inventory.itemOnBack.itemValue.meta--;
                     // An empty jetpack is removed from the back slot when its meta reaches zero.
-                    if (local.meta == (byte)0)
+                    if (inventory.itemOnBack.itemValue.meta == 0)
                         inventory.itemOnBack.Clear();
                 }
             }
         }
-        EntityPlayerMP entityPlayerMp2 = this;
-        int num3;
-        if (JetpackWearing)
-            num3 = flag ? 1 : 0;
-        else
-            num3 = 0;
-        entityPlayerMp2.JetpackActive = num3 != 0;
+        JetpackActive = JetpackWearing && flag;
     }
     public void SwitchFirstPersonView()
     {
