@@ -66,8 +66,8 @@ public class EntityPlayerMP : EntityPlayer
         cameraTransform.localPosition = Vector3.zero;
         gunCameraTransform = cameraTransform.Find("GunCamera");
         cameraContainerDefaultTPVParent = cameraContainerTransform.parent;
-        cameraTransform.Find("GunCamera").camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
-        cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
+        cameraTransform.Find("GunCamera").camera.fieldOfView = Constants.cDefaultCameraFieldOfView;
+        cameraTransform.camera.fieldOfView = Constants.cDefaultCameraFieldOfView;
         biomeAudioCurrent = cameraTransform.gameObject.AddComponent< AudioSource>();
         biomeAudioFading = cameraTransform.gameObject.AddComponent< AudioSource>();
         AudioListener.volume = System.Math.Min(GamePrefs.GetFloat(GamePrefsEnum.OptionsOverallAudioVolumeLevel), 1f);
@@ -106,7 +106,7 @@ public class EntityPlayerMP : EntityPlayer
     {
         // Stamina is measured against half the maximum, so the multiplier reaches 1 at half
         // stamina and 2 when full; e.g. max 100 and stamina 75 gives 1.5.
-        return stamina / ((float)GetMaxStamina() * 0.5f);
+        return stamina / (GetMaxStamina() * 0.5f);
     }
     public void SetCameraAttachedToPlayer(bool _b)
     {
@@ -140,7 +140,7 @@ public class EntityPlayerMP : EntityPlayer
                 staminaTickCounter = 8;
                 // Regeneration is capped by the drink stat's life level, so a thirsty player
                 // cannot refill stamina to its maximum.
-                if (stamina < GetMaxStamina() && (float)stamina < drinkStat.GetLifeLevel())
+                if (stamina < GetMaxStamina() && stamina < drinkStat.GetLifeLevel())
                     stamina++;
             }
         }
@@ -152,7 +152,7 @@ public class EntityPlayerMP : EntityPlayer
             }
         // Exhaustion clears only once stamina climbs above 20% of the drink life level, giving
         // hysteresis so running does not flicker on and off at zero.
-        if (bExhausted && (float)stamina > drinkStat.GetLifeLevel() * 0.2f)
+        if (bExhausted && stamina > drinkStat.GetLifeLevel() * 0.2f)
             bExhausted = false;
         if (stamina <= 0)
         {
@@ -161,7 +161,7 @@ public class EntityPlayerMP : EntityPlayer
         }
         // The out-of-stamina sound is re-armed by the same 20% threshold, so it plays once per
         // exhaustion rather than every update at zero.
-        if (!bExhausted && (float)stamina > drinkStat.GetLifeLevel() * 0.2f)
+        if (!bExhausted && stamina > drinkStat.GetLifeLevel() * 0.2f)
             staminaSoundArmed = true;
         if (stamina <= 0 && staminaSoundArmed)
         {
@@ -258,7 +258,7 @@ public class EntityPlayerMP : EntityPlayer
     public override void OnFired()
     {
         base.OnFired();
-        crosshairOpenArea = Mathf.Clamp(crosshairOpenArea * 1.5f, (float)inventory.GetHoldingGun().CrosshairMinArea, (float)inventory.GetHoldingGun().CrosshairMaxArea);
+        crosshairOpenArea = Mathf.Clamp(crosshairOpenArea * 1.5f, inventory.GetHoldingGun().CrosshairMinArea, inventory.GetHoldingGun().CrosshairMaxArea);
         switch(inventory.holdingItem.GetCameraShakeType(inventory.holdingItemData))
         {
             case EnumCameraShake.Big:
@@ -297,7 +297,7 @@ public class EntityPlayerMP : EntityPlayer
         int x = UnityEngine.Random.Range((int)-a, (int)a);
         int y = UnityEngine.Random.Range((int)-a, (int)a);
         Vector2 crosshairPosition2D = GetCrosshairPosition2D();
-        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x + (float)x, crosshairPosition2D.y + (float)y, _z));
+        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x + x, crosshairPosition2D.y + y, _z));
         // In third person the point is pushed forward by the camera distance so shots originate
         // near the player rather than at the orbiting camera.
         if (!bFirstPersonView)
@@ -307,7 +307,7 @@ public class EntityPlayerMP : EntityPlayer
     public Vector2 GetCrosshairPosition2D()
     {
         // Integer division keeps the crosshair on whole pixels; odd screen sizes round down.
-        return new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+        return new Vector2(Screen.width / 2, Screen.height / 2);
     }
     public Vector3 GetCrosshairPosition3D(float _z)
     {
@@ -351,11 +351,11 @@ public class EntityPlayerMP : EntityPlayer
         {
             // The nearest hit wins; the camera is pulled back by that probe's offset so it sits on
             // the centre line behind the blocker.
-            if ((double)cameraProbeDistances[0] <= (double)cameraProbeDistances[1] && (double)cameraProbeDistances[0] <= (double)cameraProbeDistances[2] && (double)cameraProbeDistances[0] <= (double)cameraProbeDistances[3])
+            if (cameraProbeDistances[0] <= cameraProbeDistances[1] && cameraProbeDistances[0] <= cameraProbeDistances[2] && cameraProbeDistances[0] <= cameraProbeDistances[3])
                 b4 = cameraProbeHitPoints[0] - b2;
-            else if ((double)cameraProbeDistances[1] <= (double)cameraProbeDistances[0] && (double)cameraProbeDistances[1] <= (double)cameraProbeDistances[2] && (double)cameraProbeDistances[1] <= (double)cameraProbeDistances[3])
+            else if (cameraProbeDistances[1] <= cameraProbeDistances[0] && cameraProbeDistances[1] <= cameraProbeDistances[2] && cameraProbeDistances[1] <= cameraProbeDistances[3])
                 b4 = cameraProbeHitPoints[1] + b2;
-            else if ((double)cameraProbeDistances[2] <= (double)cameraProbeDistances[0] && (double)cameraProbeDistances[2] <= (double)cameraProbeDistances[1] && (double)cameraProbeDistances[2] <= (double)cameraProbeDistances[3])
+            else if (cameraProbeDistances[2] <= cameraProbeDistances[0] && cameraProbeDistances[2] <= cameraProbeDistances[1] && cameraProbeDistances[2] <= cameraProbeDistances[3])
                 b4 = cameraProbeHitPoints[2] - b3;
             else
                 b4 = cameraProbeHitPoints[3] + b3;
@@ -365,7 +365,7 @@ public class EntityPlayerMP : EntityPlayer
         }
         // Moving outward (wall cleared) is smoothed, but moving inward snaps at once so the camera
         // never passes through geometry for a frame.
-        if ((double)Vector3.Distance(cameraContainerTransform.position, b4) > (double)Vector3.Distance(cameraContainerTransform.position, cameraTransform.position))
+        if (Vector3.Distance(cameraContainerTransform.position, b4) > Vector3.Distance(cameraContainerTransform.position, cameraTransform.position))
             cameraTransform.position = Vector3.Lerp(cameraTransform.position, b4, (Time.deltaTime * 4f));
         else
             cameraTransform.position = b4;
@@ -382,14 +382,14 @@ public class EntityPlayerMP : EntityPlayer
         bool flag = false;
         // Running needs both the run input and not being exhausted.
         MovementRunning = movementInput.running && !bExhausted;
-        if ((double)movementInput.moveForward != 0.0)
+        if (movementInput.moveForward != 0f)
         {
             moveForward = movementInput.moveForward;
             flag = true;
         }
         else
             moveForward = 0.0f;
-        if ((double)movementInput.moveStrafe != 0.0)
+        if (movementInput.moveStrafe != 0f)
         {
             moveStrafing = movementInput.moveStrafe;
             flag = true;
@@ -397,9 +397,9 @@ public class EntityPlayerMP : EntityPlayer
         else
             moveStrafing = 0.0f;
         RotationYaw = movementInput.rotationX;
-        RotationPitch = 1f * movementInput.rotationY;
+        RotationPitch = movementInput.rotationY;
         tpvCameraYaw = movementInput.cameraRotationX;
-        tpvCameraPitch = 1f * movementInput.cameraRotationY;
+        tpvCameraPitch = movementInput.cameraRotationY;
         if (!AimingGun)
         {
             if (!IsFlying)
@@ -588,7 +588,7 @@ public class EntityPlayerMP : EntityPlayer
     public override void OnDeathUpdate()
     {
         base.OnDeathUpdate();
-        if (!Spawned || GetDeathTime() < (double)maxDeathTime)
+        if (!Spawned || GetDeathTime() < maxDeathTime)
             return;
         Respawn(RespawnType.RepositionPlayer);
     }
@@ -652,14 +652,14 @@ public class EntityPlayerMP : EntityPlayer
                 cameraBlendStartPos = cameraTransform.localPosition;
                 cameraBlendEndPos = Vector3.zero;
                 cameraBlendStartFov = cameraTransform.camera.fieldOfView;
-                cameraBlendEndFov = (float)Constants.cDefaultCameraFieldOfView;
+                cameraBlendEndFov = Constants.cDefaultCameraFieldOfView;
             }
             else
             {
                 // A blend still running toward the first person view or a scope ends here.
                 cameraBlendActive = false;
                 cameraTransform.position = cameraContainerTransform.position - GetCameraLook(1f) * movementInput.cameraDistance;
-                cameraTransform.camera.fieldOfView = (float)Constants.cDefaultCameraFieldOfView;
+                cameraTransform.camera.fieldOfView = Constants.cDefaultCameraFieldOfView;
             }
             cameraTransform.localEulerAngles = Vector3.zero;
         }
@@ -714,6 +714,6 @@ public class EntityPlayerMP : EntityPlayer
     protected override void onSpawnStateChanged()
     {
         base.onSpawnStateChanged();
-        Debug.Log((object)("onSpawnStateChanged: fpv=" + bFirstPersonView));
+        Debug.Log("onSpawnStateChanged: fpv=" + bFirstPersonView);
     }
 }
