@@ -544,10 +544,10 @@ public class EntityPlayerMP : EntityPlayer
         {
             // Yaw is offset by pi so the returned vector points from the orbiting camera toward
             // the player; pitch is negated through the cosine term.
-            float num1 = Mathf.Cos(tpvCameraYaw * ((float)System.Math.PI / 180f) - (float)System.Math.PI);
-            float num2 = Mathf.Sin(tpvCameraYaw * ((float)System.Math.PI / 180f) - (float)System.Math.PI);
-            float num3 = -Mathf.Cos(tpvCameraPitch * ((float)System.Math.PI / 180f));
-            float num4 = Mathf.Sin(tpvCameraPitch * ((float)System.Math.PI / 180f));
+            float num1 = Mathf.Cos(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
+            float num2 = Mathf.Sin(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
+            float num3 = -Mathf.Cos(tpvCameraPitch * Mathf.Deg2Rad);
+            float num4 = Mathf.Sin(tpvCameraPitch * Mathf.Deg2Rad);
             return new Vector3(num2 * num3, num4, num1 * num3);
         }
         return base.GetCameraLook(_t);
