@@ -190,10 +190,10 @@ public class EntityPlayerMP : EntityPlayer
         float b = GamePrefs.GetFloat(GamePrefsEnum.OptionsMusicVolumeLevel);
         // The fade-in targets the music volume setting; Lerp by deltaTime never quite reaches the
         // target, so it snaps once within 95% of it.
-        if (biomeAudioCurrent.isPlaying && (double)biomeAudioCurrent.volume < (double)b * 0.949999988079071)
+        if (biomeAudioCurrent.isPlaying && biomeAudioCurrent.volume < b * 0.95f)
         {
             biomeAudioCurrent.volume = Mathf.Lerp(biomeAudioCurrent.volume, b, (Time.deltaTime));
-            if ((double)biomeAudioCurrent.volume > (double)b * 0.949999988079071)
+            if (biomeAudioCurrent.volume > b * 0.95f)
                 biomeAudioCurrent.volume = b;
         }
         // The previous biome loop fades toward zero and is stopped once below 0.05, however low
@@ -201,7 +201,7 @@ public class EntityPlayerMP : EntityPlayer
         if (biomeAudioFading.isPlaying)
         {
             biomeAudioFading.volume = Mathf.Lerp(biomeAudioFading.volume, 0f, (Time.deltaTime));
-            if ((double)biomeAudioFading.volume < 0.0500000007450581)
+            if (biomeAudioFading.volume < 0.05f)
             {
                 biomeAudioFading.clip = null;
                 biomeAudioFading.Stop();
@@ -293,7 +293,7 @@ public class EntityPlayerMP : EntityPlayer
     {
         // The scatter range is the square of 80% of the open area, so e.g. an area of 10 gives a
         // random pixel offset in [-64, 64) on each axis; Range with ints excludes the upper bound.
-        float a = (float)((double)crosshairOpenArea * 0.800000011920929 * ((double)crosshairOpenArea * 0.800000011920929));
+        float a = crosshairOpenArea * 0.8f * (crosshairOpenArea * 0.8f);
         int x = UnityEngine.Random.Range((int)-a, (int)a);
         int y = UnityEngine.Random.Range((int)-a, (int)a);
         Vector2 crosshairPosition2D = GetCrosshairPosition2D();
