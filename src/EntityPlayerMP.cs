@@ -73,11 +73,11 @@ public class EntityPlayerMP : EntityPlayer
         AudioListener.volume = System.Math.Min(GamePrefs.GetFloat(GamePrefsEnum.OptionsOverallAudioVolumeLevel), 1f);
         antialiasingEffect = cameraTransform.camera.GetComponent<AntialiasingAsPostEffect>();
         bloomEffect = cameraTransform.camera.GetComponent<Bloom>();
-        bool b = GamePrefs.GetBool(GamePrefsEnum.OptionsImageEffects);
+        bool bImageEffects = GamePrefs.GetBool(GamePrefsEnum.OptionsImageEffects);
         if (antialiasingEffect != null)
-            antialiasingEffect.enabled = b;
+            antialiasingEffect.enabled = bImageEffects;
         if (bloomEffect != null)
-            bloomEffect.enabled = b;
+            bloomEffect.enabled = bImageEffects;
         setFirstPersonView(true);
     }
     protected override void onNewBiomeEntered(BiomeDefinition _biome)
@@ -187,14 +187,14 @@ public class EntityPlayerMP : EntityPlayer
     protected override void Update()
     {
         base.Update();
-        float b = GamePrefs.GetFloat(GamePrefsEnum.OptionsMusicVolumeLevel);
+        float musicVolume = GamePrefs.GetFloat(GamePrefsEnum.OptionsMusicVolumeLevel);
         // The fade-in targets the music volume setting; Lerp by deltaTime never quite reaches the
         // target, so it snaps once within 95% of it.
-        if (biomeAudioCurrent.isPlaying && biomeAudioCurrent.volume < b * 0.95f)
+        if (biomeAudioCurrent.isPlaying && biomeAudioCurrent.volume < musicVolume * 0.95f)
         {
-            biomeAudioCurrent.volume = Mathf.Lerp(biomeAudioCurrent.volume, b, (Time.deltaTime));
-            if (biomeAudioCurrent.volume > b * 0.95f)
-                biomeAudioCurrent.volume = b;
+            biomeAudioCurrent.volume = Mathf.Lerp(biomeAudioCurrent.volume, musicVolume, (Time.deltaTime));
+            if (biomeAudioCurrent.volume > musicVolume * 0.95f)
+                biomeAudioCurrent.volume = musicVolume;
         }
         // The previous biome loop fades toward zero and is stopped once below 0.05, however low
         // it started, which also stops this branch from running again.
@@ -245,14 +245,14 @@ public class EntityPlayerMP : EntityPlayer
         {
             // Spread input is the largest of the three motion components, with the second scaled
             // down by three.
-            float a = Mathf.Max(Mathf.Max(Mathf.Abs(MotionX), Mathf.Abs(MotionY / 3f)), Mathf.Abs(MotionZ));
+            float maxMotion = Mathf.Max(Mathf.Max(Mathf.Abs(MotionX), Mathf.Abs(MotionY / 3f)), Mathf.Abs(MotionZ));
             lastRotationYaw = RotationYaw;
             lastRotationPitch = RotationPitch;
             // Target spread is 400 times motion or 10 times recoil kick, clamped into the gun's
             // min and max area; kick then decays by 6% per frame.
-            float b1 = Mathf.Max(inventory.GetHoldingGun().CrosshairMinArea, Mathf.Min(Mathf.Max(400f * a, 10f * crosshairKick), inventory.GetHoldingGun().CrosshairMaxArea));
+            float targetArea = Mathf.Max(inventory.GetHoldingGun().CrosshairMinArea, Mathf.Min(Mathf.Max(400f * maxMotion, 10f * crosshairKick), inventory.GetHoldingGun().CrosshairMaxArea));
             crosshairKick *= 0.94f;
-            crosshairOpenArea = Mathf.Lerp(crosshairOpenArea, b1, Time.deltaTime * 4f);
+            crosshairOpenArea = Mathf.Lerp(crosshairOpenArea, targetArea, Time.deltaTime * 4f);
         }
     }
     public override void OnFired()
@@ -293,16 +293,16 @@ public class EntityPlayerMP : EntityPlayer
     {
         // The scatter range is the square of 80% of the open area, so e.g. an area of 10 gives a
         // random pixel offset in [-64, 64) on each axis; Range with ints excludes the upper bound.
-        float a = crosshairOpenArea * 0.8f * (crosshairOpenArea * 0.8f);
-        int x = UnityEngine.Random.Range((int)-a, (int)a);
-        int y = UnityEngine.Random.Range((int)-a, (int)a);
+        float scatter = crosshairOpenArea * 0.8f * (crosshairOpenArea * 0.8f);
+        int x = UnityEngine.Random.Range((int)-scatter, (int)scatter);
+        int y = UnityEngine.Random.Range((int)-scatter, (int)scatter);
         Vector2 crosshairPosition2D = GetCrosshairPosition2D();
-        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x + x, crosshairPosition2D.y + y, _z));
+        Vector3 pos = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x + x, crosshairPosition2D.y + y, _z));
         // In third person the point is pushed forward by the camera distance so shots originate
         // near the player rather than at the orbiting camera.
         if (!bFirstPersonView)
-            vector3 += GetLookRay().direction * movementInput.cameraDistance;
-        return vector3;
+            pos += GetLookRay().direction * movementInput.cameraDistance;
+        return pos;
     }
     public Vector2 GetCrosshairPosition2D()
     {
@@ -312,10 +312,10 @@ public class EntityPlayerMP : EntityPlayer
     public Vector3 GetCrosshairPosition3D(float _z)
     {
         Vector2 crosshairPosition2D = GetCrosshairPosition2D();
-        Vector3 vector3 = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x, crosshairPosition2D.y, _z));
+        Vector3 pos = cameraTransform.camera.ScreenToWorldPoint(new Vector3(crosshairPosition2D.x, crosshairPosition2D.y, _z));
         if (!bFirstPersonView)
-            vector3 += GetLookRay().direction * movementInput.cameraDistance;
-        return vector3;
+            pos += GetLookRay().direction * movementInput.cameraDistance;
+        return pos;
     }
     private void updateThirdPersonCamera()
     {
@@ -323,52 +323,52 @@ public class EntityPlayerMP : EntityPlayer
             cameraContainerTransform.localPosition = Vector3.Lerp(cameraContainerTransform.localPosition, cameraContainerCrouchingTPVPos, (4f * Time.deltaTime));
         else
             cameraContainerTransform.localPosition = Vector3.Lerp(cameraContainerTransform.localPosition, cameraContainerDefaultTPVPos, (4f * Time.deltaTime));
-        Vector3 vector3_1 = GetCameraLook(1f);
+        Vector3 look = GetCameraLook(1f);
         // Probes start half a unit behind the container toward the camera, and four of them are
         // offset 0.3 sideways and vertically so the camera keeps clear of walls on every edge, not
         // only along the centre line.
-        Vector3 vector3_2 = cameraContainerTransform.position - vector3_1 * 0.5f;
+        Vector3 probeOrigin = cameraContainerTransform.position - look * 0.5f;
         // Perpendicular to the look direction in the XY plane; it degenerates when the look vector
         // has no X or Y part, which normalized then leaves as zero.
-        Vector3 b1 = new Vector3(-vector3_1.y, vector3_1.x, 0.0f).normalized;
-        Vector3 vector3_3 = Vector3.Cross(b1, vector3_1).normalized;
-        Vector3 b2 = b1 * 0.3f;
-        Vector3 b3 = vector3_3 * 0.3f;
-        Vector3[] vector3Array = new Vector3[4] { vector3_2 + b2, vector3_2 - b2, vector3_2 + b3, vector3_2 - b3 };
+        Vector3 side = new Vector3(-look.y, look.x, 0.0f).normalized;
+        Vector3 up = Vector3.Cross(side, look).normalized;
+        Vector3 sideOffset = side * 0.3f;
+        Vector3 upOffset = up * 0.3f;
+        Vector3[] probeOrigins = new Vector3[4] { probeOrigin + sideOffset, probeOrigin - sideOffset, probeOrigin + upOffset, probeOrigin - upOffset };
         for (int index = 0; index < 4; ++index)
         {
-            cameraProbeHits[index] = Voxel.Raycast(GameWorld, vector3Array[index], -vector3_1, movementInput.cameraDistance, true, false);
+            cameraProbeHits[index] = Voxel.Raycast(GameWorld, probeOrigins[index], -look, movementInput.cameraDistance, true, false);
             // The hit point is read from shared static state on Voxel, so it must be copied right
             // after each raycast before the next probe overwrites it.
             cameraProbeHitPoints[index] = Voxel.voxelRayHitInfo.point;
             // A probe that missed has no point of its own, so it counts as the farthest.
-            cameraProbeDistances[index] = cameraProbeHits[index] ? Vector3.Distance(cameraProbeHitPoints[index], vector3_2) : float.MaxValue;
+            cameraProbeDistances[index] = cameraProbeHits[index] ? Vector3.Distance(cameraProbeHitPoints[index], probeOrigin) : float.MaxValue;
         }
-        Vector3 b4;
+        Vector3 cameraPos;
         if (!cameraProbeHits[0] && !cameraProbeHits[1]&& !cameraProbeHits[2] && !cameraProbeHits[3])
-            b4 = cameraContainerTransform.position - vector3_1 * movementInput.cameraDistance;
+            cameraPos = cameraContainerTransform.position - look * movementInput.cameraDistance;
         else
         {
             // The nearest hit wins; the camera is pulled back by that probe's offset so it sits on
             // the centre line behind the blocker.
             if (cameraProbeDistances[0] <= cameraProbeDistances[1] && cameraProbeDistances[0] <= cameraProbeDistances[2] && cameraProbeDistances[0] <= cameraProbeDistances[3])
-                b4 = cameraProbeHitPoints[0] - b2;
+                cameraPos = cameraProbeHitPoints[0] - sideOffset;
             else if (cameraProbeDistances[1] <= cameraProbeDistances[0] && cameraProbeDistances[1] <= cameraProbeDistances[2] && cameraProbeDistances[1] <= cameraProbeDistances[3])
-                b4 = cameraProbeHitPoints[1] + b2;
+                cameraPos = cameraProbeHitPoints[1] + sideOffset;
             else if (cameraProbeDistances[2] <= cameraProbeDistances[0] && cameraProbeDistances[2] <= cameraProbeDistances[1] && cameraProbeDistances[2] <= cameraProbeDistances[3])
-                b4 = cameraProbeHitPoints[2] - b3;
+                cameraPos = cameraProbeHitPoints[2] - upOffset;
             else
-                b4 = cameraProbeHitPoints[3] + b3;
+                cameraPos = cameraProbeHitPoints[3] + upOffset;
             // Nudge the camera 0.15 toward the player so the near plane does not clip into the hit
             // surface.
-            b4 += vector3_1 * 0.15f;
+            cameraPos += look * 0.15f;
         }
         // Moving outward (wall cleared) is smoothed, but moving inward snaps at once so the camera
         // never passes through geometry for a frame.
-        if (Vector3.Distance(cameraContainerTransform.position, b4) > Vector3.Distance(cameraContainerTransform.position, cameraTransform.position))
-            cameraTransform.position = Vector3.Lerp(cameraTransform.position, b4, (Time.deltaTime * 4f));
+        if (Vector3.Distance(cameraContainerTransform.position, cameraPos) > Vector3.Distance(cameraContainerTransform.position, cameraTransform.position))
+            cameraTransform.position = Vector3.Lerp(cameraTransform.position, cameraPos, (Time.deltaTime * 4f));
         else
-            cameraTransform.position = b4;
+            cameraTransform.position = cameraPos;
     }
     public override void OnHoldingItemChanged()
     {
@@ -379,20 +379,20 @@ public class EntityPlayerMP : EntityPlayer
     }
     public void Move()
     {
-        bool flag = false;
+        bool bMoving = false;
         // Running needs both the run input and not being exhausted.
         MovementRunning = movementInput.running && !bExhausted;
         if (movementInput.moveForward != 0f)
         {
             moveForward = movementInput.moveForward;
-            flag = true;
+            bMoving = true;
         }
         else
             moveForward = 0.0f;
         if (movementInput.moveStrafe != 0f)
         {
             moveStrafing = movementInput.moveStrafe;
-            flag = true;
+            bMoving = true;
         }
         else
             moveStrafing = 0.0f;
@@ -416,7 +416,7 @@ public class EntityPlayerMP : EntityPlayer
                         // With a jetpack, jump and crouch thrust up or down instead of jumping or
                         // crouching, and upward thrust counts as movement for fuel use.
                         MotionY += 0.1499f;
-                        flag = true;
+                        bMoving = true;
                     }
                     if (movementInput.down)
                         MotionY -= 0.1499f;
@@ -434,7 +434,7 @@ public class EntityPlayerMP : EntityPlayer
                     MotionY *= 3f;
             }
         }
-        if (JetpackWearing && flag)
+        if (JetpackWearing && bMoving)
         {
             GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, EnumAudioClip.Duct, false);
             if (!GameWorld.aeo)
@@ -452,15 +452,15 @@ public class EntityPlayerMP : EntityPlayer
                 }
             }
         }
-        JetpackActive = JetpackWearing && flag;
+        JetpackActive = JetpackWearing && bMoving;
     }
     public void SwitchFirstPersonView()
     {
         setFirstPersonView(!bFirstPersonView);
     }
-    private void setFirstPersonView(bool a)
+    private void setFirstPersonView(bool _bFirstPersonView)
     {
-        bFirstPersonView = a;
+        bFirstPersonView = _bFirstPersonView;
         if (bFirstPersonView)
         {
             gameObjectEntity.SwitchModelAndView(GetModelName(), bFirstPersonView, IsMale);
@@ -544,11 +544,11 @@ public class EntityPlayerMP : EntityPlayer
         {
             // Yaw is offset by pi so the returned vector points from the orbiting camera toward
             // the player; pitch is negated through the cosine term.
-            float num1 = Mathf.Cos(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
-            float num2 = Mathf.Sin(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
-            float num3 = -Mathf.Cos(tpvCameraPitch * Mathf.Deg2Rad);
-            float num4 = Mathf.Sin(tpvCameraPitch * Mathf.Deg2Rad);
-            return new Vector3(num2 * num3, num4, num1 * num3);
+            float cosYaw = Mathf.Cos(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
+            float sinYaw = Mathf.Sin(tpvCameraYaw * Mathf.Deg2Rad - Mathf.PI);
+            float horizontal = -Mathf.Cos(tpvCameraPitch * Mathf.Deg2Rad);
+            float vertical = Mathf.Sin(tpvCameraPitch * Mathf.Deg2Rad);
+            return new Vector3(sinYaw * horizontal, vertical, cosYaw * horizontal);
         }
         return base.GetCameraLook(_t);
     }
