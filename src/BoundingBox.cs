@@ -25,7 +25,7 @@ public class BoundingBox
 		maxZ = _maxZ;
 	}
 
-	public static BoundingBox bob(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	public static BoundingBox Create(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
 	{
 		return new BoundingBox(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
 	}
@@ -33,7 +33,7 @@ public class BoundingBox
 	/// <summary>
 	/// True when the two boxes overlap; touching faces do not count.
 	/// </summary>
-	public bool boj(BoundingBox _other)
+	public bool Intersects(BoundingBox _other)
 	{
 		return _other.maxX > minX && _other.minX < maxX && _other.maxY > minY && _other.minY < maxY && _other.maxZ > minZ && _other.minZ < maxZ;
 	}
@@ -43,7 +43,7 @@ public class BoundingBox
 		return new BoundingBox(minX, minY, minZ, maxX, maxY, maxZ);
 	}
 
-	public void boc(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	public void SetBounds(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
 	{
 		minX = _minX;
 		minY = _minY;
@@ -53,32 +53,32 @@ public class BoundingBox
 		maxZ = _maxZ;
 	}
 
-	public void boq(BoundingBox _other)
+	public void SetBounds(BoundingBox _other)
 	{
-		boc(_other.minX, _other.minY, _other.minZ, _other.maxX, _other.maxY, _other.maxZ);
+		SetBounds(_other.minX, _other.minY, _other.minZ, _other.maxX, _other.maxY, _other.maxZ);
 	}
 
 	/// <summary>
 	/// Moves this box.
 	/// </summary>
-	public BoundingBox C0AAA(float _x, float _y, float _z)
+	public BoundingBox Move(float _x, float _y, float _z)
 	{
-		boc(minX + _x, minY + _y, minZ + _z, maxX + _x, maxY + _y, maxZ + _z);
+		SetBounds(minX + _x, minY + _y, minZ + _z, maxX + _x, maxY + _y, maxZ + _z);
 		return this;
 	}
 
 	/// <summary>
 	/// A moved copy.
 	/// </summary>
-	public BoundingBox bof(float _x, float _y, float _z)
+	public BoundingBox Moved(float _x, float _y, float _z)
 	{
-		return Clone().C0AAA(_x, _y, _z);
+		return Clone().Move(_x, _y, _z);
 	}
 
 	/// <summary>
 	/// A copy stretched by the motion: each side grows on the side it moves to.
 	/// </summary>
-	public BoundingBox bod(float _x, float _y, float _z)
+	public BoundingBox Stretched(float _x, float _y, float _z)
 	{
 		return new BoundingBox(minX + System.Math.Min(_x, 0f), minY + System.Math.Min(_y, 0f), minZ + System.Math.Min(_z, 0f), maxX + System.Math.Max(_x, 0f), maxY + System.Math.Max(_y, 0f), maxZ + System.Math.Max(_z, 0f));
 	}
@@ -86,7 +86,7 @@ public class BoundingBox
 	/// <summary>
 	/// A copy grown by the amounts on both sides of each axis.
 	/// </summary>
-	public BoundingBox boe(float _x, float _y, float _z)
+	public BoundingBox Grown(float _x, float _y, float _z)
 	{
 		return new BoundingBox(minX - _x, minY - _y, minZ - _z, maxX + _x, maxY + _y, maxZ + _z);
 	}
@@ -94,16 +94,16 @@ public class BoundingBox
 	/// <summary>
 	/// A copy shrunk by the amounts on both sides of each axis.
 	/// </summary>
-	public BoundingBox bol(float _x, float _y, float _z)
+	public BoundingBox Shrunk(float _x, float _y, float _z)
 	{
-		return boe(-_x, -_y, -_z);
+		return Grown(-_x, -_y, -_z);
 	}
 
 	/// <summary>
 	/// How far _box may move by _d on x before it hits this box: _d, or less when the two overlap
 	/// on y and z.
 	/// </summary>
-	public float bog(BoundingBox _box, float _d)
+	public float ClipMoveX(BoundingBox _box, float _d)
 	{
 		if (_box.maxY <= minY || _box.minY >= maxY || _box.maxZ <= minZ || _box.minZ >= maxZ)
 		{
@@ -120,7 +120,7 @@ public class BoundingBox
 		return _d;
 	}
 
-	public float boh(BoundingBox _box, float _d)
+	public float ClipMoveY(BoundingBox _box, float _d)
 	{
 		if (_box.maxX <= minX || _box.minX >= maxX || _box.maxZ <= minZ || _box.minZ >= maxZ)
 		{
@@ -137,7 +137,7 @@ public class BoundingBox
 		return _d;
 	}
 
-	public float boi(BoundingBox _box, float _d)
+	public float ClipMoveZ(BoundingBox _box, float _d)
 	{
 		if (_box.maxX <= minX || _box.minX >= maxX || _box.maxY <= minY || _box.minY >= maxY)
 		{

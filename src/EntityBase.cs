@@ -80,7 +80,7 @@ public class EntityBase : MonoBehaviour {
     public float Friction;
     protected AudioSource[] audioSource;
 
-    public static int NextEntityId = -1;
+    public static int NoEntityId = -1;
 
     protected virtual void Awake() {
         gameManager = (GameManager)FindObjectOfType(typeof(GameManager));
@@ -165,7 +165,7 @@ public class EntityBase : MonoBehaviour {
     /// given offset.
     /// </summary>
     public bool IsSpaceFree(float _x, float _y, float _z) {
-        BoundingBox _bb = EntityBox.bof(_x, _y, _z);
+        BoundingBox _bb = EntityBox.Moved(_x, _y, _z);
 
         // The list is reused between calls, so it must be cleared before each query.
         collisionBoxes.Clear();
@@ -208,43 +208,43 @@ public class EntityBase : MonoBehaviour {
         movementCollisionBoxes.Clear();
         // Queries once over the whole swept box, then clips one axis at a time against the same
         // boxes.
-        GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
+        GameWorld.GetCollidingAABB(this, EntityBox.Stretched(mX, mY, mZ), movementCollisionBoxes);
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
             // Y is resolved first so the X and Z clipping below tests against the box at its new
             // height.
-            mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
+            mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
         }
 
-        EntityBox.C0AAA(0f, mY, 0f);
+        EntityBox.Move(0f, mY, 0f);
 
         if (!keepMotionOnCollision && y != mY) {
             // With keepMotionOnCollision off, any clipped axis stops all movement. The flag is
             // always true here, so this only runs if a subclass clears it.
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         // The entity may step up if it was already grounded or a downward move was just stopped.
         bool _onGround = OnGround || y != mY && y < 0f;
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-            mX = ((BoundingBox) movementCollisionBoxes[i]).bog(EntityBox, mX);
+            mX = movementCollisionBoxes[i].ClipMoveX(EntityBox, mX);
         }
 
-        EntityBox.C0AAA(mX, 0f, 0f);
+        EntityBox.Move(mX, 0f, 0f);
 
         if (!keepMotionOnCollision && x != mX) {
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-            mZ = ((BoundingBox) movementCollisionBoxes[i]).boi(EntityBox, mZ);
+            mZ = movementCollisionBoxes[i].ClipMoveZ(EntityBox, mZ);
         }
 
-        EntityBox.C0AAA(0f, 0f, mZ);
+        EntityBox.Move(0f, 0f, mZ);
 
         if (!keepMotionOnCollision && z != mZ) {
-            float _tmpZero = mZ = mY = mX = 0f;
+            mZ = mY = mX = 0f;
         }
 
         // Step-up: when a grounded horizontal move was blocked, retry it from the starting box
@@ -264,53 +264,53 @@ public class EntityBase : MonoBehaviour {
                     BoundingBox _bbModified = EntityBox.Clone();
 
                     // Restarts from the box as it was before this move.
-                    EntityBox.boq(_boundingBox);
+                    EntityBox.SetBounds(_boundingBox);
                     movementCollisionBoxes.Clear();
                     // The query spans the raise too, so a block overhead cuts the raise short below.
-                    GameWorld.GetCollidingAABB(this, EntityBox.bod(mX, mY, mZ), movementCollisionBoxes);
+                    GameWorld.GetCollidingAABB(this, EntityBox.Stretched(mX, mY, mZ), movementCollisionBoxes);
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mY = ((BoundingBox) movementCollisionBoxes[i]).boh(EntityBox, mY);
+                        mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
                     }
 
-                    EntityBox.C0AAA(0f, mY, 0f);
+                    EntityBox.Move(0f, mY, 0f);
 
                     if (!keepMotionOnCollision && y != mY) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mX = ((BoundingBox) movementCollisionBoxes[i]).bog(EntityBox, mX);
+                        mX = movementCollisionBoxes[i].ClipMoveX(EntityBox, mX);
                     }
 
-                    EntityBox.C0AAA(mX, 0f, 0f);
+                    EntityBox.Move(mX, 0f, 0f);
 
                     if (!keepMotionOnCollision && x != mX) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     for (int i = 0; i < movementCollisionBoxes.Count; ++i) {
-                        mZ = ((BoundingBox)movementCollisionBoxes[i]).boi(EntityBox, mZ);
+                        mZ = movementCollisionBoxes[i].ClipMoveZ(EntityBox, mZ);
                     }
 
-                    EntityBox.C0AAA(0f, 0f, mZ);
+                    EntityBox.Move(0f, 0f, mZ);
 
                     if (!keepMotionOnCollision && z != mZ) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     }
 
                     if (!keepMotionOnCollision && y != mY) {
-                        float _tmpZero = mZ = mY = mX = 0f;
+                        mZ = mY = mX = 0f;
                     } else {
                         // Lowers the box again by up to StepHeight so it settles on the
                         // stepped-onto surface.
                         mY = -StepHeight;
 
                         for (int i = 0; i < movementCollisionBoxes.Count; i++) {
-                            mY = ((BoundingBox)movementCollisionBoxes[i]).boh(EntityBox, mY);
+                            mY = movementCollisionBoxes[i].ClipMoveY(EntityBox, mY);
                         }
 
-                        EntityBox.C0AAA(0f, mY, 0f);
+                        EntityBox.Move(0f, mY, 0f);
                     }
 
                     // The step result is kept only if it covers strictly more horizontal distance;
@@ -319,7 +319,7 @@ public class EntityBase : MonoBehaviour {
                         mX = oldVarX;
                         mY = oldVarY;
                         mZ = oldVarZ;
-                        EntityBox.boq(_bbModified);
+                        EntityBox.SetBounds(_bbModified);
                     } else {
                         // A fractional box bottom means the entity stood on a part-height surface;
                         // the step height goes into VerticalOffset so the drawn position rises
@@ -370,7 +370,7 @@ public class EntityBase : MonoBehaviour {
                                 blockCollisionBoxes.Clear();
                                 // Tests against a box grown by 0.05 so blocks just touching the
                                 // entity still count.
-                                _bc.GetCollisionBoxesIntersecting(_block, blockX, blockY, blockZ, 0.0f, EntityBox.boe(0.05f, 0.05f, 0.05f), blockCollisionBoxes);
+                                _bc.GetCollisionBoxesIntersecting(_block, blockX, blockY, blockZ, 0.0f, EntityBox.Grown(0.05f, 0.05f, 0.05f), blockCollisionBoxes);
 
                                 if (blockCollisionBoxes.Count > 0) {
                                     // A value other than 1 is used as the slowdown multiplier for
@@ -569,7 +569,7 @@ public class EntityBase : MonoBehaviour {
     public bool IsSubmergedInWater() {
         // The box is lowered 0.4 from the top and shrunk 0.001 per side, so only the lower part
         // must be in water.
-        return GameWorld.afu(EntityBox.boe(0f, -0.4f, 0f).bol(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
+        return GameWorld.afu(EntityBox.Grown(0f, -0.4f, 0f).Shrunk(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
     }
 
     public float width {
@@ -594,9 +594,7 @@ public class EntityBase : MonoBehaviour {
         int _material1 = GameWorld.GetBlock(_x, _y, _z).Type;
 
         if (_material1 != 0 && Block.Blocks[_material1].Material == _material) {
-            float _f = 0f;
-
-            float _eyeHeight = _y + 1 - _f;
+            float _eyeHeight = _y + 1;
 
             return _eyePos < _eyeHeight;
         }
@@ -609,7 +607,7 @@ public class EntityBase : MonoBehaviour {
     }
 
     public bool IsInLava() {
-        return GameWorld.BA5AA(EntityBox.boe(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
+        return GameWorld.BA5AA(EntityBox.Grown(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
     }
 
     /// <summary>
@@ -623,8 +621,8 @@ public class EntityBase : MonoBehaviour {
 
             if (_distance > 0.01f || Mathf.Abs(MotionX) > 0.005f || Mathf.Abs(MotionZ) > 0.005f) {
                 // Rotates the strafe and forward input by yaw into world X/Z.
-                float _sin = Mathf.Sin(-RotationYaw * Mathf.PI / 180.0f); ;
-                float _cos = Mathf.Cos(-RotationYaw * Mathf.PI / 180.0f); ;
+                float _sin = Mathf.Sin(-RotationYaw * Mathf.PI / 180.0f);
+                float _cos = Mathf.Cos(-RotationYaw * Mathf.PI / 180.0f);
 
                 if (_distance > 0.01f) {
                     if (_distance < 1.0F) {
@@ -635,10 +633,8 @@ public class EntityBase : MonoBehaviour {
                     _mStrafe *= _distance;
                     _mForward *= _distance;
 
-                    double _multi = 1.0d;
-
-                    MotionX += (float)((_mStrafe * _cos - _mForward * _sin) * _multi);
-                    MotionZ += (float)((_mForward * _cos + _mStrafe * _sin) * _multi);
+                    MotionX += _mStrafe * _cos - _mForward * _sin;
+                    MotionZ += _mForward * _cos + _mStrafe * _sin;
                 }
             }
         } else {
@@ -801,7 +797,7 @@ public class EntityBase : MonoBehaviour {
                 // Fire counts ticks; damage is dealt every 20 ticks, so 15 seconds of fire gives
                 // 300 ticks and 15 hits of 5.
                 if (fire % 20 == 0) {
-                    DamageEntity(DamageSource.aqv, 5, false);
+                    DamageEntity(DamageSource.Burning, 5, false);
                 }
 
                 fire--;
@@ -892,7 +888,7 @@ public class EntityBase : MonoBehaviour {
 
     public void IgniteAndDamage() {
         if (!isFireImmune) {
-            DamageEntity(DamageSource.aqw, 4, false);
+            DamageEntity(DamageSource.Fire, 4, false);
             SetFireTicks(15);
         }
     }
@@ -925,7 +921,7 @@ public class EntityBase : MonoBehaviour {
 
         // The box is rebuilt around the new centre, with the bottom at _y minus yOffset plus
         // VerticalOffset.
-        EntityBox.boc(_x - _width, _y - yOffset + VerticalOffset, _z - _depth, _x + _width, _y - yOffset + VerticalOffset + height, _z + _depth);
+        EntityBox.SetBounds(_x - _width, _y - yOffset + VerticalOffset, _z - _depth, _x + _width, _y - yOffset + VerticalOffset + height, _z + _depth);
     }
 
     public virtual Vector3 getHeadPosition() {

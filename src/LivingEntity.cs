@@ -483,7 +483,7 @@ public class LivingEntity : EntityBase
 		int damage = Mathf.CeilToInt(_distance - 3f);
 		if (damage > 0)
 		{
-			DamageEntity(DamageSource.aqz, damage, false);
+			DamageEntity(DamageSource.Fall, damage, false);
 		}
 	}
 
@@ -509,7 +509,7 @@ public class LivingEntity : EntityBase
 		hasBeenAttackedTime = 10;
 		if (!_bOnlyLocal && GameWorld.entityTracker != null)
 		{
-			GameWorld.entityTracker.SendToTrackersAndSelf(EntityId, EntityBase.NextEntityId, new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
+			GameWorld.entityTracker.SendToTrackersAndSelf(EntityId, EntityBase.NoEntityId, new NetPackage_DamageEntity(EntityId, _damageSource, _strength));
 		}
 		return true;
 	}
@@ -538,7 +538,7 @@ public class LivingEntity : EntityBase
 		}
 	}
 
-	public float zq()
+	public float GetDeathTime()
 	{
 		return deathTime;
 	}
