@@ -681,7 +681,7 @@ public class EntityPlayerMP : EntityPlayer
             if (_damageSource.Equals(DamageSource.Fall))
                 lastHitDirection = GamePaths.HitDirection.Back;
             else
-                lastHitDirection = GamePaths.mh(GetLook(1f), _damageSource.GetDirection(), Vector3.up);
+                lastHitDirection = GamePaths.GetHitDirection(GetLook(1f), _damageSource.GetDirection(), Vector3.up);
             return true;
         }
         return false;

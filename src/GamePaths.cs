@@ -23,7 +23,7 @@ public class GamePaths
 	/// The side of a player looking along _look that a hit travelling along _dir strikes: one that
 	/// travels the way the player looks strikes its back.
 	/// </summary>
-	public static HitDirection mh(Vector3 _look, Vector3 _dir, Vector3 _up)
+	public static HitDirection GetHitDirection(Vector3 _look, Vector3 _dir, Vector3 _up)
 	{
 		if (_dir == Vector3.zero)
 		{
