@@ -16,9 +16,9 @@ public class ExplosionDamage
 		this.world = _world;
 		this.entity = _entity;
 		this.size = _size;
-		this.originX = GamePaths.lu(_exX);
-		this.originY = GamePaths.lu(_exY);
-		this.originZ = GamePaths.lu(_exZ);
+		this.originX = GamePaths.FloorToInt(_exX);
+		this.originY = GamePaths.FloorToInt(_exY);
+		this.originZ = GamePaths.FloorToInt(_exZ);
 	}
 
 	/// <summary>
@@ -63,9 +63,9 @@ public class ExplosionDamage
 						float num11 = 0.3f;
 						while (num7 > 0f)
 						{
-							int num12 = GamePaths.lu(num8);
-							int num13 = GamePaths.lu(num9);
-							int num14 = GamePaths.lu(num10);
+							int num12 = GamePaths.FloorToInt(num8);
+							int num13 = GamePaths.FloorToInt(num9);
+							int num14 = GamePaths.FloorToInt(num10);
 							BlockValue block = this.world.GetBlock(num12, num13, num14);
 							int rawType = (int)block.Type;
 							// Type 0 and liquids cost nothing here; they only take the per-step

@@ -41,7 +41,7 @@ public class GamePaths
 	/// <summary>
 	/// Floors to the next lower integer, also for negative values: -0.5 gives -1.
 	/// </summary>
-	public static int lu(double _v)
+	public static int FloorToInt(double _v)
 	{
 		return (int)Math.Floor(_v);
 	}
@@ -80,7 +80,7 @@ public class GamePaths
 	/// </summary>
 	public static float ly(float _v, int _n)
 	{
-		return ((lu(_v) % _n) + _n) % _n;
+		return ((FloorToInt(_v) % _n) + _n) % _n;
 	}
 
 	/// <summary>

@@ -16,7 +16,7 @@ public class GridPosition
 	/// Each axis goes through GamePaths.lu, so positions built from a Vector3 and from ints compare
 	/// by the same integer fields.
 	/// </summary>
-	public GridPosition(Vector3 _other) : this(GamePaths.lu(_other.x), GamePaths.lu(_other.y), GamePaths.lu(_other.z)) { }
+	public GridPosition(Vector3 _other) : this(GamePaths.FloorToInt(_other.x), GamePaths.FloorToInt(_other.y), GamePaths.FloorToInt(_other.z)) { }
 
 	public override bool Equals(object _other)
 	{

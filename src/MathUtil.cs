@@ -8,7 +8,7 @@ public class MathUtil
 
 	public static int FloorToInt(double x)
 	{ 
-		return GamePaths.lu(x);
+		return GamePaths.FloorToInt(x);
 	}
 
 	public static float SquareRoot(float _v)
@@ -18,6 +18,6 @@ public class MathUtil
 
 	public static int FloorToInt(float x)
 	{
-		return GamePaths.lu(x);
+		return GamePaths.FloorToInt(x);
 	}
 }
