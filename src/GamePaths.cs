@@ -61,7 +61,7 @@ public class GamePaths
 	/// Field _n (from 0) of _s split at _separator, such as the port of "127.0.0.1:25000"; empty
 	/// when _s has no such field.
 	/// </summary>
-	public static string ls(char _separator, string _s, int _n)
+	public static string GetSplitField(char _separator, string _s, int _n)
 	{
 		string[] parts = _s.Split(_separator);
 		return _n < parts.Length ? parts[_n] : string.Empty;

@@ -19,9 +19,9 @@ public class MasterServerWindow : BaseWindow
         // skipped.
         if((this.masterServerRequest != null) && (this.masterServerIp == null) && this.masterServerRequest.isDone && (this.masterServerRequest.error == null))
         {
-            this.masterServerIp = GamePaths.ls(':', this.masterServerRequest.text, 0);
+            this.masterServerIp = GamePaths.GetSplitField(':', this.masterServerRequest.text, 0);
             // int.Parse throws if the port part is not a number.
-            this.masterServerPort = int.Parse(GamePaths.ls(':', this.masterServerRequest.text, 1));
+            this.masterServerPort = int.Parse(GamePaths.GetSplitField(':', this.masterServerRequest.text, 1));
         }
     }
 

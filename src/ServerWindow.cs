@@ -33,9 +33,9 @@ public class ServerWindow : MasterServerWindow
 			{
 				string c = item.comment;
 				int mode;
-				hostList.AddLine(GamePaths.ls(':', c, 1) + " - " + item.gameName + " (" + item.connectedPlayers + " players, " +
-					GamePaths.ln(GamePaths.ls(':', c, 2)) + ", " + (int.TryParse(GamePaths.ls(':', c, 3), out mode) ? ((EnumGameMode)mode).ToString() : GamePaths.ls(':', c, 3)) +
-					", " + GamePaths.ls(':', c, 4) + ")");
+				hostList.AddLine(GamePaths.GetSplitField(':', c, 1) + " - " + item.gameName + " (" + item.connectedPlayers + " players, " +
+					GamePaths.ln(GamePaths.GetSplitField(':', c, 2)) + ", " + (int.TryParse(GamePaths.GetSplitField(':', c, 3), out mode) ? ((EnumGameMode)mode).ToString() : GamePaths.GetSplitField(':', c, 3)) +
+					", " + GamePaths.GetSplitField(':', c, 4) + ")");
 			}
 
 			MasterServer.ClearHostList();
@@ -91,7 +91,7 @@ public class ServerWindow : MasterServerWindow
 				if (useHostList && hostList.SelectedItemIndex != -1)
 				{
 					// The host's IP is field 0 of its comment; the port comes from HostData.
-					remoteIp = GamePaths.ls(':', hosts[hostList.SelectedItemIndex].comment, 0);
+					remoteIp = GamePaths.GetSplitField(':', hosts[hostList.SelectedItemIndex].comment, 0);
 					remotePort = hosts[hostList.SelectedItemIndex].port;
 				}
 
