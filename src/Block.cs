@@ -316,22 +316,22 @@ public class Block
             // mirroring the texture so it reads the same way from outside. With blockW = 4 and
             // GamePaths.ly giving 1, the column is 4 - 1 - 1 = 2.
             case BlockFace.North:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.South:
-                return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.West:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.East:
-                return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.Top:
-                return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.Bottom:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             default:
                 break;

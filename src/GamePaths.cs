@@ -78,7 +78,7 @@ public class GamePaths
 	/// <summary>
 	/// The tile of a texture _n blocks wide for the coordinate _v: 0.._n-1, also for negative _v.
 	/// </summary>
-	public static float ly(float _v, int _n)
+	public static float FloorMod(float _v, int _n)
 	{
 		return ((FloorToInt(_v) % _n) + _n) % _n;
 	}
