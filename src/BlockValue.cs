@@ -156,7 +156,7 @@ public struct BlockValue
 
 	public int CompareStability(BlockValue _other)
 	{
-		return GamePaths.lw(Block.Blocks[this.Type].Material.StabilityGlue, Block.Blocks[_other.Type].Material.StabilityGlue);
+		return GamePaths.Min(Block.Blocks[this.Type].Material.StabilityGlue, Block.Blocks[_other.Type].Material.StabilityGlue);
 	}
 
 	public ItemValue ToItemValue()

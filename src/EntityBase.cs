@@ -733,7 +733,7 @@ public class EntityBase : MonoBehaviour {
             _distX *= 1.0F - KnockbackResistance;
             _distZ *= 1.0F - KnockbackResistance;
 
-            float _weightRatio = GamePaths.lw(_entity.GetWeight(), GetWeight()) / GamePaths.lv(_entity.GetWeight(), GetWeight());
+            float _weightRatio = GamePaths.Min(_entity.GetWeight(), GetWeight()) / GamePaths.Max(_entity.GetWeight(), GetWeight());
 
             // Equal and opposite velocities go to both entities, scaled by a ratio of their
             // weights.

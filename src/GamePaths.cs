@@ -84,20 +84,20 @@ public class GamePaths
 	}
 
 	/// <summary>
-	/// lw is the smaller and lv the larger of two values: two blocks hold together as strongly
+	/// Min is the smaller and Max the larger of two values: two blocks hold together as strongly
 	/// as the weaker glue of the two.
 	/// </summary>
-	public static int lw(int _a, int _b)
+	public static int Min(int _a, int _b)
 	{
 		return Math.Min(_a, _b);
 	}
 
-	public static float lw(float _a, float _b)
+	public static float Min(float _a, float _b)
 	{
 		return Math.Min(_a, _b);
 	}
 
-	public static float lv(float _a, float _b)
+	public static float Max(float _a, float _b)
 	{
 		return Math.Max(_a, _b);
 	}
