@@ -105,12 +105,12 @@ public class GamePaths
 	/// <summary>
 	/// Puts the object and its children on the layer.
 	/// </summary>
-	public static void ll(GameObject _go, int _layer)
+	public static void SetLayerRecursively(GameObject _go, int _layer)
 	{
 		_go.layer = _layer;
 		foreach (Transform child in _go.transform)
 		{
-			ll(child.gameObject, _layer);
+			SetLayerRecursively(child.gameObject, _layer);
 		}
 	}
 

@@ -640,6 +640,6 @@ public class LivingEntity : EntityBase
 	/// </summary>
 	public void SetModelLayer(int _layer)
 	{
-		GamePaths.ll(modelTransform.gameObject, _layer);
+		GamePaths.SetLayerRecursively(modelTransform.gameObject, _layer);
 	}
 }

@@ -38,7 +38,7 @@ public class WorldHelpers {
         mesh.triangles = chunkMesh1.Indices.ToArray();
         meshCollider.sharedMesh = mesh;
         // Puts the collider object on the ignore-raycast layer.
-        GamePaths.ll(_gameObject, Constants.cLayerIgnoreRaycast);
+        GamePaths.SetLayerRecursively(_gameObject, Constants.cLayerIgnoreRaycast);
         return _gameObject;
     }
     public static void SetRigidbodiesEnabled(
