@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// <summary>
 	/// The world's chunks are this side's own, to decorate and reload: not a client's.
 	/// </summary>
-	public bool md0044()
+	public bool OwnsWorld()
 	{
 		return !World.IsRemote();
 	}

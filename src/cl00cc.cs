@@ -145,9 +145,9 @@ public class cl00cc : GUIWindow
         }
 
         GUILayout.Space(5f);
-        // Decorations and chunk reload are disabled unless md0044 allows them; GUI.enabled is
+        // Decorations and chunk reload are disabled unless OwnsWorld allows them; GUI.enabled is
         // restored below.
-        GUI.enabled = gameManager.md0044();
+        GUI.enabled = gameManager.OwnsWorld();
         bool val = gameManager.ChunkProvider.IsDecorationsEnabled();
         // DrawLayoutToggle returns the toggle's new state; a difference means the user clicked it.
         if (val != DrawLayoutToggle(val, " Decorations", GUILayout.Width(120f)))
