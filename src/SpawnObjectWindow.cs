@@ -7,7 +7,7 @@ public class SpawnObjectWindow : BaseWindow
     /// <summary>
     /// When set, a spawned entity faces the camera, with yaw 180 degrees from the camera's.
     /// </summary>
-    private bool _SpawnWithSameDir = true;
+    private bool bFaceCamera = true;
 
     public SpawnObjectWindow(GameManager _gm)
         : base(0, 0, true)
@@ -30,9 +30,9 @@ public class SpawnObjectWindow : BaseWindow
         if(Network.isServer)
         {
             // with inverted angle
-            this._SpawnWithSameDir = DrawToggle(
+            this.bFaceCamera = DrawToggle(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
-                this._SpawnWithSameDir, 
+                this.bFaceCamera, 
                 " Look at you"
             );
 
@@ -131,7 +131,7 @@ public class SpawnObjectWindow : BaseWindow
             // The entity is placed one unit above the hit point.
             EntityBase entity = EntityFactory.CreateEntity(this._gm.World, _entityClassId, lookAtSpawner + Vector3.up);
             float rotationY = 
-                this._SpawnWithSameDir ? 
+                this.bFaceCamera ? 
                 Camera.main.transform.eulerAngles.y + 180f : 
                 Camera.main.transform.eulerAngles.y;
 
