@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SpawnObjectWindow : BaseWindow
 {
-    private GameManager _gm;
+    private GameManager gm;
 
     /// <summary>
     /// When set, a spawned entity faces the camera, with yaw 180 degrees from the camera's.
@@ -12,7 +12,7 @@ public class SpawnObjectWindow : BaseWindow
     public SpawnObjectWindow(GameManager _gm)
         : base(0, 0, true)
     {
-        this._gm = _gm;       
+        this.gm = _gm;       
     }
  
     public static string WindowName = "GUIWindowSpawnObject";
@@ -111,7 +111,7 @@ public class SpawnObjectWindow : BaseWindow
         // The ray starts at the screen centre, pushed 0.1 along the camera's forward direction.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width/2f, Screen.height/2f, 0));
         ray.origin = ray.origin + Camera.main.transform.forward * 0.1f;
-        if(Voxel.Raycast(this._gm.World, ray, 100.0f))
+        if(Voxel.Raycast(this.gm.World, ray, 100.0f))
         {
             return Voxel.voxelRayHitInfo.point;
         }
@@ -129,14 +129,14 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             // The entity is placed one unit above the hit point.
-            EntityBase entity = EntityFactory.CreateEntity(this._gm.World, _entityClassId, lookAtSpawner + Vector3.up);
+            EntityBase entity = EntityFactory.CreateEntity(this.gm.World, _entityClassId, lookAtSpawner + Vector3.up);
             float rotationY = 
                 this.bFaceCamera ? 
                 Camera.main.transform.eulerAngles.y + 180f : 
                 Camera.main.transform.eulerAngles.y;
 
             entity.setRotation(rotationY, 0f);
-            this._gm.World.SpawnEntityInWorld(entity, false);
+            this.gm.World.SpawnEntityInWorld(entity, false);
         }
     }
 
@@ -146,7 +146,7 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             Vector3i blockPos = World.worldToBlockPos(lookAtSpawner);
-            this._gm.World.PlayerStartPoints.Add(blockPos);
+            this.gm.World.PlayerStartPoints.Add(blockPos);
             // The box is keyed by the block position's string in the "StartPoint" group.
             SelectionBoxManager.Instance.AddSelectionBox("StartPoint", blockPos+"", blockPos, Vector3i.one);
             SelectionBoxManager.Instance.SetActive("StartPoint", blockPos+"", true);
@@ -159,11 +159,11 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             Vector3i blockPos = World.worldToBlockPos(lookAtSpawner);
-            Chunk chunk = this._gm.World.GetChunkFromWorldPos(blockPos);
+            Chunk chunk = this.gm.World.GetChunkFromWorldPos(blockPos);
             if(chunk != null)
             {
                 EntitySpawner entitySpawner = new EntitySpawner(EntitySpawnerClass.DefaultClassName.name, blockPos, new Vector3i(11, 7, 11), 11);
-                string text = this._gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
+                string text = this.gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
                 // A selection box is activated only when Add returns a non-null key.
                 if(text != null)
                 {
