@@ -43,16 +43,16 @@ public class SpawnObjectWindow : BaseWindow
             int loopCount = 0;
 
             // Spawn Entities..
-            foreach(int num in EntityClass.list.Keys)
+            foreach(int classId in EntityClass.list.Keys)
             {
-                if(EntityClass.list[num].bAllowUserInstantiate)
+                if(EntityClass.list[classId].bAllowUserInstantiate)
                 {
                     if(DrawButton(
                         new Rect(startX, startY, buttonWidth, buttonHeight), 
-                        ""+EntityClass.list[num].entityClassName)
+                        ""+EntityClass.list[classId].entityClassName)
                     )
                     {
-                        SpawnEntity(num);
+                        SpawnEntity(classId);
                     }
 
                     if(loopCount++ % 2 == 0)
@@ -163,11 +163,11 @@ public class SpawnObjectWindow : BaseWindow
             if(chunk != null)
             {
                 EntitySpawner entitySpawner = new EntitySpawner(EntitySpawnerClass.DefaultClassName.name, blockPos, new Vector3i(11, 7, 11), 11);
-                string text = this.gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
+                string key = this.gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
                 // A selection box is activated only when Add returns a non-null key.
-                if(text != null)
+                if(key != null)
                 {
-                    SelectionBoxManager.Instance.SetActive("EntitySpawner", text, true);
+                    SelectionBoxManager.Instance.SetActive("EntitySpawner", key, true);
                 }
             }
         }
