@@ -109,14 +109,14 @@ public class DebugMenuWindow : BaseWindow
                     lightProcessor.GenerateSunlight(chunk, false);
                 }
 
-                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    lightProcessor.GenerateSunlight(chunk2, true);
+                    lightProcessor.GenerateSunlight(chunk, true);
                 }
 
-                foreach(Chunk chunk3 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    lightProcessor.LightChunk(chunk3);
+                    lightProcessor.LightChunk(chunk);
                 }
 
                 // The logged time covers the three lighting passes only, not the flagging loop
@@ -132,9 +132,9 @@ public class DebugMenuWindow : BaseWindow
                 );
 
                 // Afterwards every chunk is flagged so its column sunlight is recalculated again.
-                foreach (Chunk chunk4 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach (Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    chunk4.NeedsChunkColumnSunLightRecalc = true;
+                    chunk.NeedsChunkColumnSunLightRecalc = true;
                 }
             }
         }
@@ -157,9 +157,9 @@ public class DebugMenuWindow : BaseWindow
                     chunk.ResetStability();
                 }
 
-                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    stabilityInitializer.DistributeStability(chunk2);
+                    stabilityInitializer.DistributeStability(chunk);
                 }
 
                 UnityEngine.Debug.Log(
@@ -196,14 +196,14 @@ public class DebugMenuWindow : BaseWindow
                     lightProcessor.GenerateSunlight(chunk, false);
                 }
 
-                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    lightProcessor.GenerateSunlight(chunk2, true);
+                    lightProcessor.GenerateSunlight(chunk, true);
                 }
 
-                foreach(Chunk chunk3 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    lightProcessor.LightChunk(chunk3);
+                    lightProcessor.LightChunk(chunk);
                 }
 
                 stopWatch.Stop();
@@ -215,9 +215,9 @@ public class DebugMenuWindow : BaseWindow
                     "ms"
                 );
 
-                foreach(Chunk chunk4 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    chunk4.NeedsChunkColumnSunLightRecalc = true;
+                    chunk.NeedsChunkColumnSunLightRecalc = true;
                 }
             }  
         }
@@ -229,24 +229,24 @@ public class DebugMenuWindow : BaseWindow
         {
             lock (gameManager.World.ChunkClusters[0].GetSyncRoot())
             {
-                StabilityInitializer stabilityInitializer2 = new StabilityInitializer(gameManager.World);
-                Stopwatch stopWatch2 = new MicroStopwatch();
+                StabilityInitializer stabilityInitializer = new StabilityInitializer(gameManager.World);
+                Stopwatch stopWatch = new MicroStopwatch();
 
                 foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
                     chunk.ResetStability();
                 }
 
-                foreach(Chunk chunk2 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach(Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    stabilityInitializer2.DistributeStability(chunk2);
+                    stabilityInitializer.DistributeStability(chunk);
                 }
 
                 UnityEngine.Debug.Log(
                     "#" + 
                     gameManager.World.ChunkClusters[0].GetChunkArray().Count + 
                     " chunks needed " + 
-                    stopWatch2.ElapsedMilliseconds + 
+                    stopWatch.ElapsedMilliseconds + 
                     "ms"
                 );
             }   
@@ -287,7 +287,7 @@ public class DebugMenuWindow : BaseWindow
             GUILayout.Label(new GUIContent("Day: " + ((int)gameManager.World.worldTime / 24000 + 1)), new GUILayoutOption[0]);
 
             // The slider works in 0-based day indexes 0 to 10, truncated to whole days.
-            int num = (int)GUILayout.HorizontalSlider(
+            int day = (int)GUILayout.HorizontalSlider(
                 (float)((int)(gameManager.World.worldTime / 24000ul)),
                 0f,
                 10f,
@@ -299,9 +299,9 @@ public class DebugMenuWindow : BaseWindow
 
             // Changing the day keeps the time of day: at 30000, moving to index 3 gives 6000 +
             // 72000 = 78000. A day beyond index 10 shows as 10 and changes only when moved.
-            if(num != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
+            if(day != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
             {
-                gameManager.World.worldTime = (gameManager.World.worldTime % 24000ul + (ulong)((long)num) * 24000ul);
+                gameManager.World.worldTime = (gameManager.World.worldTime % 24000ul + (ulong)((long)day) * 24000ul);
             }
 
             GUILayout.Space(5f);
@@ -310,7 +310,7 @@ public class DebugMenuWindow : BaseWindow
             GUILayout.Label(new GUIContent("Time: " + (int)gameManager.World.worldTime % 24000), new GUILayoutOption[0]);
             
             // The slider covers one day, 0 to 24000.
-            float num2 = GUILayout.HorizontalSlider(
+            float timeOfDay = GUILayout.HorizontalSlider(
                 (float)((int)(gameManager.World.worldTime % 24000ul)),
                 0f,
                 24000f, 
@@ -319,11 +319,11 @@ public class DebugMenuWindow : BaseWindow
                     GUILayout.Width(120f)
                 }
             );
-            if(num2 != (float)(gameManager.World.worldTime % 24000ul))
+            if(timeOfDay != (float)(gameManager.World.worldTime % 24000ul))
             {
                 // The day part is the world's day, which the day slider has set if it moved this
                 // frame, so time 12000 on index 3 gives 84000.
-                gameManager.World.worldTime = (ulong)(num2 + (int)(gameManager.World.worldTime / 24000ul) * 24000);
+                gameManager.World.worldTime = (ulong)(timeOfDay + (int)(gameManager.World.worldTime / 24000ul) * 24000);
             }
 
             GUILayout.Space(5f);
@@ -333,7 +333,7 @@ public class DebugMenuWindow : BaseWindow
             
             // timeOfDayInc ranges 1 to 500; the cast truncates, so a slider value of 2.9 is stored
             // as 2.
-            float num3 = GUILayout.HorizontalSlider(
+            float delay = GUILayout.HorizontalSlider(
                 (float)gameManager.ss.timeOfDayInc,
                 1f,
                 500f, 
@@ -344,42 +344,42 @@ public class DebugMenuWindow : BaseWindow
             );
 
             // Only whole-number changes are written back.
-            if((int)num3 != gameManager.ss.timeOfDayInc)
+            if((int)delay != gameManager.ss.timeOfDayInc)
             {
-                gameManager.ss.timeOfDayInc = (int)num3;
+                gameManager.ss.timeOfDayInc = (int)delay;
             }
 
             GUILayout.Space(5f);
 
             // Switch Saving
-            bool flag = this.DrawLayoutToggle(GameManager.bSavingActive, " Saving active", new GUILayoutOption[]
+            bool savingActive = this.DrawLayoutToggle(GameManager.bSavingActive, " Saving active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
 
             // The toggle result is written every frame, so the static flag always follows the
             // checkbox.
-            GameManager.bSavingActive = flag;
+            GameManager.bSavingActive = savingActive;
 
             GUILayout.Space(5f);
 
             // Switch Physics
-            bool flag2 = this.DrawLayoutToggle(GameManager.bPhysicsActive, " Physics active", new GUILayoutOption[]
+            bool physicsActive = this.DrawLayoutToggle(GameManager.bPhysicsActive, " Physics active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
 
-            GameManager.bPhysicsActive = flag2;
+            GameManager.bPhysicsActive = physicsActive;
 
             GUILayout.Space(5f);
 
             // Switch Tick
-            bool flag3 = this.DrawLayoutToggle(GameManager.bTickingActive, " Ticking active", new GUILayoutOption[]
+            bool tickingActive = this.DrawLayoutToggle(GameManager.bTickingActive, " Ticking active", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
             
-            GameManager.bTickingActive = flag3;
+            GameManager.bTickingActive = tickingActive;
 
             // Switch Tick Task
             GUILayout.Space(5f);
@@ -396,14 +396,14 @@ public class DebugMenuWindow : BaseWindow
                 GUILayout.Space(5f);
             }
             
-            bool flag4 = this.DrawLayoutToggle(BlockDescriptions.bDebugStability, " Debug Shader", new GUILayoutOption[]
+            bool debugShader = this.DrawLayoutToggle(BlockDescriptions.bDebugStability, " Debug Shader", new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
 
             // setShader runs only on a change, with the inverse of the current flag, which equals
             // the new checkbox value.
-            if(flag4 != BlockDescriptions.bDebugStability)
+            if(debugShader != BlockDescriptions.bDebugStability)
             {
                 BlockDescriptions.setShader(!BlockDescriptions.bDebugStability);
             }  
