@@ -27,7 +27,6 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
         GUILayout.Label(new GUIContent(this.getTitleLine()), new GUILayoutOption[0]);
         GUILayout.EndHorizontal();
         GUILayout.Space(10f);
-        DictionarySave<string, SelectionCategory> a = SelectionBoxManager.Instance.GetCategories();
         foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
         {
             // Rows are filtered by getProp, as the count used for sizing.
