@@ -27,16 +27,16 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
         GUILayout.Label(new GUIContent(this.getTitleLine()), new GUILayoutOption[0]);
         GUILayout.EndHorizontal();
         GUILayout.Space(10f);
-        foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
+        foreach (SelectionCategory cat in SelectionBoxManager.Instance.GetCategories().Values)
         {
             // Rows are filtered by getProp, as the count used for sizing.
-            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, this.getProp()))
+            if (cat.callback == null || !cat.callback.OnSelectionBoxIsAvailable(cat.name, this.getProp()))
             {
                 continue;
             }
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.Space(20f);
-            this.showActionLine(b);
+            this.showActionLine(cat);
             GUILayout.EndHorizontal();
         }
         GUILayout.EndVertical();
@@ -44,17 +44,17 @@ public abstract class GUIWindowWOChooseCategory : BaseWindow
 
     public override void OnOpen()
     {
-        int a = 0;
-        foreach (SelectionCategory b in SelectionBoxManager.Instance.GetCategories().Values)
+        int count = 0;
+        foreach (SelectionCategory cat in SelectionBoxManager.Instance.GetCategories().Values)
         {
             // Categories without a callback are never counted.
-            if (b.callback == null || !b.callback.OnSelectionBoxIsAvailable(b.name, this.getProp()))
+            if (cat.callback == null || !cat.callback.OnSelectionBoxIsAvailable(cat.name, this.getProp()))
             {
                 continue;
             }
-            a++;
+            count++;
         }
         // 50 pixels base plus 30 per category; three categories give 180 by 140.
-        this.SetCenteredSize(180f, 50 + (a * 30));
+        this.SetCenteredSize(180f, 50 + (count * 30));
     }
 }

@@ -11,14 +11,14 @@ public class GUIWindowWOChooseVisible : GUIWindowWOChooseCategory
     {
         return "Choose to display:";
     }
-    protected override void showActionLine(SelectionCategory cat)
+    protected override void showActionLine(SelectionCategory _cat)
     {
-        bool vis = SelectionBoxManager.Instance.IsVisible(cat.name);
-        bool newVis = DrawLayoutToggle(vis, " " + cat.name, GUILayout.Width(140));
+        bool vis = SelectionBoxManager.Instance.IsVisible(_cat.name);
+        bool newVis = DrawLayoutToggle(vis, " " + _cat.name, GUILayout.Width(140));
         // SetVisible is called only on an actual change, not on every GUI frame.
         if (newVis != vis)
         {
-            SelectionBoxManager.Instance.SetVisible(cat.name, newVis);
+            SelectionBoxManager.Instance.SetVisible(_cat.name, newVis);
         }
     }
     protected override EnumSelectionBoxAvailabilities getProp()
@@ -59,14 +59,14 @@ public class GUIWindowWOChooseEditProperties : GUIWindowWOChooseCategory
         // way.
         if (SelectionBoxManager.Instance.GetSelected(out name, out boxName))
         {
-            foreach (SelectionCategory _cat in SelectionBoxManager.Instance.GetCategories().Values)
+            foreach (SelectionCategory cat in SelectionBoxManager.Instance.GetCategories().Values)
             {
-                if (_cat.name.Equals(name))
+                if (cat.name.Equals(name))
                 {
-                    if (_cat.callback != null && _cat.callback.OnSelectionBoxIsAvailable(_cat.name, EnumSelectionBoxAvailabilities.CanShowProperties))
+                    if (cat.callback != null && cat.callback.OnSelectionBoxIsAvailable(cat.name, EnumSelectionBoxAvailabilities.CanShowProperties))
                     {
                         WindowManager.Close(this);
-                        _cat.callback.OnSelectionBoxShowProperties(true, WindowManager);
+                        cat.callback.OnSelectionBoxShowProperties(true, WindowManager);
                     }
                     break;
                 }
@@ -179,9 +179,9 @@ public class GUIWindowWOPropsEntitySpawner : BaseWindow
         // The class list is rebuilt on every open from the current keys of
         // EntitySpawnerClass.list.
         guiClassNameList = new GUICompList(new Rect(0,0,150,100));
-        foreach (string cl in EntitySpawnerClass.list.Keys)
+        foreach (string className in EntitySpawnerClass.list.Keys)
         {
-            guiClassNameList.AddLine(cl);
+            guiClassNameList.AddLine(className);
         }
         string name, boxName;
         // With no box selected the window shows no spawner, not the one of an earlier open.
