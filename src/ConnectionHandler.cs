@@ -93,30 +93,30 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
 
         GamePrefs.Set(GamePrefsEnum.GameDedicatedServer, false);
 
-        int value;
-        int value2;
+        int width;
+        int height;
         // Unity's own stored resolution keys; a missing key falls back to the minimum resolution.
         if (!PlayerPrefs.HasKey("Screenmanager Resolution Width"))
-            value = Constants.cMinResolution.x;
+            width = Constants.cMinResolution.x;
         else
-            value = PlayerPrefs.GetInt("Screenmanager Resolution Width");
+            width = PlayerPrefs.GetInt("Screenmanager Resolution Width");
 
         if (!PlayerPrefs.HasKey("Screenmanager Resolution Height"))
-            value2 = Constants.cMinResolution.y;
+            height = Constants.cMinResolution.y;
         else
-            value2 = PlayerPrefs.GetInt("Screenmanager Resolution Height");
+            height = PlayerPrefs.GetInt("Screenmanager Resolution Height");
             
 
         // Clamp so a stored value below the minimum, for example 640 against a minimum of 800,
         // becomes 800.
-        value = Math.Max( value, Constants.cMinResolution.x);
-        value2 = Math.Max( value2, Constants.cMinResolution.y);
+        width = Math.Max( width, Constants.cMinResolution.x);
+        height = Math.Max( height, Constants.cMinResolution.y);
 
         // Only change the mode when it differs, avoiding a needless switch on every start.
-        if (Screen.currentResolution.width != value ||
-                Screen.currentResolution.height != value2)
+        if (Screen.currentResolution.width != width ||
+                Screen.currentResolution.height != height)
         {
-            Screen.SetResolution(value, value2, PlayerPrefs.HasKey("Screenmanager Is Fullscreen mode") ? (PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode") != 0) : false);
+            Screen.SetResolution(width, height, PlayerPrefs.HasKey("Screenmanager Is Fullscreen mode") ? (PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode") != 0) : false);
         }
 
         // Clamp to 1 because AudioListener.volume expects a 0 to 1 range; no lower bound is
@@ -189,11 +189,11 @@ public class ConnectionHandler : MonoBehaviour, IGUIWindowMessageBoxCallback
         // TitleMenu by name.
         CheckLoginAndOpenCorrectWindow();
         
-        GameObject goby = GameObject.Find("lblCopyright");
-        goby.GetComponent<UILabel>().text = "Copyright (c) in 2013 by Example Games Studio.";
+        GameObject label = GameObject.Find("lblCopyright");
+        label.GetComponent<UILabel>().text = "Copyright (c) in 2013 by Example Games Studio.";
 
-        goby = GameObject.Find("lblVersion");
-        goby.GetComponent<UILabel>().text = "Version Alpha 1";
+        label = GameObject.Find("lblVersion");
+        label.GetComponent<UILabel>().text = "Version Alpha 1";
 
         Screen.lockCursor = false;
 	}
