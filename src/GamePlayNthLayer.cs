@@ -132,7 +132,6 @@ public class BlockForge : BlockParticle
 
     public override void OnBlockAddedToChunk(Chunk2 world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
     {
-        Vector3i _blockPos = new Vector3i(_x, _y, _z);
         base.OnBlockAddedToChunk(world, _chunk, _x, _y, _z, _blockValue);
         // Each forge block gets one TileEntityForge at its chunk-local position, and
         // OnBlockRemoved removes it at that same position.
@@ -190,9 +189,8 @@ public class BlockForge : BlockParticle
 
     public override bool OnBlockActivated(int _indexInBlockActivationCommands, Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
     {
-        int num = _indexInBlockActivationCommands;
         // Only command 0 ("open") does anything. Any other index returns false.
-        if (num != 0)
+        if (_indexInBlockActivationCommands != 0)
         {
         }
         else
