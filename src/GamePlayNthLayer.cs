@@ -173,12 +173,12 @@ public class BlockForge : BlockParticle
 
     protected override void checkParticles(Chunk2 _world, Vector3i _blockPos, BlockValue _blockValue)
     {
-        bool flag = _world.GetGameManager().HasBlockParticleEffect(_blockPos);
+        bool bHasEffect = _world.GetGameManager().HasBlockParticleEffect(_blockPos);
         // Nonzero meta wants particles. The effect is added only when missing and removed only
         // when present, so repeated value changes never stack effects.
-        if (((_blockValue.Meta != (byte)0)) && !flag)
+        if (((_blockValue.Meta != (byte)0)) && !bHasEffect)
             this.addParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
-        else if ((_blockValue.Meta == (byte)0) && flag)
+        else if ((_blockValue.Meta == (byte)0) && bHasEffect)
             this.removeParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
     }
 
@@ -277,12 +277,12 @@ public class BlockLight : Block
         // commands are offered.
         if (!_world.IsEditor())
             return false;
-        // Flips bit value 2: num is 1 when the bit was clear and 0 when it was set, and 253 clears
-        // just that bit before num is put back. For example, meta 6 becomes 4 and meta 4 becomes
-        // 6.
-        byte num = (byte)(1 - (((int)_blockValue.Meta & 2) >> 1));
+        // Flips bit value 2: switchOn is 1 when the bit was clear and 0 when it was set, and 253
+        // clears just that bit before switchOn is put back. For example, meta 6 becomes 4 and meta 4
+        // becomes 6.
+        byte switchOn = (byte)(1 - (((int)_blockValue.Meta & 2) >> 1));
         _blockValue.Meta = (byte)((uint)_blockValue.Meta & 253U);
-        _blockValue.Meta = (byte)((uint)_blockValue.Meta | (uint)((int)num << 1));
+        _blockValue.Meta = (byte)((uint)_blockValue.Meta | (uint)((int)switchOn << 1));
         _world.SetBlockRPC(new Vector3i(_x, _y, _z), _blockValue);
         return true;
     }
