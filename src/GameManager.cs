@@ -665,9 +665,9 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		connectionManager.SendToClient(_clientId, new NetPackage_ChunkClusterInfo(World.ChunkClusters[0]));
 		Vector3i spawn = World.worldToBlockPos(data.bLoaded ? data.pos : spawnPosition());
 		int range = GamePrefs.GetInt(GamePrefsEnum.OptionsChunksViewDim) / 2;
-		for (int x = (spawn.x >> 4) - range; x <= (spawn.x >> 4) + range; x++)
+		for (int x = (spawn.x >> Chunk2.ChunkBlockXPow) - range; x <= (spawn.x >> Chunk2.ChunkBlockXPow) + range; x++)
 		{
-			for (int z = (spawn.z >> 4) - range; z <= (spawn.z >> 4) + range; z++)
+			for (int z = (spawn.z >> Chunk2.ChunkBlockZPow) - range; z <= (spawn.z >> Chunk2.ChunkBlockZPow) + range; z++)
 			{
 				Chunk chunk = World.ChunkCache.GetChunkSync(x, z);
 				if (chunk != null)
