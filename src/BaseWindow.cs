@@ -27,7 +27,7 @@ public class BaseWindow
     /// Centers once, using the screen size at construction, with integer division that drops odd
     /// remainders. For example, on a 1920x1081 screen a 480x120 window starts at (720, 480).
     /// </summary>
-    public BaseWindow(int _w, int _h, bool _bDrawBackground, bool _isDimBackground) : this(new Rect((float) ((Screen.width - _w)/2), (float) ((Screen.height - _h)/2), (float) _w, (float) _h), _bDrawBackground, _isDimBackground)
+    public BaseWindow(int _w, int _h, bool _bDrawBackground, bool _isDimBackground) : this(new Rect((Screen.width - _w)/2, (Screen.height - _h)/2, _w, _h), _bDrawBackground, _isDimBackground)
     {
         IsCentered = true;
     }

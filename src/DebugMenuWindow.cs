@@ -288,7 +288,7 @@ public class DebugMenuWindow : BaseWindow
 
             // The slider works in 0-based day indexes 0 to 10, truncated to whole days.
             int day = (int)GUILayout.HorizontalSlider(
-                (float)((int)(gameManager.World.worldTime / 24000ul)),
+                (int)(gameManager.World.worldTime / 24000ul),
                 0f,
                 10f,
                 new GUILayoutOption[]
@@ -301,7 +301,7 @@ public class DebugMenuWindow : BaseWindow
             // 72000 = 78000. A day beyond index 10 shows as 10 and changes only when moved.
             if(day != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
             {
-                gameManager.World.worldTime = (gameManager.World.worldTime % 24000ul + (ulong)((long)day) * 24000ul);
+                gameManager.World.worldTime = (gameManager.World.worldTime % 24000ul + (ulong)day * 24000ul);
             }
 
             GUILayout.Space(5f);
@@ -311,7 +311,7 @@ public class DebugMenuWindow : BaseWindow
             
             // The slider covers one day, 0 to 24000.
             float timeOfDay = GUILayout.HorizontalSlider(
-                (float)((int)(gameManager.World.worldTime % 24000ul)),
+                (int)(gameManager.World.worldTime % 24000ul),
                 0f,
                 24000f, 
                 new GUILayoutOption[]
@@ -319,7 +319,7 @@ public class DebugMenuWindow : BaseWindow
                     GUILayout.Width(120f)
                 }
             );
-            if(timeOfDay != (float)(gameManager.World.worldTime % 24000ul))
+            if(timeOfDay != gameManager.World.worldTime % 24000ul)
             {
                 // The day part is the world's day, which the day slider has set if it moved this
                 // frame, so time 12000 on index 3 gives 84000.
@@ -334,7 +334,7 @@ public class DebugMenuWindow : BaseWindow
             // timeOfDayInc ranges 1 to 500; the cast truncates, so a slider value of 2.9 is stored
             // as 2.
             float delay = GUILayout.HorizontalSlider(
-                (float)gameManager.ss.timeOfDayInc,
+                gameManager.ss.timeOfDayInc,
                 1f,
                 500f, 
                 new GUILayoutOption[]

@@ -93,7 +93,7 @@ public abstract class ClassFactory
     {
         // A name that resolves directly to a type is created without consulting the table.
         Type type = Type.GetType(_className);
-        if ((object)type != null)
+        if (type != null)
             return Activator.CreateInstance(type);
         object[] objArray = this.getTable();
         // Half the length is the pair count, so an odd trailing entry is never reached.
@@ -117,7 +117,7 @@ public abstract class ClassFactory
         }
         // When there is neither a direct type nor a table match, the caller gets null rather than
         // an exception.
-        return (object)null;
+        return null;
     }
 }
 
@@ -148,7 +148,7 @@ public class BlockForge : BlockParticle
 
     public override byte GetLightValue(BlockValue _blockValue)
     {
-        return (byte)0;
+        return 0;
     }
 
     public override void OnBlockValueChanged(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue, BlockValue _newBlockValue)
@@ -176,9 +176,9 @@ public class BlockForge : BlockParticle
         bool bHasEffect = _world.GetGameManager().HasBlockParticleEffect(_blockPos);
         // Nonzero meta wants particles. The effect is added only when missing and removed only
         // when present, so repeated value changes never stack effects.
-        if (((_blockValue.Meta != (byte)0)) && !bHasEffect)
+        if (((_blockValue.Meta != 0)) && !bHasEffect)
             this.addParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
-        else if ((_blockValue.Meta == (byte)0) && bHasEffect)
+        else if ((_blockValue.Meta == 0) && bHasEffect)
             this.removeParticles(_world, _blockPos.x, _blockPos.y, _blockPos.z, _blockValue);
     }
 
@@ -268,7 +268,7 @@ public class BlockLight : Block
 
     public override string GetActivationText(BlockValue _blockValue)
     {
-        return Block.IsEditorMode ? ((_blockValue.Meta & 2) == 0 ? "Switch light on" : "Switch light off") : (string)null;
+        return Block.IsEditorMode ? ((_blockValue.Meta & 2) == 0 ? "Switch light on" : "Switch light off") : null;
     }
 
     public override bool OnBlockActivated(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
@@ -280,9 +280,9 @@ public class BlockLight : Block
         // Flips bit value 2: switchOn is 1 when the bit was clear and 0 when it was set, and 253
         // clears just that bit before switchOn is put back. For example, meta 6 becomes 4 and meta 4
         // becomes 6.
-        byte switchOn = (byte)(1 - (((int)_blockValue.Meta & 2) >> 1));
-        _blockValue.Meta = (byte)((uint)_blockValue.Meta & 253U);
-        _blockValue.Meta = (byte)((uint)_blockValue.Meta | (uint)((int)switchOn << 1));
+        byte switchOn = (byte)(1 - ((_blockValue.Meta & 2) >> 1));
+        _blockValue.Meta = (byte)(_blockValue.Meta & 253);
+        _blockValue.Meta = (byte)(_blockValue.Meta | (switchOn << 1));
         _world.SetBlockRPC(new Vector3i(_x, _y, _z), _blockValue);
         return true;
     }
@@ -311,7 +311,7 @@ public abstract class BlockLiquid : Block
     {
         // Meta counts as liquid height only when the block's type shares this material. Otherwise
         // the result is -1.
-        return (object)Block.Blocks[(int)_blockValue.Type].Material != (object)this.Material ? -1 : (int)_blockValue.Meta;
+        return Block.Blocks[_blockValue.Type].Material != this.Material ? -1 : _blockValue.Meta;
     }
 
     public override int GetTickRate()
