@@ -23,7 +23,7 @@ public class GamePaths
 	/// The side of a player looking along _look that a hit travelling along _dir strikes: one that
 	/// travels the way the player looks strikes its back.
 	/// </summary>
-	public static HitDirection mh(Vector3 _look, Vector3 _dir, Vector3 _up)
+	public static HitDirection GetHitDirection(Vector3 _look, Vector3 _dir, Vector3 _up)
 	{
 		if (_dir == Vector3.zero)
 		{
@@ -41,7 +41,7 @@ public class GamePaths
 	/// <summary>
 	/// Floors to the next lower integer, also for negative values: -0.5 gives -1.
 	/// </summary>
-	public static int lu(double _v)
+	public static int FloorToInt(double _v)
 	{
 		return (int)Math.Floor(_v);
 	}
@@ -61,7 +61,7 @@ public class GamePaths
 	/// Field _n (from 0) of _s split at _separator, such as the port of "127.0.0.1:25000"; empty
 	/// when _s has no such field.
 	/// </summary>
-	public static string ls(char _separator, string _s, int _n)
+	public static string GetSplitField(char _separator, string _s, int _n)
 	{
 		string[] parts = _s.Split(_separator);
 		return _n < parts.Length ? parts[_n] : string.Empty;
@@ -78,26 +78,26 @@ public class GamePaths
 	/// <summary>
 	/// The tile of a texture _n blocks wide for the coordinate _v: 0.._n-1, also for negative _v.
 	/// </summary>
-	public static float ly(float _v, int _n)
+	public static float FloorMod(float _v, int _n)
 	{
-		return ((lu(_v) % _n) + _n) % _n;
+		return ((FloorToInt(_v) % _n) + _n) % _n;
 	}
 
 	/// <summary>
-	/// lw is the smaller and lv the larger of two values: two blocks hold together as strongly
+	/// Min is the smaller and Max the larger of two values: two blocks hold together as strongly
 	/// as the weaker glue of the two.
 	/// </summary>
-	public static int lw(int _a, int _b)
+	public static int Min(int _a, int _b)
 	{
 		return Math.Min(_a, _b);
 	}
 
-	public static float lw(float _a, float _b)
+	public static float Min(float _a, float _b)
 	{
 		return Math.Min(_a, _b);
 	}
 
-	public static float lv(float _a, float _b)
+	public static float Max(float _a, float _b)
 	{
 		return Math.Max(_a, _b);
 	}
@@ -105,12 +105,12 @@ public class GamePaths
 	/// <summary>
 	/// Puts the object and its children on the layer.
 	/// </summary>
-	public static void ll(GameObject _go, int _layer)
+	public static void SetLayerRecursively(GameObject _go, int _layer)
 	{
 		_go.layer = _layer;
 		foreach (Transform child in _go.transform)
 		{
-			ll(child.gameObject, _layer);
+			SetLayerRecursively(child.gameObject, _layer);
 		}
 	}
 

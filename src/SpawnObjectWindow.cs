@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class SpawnObjectWindow : BaseWindow
 {
-    private GameManager _gm;
+    private GameManager gm;
 
     /// <summary>
     /// When set, a spawned entity faces the camera, with yaw 180 degrees from the camera's.
     /// </summary>
-    private bool _SpawnWithSameDir = true;
+    private bool bFaceCamera = true;
 
     public SpawnObjectWindow(GameManager _gm)
         : base(0, 0, true)
     {
-        this._gm = _gm;       
+        this.gm = _gm;       
     }
  
     public static string WindowName = "GUIWindowSpawnObject";
@@ -30,9 +30,9 @@ public class SpawnObjectWindow : BaseWindow
         if(Network.isServer)
         {
             // with inverted angle
-            this._SpawnWithSameDir = DrawToggle(
+            this.bFaceCamera = DrawToggle(
                 new Rect(startX, startY, buttonWidth, buttonHeight), 
-                this._SpawnWithSameDir, 
+                this.bFaceCamera, 
                 " Look at you"
             );
 
@@ -43,16 +43,16 @@ public class SpawnObjectWindow : BaseWindow
             int loopCount = 0;
 
             // Spawn Entities..
-            foreach(int num in EntityClass.list.Keys)
+            foreach(int classId in EntityClass.list.Keys)
             {
-                if(EntityClass.list[num].bAllowUserInstantiate)
+                if(EntityClass.list[classId].bAllowUserInstantiate)
                 {
                     if(DrawButton(
                         new Rect(startX, startY, buttonWidth, buttonHeight), 
-                        ""+EntityClass.list[num].entityClassName)
+                        ""+EntityClass.list[classId].entityClassName)
                     )
                     {
-                        SpawnEntity(num);
+                        SpawnEntity(classId);
                     }
 
                     if(loopCount++ % 2 == 0)
@@ -111,7 +111,7 @@ public class SpawnObjectWindow : BaseWindow
         // The ray starts at the screen centre, pushed 0.1 along the camera's forward direction.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width/2f, Screen.height/2f, 0));
         ray.origin = ray.origin + Camera.main.transform.forward * 0.1f;
-        if(Voxel.Raycast(this._gm.World, ray, 100.0f))
+        if(Voxel.Raycast(this.gm.World, ray, 100.0f))
         {
             return Voxel.voxelRayHitInfo.point;
         }
@@ -129,14 +129,14 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             // The entity is placed one unit above the hit point.
-            EntityBase entity = EntityFactory.CreateEntity(this._gm.World, _entityClassId, lookAtSpawner + Vector3.up);
+            EntityBase entity = EntityFactory.CreateEntity(this.gm.World, _entityClassId, lookAtSpawner + Vector3.up);
             float rotationY = 
-                this._SpawnWithSameDir ? 
+                this.bFaceCamera ? 
                 Camera.main.transform.eulerAngles.y + 180f : 
                 Camera.main.transform.eulerAngles.y;
 
             entity.setRotation(rotationY, 0f);
-            this._gm.World.SpawnEntityInWorld(entity, false);
+            this.gm.World.SpawnEntityInWorld(entity, false);
         }
     }
 
@@ -146,7 +146,7 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             Vector3i blockPos = World.worldToBlockPos(lookAtSpawner);
-            this._gm.World.PlayerStartPoints.Add(blockPos);
+            this.gm.World.PlayerStartPoints.Add(blockPos);
             // The box is keyed by the block position's string in the "StartPoint" group.
             SelectionBoxManager.Instance.AddSelectionBox("StartPoint", blockPos+"", blockPos, Vector3i.one);
             SelectionBoxManager.Instance.SetActive("StartPoint", blockPos+"", true);
@@ -159,15 +159,15 @@ public class SpawnObjectWindow : BaseWindow
         if(!lookAtSpawner.Equals(Vector3.zero))
         {
             Vector3i blockPos = World.worldToBlockPos(lookAtSpawner);
-            Chunk chunk = this._gm.World.GetChunkFromWorldPos(blockPos);
+            Chunk chunk = this.gm.World.GetChunkFromWorldPos(blockPos);
             if(chunk != null)
             {
                 EntitySpawner entitySpawner = new EntitySpawner(EntitySpawnerClass.DefaultClassName.name, blockPos, new Vector3i(11, 7, 11), 11);
-                string text = this._gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
+                string key = this.gm.ChunkProvider.GetDynamicEntitySpawnerDecorator().Add(entitySpawner, true);
                 // A selection box is activated only when Add returns a non-null key.
-                if(text != null)
+                if(key != null)
                 {
-                    SelectionBoxManager.Instance.SetActive("EntitySpawner", text, true);
+                    SelectionBoxManager.Instance.SetActive("EntitySpawner", key, true);
                 }
             }
         }
