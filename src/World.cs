@@ -25,7 +25,7 @@ public class World : Chunk2
 	/// <summary>
 	/// The tick timer: how far the current tick has gone, for drawing entities between ticks.
 	/// </summary>
-	public TickTimer aen = new TickTimer();
+	public TickTimer tickTimer = new TickTimer();
 
 	/// <summary>
 	/// Set: fire goes out at once everywhere.
