@@ -787,7 +787,7 @@ public class EntityBase : MonoBehaviour {
         }
 
         // A true world flag puts out fire at once.
-        if (GameWorld.CA5AA) {
+        if (GameWorld.bExtinguishFires) {
             fire = 0;
         } else if (fire > 0) {
             // Fire-immune entities burn out four times faster and take no damage.

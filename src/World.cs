@@ -30,7 +30,7 @@ public class World : Chunk2
 	/// <summary>
 	/// Set: fire goes out at once everywhere.
 	/// </summary>
-	public bool CA5AA;
+	public bool bExtinguishFires;
 
 	/// <summary>
 	/// Set: a jetpack uses up no fuel.
