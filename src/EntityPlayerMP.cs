@@ -443,7 +443,7 @@ public class EntityPlayerMP : EntityPlayer
         if (JetpackWearing && flag)
         {
             GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, EnumAudioClip.Duct, false);
-            if (!GameWorld.aeo)
+            if (!GameWorld.bInfiniteJetpackFuel)
             {
                 EntityPlayerMP entityPlayerMp1 = this;
                 // Post-decrement: the countdown drops one per moving update, and when it was

@@ -35,7 +35,7 @@ public class World : Chunk2
 	/// <summary>
 	/// Set: a jetpack uses up no fuel.
 	/// </summary>
-	public bool aeo;
+	public bool bInfiniteJetpackFuel;
 
 	/// <summary>
 	/// The id the next new entity gets.
