@@ -28,7 +28,7 @@ public partial class PackageSkyManager : Package {
 		if (_world == null) {
 			return;
 		}
-		_world.B77AA = gcy;
+		_world.skyManager = gcy;
 	}
 
 	public override int GetEstimatedPackageSize() {

@@ -65,7 +65,7 @@ public class World : Chunk2
 	/// </summary>
 	public ii questItem;
 
-	public hw B77AA;
+	public hw skyManager;
 
 	public World(GameManager _gameManager, WorldChunkCache _chunkCache, IGameStateManager _gameStateManager, bool _bEditor)
 	{
