@@ -136,7 +136,7 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 
 	/// <summary>
 	/// Drops the chunks in memory and loads them again, from the save or made anew, so what changed
-	/// since the last save is lost. Their entities but the players go to World.fd0004, to leave the
+	/// since the last save is lost. Their entities but the players go to World.entitiesToUnload, to leave the
 	/// world, as the chunks bring their saved ones again.
 	/// </summary>
 	public void ReloadAllChunks()
@@ -145,7 +145,7 @@ public class ChunkProviderGenerateFlat : IChunkProvider
 		{
 			foreach (List<EntityBase> entities in chunk.EntityLists)
 			{
-				world.fd0004.AddRange(entities == null ? new List<EntityBase>() : entities.FindAll(e => !(e is EntityPlayer)));
+				world.entitiesToUnload.AddRange(entities == null ? new List<EntityBase>() : entities.FindAll(e => !(e is EntityPlayer)));
 			}
 			world.ChunkCache.RemoveChunk(chunk.Key);
 			GetChunk(chunk.X, chunk.Z);

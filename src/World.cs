@@ -227,7 +227,7 @@ public class World : Chunk2
 	/// The entities of the chunks the provider reloaded (ReloadAllChunks), which are to leave the
 	/// world, since the chunks bring their saved ones again.
 	/// </summary>
-	public List<EntityBase> fd0004 = new List<EntityBase>();
+	public List<EntityBase> entitiesToUnload = new List<EntityBase>();
 
 	/// <summary>
 	/// The entities leave the world, and the list is emptied.

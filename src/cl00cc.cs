@@ -155,10 +155,10 @@ public class cl00cc : GUIWindow
             val = !val;
             gameManager.ChunkProvider.SetDecorationsEnabled(val);
             // Reload order: the chunk manager relights all, then chunk reload, then entities from
-            // fd0004 are unloaded.
+            // entitiesToUnload are unloaded.
             gameManager.m_ChunkManager.ReletiveRelightAll();
             gameManager.ChunkProvider.ReloadAllChunks();
-            gameManager.World.UnloadEntities(gameManager.World.fd0004);
+            gameManager.World.UnloadEntities(gameManager.World.entitiesToUnload);
         }
 
         GUILayout.Space(5f);
@@ -166,7 +166,7 @@ public class cl00cc : GUIWindow
         {
             gameManager.m_ChunkManager.ReletiveRelightAll();
             gameManager.ChunkProvider.ReloadAllChunks();
-            gameManager.World.UnloadEntities(gameManager.World.fd0004);
+            gameManager.World.UnloadEntities(gameManager.World.entitiesToUnload);
         }
 
         GUI.enabled = true;
