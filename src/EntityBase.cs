@@ -609,7 +609,7 @@ public class EntityBase : MonoBehaviour {
     }
 
     public bool IsInLava() {
-        return GameWorld.BA5AA(EntityBox.boe(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
+        return GameWorld.IsMaterialInBox(EntityBox.boe(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
     }
 
     /// <summary>

@@ -388,7 +388,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when a block of the material lies in the box.
 	/// </summary>
-	public bool BA5AA(BoundingBox _box, BlockMaterial _material)
+	public bool IsMaterialInBox(BoundingBox _box, BlockMaterial _material)
 	{
 		return FindInBox(_box, b => b.Material == _material);
 	}
@@ -398,7 +398,7 @@ public class World : Chunk2
 	/// </summary>
 	public bool afu(BoundingBox _box, BlockMaterial _material, EntityBase _entity)
 	{
-		return BA5AA(_box, _material);
+		return IsMaterialInBox(_box, _material);
 	}
 
 	/// <summary>
