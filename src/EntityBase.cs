@@ -569,7 +569,7 @@ public class EntityBase : MonoBehaviour {
     public bool IsSubmergedInWater() {
         // The box is lowered 0.4 from the top and shrunk 0.001 per side, so only the lower part
         // must be in water.
-        return GameWorld.afu(EntityBox.boe(0f, -0.4f, 0f).bol(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
+        return GameWorld.IsEntityInMaterial(EntityBox.boe(0f, -0.4f, 0f).bol(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
     }
 
     public float width {

@@ -396,7 +396,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when the entity's box is in the material.
 	/// </summary>
-	public bool afu(BoundingBox _box, BlockMaterial _material, EntityBase _entity)
+	public bool IsEntityInMaterial(BoundingBox _box, BlockMaterial _material, EntityBase _entity)
 	{
 		return IsMaterialInBox(_box, _material);
 	}
