@@ -173,7 +173,7 @@ public class EntityBase : MonoBehaviour {
 
         if (collisionBoxes.Count > 0)
             return false;
-        return !GameWorld.aft(_bb);
+        return !GameWorld.IsLiquidInBox(_bb);
     }
 
     protected void moveEntity(float mX, float mY, float mZ) {

@@ -404,7 +404,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when any liquid lies in the box.
 	/// </summary>
-	public bool aft(BoundingBox _box)
+	public bool IsLiquidInBox(BoundingBox _box)
 	{
 		return FindInBox(_box, b => b.Material.IsLiquid);
 	}
