@@ -879,7 +879,7 @@ public class EntityBase : MonoBehaviour {
         int _x = MathUtil.FloorToInt(PosX);
         int _z = MathUtil.FloorToInt(PosZ);
 
-        if (GameWorld.afc(_x, 0, _z)) {
+        if (GameWorld.IsChunkLoadedAt(_x, 0, _z)) {
             // Samples light at two thirds of the box height above the feet.
             double _heightOffset = (EntityBox.maxY - EntityBox.minY) * 0.66D;
             int _y = MathUtil.FloorToInt(((double)PosY - (double)yOffset) + _heightOffset);

@@ -430,7 +430,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when the chunk of the block is loaded.
 	/// </summary>
-	public bool afc(int _x, int _y, int _z)
+	public bool IsChunkLoadedAt(int _x, int _y, int _z)
 	{
 		return GetChunkFromWorldPos(new Vector3i(_x, _y, _z)) != null;
 	}
