@@ -125,12 +125,12 @@ public class RegionFileCache : WorldChunkCache
                 // held meanwhile.
                 while (true)
                 {
-                    bool equal;
+                    bool bBeingSaved;
                     lock (chunksToSave)
                     {
-                        equal = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key || chunksToSave.Exists(c => WorldChunkCache.makeKey(c.X, c.Z) == _key);
+                        bBeingSaved = chunkBeingSaved != null && WorldChunkCache.makeKey(chunkBeingSaved.X, chunkBeingSaved.Z) == _key || chunksToSave.Exists(c => WorldChunkCache.makeKey(c.X, c.Z) == _key);
                     }
-                    if (!equal)
+                    if (!bBeingSaved)
                     {
                         break;
                     }
@@ -173,8 +173,8 @@ public class RegionFileCache : WorldChunkCache
             // ends this loop.
             while (chunkKeysInCache.Count > maxChunksInCache)
             {
-                long num = chunkKeysInCache[0];
-                Chunk chunk = base.GetChunk(num);
+                long key = chunkKeysInCache[0];
+                Chunk chunk = base.GetChunk(key);
                 // A changed chunk goes to the save thread, which passes it to ChunkMemoryPools.PoolChunks.FreeSync
                 // after writing; an unchanged one is handed there at once.
                 if (autoSaveOnChunkDrop && chunk.doe)
@@ -185,11 +185,11 @@ public class RegionFileCache : WorldChunkCache
                     }
                     QueueChunkForSave(chunk);
                     saveEvent.Set();
-                    RemoveChunk(num);
+                    RemoveChunk(key);
                 }
                 else
                 {
-                    RemoveChunk(num);
+                    RemoveChunk(key);
                     ChunkMemoryPools.PoolChunks.FreeSync(chunk);
                 }
             }
@@ -256,51 +256,51 @@ public class RegionFileCache : WorldChunkCache
 
     public void WaitSaveDone()
     {
-        int num = 0;
+        int count = 0;
         do
         {
             lock (chunksToSave)
             {
-                num = chunksToSave.Count + (chunkBeingSaved != null ? 1 : 0);
+                count = chunksToSave.Count + (chunkBeingSaved != null ? 1 : 0);
             }
             Thread.Sleep(20);
         }
-        while (num > 0);
+        while (count > 0);
     }
 
-    private void QueueChunkForSave(Chunk a)
+    private void QueueChunkForSave(Chunk _chunk)
     {
         lock (chunksToSave)
         {
-            chunksToSave.Add(a);
+            chunksToSave.Add(_chunk);
         }
     }
 
-    private bool IsInLoadDirectory(long a)
+    private bool IsInLoadDirectory(long _key)
     {
-        return loadDirectoryKeys.Contains(a);
+        return loadDirectoryKeys.Contains(_key);
     }
 
-    private bool IsInSaveDirectory(long a)
+    private bool IsInSaveDirectory(long _key)
     {
         lock (saveDirectoryKeys)
         {
-            return saveDirectoryKeys.Contains(a);
+            return saveDirectoryKeys.Contains(_key);
         }
     }
 
-    private Chunk LoadChunk(string a, long b, HashSet<long> c)
+    private Chunk LoadChunk(string _dir, long _key, HashSet<long> _keys)
     {
-        if (a == null)
+        if (_dir == null)
         {
             return null;
         }
-        int num = WorldChunkCache.extractX(b);
-        int num2 = WorldChunkCache.extractZ(b);
+        int x = WorldChunkCache.extractX(_key);
+        int z = WorldChunkCache.extractZ(_key);
         Stream input = null;
         try
         {
-            input = regionFileAccess.GetInputStream(a, num, num2);
+            input = regionFileAccess.GetInputStream(_dir, x, z);
             if (input == null)
             {
                 return null;
@@ -320,16 +320,16 @@ public class RegionFileCache : WorldChunkCache
             byte[] buffer = new byte[4096];
             ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zipInputStream, memoryStream, buffer);
             memoryStream.Position = 0L;
-            BinaryReader _br = new BinaryReader(memoryStream);
+            BinaryReader br = new BinaryReader(memoryStream);
             Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
-            chunk.load(_br, fileVersion);
+            chunk.load(br, fileVersion);
             chunk.dnw = true;
             input.Close();
             return chunk;
         }
         catch (System.Exception ex)
         {
-            Debug.LogError("EXCEPTION:  In load chunk (chunkX=" + num + " chunkZ=" + num2 + "):" + ex.Message);
+            Debug.LogError("EXCEPTION:  In load chunk (chunkX=" + x + " chunkZ=" + z + "):" + ex.Message);
             Debug.LogError("StackTrace: " + ex.StackTrace);
             if (input != null)
             {
@@ -340,20 +340,20 @@ public class RegionFileCache : WorldChunkCache
         // tried again.
         try
         {
-            regionFileAccess.Remove(a, num, num2);
-            lock (c)
+            regionFileAccess.Remove(_dir, x, z);
+            lock (_keys)
             {
-                c.Remove(b);
+                _keys.Remove(_key);
             }
         }
         catch (System.Exception ex2)
         {
-            Debug.LogError("In remove chunk (chunkX=" + num + " chunkZ=" + num2 + "):" + ex2.Message);
+            Debug.LogError("In remove chunk (chunkX=" + x + " chunkZ=" + z + "):" + ex2.Message);
         }
         return null;
     }
 
-    private void SaveChunk(Chunk a)
+    private void SaveChunk(Chunk _chunk)
     {
         if (saveDirectory == null)
         {
@@ -362,7 +362,7 @@ public class RegionFileCache : WorldChunkCache
         Stream outputStream = null;
         try
         {
-            outputStream = regionFileAccess.GetOutputStream(saveDirectory, a.X, a.Z);
+            outputStream = regionFileAccess.GetOutputStream(saveDirectory, _chunk.X, _chunk.Z);
             if (outputStream == null)
             {
                 return;
@@ -375,11 +375,11 @@ public class RegionFileCache : WorldChunkCache
             binaryWriter.Write((uint)Chunk.C10AA);
             MemoryStream memoryStream = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memoryStream);
-            a.save(bw);
+            _chunk.save(bw);
             memoryStream.Position = 0L;
             ZipOutputStream zipOutputStream = new ZipOutputStream(outputStream);
             zipOutputStream.SetLevel(3);
-            ZipEntry entry = new ZipEntry(string.Empty + a);
+            ZipEntry entry = new ZipEntry(string.Empty + _chunk);
             zipOutputStream.PutNextEntry(entry);
             byte[] buffer = new byte[4096];
             ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(memoryStream, zipOutputStream, buffer);
@@ -391,7 +391,7 @@ public class RegionFileCache : WorldChunkCache
             // set unchanged.
             lock (saveDirectoryKeys)
             {
-                saveDirectoryKeys.Add(WorldChunkCache.makeKey(a.X, a.Z));
+                saveDirectoryKeys.Add(WorldChunkCache.makeKey(_chunk.X, _chunk.Z));
             }
         }
         catch (System.Exception ex)
