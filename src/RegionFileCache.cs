@@ -308,7 +308,7 @@ public class RegionFileCache : WorldChunkCache
             BinaryReader binaryReader = new BinaryReader(input);
             // The header and version must consume exactly what SaveChunk writes before the zip
             // data. A mismatch throws, and the file is removed below.
-            if ((int)binaryReader.ReadChar() != 116 || (int)binaryReader.ReadChar() != 116 || (int)binaryReader.ReadChar() != 99 || (int)binaryReader.ReadChar() != 0)
+            if (binaryReader.ReadChar() != 't' || binaryReader.ReadChar() != 't' || binaryReader.ReadChar() != 'c' || binaryReader.ReadChar() != '\0')
             {
                 throw new System.Exception("Wrong chunk header!");
             }
