@@ -14,12 +14,12 @@ public class WorldHelpers {
       float _lifetime,
       UnityEngine.GameObject _gameObject)
     {
-        if ((UnityEngine.Object)_gameObject == (UnityEngine.Object)null)
+        if (_gameObject == null)
         {
             _gameObject = new UnityEngine.GameObject();
             _gameObject.transform.position = _position;
         }
-        if ((double)_lifetime > 0.0)
+        if (_lifetime > 0f)
         {
             TemporaryObject temporaryObject = _gameObject.AddComponent<TemporaryObject>();
             temporaryObject.life = _lifetime;
@@ -61,8 +61,8 @@ public class WorldHelpers {
         // returned as it is.
         if (!_tag.StartsWith("E_BP_"))
             return _hitTransform;
-        RootTransformReference component = ((UnityEngine.Component)_hitTransform).GetComponent<RootTransformReference>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+        RootTransformReference component = _hitTransform.GetComponent<RootTransformReference>();
+        if (component != null)
             return component.RootTransform;
         // With no RootTransformReference the root is taken as four parents up, so the hierarchy
         // must be at least that deep or this throws.
@@ -75,7 +75,7 @@ public class WorldHelpers {
         // world mesh or items counts as an obstruction.
         UnityEngine.Vector3 pos = World.blockToTransformPos(_focusedPos) + new UnityEngine.Vector3(0.0f, 0.5f, 0.0f);
         foreach (UnityEngine.Collider collider in UnityEngine.Physics.OverlapSphere(pos, 0.4f)) {
-            if (!((UnityEngine.Component)collider).CompareTag("WorldMesh") && !((UnityEngine.Component)collider).CompareTag("Item"))
+            if (!collider.CompareTag("WorldMesh") && !collider.CompareTag("Item"))
                 return true;
         }
         return false;
@@ -90,7 +90,7 @@ public class WorldHelpers {
             return;
         UnityEngine.Vector3 start = new UnityEngine.Vector3(_entity.PosX, _entity.PosY, _entity.PosZ);
         for (int index = 0; index < _path.GetPointCount(); ++index) {
-            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).X + 0.5f, (float)_path.GetPoint(index).Y, _path.GetPoint(index).Z + 0.5f);
+            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).X + 0.5f, _path.GetPoint(index).Y, _path.GetPoint(index).Z + 0.5f);
             UnityEngine.Debug.DrawLine(start, end, _color, 5f);
             start = end;
         }
@@ -128,14 +128,14 @@ public class WorldHelpers {
       string sLevelName,
       int dim)
     {
-        World _world = new World((GameManager)null, new WorldChunkCache(), (IGameStateManager)null, true);
+        World _world = new World(null, new WorldChunkCache(), null, true);
         // Bounds are in chunks and centred on zero. For example, dim 8 gives -4..4 on each axis,
         // and the loops below include both ends, so 9 x 9 chunks are made.
         _world.posWorldMin.x = -dim / 2;
         _world.posWorldMin.y = -dim / 2;
         _world.posWorldMax.x = dim / 2;
         _world.posWorldMax.y = dim / 2;
-        IChunkProvider chunkProvider = (IChunkProvider)new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
+        IChunkProvider chunkProvider = new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
         chunkProvider.Init(_world);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // The header is taken from the world and provider before any chunk is generated.
