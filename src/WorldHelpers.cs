@@ -25,17 +25,17 @@ public class WorldHelpers {
             temporaryObject.life = _lifetime;
         }
         UnityEngine.MeshCollider meshCollider = _gameObject.AddComponent<UnityEngine.MeshCollider>();
-        ChunkMesh chunkMesh1 = new ChunkMesh();
-        ChunkMesh chunkMesh2 = new ChunkMesh();
+        ChunkMesh colliderMesh = new ChunkMesh();
+        ChunkMesh unusedMesh = new ChunkMesh();
         ChunkMesh[] chunkMeshArray = new ChunkMesh[BlockDescriptions.MESH_TOTAL];
-        // Grass, leaves, decals and water go into chunkMesh2, which is thrown away, so only the
-        // remaining solid meshes in chunkMesh1 end up in the collider.
+        // Grass, leaves, decals and water go into unusedMesh, which is thrown away, so only the
+        // remaining solid meshes in colliderMesh end up in the collider.
         for (int index = 0; index < chunkMeshArray.Length; ++index)
-            chunkMeshArray[index] = index != BlockDescriptions.MESH_GRASS && index != BlockDescriptions.MESH_LEAVES && (index != BlockDescriptions.MESH_DECALS && index != BlockDescriptions.MESH_WATER) ? chunkMesh1 : chunkMesh2;
+            chunkMeshArray[index] = index != BlockDescriptions.MESH_GRASS && index != BlockDescriptions.MESH_LEAVES && (index != BlockDescriptions.MESH_DECALS && index != BlockDescriptions.MESH_WATER) ? colliderMesh : unusedMesh;
         new ChunkMeshBuilder(_world).BuildMeshesAroundPosition(_position, _radius, chunkMeshArray, false);
         UnityEngine.Mesh mesh = new UnityEngine.Mesh();
-        mesh.vertices = chunkMesh1.Vertices.ToArray();
-        mesh.triangles = chunkMesh1.Indices.ToArray();
+        mesh.vertices = colliderMesh.Vertices.ToArray();
+        mesh.triangles = colliderMesh.Indices.ToArray();
         meshCollider.sharedMesh = mesh;
         // Puts the collider object on the ignore-raycast layer.
         GamePaths.ll(_gameObject, Constants.cLayerIgnoreRaycast);
@@ -46,12 +46,12 @@ public class WorldHelpers {
       bool _bEnable,
       bool _bUseGravity)
     {
-        foreach (UnityEngine.Rigidbody componentsInChild in _model.GetComponentsInChildren<UnityEngine.Rigidbody>()) {
-            componentsInChild.isKinematic = !_bEnable;
-            componentsInChild.useGravity = _bUseGravity;
+        foreach (UnityEngine.Rigidbody rigidbody in _model.GetComponentsInChildren<UnityEngine.Rigidbody>()) {
+            rigidbody.isKinematic = !_bEnable;
+            rigidbody.useGravity = _bUseGravity;
         }
-        foreach (UnityEngine.Collider componentsInChild in _model.GetComponentsInChildren<UnityEngine.Collider>())
-            componentsInChild.enabled = _bEnable;
+        foreach (UnityEngine.Collider collider in _model.GetComponentsInChildren<UnityEngine.Collider>())
+            collider.enabled = _bEnable;
     }
     public static UnityEngine.Transform ResolveHitTransform(
       string _tag,
@@ -101,49 +101,49 @@ public class WorldHelpers {
       bool _bSpawnBiomeEntities,
       bool _bSpawnPOIEntites,
       bool _bSpawnDynamicEntities) {
-        // The template world lives in str1 and this save in str2 under its Saves folder. An
+        // The template world lives in worldDir and this save in saveDir under its Saves folder. An
         // existing save is deleted outright before a fresh header is written.
-        string str1 = GamePaths.GetPath("Data/Worlds") + "/" + _levelName;
-        string str2 = str1 + "/Saves/" + _gameName;
-        if (System.IO.Directory.Exists(str2)) {
-            System.IO.Directory.Delete(str2, true);
+        string worldDir = GamePaths.GetPath("Data/Worlds") + "/" + _levelName;
+        string saveDir = worldDir + "/Saves/" + _gameName;
+        if (System.IO.Directory.Exists(saveDir)) {
+            System.IO.Directory.Delete(saveDir, true);
             // Short pause after the recursive delete before the folder is created again.
             System.Threading.Thread.Sleep(500);
         }
-        if (!System.IO.Directory.Exists(str1))
-            System.IO.Directory.CreateDirectory(str1);
-        if (!System.IO.Directory.Exists(str2))
-            System.IO.Directory.CreateDirectory(str2);
+        if (!System.IO.Directory.Exists(worldDir))
+            System.IO.Directory.CreateDirectory(worldDir);
+        if (!System.IO.Directory.Exists(saveDir))
+            System.IO.Directory.CreateDirectory(saveDir);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // Reads the world's own main.ttw and writes a copy with the spawn flags and entity ID
         // counter reset into the save folder.
-        worldFileHeader.Load(str1 + "/main.ttw");
+        worldFileHeader.Load(worldDir + "/main.ttw");
         worldFileHeader.bSpawnBiomeEntities = _bSpawnBiomeEntities;
         worldFileHeader.bSpawnPOIEntites = _bSpawnPOIEntites;
         worldFileHeader.bSpawnDynamicEntites = _bSpawnDynamicEntities;
         worldFileHeader.nextEntityID = 270;
-        worldFileHeader.Save(str2 + "/main.ttw");
+        worldFileHeader.Save(saveDir + "/main.ttw");
     }
     public static void GenerateFlatWorld(
-      string sLevelName,
-      int dim)
+      string _levelName,
+      int _dim)
     {
-        World _world = new World(null, new WorldChunkCache(), null, true);
-        // Bounds are in chunks and centred on zero. For example, dim 8 gives -4..4 on each axis,
+        World world = new World(null, new WorldChunkCache(), null, true);
+        // Bounds are in chunks and centred on zero. For example, _dim 8 gives -4..4 on each axis,
         // and the loops below include both ends, so 9 x 9 chunks are made.
-        _world.posWorldMin.x = -dim / 2;
-        _world.posWorldMin.y = -dim / 2;
-        _world.posWorldMax.x = dim / 2;
-        _world.posWorldMax.y = dim / 2;
-        IChunkProvider chunkProvider = new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
-        chunkProvider.Init(_world);
+        world.posWorldMin.x = -_dim / 2;
+        world.posWorldMin.y = -_dim / 2;
+        world.posWorldMax.x = _dim / 2;
+        world.posWorldMax.y = _dim / 2;
+        IChunkProvider chunkProvider = new ChunkProviderGenerateFlat(_dim, _levelName, "Default");
+        chunkProvider.Init(world);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // The header is taken from the world and provider before any chunk is generated.
-        worldFileHeader.SetFrom(_world, chunkProvider);
-        worldFileHeader.Save(GamePaths.GetPath("Data/Worlds") + "/" + sLevelName + "/main.ttw");
-        for (int _x = _world.posWorldMin.x; _x <= _world.posWorldMax.x; ++_x) {
-            for (int _z = _world.posWorldMin.y; _z <= _world.posWorldMax.y; ++_z)
-                chunkProvider.GetChunk(_x, _z);
+        worldFileHeader.SetFrom(world, chunkProvider);
+        worldFileHeader.Save(GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/main.ttw");
+        for (int x = world.posWorldMin.x; x <= world.posWorldMax.x; ++x) {
+            for (int z = world.posWorldMin.y; z <= world.posWorldMax.y; ++z)
+                chunkProvider.GetChunk(x, z);
         }
         // Generates every chunk inside the bounds and then persists them.
         chunkProvider.MakePersistent();
