@@ -21,8 +21,7 @@ public class WorldHelpers {
         }
         if (_lifetime > 0f)
         {
-            TemporaryObject temporaryObject = _gameObject.AddComponent<TemporaryObject>();
-            temporaryObject.life = _lifetime;
+            _gameObject.AddComponent<TemporaryObject>().life = _lifetime;
         }
         UnityEngine.MeshCollider meshCollider = _gameObject.AddComponent<UnityEngine.MeshCollider>();
         ChunkMesh colliderMesh = new ChunkMesh();
