@@ -1,7 +1,4 @@
 public class WorldHelpers {
-    public WorldHelpers(
-    ) {
-    }
     /// <summary>
     /// Builds a mesh collider from the chunk blocks within _radius of _position. When _gameObject
     /// is null a new object is made at _position; a positive _lifetime adds a TemporaryObject so

@@ -3,9 +3,6 @@ using System;
 public class WorldStaticData {
     private static bool bInitDone = false;
 
-	public WorldStaticData() {
-	}
-
     /// <summary>
     /// Loads all static world data once per process unless _bForce is set. The order matters:
     /// materials before blocks, blocks before items (items are created from blocks), buffs before
