@@ -50,9 +50,9 @@ public class WorldStaticData {
         LootFromXml.LoadLootContainers(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "loot"));
 
         EntityGroupsFromXml.LoadEntityGroups(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "entitygroups").xmlDoc);
-        XmlFile _xmlFile = new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "spawning");
-        EntitySpawnerClassesFromXml.LoadEntitySpawnerClasses(_xmlFile.xmlDoc);
-        BiomeSpawningFromXml.Load(_xmlFile);
+        XmlFile spawningFile = new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "spawning");
+        EntitySpawnerClassesFromXml.LoadEntitySpawnerClasses(spawningFile.xmlDoc);
+        BiomeSpawningFromXml.Load(spawningFile);
         BiomesFromXml.Load(new XmlFile(Helpers.PlatformDataFolder("Data/Config"), "biomes"));
 
         // Runs after buffs and materials are loaded because smells are looked up in
@@ -113,13 +113,13 @@ public class WorldStaticData {
 
     private static void ResolveBuffSmells()
     {
-        foreach (MultiBuffClass current in MultiBuffClass.s_classes.Values)
+        foreach (MultiBuffClass buff in MultiBuffClass.s_classes.Values)
         {
             // A buff with no SmellName is skipped. A named smell that is not found aborts loading
             // with an exception.
-            if (current.SmellName != null && !AIDirectorData.FindSmell(current.SmellName, out current.Smell))
+            if (buff.SmellName != null && !AIDirectorData.FindSmell(buff.SmellName, out buff.Smell))
             {
-                throw new Exception("Buff '" + current.Name + "' is referencing a smell that doesn't exist '" + current.SmellName + "'!");
+                throw new Exception("Buff '" + buff.Name + "' is referencing a smell that doesn't exist '" + buff.SmellName + "'!");
             }
         }
     }
