@@ -161,10 +161,8 @@ public class WorldStaticData {
         EntityGroups.Cleanup();
         EntityFactory.Cleanup();
         // Assumes Init has filled BlockDescriptions.descriptionsList. Otherwise this loop throws on the array.
-        MeshDescription[] array = BlockDescriptions.descriptionsList;
-        for (int i = 0; i < array.Length; i++)
+        foreach (MeshDescription meshDescription in BlockDescriptions.descriptionsList)
         {
-            MeshDescription meshDescription = array[i];
             meshDescription.textureAtlas.Cleanup();
         }
         MeshDescription.md0006();
