@@ -413,20 +413,20 @@ public class RegionFileCache : WorldChunkCache
     public long[] GetAllChunkKeys()
     {
         // Keys found in both directories appear once; order is unspecified.
-        HashSet<long> hashSet = new HashSet<long>();
-        foreach (long current in this.loadDirectoryKeys)
+        HashSet<long> keys = new HashSet<long>();
+        foreach (long key in this.loadDirectoryKeys)
         {
-            hashSet.Add(current);
+            keys.Add(key);
         }
         lock (this.saveDirectoryKeys)
         {
-            foreach (long current2 in this.saveDirectoryKeys)
+            foreach (long key in this.saveDirectoryKeys)
             {
-                hashSet.Add(current2);
+                keys.Add(key);
             }
         }
-        long[] array = new long[hashSet.Count];
-        hashSet.CopyTo(array);
+        long[] array = new long[keys.Count];
+        keys.CopyTo(array);
         return array;
     }
 }
