@@ -80,33 +80,33 @@ public class PrefabRoadDecorator
 		// The placement turns the shared model and back, so it holds the model meanwhile.
 		lock (this.prefab)
 		{
-			int num = chunk.getBlockWorldPosX(blockX);
-			int num2 = chunk.getBlockWorldPosZ(blockZ);
-			int num3 = 0;
-			int num4 = 255;
-			int num5 = 0;
-			for (int i = num; i < num + this.prefab.size.x; i++)
+			int worldX = chunk.getBlockWorldPosX(blockX);
+			int worldZ = chunk.getBlockWorldPosZ(blockZ);
+			int height = 0;
+			int minHeight = 255;
+			int count = 0;
+			for (int i = worldX; i < worldX + this.prefab.size.x; i++)
 			{
-				for (int j = num2; j < num2 + this.prefab.size.z; j++)
+				for (int j = worldZ; j < worldZ + this.prefab.size.z; j++)
 				{
 					if (!this.heightMap.Contains(i, j))
 					{
 						// This only leaves the z loop, so later x columns are still sampled.
 						break;
 					}
-					num3 += (int)this.heightMap[i, j];
-					num4 = (((int)this.heightMap[i, j] >= num4) ? num4 : ((int)this.heightMap[i, j]));
-					num5++;
+					height += (int)this.heightMap[i, j];
+					minHeight = (((int)this.heightMap[i, j] >= minHeight) ? minHeight : ((int)this.heightMap[i, j]));
+					count++;
 				}
 			}
-			if (num5 != 0)
+			if (count != 0)
 			{
 				// Example: heights 10, 12 and 14 with offset 2 give 12 + 1 + 2 = 15.
-				num3 /= num5;
-				num3 = num3 + 1 + this.poiElement.m_iSurfaceOffset;
-				this.CreateDecorationAt(chunk, blockX, num3, blockZ, num4, iDirection);
+				height /= count;
+				height = height + 1 + this.poiElement.m_iSurfaceOffset;
+				this.CreateDecorationAt(chunk, blockX, height, blockZ, minHeight, iDirection);
 			}
-			return (byte)num3;
+			return (byte)height;
 		}
 	}
 
@@ -128,44 +128,44 @@ public class PrefabRoadDecorator
 		default:
 			break;
 		}
-		int num = 0;
-		int num2 = 0;
+		int offsetZ = 0;
+		int offsetX = 0;
 		// Rows from groundYmin up to the model's bottom are filled with ground, model rows fill up
 		// to blockY, and rows above that are left alone.
-		int num3 = blockY - this.prefab.size.y;
-		int num4 = blockY + 5;
-		for (int i = groundYmin; i < num4; i++)
+		int prefabBottomY = blockY - this.prefab.size.y;
+		int topY = blockY + 5;
+		for (int i = groundYmin; i < topY; i++)
 		{
 			for (int j = 0; j < this.prefab.size.x; j++)
 			{
 				for (int k = 0; k < this.prefab.size.z; k++)
 				{
-					if (i < num3)
+					if (i < prefabBottomY)
 					{
-						int blockX2 = c.getBlockWorldPosX(j + blockX - num2);
-						int blockZ2 = c.getBlockWorldPosZ(k + blockZ - num);
-						uint key = this.biomeProvider.getBiomeAt(blockX2, blockZ2);
+						int worldX = c.getBlockWorldPosX(j + blockX - offsetX);
+						int worldZ = c.getBlockWorldPosZ(k + blockZ - offsetZ);
+						uint key = this.biomeProvider.getBiomeAt(worldX, worldZ);
 						BiomeDefinition biomeDefinition;
 						this.biomes.GetBiomeMap().TryGetValue(key, out biomeDefinition);
 						if (biomeDefinition == null)
 						{
 							// This column is left as it is, and the biome key is logged in hex.
-							UnityEngine.Debug.LogWarning(string.Format("Invalid biomecolor {0:X} at position {1},{2}", key, blockX2, blockZ2));
+							UnityEngine.Debug.LogWarning(string.Format("Invalid biomecolor {0:X} at position {1},{2}", key, worldX, worldZ));
 						}
 						else
 						{
-							Decoration.SetDecorationBlock(this.world, c, j + blockX - num2, i, k + blockZ - num, biomeDefinition.m_Layers[0].m_Block.m_BlockValue);
+							Decoration.SetDecorationBlock(this.world, c, j + blockX - offsetX, i, k + blockZ - offsetZ, biomeDefinition.m_Layers[0].m_Block.m_BlockValue);
 						}
 					}
 					else if (i < blockY)
 					{
-						BlockValue blockValue = this.prefab.m_Blocks[j, i - num3, k];
-						int decorationBlockType = Decoration.GetDecorationBlockType(this.world, c, j + blockX - num2, i, k + blockZ - num);
+						BlockValue blockValue = this.prefab.m_Blocks[j, i - prefabBottomY, k];
+						int decorationBlockType = Decoration.GetDecorationBlockType(this.world, c, j + blockX - offsetX, i, k + blockZ - offsetZ);
 						// Overwrite when the existing type is not one the model uses, or when the
 						// model block is non-zero and not above the existing type.
 						if (!this.prefabBlockTypes.Contains(decorationBlockType) || (blockValue.Type <= decorationBlockType && blockValue.Type != 0))
 						{
-							Decoration.SetDecorationBlock(this.world, c, j + blockX - num2, i, k + blockZ - num, blockValue);
+							Decoration.SetDecorationBlock(this.world, c, j + blockX - offsetX, i, k + blockZ - offsetZ, blockValue);
 						}
 					}
 				}
