@@ -94,8 +94,8 @@ public class PrefabRoadDecorator
 						// This only leaves the z loop, so later x columns are still sampled.
 						break;
 					}
-					height += (int)this.heightMap[i, j];
-					minHeight = (((int)this.heightMap[i, j] >= minHeight) ? minHeight : ((int)this.heightMap[i, j]));
+					height += this.heightMap[i, j];
+					minHeight = ((this.heightMap[i, j] >= minHeight) ? minHeight : this.heightMap[i, j]);
 					count++;
 				}
 			}
