@@ -129,7 +129,7 @@ public class EntityBase : MonoBehaviour {
     protected virtual void Update() {
         // Fraction of the current tick already elapsed; positions are blended from the last tick
         // toward the current one.
-        float _frameTime = GameWorld.aen.CF1AA;
+        float _frameTime = GameWorld.tickTimer.CF1AA;
 
         // Example: last tick at x=10, PosX=11, fraction 0.25 gives a drawn x of 10.25. At 1 or
         // above it snaps to the current position.
@@ -173,7 +173,7 @@ public class EntityBase : MonoBehaviour {
 
         if (collisionBoxes.Count > 0)
             return false;
-        return !GameWorld.aft(_bb);
+        return !GameWorld.IsLiquidInBox(_bb);
     }
 
     protected void moveEntity(float mX, float mY, float mZ) {
@@ -569,7 +569,7 @@ public class EntityBase : MonoBehaviour {
     public bool IsSubmergedInWater() {
         // The box is lowered 0.4 from the top and shrunk 0.001 per side, so only the lower part
         // must be in water.
-        return GameWorld.afu(EntityBox.Grown(0f, -0.4f, 0f).Shrunk(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
+        return GameWorld.IsEntityInMaterial(EntityBox.Grown(0f, -0.4f, 0f).Shrunk(0.001f, 0.001f, 0.001f), BlockMaterial.water, this);
     }
 
     public float width {
@@ -607,7 +607,7 @@ public class EntityBase : MonoBehaviour {
     }
 
     public bool IsInLava() {
-        return GameWorld.BA5AA(EntityBox.Grown(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
+        return GameWorld.IsMaterialInBox(EntityBox.Grown(-0.1f, -0.4f, -0.1f), BlockMaterial.lava);
     }
 
     /// <summary>
@@ -783,7 +783,7 @@ public class EntityBase : MonoBehaviour {
         }
 
         // A true world flag puts out fire at once.
-        if (GameWorld.CA5AA) {
+        if (GameWorld.bExtinguishFires) {
             fire = 0;
         } else if (fire > 0) {
             // Fire-immune entities burn out four times faster and take no damage.
@@ -875,7 +875,7 @@ public class EntityBase : MonoBehaviour {
         int _x = MathUtil.FloorToInt(PosX);
         int _z = MathUtil.FloorToInt(PosZ);
 
-        if (GameWorld.afc(_x, 0, _z)) {
+        if (GameWorld.IsChunkLoadedAt(_x, 0, _z)) {
             // Samples light at two thirds of the box height above the feet.
             double _heightOffset = (EntityBox.maxY - EntityBox.minY) * 0.66D;
             int _y = MathUtil.FloorToInt(((double)PosY - (double)yOffset) + _heightOffset);

@@ -437,7 +437,7 @@ public class EntityPlayerMP : EntityPlayer
         if (JetpackWearing && bMoving)
         {
             GameWorld.GetGameManager().PlaySoundAtEntity(EntityId, EnumAudioClip.Duct, false);
-            if (!GameWorld.aeo)
+            if (!GameWorld.bInfiniteJetpackFuel)
             {
                 // Post-decrement: the countdown drops one per moving update, and when it was
                 // already below zero it resets to 120 and burns one fuel unit from the back item's

@@ -25,17 +25,17 @@ public class World : Chunk2
 	/// <summary>
 	/// The tick timer: how far the current tick has gone, for drawing entities between ticks.
 	/// </summary>
-	public TickTimer aen = new TickTimer();
+	public TickTimer tickTimer = new TickTimer();
 
 	/// <summary>
 	/// Set: fire goes out at once everywhere.
 	/// </summary>
-	public bool CA5AA;
+	public bool bExtinguishFires;
 
 	/// <summary>
 	/// Set: a jetpack uses up no fuel.
 	/// </summary>
-	public bool aeo;
+	public bool bInfiniteJetpackFuel;
 
 	/// <summary>
 	/// The id the next new entity gets.
@@ -65,7 +65,7 @@ public class World : Chunk2
 	/// </summary>
 	public ii questItem;
 
-	public hw B77AA;
+	public hw skyManager;
 
 	public World(GameManager _gameManager, WorldChunkCache _chunkCache, IGameStateManager _gameStateManager, bool _bEditor)
 	{
@@ -227,7 +227,7 @@ public class World : Chunk2
 	/// The entities of the chunks the provider reloaded (ReloadAllChunks), which are to leave the
 	/// world, since the chunks bring their saved ones again.
 	/// </summary>
-	public List<EntityBase> fd0004 = new List<EntityBase>();
+	public List<EntityBase> entitiesToUnload = new List<EntityBase>();
 
 	/// <summary>
 	/// The entities leave the world, and the list is emptied.
@@ -388,7 +388,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when a block of the material lies in the box.
 	/// </summary>
-	public bool BA5AA(BoundingBox _box, BlockMaterial _material)
+	public bool IsMaterialInBox(BoundingBox _box, BlockMaterial _material)
 	{
 		return FindInBox(_box, b => b.Material == _material);
 	}
@@ -396,15 +396,15 @@ public class World : Chunk2
 	/// <summary>
 	/// True when the entity's box is in the material.
 	/// </summary>
-	public bool afu(BoundingBox _box, BlockMaterial _material, EntityBase _entity)
+	public bool IsEntityInMaterial(BoundingBox _box, BlockMaterial _material, EntityBase _entity)
 	{
-		return BA5AA(_box, _material);
+		return IsMaterialInBox(_box, _material);
 	}
 
 	/// <summary>
 	/// True when any liquid lies in the box.
 	/// </summary>
-	public bool aft(BoundingBox _box)
+	public bool IsLiquidInBox(BoundingBox _box)
 	{
 		return FindInBox(_box, b => b.Material.IsLiquid);
 	}
@@ -430,7 +430,7 @@ public class World : Chunk2
 	/// <summary>
 	/// True when the chunk of the block is loaded.
 	/// </summary>
-	public bool afc(int _x, int _y, int _z)
+	public bool IsChunkLoadedAt(int _x, int _y, int _z)
 	{
 		return GetChunkFromWorldPos(new Vector3i(_x, _y, _z)) != null;
 	}

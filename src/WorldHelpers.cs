@@ -1,7 +1,4 @@
 public class WorldHelpers {
-    public WorldHelpers(
-    ) {
-    }
     /// <summary>
     /// Builds a mesh collider from the chunk blocks within _radius of _position. When _gameObject
     /// is null a new object is made at _position; a positive _lifetime adds a TemporaryObject so
@@ -14,28 +11,27 @@ public class WorldHelpers {
       float _lifetime,
       UnityEngine.GameObject _gameObject)
     {
-        if ((UnityEngine.Object)_gameObject == (UnityEngine.Object)null)
+        if (_gameObject == null)
         {
             _gameObject = new UnityEngine.GameObject();
             _gameObject.transform.position = _position;
         }
-        if ((double)_lifetime > 0.0)
+        if (_lifetime > 0f)
         {
-            TemporaryObject temporaryObject = _gameObject.AddComponent<TemporaryObject>();
-            temporaryObject.life = _lifetime;
+            _gameObject.AddComponent<TemporaryObject>().life = _lifetime;
         }
         UnityEngine.MeshCollider meshCollider = _gameObject.AddComponent<UnityEngine.MeshCollider>();
-        ChunkMesh chunkMesh1 = new ChunkMesh();
-        ChunkMesh chunkMesh2 = new ChunkMesh();
+        ChunkMesh colliderMesh = new ChunkMesh();
+        ChunkMesh unusedMesh = new ChunkMesh();
         ChunkMesh[] chunkMeshArray = new ChunkMesh[BlockDescriptions.MESH_TOTAL];
-        // Grass, leaves, decals and water go into chunkMesh2, which is thrown away, so only the
-        // remaining solid meshes in chunkMesh1 end up in the collider.
+        // Grass, leaves, decals and water go into unusedMesh, which is thrown away, so only the
+        // remaining solid meshes in colliderMesh end up in the collider.
         for (int index = 0; index < chunkMeshArray.Length; ++index)
-            chunkMeshArray[index] = index != BlockDescriptions.MESH_GRASS && index != BlockDescriptions.MESH_LEAVES && (index != BlockDescriptions.MESH_DECALS && index != BlockDescriptions.MESH_WATER) ? chunkMesh1 : chunkMesh2;
+            chunkMeshArray[index] = index != BlockDescriptions.MESH_GRASS && index != BlockDescriptions.MESH_LEAVES && (index != BlockDescriptions.MESH_DECALS && index != BlockDescriptions.MESH_WATER) ? colliderMesh : unusedMesh;
         new ChunkMeshBuilder(_world).BuildMeshesAroundPosition(_position, _radius, chunkMeshArray, false);
         UnityEngine.Mesh mesh = new UnityEngine.Mesh();
-        mesh.vertices = chunkMesh1.Vertices.ToArray();
-        mesh.triangles = chunkMesh1.Indices.ToArray();
+        mesh.vertices = colliderMesh.Vertices.ToArray();
+        mesh.triangles = colliderMesh.Indices.ToArray();
         meshCollider.sharedMesh = mesh;
         // Puts the collider object on the ignore-raycast layer.
         GamePaths.SetLayerRecursively(_gameObject, Constants.cLayerIgnoreRaycast);
@@ -46,12 +42,12 @@ public class WorldHelpers {
       bool _bEnable,
       bool _bUseGravity)
     {
-        foreach (UnityEngine.Rigidbody componentsInChild in _model.GetComponentsInChildren<UnityEngine.Rigidbody>()) {
-            componentsInChild.isKinematic = !_bEnable;
-            componentsInChild.useGravity = _bUseGravity;
+        foreach (UnityEngine.Rigidbody rigidbody in _model.GetComponentsInChildren<UnityEngine.Rigidbody>()) {
+            rigidbody.isKinematic = !_bEnable;
+            rigidbody.useGravity = _bUseGravity;
         }
-        foreach (UnityEngine.Collider componentsInChild in _model.GetComponentsInChildren<UnityEngine.Collider>())
-            componentsInChild.enabled = _bEnable;
+        foreach (UnityEngine.Collider collider in _model.GetComponentsInChildren<UnityEngine.Collider>())
+            collider.enabled = _bEnable;
     }
     public static UnityEngine.Transform ResolveHitTransform(
       string _tag,
@@ -61,8 +57,8 @@ public class WorldHelpers {
         // returned as it is.
         if (!_tag.StartsWith("E_BP_"))
             return _hitTransform;
-        RootTransformReference component = ((UnityEngine.Component)_hitTransform).GetComponent<RootTransformReference>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+        RootTransformReference component = _hitTransform.GetComponent<RootTransformReference>();
+        if (component != null)
             return component.RootTransform;
         // With no RootTransformReference the root is taken as four parents up, so the hierarchy
         // must be at least that deep or this throws.
@@ -75,7 +71,7 @@ public class WorldHelpers {
         // world mesh or items counts as an obstruction.
         UnityEngine.Vector3 pos = World.blockToTransformPos(_focusedPos) + new UnityEngine.Vector3(0.0f, 0.5f, 0.0f);
         foreach (UnityEngine.Collider collider in UnityEngine.Physics.OverlapSphere(pos, 0.4f)) {
-            if (!((UnityEngine.Component)collider).CompareTag("WorldMesh") && !((UnityEngine.Component)collider).CompareTag("Item"))
+            if (!collider.CompareTag("WorldMesh") && !collider.CompareTag("Item"))
                 return true;
         }
         return false;
@@ -90,7 +86,7 @@ public class WorldHelpers {
             return;
         UnityEngine.Vector3 start = new UnityEngine.Vector3(_entity.PosX, _entity.PosY, _entity.PosZ);
         for (int index = 0; index < _path.GetPointCount(); ++index) {
-            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).X + 0.5f, (float)_path.GetPoint(index).Y, _path.GetPoint(index).Z + 0.5f);
+            UnityEngine.Vector3 end = new UnityEngine.Vector3(_path.GetPoint(index).X + 0.5f, _path.GetPoint(index).Y, _path.GetPoint(index).Z + 0.5f);
             UnityEngine.Debug.DrawLine(start, end, _color, 5f);
             start = end;
         }
@@ -101,49 +97,49 @@ public class WorldHelpers {
       bool _bSpawnBiomeEntities,
       bool _bSpawnPOIEntites,
       bool _bSpawnDynamicEntities) {
-        // The template world lives in str1 and this save in str2 under its Saves folder. An
+        // The template world lives in worldDir and this save in saveDir under its Saves folder. An
         // existing save is deleted outright before a fresh header is written.
-        string str1 = GamePaths.GetPath("Data/Worlds") + "/" + _levelName;
-        string str2 = str1 + "/Saves/" + _gameName;
-        if (System.IO.Directory.Exists(str2)) {
-            System.IO.Directory.Delete(str2, true);
+        string worldDir = GamePaths.GetPath("Data/Worlds") + "/" + _levelName;
+        string saveDir = worldDir + "/Saves/" + _gameName;
+        if (System.IO.Directory.Exists(saveDir)) {
+            System.IO.Directory.Delete(saveDir, true);
             // Short pause after the recursive delete before the folder is created again.
             System.Threading.Thread.Sleep(500);
         }
-        if (!System.IO.Directory.Exists(str1))
-            System.IO.Directory.CreateDirectory(str1);
-        if (!System.IO.Directory.Exists(str2))
-            System.IO.Directory.CreateDirectory(str2);
+        if (!System.IO.Directory.Exists(worldDir))
+            System.IO.Directory.CreateDirectory(worldDir);
+        if (!System.IO.Directory.Exists(saveDir))
+            System.IO.Directory.CreateDirectory(saveDir);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // Reads the world's own main.ttw and writes a copy with the spawn flags and entity ID
         // counter reset into the save folder.
-        worldFileHeader.Load(str1 + "/main.ttw");
+        worldFileHeader.Load(worldDir + "/main.ttw");
         worldFileHeader.bSpawnBiomeEntities = _bSpawnBiomeEntities;
         worldFileHeader.bSpawnPOIEntites = _bSpawnPOIEntites;
         worldFileHeader.bSpawnDynamicEntites = _bSpawnDynamicEntities;
         worldFileHeader.nextEntityID = 270;
-        worldFileHeader.Save(str2 + "/main.ttw");
+        worldFileHeader.Save(saveDir + "/main.ttw");
     }
     public static void GenerateFlatWorld(
-      string sLevelName,
-      int dim)
+      string _levelName,
+      int _dim)
     {
-        World _world = new World((GameManager)null, new WorldChunkCache(), (IGameStateManager)null, true);
-        // Bounds are in chunks and centred on zero. For example, dim 8 gives -4..4 on each axis,
+        World world = new World(null, new WorldChunkCache(), null, true);
+        // Bounds are in chunks and centred on zero. For example, _dim 8 gives -4..4 on each axis,
         // and the loops below include both ends, so 9 x 9 chunks are made.
-        _world.posWorldMin.x = -dim / 2;
-        _world.posWorldMin.y = -dim / 2;
-        _world.posWorldMax.x = dim / 2;
-        _world.posWorldMax.y = dim / 2;
-        IChunkProvider chunkProvider = (IChunkProvider)new ChunkProviderGenerateFlat(dim, sLevelName, "Default");
-        chunkProvider.Init(_world);
+        world.posWorldMin.x = -_dim / 2;
+        world.posWorldMin.y = -_dim / 2;
+        world.posWorldMax.x = _dim / 2;
+        world.posWorldMax.y = _dim / 2;
+        IChunkProvider chunkProvider = new ChunkProviderGenerateFlat(_dim, _levelName, "Default");
+        chunkProvider.Init(world);
         WorldFileHeader worldFileHeader = new WorldFileHeader();
         // The header is taken from the world and provider before any chunk is generated.
-        worldFileHeader.SetFrom(_world, chunkProvider);
-        worldFileHeader.Save(GamePaths.GetPath("Data/Worlds") + "/" + sLevelName + "/main.ttw");
-        for (int _x = _world.posWorldMin.x; _x <= _world.posWorldMax.x; ++_x) {
-            for (int _z = _world.posWorldMin.y; _z <= _world.posWorldMax.y; ++_z)
-                chunkProvider.GetChunk(_x, _z);
+        worldFileHeader.SetFrom(world, chunkProvider);
+        worldFileHeader.Save(GamePaths.GetPath("Data/Worlds") + "/" + _levelName + "/main.ttw");
+        for (int x = world.posWorldMin.x; x <= world.posWorldMax.x; ++x) {
+            for (int z = world.posWorldMin.y; z <= world.posWorldMax.y; ++z)
+                chunkProvider.GetChunk(x, z);
         }
         // Generates every chunk inside the bounds and then persists them.
         chunkProvider.MakePersistent();
