@@ -35,38 +35,38 @@ public class ExplosionDamage
 		// The origin is recorded first, so rays reaching it reuse this entry instead of reading
 		// the world block.
 		this.damagedBlocks[this.PackPosition(this.originX, this.originY, this.originZ)] = new BlockPosType(this.originX, this.originY, this.originZ, BlockValue.Air.rawData);
-		float num = this.size;
+		float savedSize = this.size;
 		// A size below 1 casts no rays, leaving only the origin entry.
-		int num2 = (int)this.size;
-		for (int i = 0; i < num2; i++)
+		int gridSize = (int)this.size;
+		for (int i = 0; i < gridSize; i++)
 		{
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < gridSize; j++)
 			{
-				for (int k = 0; k < num2; k++)
+				for (int k = 0; k < gridSize; k++)
 				{
-					// Only cells on the surface of the num2^3 cube give ray directions, normalised
+					// Only cells on the surface of the gridSize^3 cube give ray directions, normalised
 					// below to unit length.
-					if (i == 0 || i == num2 - 1 || j == 0 || j == num2 - 1 || k == 0 || k == num2 - 1)
+					if (i == 0 || i == gridSize - 1 || j == 0 || j == gridSize - 1 || k == 0 || k == gridSize - 1)
 					{
-						double num3 = i / (num2 - 1f) * 2f - 1f;
-						double num4 = j / (num2 - 1f) * 2f - 1f;
-						double num5 = k / (num2 - 1f) * 2f - 1f;
-						double num6 = Math.Sqrt(num3 * num3 + num4 * num4 + num5 * num5);
-						num3 /= num6;
-						num4 /= num6;
-						num5 /= num6;
+						double dirX = i / (gridSize - 1f) * 2f - 1f;
+						double dirY = j / (gridSize - 1f) * 2f - 1f;
+						double dirZ = k / (gridSize - 1f) * 2f - 1f;
+						double length = Math.Sqrt(dirX * dirX + dirY * dirY + dirZ * dirZ);
+						dirX /= length;
+						dirY /= length;
+						dirZ /= length;
 						// Each ray starts with 0.7 to 1.3 times size as its power.
-						float num7 = this.size * (0.7f + UnityEngine.Random.value * 0.6f);
-						double num8 = (double)this.originX + 0.5;
-						double num9 = (double)this.originY + 0.5;
-						double num10 = (double)this.originZ + 0.5;
-						float num11 = 0.3f;
-						while (num7 > 0f)
+						float power = this.size * (0.7f + UnityEngine.Random.value * 0.6f);
+						double rayX = (double)this.originX + 0.5;
+						double rayY = (double)this.originY + 0.5;
+						double rayZ = (double)this.originZ + 0.5;
+						float stepLength = 0.3f;
+						while (power > 0f)
 						{
-							int num12 = GamePaths.lu(num8);
-							int num13 = GamePaths.lu(num9);
-							int num14 = GamePaths.lu(num10);
-							BlockValue block = this.world.GetBlock(num12, num13, num14);
+							int blockX = GamePaths.lu(rayX);
+							int blockY = GamePaths.lu(rayY);
+							int blockZ = GamePaths.lu(rayZ);
+							BlockValue block = this.world.GetBlock(blockX, blockY, blockZ);
 							int rawType = (int)block.Type;
 							// Type 0 and liquids cost nothing here; they only take the per-step
 							// decay below.
@@ -74,65 +74,65 @@ public class ExplosionDamage
 							{
 								if (!Block.Blocks[rawType].Material.IsLiquid)
 								{
-									int num15 = 0;
-									float num16 = Block.Blocks[rawType].GetExplosionResistance(this.entity);
-									if (num16 > 0f)
+									int damage = 0;
+									float resistance = Block.Blocks[rawType].GetExplosionResistance(this.entity);
+									if (resistance > 0f)
 									{
 										// Each step is 0.3 long. For example, resistance 2 costs
 										// (2 + 0.3) * 0.3 = 0.69 power, and damage is twice the
 										// power left, rounded.
-										num7 -= (num16 + 0.3f) * num11;
-										num15 = (int)UnityEngine.Mathf.Round(2f * num7);
+										power -= (resistance + 0.3f) * stepLength;
+										damage = (int)UnityEngine.Mathf.Round(2f * power);
 									}
 									else
 									{
 										// Zero or negative resistance means the block takes
 										// maximum damage at once.
-										num15 = (int)Constants.cMaxBlockDamage;
+										damage = (int)Constants.cMaxBlockDamage;
 									}
-									if (num7 > 0f)
+									if (power > 0f)
 									{
-										long num17 = this.PackPosition(num12, num13, num14);
-										BlockPosType blockPos = (!this.damagedBlocks.ContainsKey(num17)) ? null : this.damagedBlocks[num17];
+										long key = this.PackPosition(blockX, blockY, blockZ);
+										BlockPosType blockPos = (!this.damagedBlocks.ContainsKey(key)) ? null : this.damagedBlocks[key];
 										// Entries already turned to type 0 are skipped, so a
 										// destroyed block is not destroyed again by later rays.
 										if (blockPos == null || blockPos.blockValue.Type != 0)
 										{
 											if (blockPos == null)
 											{
-												blockPos = new BlockPosType(num12, num13, num14, block.rawData);
-												this.damagedBlocks[num17] = blockPos;
+												blockPos = new BlockPosType(blockX, blockY, blockZ, block.rawData);
+												this.damagedBlocks[key] = blockPos;
 											}
 											// Damage adds up over all rays that hit the same
 											// block.
-											num15 += (int)blockPos.blockValue.Damage;
-											if (num15 > (int)Constants.cMaxBlockDamage)
+											damage += (int)blockPos.blockValue.Damage;
+											if (damage > (int)Constants.cMaxBlockDamage)
 											{
-												Block.Blocks[(int)blockPos.blockValue.Type].OnExploded(_gameManager.World, num12, num13, num14, _playerIdx);
+												Block.Blocks[(int)blockPos.blockValue.Type].OnExploded(_gameManager.World, blockX, blockY, blockZ, _playerIdx);
 												blockPos.blockValue.Damage = 0;
 												blockPos.blockValue.Type = 0;
 											}
 											else
 											{
-												blockPos.blockValue.Damage = (byte)num15;
+												blockPos.blockValue.Damage = (byte)damage;
 											}
 										}
 									}
 								}
 							}
-							num8 += num3 * num11;
-							num9 += num4 * num11;
-							num10 += num5 * num11;
+							rayX += dirX * stepLength;
+							rayY += dirY * stepLength;
+							rayZ += dirZ * stepLength;
 							// Every step also loses 0.225 power, so a ray always ends even through
 							// empty space.
-							num7 -= num11 * 0.75f;
+							power -= stepLength * 0.75f;
 						}
 					}
 				}
 			}
 		}
 		this.size *= 2f;
-		this.size = num;
+		this.size = savedSize;
 	}
 
 	public void SetEnabled(bool _b)
