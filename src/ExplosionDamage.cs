@@ -57,9 +57,9 @@ public class ExplosionDamage
 						dirZ /= length;
 						// Each ray starts with 0.7 to 1.3 times size as its power.
 						float power = this.size * (0.7f + UnityEngine.Random.value * 0.6f);
-						double rayX = (double)this.originX + 0.5;
-						double rayY = (double)this.originY + 0.5;
-						double rayZ = (double)this.originZ + 0.5;
+						double rayX = this.originX + 0.5;
+						double rayY = this.originY + 0.5;
+						double rayZ = this.originZ + 0.5;
 						float stepLength = 0.3f;
 						while (power > 0f)
 						{
@@ -67,7 +67,7 @@ public class ExplosionDamage
 							int blockY = GamePaths.lu(rayY);
 							int blockZ = GamePaths.lu(rayZ);
 							BlockValue block = this.world.GetBlock(blockX, blockY, blockZ);
-							int rawType = (int)block.Type;
+							int rawType = block.Type;
 							// Type 0 and liquids cost nothing here; they only take the per-step
 							// decay below.
 							if (rawType != 0)
@@ -88,7 +88,7 @@ public class ExplosionDamage
 									{
 										// Zero or negative resistance means the block takes
 										// maximum damage at once.
-										damage = (int)Constants.cMaxBlockDamage;
+										damage = Constants.cMaxBlockDamage;
 									}
 									if (power > 0f)
 									{
@@ -105,10 +105,10 @@ public class ExplosionDamage
 											}
 											// Damage adds up over all rays that hit the same
 											// block.
-											damage += (int)blockPos.blockValue.Damage;
-											if (damage > (int)Constants.cMaxBlockDamage)
+											damage += blockPos.blockValue.Damage;
+											if (damage > Constants.cMaxBlockDamage)
 											{
-												Block.Blocks[(int)blockPos.blockValue.Type].OnExploded(_gameManager.World, blockX, blockY, blockZ, _playerIdx);
+												Block.Blocks[blockPos.blockValue.Type].OnExploded(_gameManager.World, blockX, blockY, blockZ, _playerIdx);
 												blockPos.blockValue.Damage = 0;
 												blockPos.blockValue.Type = 0;
 											}

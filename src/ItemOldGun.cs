@@ -372,7 +372,7 @@ public class ItemOldGun : ItemOld
             GUIHelper.DrawFilledRect(new Rect(0, 0, scA, Screen.height), Color.black, false, Color.black);
             GUIHelper.DrawFilledRect(new Rect(scA + gunScope.width, 0, Screen.width, scB + gunScope.height), Color.black, false, Color.black);
             GUIHelper.DrawFilledRect(new Rect(0, scB + gunScope.height, Screen.width, Screen.height), Color.black, false, Color.black);
-            Graphics.DrawTexture(new Rect(scA, scB, (float)gunScope.width, (float)gunScope.height), gunScope);
+            Graphics.DrawTexture(new Rect(scA, scB, gunScope.width, gunScope.height), gunScope);
         }
         // The ammo bar is placed 15 pixels above the given HUD point.
         guiComp_Ammo.SetPosition(_x, (int)(_y - guiComp_Ammo.rect.height - 15));

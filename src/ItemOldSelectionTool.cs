@@ -129,24 +129,24 @@ public class ItemOldSelectionTool : ItemOld{
         switch (this.toolbar.selectedIndex)
         {
             case 3:
-                this.ChangeSelectionSize(new Vector3(0f, (float)b, 0f));
+                this.ChangeSelectionSize(new Vector3(0f, b, 0f));
                 break;
             case 4:
                 // X and Z grow in steps of 2 because start and end are built from half the size on
                 // each side of the point; Y is counted upward from the point.
-                this.ChangeSelectionSize(new Vector3((float)(b * 2), 0f, 0f));
+                this.ChangeSelectionSize(new Vector3(b * 2, 0f, 0f));
                 break;
             case 5:
-                this.ChangeSelectionSize(new Vector3(0f, 0f, (float)(b * 2)));
+                this.ChangeSelectionSize(new Vector3(0f, 0f, b * 2));
                 break;
             case 6:
-                this.MoveSelection(new Vector3(0f, (float)b, 0f));
+                this.MoveSelection(new Vector3(0f, b, 0f));
                 break;
             case 7:
-                this.MoveSelection(new Vector3((float)b, 0f, 0f));
+                this.MoveSelection(new Vector3(b, 0f, 0f));
                 break;
             case 8:
-                this.MoveSelection(new Vector3(0f, 0f, (float)b));
+                this.MoveSelection(new Vector3(0f, 0f, b));
                 break;
             default:
                 break;
@@ -254,9 +254,9 @@ public class ItemOldSelectionTool : ItemOld{
                         break;
                 }
             }
-            GUI.Box(new Rect((float)_x, (float)(_y - 30),150f, 22f), string.Empty);
+            GUI.Box(new Rect(_x, _y - 30,150f, 22f), string.Empty);
             GUIInGame.guiStyleUI.normal.textColor = Color.white;
-            GUI.Label(new Rect((float)(_x + 10), (float)(_y - 27), 150f, 22f), str, GUIInGame.guiStyleUI);
+            GUI.Label(new Rect(_x + 10, _y - 27, 150f, 22f), str, GUIInGame.guiStyleUI);
         }
 	}
 

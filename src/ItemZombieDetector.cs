@@ -80,7 +80,7 @@ public class ItemZombieDetector : ItemOldBlock{
         }
         if (this.detected)
         {
-            GUI.Box(new Rect((float)_x, (float)(_y - 45), 112f, 25f), string.Empty);
+            GUI.Box(new Rect(_x, _y - 45, 112f, 25f), string.Empty);
             this.progressBar.SetItemsFull(this.barItems);
             // The bar fills one step every 0.05 seconds, up to distance / 4 items; for example, a
             // distance of 40 fills 10 items.

@@ -117,7 +117,7 @@ public class Shot : MonoBehaviour
 
 	void hit (Vector3i worldPos)
 	{
-		((Transform)transform).GetComponent<Shot> ().enabled = false;
+		transform.GetComponent<Shot> ().enabled = false;
 		if (exhaust != null) {
 			exhaust.particleSystem.Stop ();
 		}
