@@ -11,7 +11,7 @@ public class ExplosionScript : MonoBehaviour
 		this.gameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
 	}
 
-	public void StartExplostion(float expStrength)
+	public void StartExplosion(float expStrength)
 	{
 		// Dedicated servers skip audio entirely.
 		if (!GameManager.IsDedicatedServer)

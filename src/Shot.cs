@@ -126,7 +126,7 @@ public class Shot : MonoBehaviour
 		if (explosion != null) {
 			explosion.parent = null;
 			explosion.gameObject.AddComponent<TemporaryObject> ().life = 2f;
-			explosion.GetComponent<ExplosionScript> ().StartExplostion (Strength);
+			explosion.GetComponent<ExplosionScript> ().StartExplosion (Strength);
 		}
 		Destroy (transform.gameObject);
 		// Every peer removes the shot locally, but only the server starts the explosion.
