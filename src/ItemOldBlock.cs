@@ -41,7 +41,7 @@ public class ItemOldBlock: ItemOld
     private static Vector3i                             endSelectionPoint;
     private static bool                                 bSelectionActive;
     private static bool                                 bLockMove;
-    private bool                                        kb_ctrl;
+    private bool                                        kb_shift;
 
     public override void Awake()
 	{
@@ -63,16 +63,16 @@ public class ItemOldBlock: ItemOld
 
     public override void CheckKeys()
     {
-        // Despite the field name, this reads Left Shift. Holding it anchors the selection at the
-        // focused block on the first frame, then drags the end point each frame after.
-        kb_ctrl = Input.GetKey(KeyCode.LeftShift);
-        if (kb_ctrl && !SelectionActive)
+        // Holding Left Shift anchors the selection at the focused block on the first frame, then
+        // drags the end point each frame after.
+        kb_shift = Input.GetKey(KeyCode.LeftShift);
+        if (kb_shift && !SelectionActive)
         {
             SelectionStart = lastFocusedBlockPos;
             SelectionEnd = lastFocusedBlockPos;
             SelectionActive = true;
         }
-        else if (kb_ctrl && SelectionActive)
+        else if (kb_shift && SelectionActive)
         {
             SelectionEnd = lastFocusedBlockPos;
         }
@@ -304,7 +304,7 @@ public class ItemOldBlock: ItemOld
             SetNewBlock(lastFocusedBlockPos, BlockValue.Air);
         }
         // A click without Shift collapses the selection to the focused block and turns it off.
-        if (!kb_ctrl)
+        if (!kb_shift)
         {
             SelectionActive = false;
             SelectionStart = lastFocusedBlockPos;
@@ -314,7 +314,7 @@ public class ItemOldBlock: ItemOld
 
     public override void ExecuteActionReleased()
     {
-        if (!kb_ctrl)
+        if (!kb_shift)
         {
             SelectionActive = false;
             SelectionStart = lastFocusedBlockPos;
