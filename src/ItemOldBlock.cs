@@ -22,7 +22,7 @@ public class ItemOldBlock: ItemOld
 	private bool						bHolding = false;
 	private DateTime					dtSelectionBoxUpdate;
     private List<BlockPosType>			listUndo = new List<BlockPosType>();
-	private List<BlockPosType>			listRepeat = new List<BlockPosType>();
+	private List<BlockPosType>			listRedo = new List<BlockPosType>();
 	protected int						brightnessUpdateCounter;
 	private Prefab                      prefabCopied = new Prefab();
 
@@ -545,7 +545,7 @@ public class ItemOldBlock: ItemOld
         if (listUndo.Count > maxNumEntriesForUndo) {
             listUndo.RemoveAt(0);
         }
-        listRepeat.Clear();
+        listRedo.Clear();
         gameManager.SetBlock(_blockPos, _blockValue, true);
 
         return true;
@@ -594,9 +594,9 @@ public class ItemOldBlock: ItemOld
             Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
 			
             //Build the entry for the redo and add it to the list
-			listRepeat.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
-			if (listRepeat.Count > maxNumEntriesForUndo) {
-				listRepeat.RemoveAt(0);
+			listRedo.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
+			if (listRedo.Count > maxNumEntriesForUndo) {
+				listRedo.RemoveAt(0);
 			}
 
             //Remove entry from list so it isnt stored in the undo action now
@@ -608,10 +608,10 @@ public class ItemOldBlock: ItemOld
     //Redo an undo action
     private void DoRepeat()
     {
-        int size = listRepeat.Count;
+        int size = listRedo.Count;
         if (size > 0)
         {
-			BlockPosType temp1 = listRepeat[size - 1];
+			BlockPosType temp1 = listRedo[size - 1];
 
             Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
 			
@@ -623,7 +623,7 @@ public class ItemOldBlock: ItemOld
 			
             //Remove entry from list so it isnt stored in the undo action now
             gameManager.SetBlock(tVector, temp1.blockValue, false);
-            listRepeat.RemoveAt(listRepeat.Count - 1);
+            listRedo.RemoveAt(listRedo.Count - 1);
         }
     }
 	
