@@ -239,7 +239,7 @@ public class ItemOldBlock: ItemOld
         }
         else if (Input.GetKeyDown(KeyCode.I))
         {
-            DoRepeat();
+            DoRedo();
         }
         
         if (Input.GetKeyDown(KeyCode.Y))
@@ -606,7 +606,7 @@ public class ItemOldBlock: ItemOld
     }
 
     //Redo an undo action
-    private void DoRepeat()
+    private void DoRedo()
     {
         int size = listRedo.Count;
         if (size > 0)
