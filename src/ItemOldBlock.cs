@@ -590,17 +590,17 @@ public class ItemOldBlock: ItemOld
         {
 			// Undo takes the newest entry and saves the current value at that position for redo.
 			// It writes the old value back without notify (false) and then pops the entry.
-			BlockPosType temp1 = listUndo[size - 1]; 
-            Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
+			BlockPosType entry = listUndo[size - 1]; 
+            Vector3i pos = new Vector3i(entry.x, entry.y, entry.z);
 			
             //Build the entry for the redo and add it to the list
-			listRedo.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
+			listRedo.Add(new BlockPosType(pos, gameManager.World.GetBlock(pos), true));
 			if (listRedo.Count > maxNumEntriesForUndo) {
 				listRedo.RemoveAt(0);
 			}
 
             //Remove entry from list so it isnt stored in the undo action now
-            gameManager.SetBlock(tVector, temp1.blockValue, false);
+            gameManager.SetBlock(pos, entry.blockValue, false);
             listUndo.RemoveAt(listUndo.Count - 1);
         }
     }
@@ -611,18 +611,18 @@ public class ItemOldBlock: ItemOld
         int size = listRedo.Count;
         if (size > 0)
         {
-			BlockPosType temp1 = listRedo[size - 1];
+			BlockPosType entry = listRedo[size - 1];
 
-            Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
+            Vector3i pos = new Vector3i(entry.x, entry.y, entry.z);
 			
 			//Build the entry for the undo and add it to the list
-			listUndo.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
+			listUndo.Add(new BlockPosType(pos, gameManager.World.GetBlock(pos), true));
 			if (listUndo.Count > maxNumEntriesForUndo) {
 				listUndo.RemoveAt(0);
 			}
 			
             //Remove entry from list so it isnt stored in the undo action now
-            gameManager.SetBlock(tVector, temp1.blockValue, false);
+            gameManager.SetBlock(pos, entry.blockValue, false);
             listRedo.RemoveAt(listRedo.Count - 1);
         }
     }
