@@ -10,7 +10,7 @@ public class Shot : MonoBehaviour
 	public int EntityIdxSource;
 
 	float velocity;
-	float velocityMinAfterHit;
+	float currentVelocity;
 	public float Strength;
 	public float FlyTime;
 	public float LifeTime;
@@ -20,7 +20,7 @@ public class Shot : MonoBehaviour
 		{
 			velocity = value;
 			// Flight starts at 80% of the set speed. Update then ramps it up to the full value.
-			velocityMinAfterHit = value * 0.8f;
+			currentVelocity = value * 0.8f;
 		}
 	}
 
@@ -79,14 +79,14 @@ public class Shot : MonoBehaviour
 			// Detaches from any spawner so the movement below is in world space.
 			transform.parent = null;
 		}
-		transform.position += Direction * velocityMinAfterHit * Time.deltaTime;
+		transform.position += Direction * currentVelocity * Time.deltaTime;
 		if (Time.time - startTime < FlyTime) {
 			// While FlyTime lasts, speed grows 5% per frame, capped at velocity. For example, a
 			// speed of 10 starts at 8 and reaches 10 after five frames.
-			velocityMinAfterHit = Mathf.Min (velocityMinAfterHit * 1.05f, velocity);
+			currentVelocity = Mathf.Min (currentVelocity * 1.05f, velocity);
 		} else {
 			// After FlyTime, speed drops 7% per frame and the shot also sinks 6 units per second.
-			velocityMinAfterHit = velocityMinAfterHit * 0.93f;
+			currentVelocity = currentVelocity * 0.93f;
 			transform.position += 6 * Vector3.down * Time.deltaTime;
 		}
 	}
