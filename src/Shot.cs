@@ -115,7 +115,7 @@ public class Shot : MonoBehaviour
 		lastHitPos = transform.position;
 	}
 
-	void hit (Vector3i worldPos)
+	void hit (Vector3i _blockPos)
 	{
 		transform.GetComponent<Shot> ().enabled = false;
 		if (exhaust != null) {
@@ -132,6 +132,6 @@ public class Shot : MonoBehaviour
 		// Every peer removes the shot locally, but only the server starts the explosion.
 		if (!Network.isServer)
 			return;
-		gameManager.ExplosionServer (worldPos.ToVector3(), Strength, EntityIdxSource);
+		gameManager.ExplosionServer (_blockPos.ToVector3(), Strength, EntityIdxSource);
 	}
 }
