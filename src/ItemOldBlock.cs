@@ -23,7 +23,7 @@ public class ItemOldBlock: ItemOld
 	private DateTime					dtSelectionBoxUpdate;
     private List<BlockPosType>			listUndo = new List<BlockPosType>();
 	private List<BlockPosType>			listRedo = new List<BlockPosType>();
-	protected int						brightnessUpdateCounter;
+	protected int						updateCounter;
 	private Prefab                      prefabCopied = new Prefab();
 
 	private GameObject									blockModelObj;

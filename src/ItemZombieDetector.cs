@@ -33,7 +33,7 @@ public class ItemZombieDetector : ItemOldBlock{
 	{
 		base.Update();
         // The cast runs on every 20th frame; the counter increases on every call.
-        if (this.brightnessUpdateCounter++ % 20 == 0)
+        if (this.updateCounter++ % 20 == 0)
         {
             bool flag = false;
             Vector3 look = this.entity.GetLook(1f);
