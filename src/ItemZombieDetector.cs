@@ -39,16 +39,15 @@ public class ItemZombieDetector : ItemOldBlock{
             Vector3 look = this.entity.GetLook(1f);
             // The ray starts one look vector in front of the head and uses a radius of 5 over a
             // length of 80.
-            RaycastHit[] array = Physics.SphereCastAll(new Ray(this.entity.getHeadPosition() + look, look), 5f, 80f);
-            if (array.Length > 0)
+            RaycastHit[] hits = Physics.SphereCastAll(new Ray(this.entity.getHeadPosition() + look, look), 5f, 80f);
+            if (hits.Length > 0)
             {
                 // This is reset only when something is hit, so a frame with no hits keeps the
                 // previous distance.
                 this.closestDistance = float.MaxValue;
-                RaycastHit[] array2 = array;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < hits.Length; i++)
                 {
-                    RaycastHit raycastHit = array2[i];
+                    RaycastHit raycastHit = hits[i];
                     Transform transform = raycastHit.collider.transform;
                     if (raycastHit.collider.tag.StartsWith("E_BP_"))
                     {
