@@ -35,7 +35,7 @@ public class ItemZombieDetector : ItemOldBlock{
         // The cast runs on every 20th frame; the counter increases on every call.
         if (this.updateCounter++ % 20 == 0)
         {
-            bool flag = false;
+            bool zombieFound = false;
             Vector3 look = this.entity.GetLook(1f);
             // The ray starts one look vector in front of the head and uses a radius of 5 over a
             // length of 80.
@@ -57,12 +57,12 @@ public class ItemZombieDetector : ItemOldBlock{
                     // A living zombie is detected; the nearest sets the distance.
                     if (entityBase is EntityZombie && !entityBase.IsDead)
                     {
-                        flag = true;
+                        zombieFound = true;
                         this.closestDistance = Mathf.Min(this.closestDistance, raycastHit.distance);
                     }
                 }
             }
-            this.detected = flag;
+            this.detected = zombieFound;
         }
 	}
 
