@@ -110,12 +110,12 @@ public class ItemOldSelectionTool : ItemOld{
         }
         // Only the sign of the scroll input is used, so one wheel event moves exactly one step
         // however large the delta is.
-        int b = (int)Mathf.Sign(_scrollWheelInput);
+        int step = (int)Mathf.Sign(_scrollWheelInput);
         if (!this.toolbar.IsSelected)
         {
             // Scrolling up lowers the index; it wraps at both ends, for example index -1 becomes
             // numEntries - 1.
-            this.toolbar.selectedIndex -= b;
+            this.toolbar.selectedIndex -= step;
             if (this.toolbar.selectedIndex < 0)
             {
                 this.toolbar.selectedIndex = this.toolbar.numEntries - 1;
@@ -129,24 +129,24 @@ public class ItemOldSelectionTool : ItemOld{
         switch (this.toolbar.selectedIndex)
         {
             case 3:
-                this.ChangeSelectionSize(new Vector3(0f, b, 0f));
+                this.ChangeSelectionSize(new Vector3(0f, step, 0f));
                 break;
             case 4:
                 // X and Z grow in steps of 2 because start and end are built from half the size on
                 // each side of the point; Y is counted upward from the point.
-                this.ChangeSelectionSize(new Vector3(b * 2, 0f, 0f));
+                this.ChangeSelectionSize(new Vector3(step * 2, 0f, 0f));
                 break;
             case 5:
-                this.ChangeSelectionSize(new Vector3(0f, 0f, b * 2));
+                this.ChangeSelectionSize(new Vector3(0f, 0f, step * 2));
                 break;
             case 6:
-                this.MoveSelection(new Vector3(0f, b, 0f));
+                this.MoveSelection(new Vector3(0f, step, 0f));
                 break;
             case 7:
-                this.MoveSelection(new Vector3(b, 0f, 0f));
+                this.MoveSelection(new Vector3(step, 0f, 0f));
                 break;
             case 8:
-                this.MoveSelection(new Vector3(0f, 0f, b));
+                this.MoveSelection(new Vector3(0f, 0f, step));
                 break;
             default:
                 break;
