@@ -324,10 +324,10 @@ public class ItemOldSelectionTool : ItemOld{
 		}
 	}
 
-    private void ChangeSelectionSize(Vector3 a)
+    private void ChangeSelectionSize(Vector3 _delta)
     {
         // Each axis is clamped to at least 1, so the selection never becomes empty.
-        this.selectionSize += a;
+        this.selectionSize += _delta;
         if (this.selectionSize.x < 1f)
         {
             this.selectionSize.x = 1f;
@@ -361,13 +361,13 @@ public class ItemOldSelectionTool : ItemOld{
         this.selectionBox.transform.localScale = this.selectionSize + new Vector3(0.1f, 0.1f, 0.1f);
 	}
 
-    private void MoveSelection(Vector3 a)
+    private void MoveSelection(Vector3 _delta)
     {
-        this.selectionPoint += new Vector3i(a);
+        this.selectionPoint += new Vector3i(_delta);
         this.selectionBox.position = this.selectionPoint.ToVector3() + new Vector3(0.5f, -0.05f, 0.5f);
     }
 
-    private void RotateSelection(bool a)
+    private void RotateSelection(bool _bLeft)
     {
         // A single block is left as it is, because turning it would change nothing.
         if (this.selectionSize.x == 1f && this.selectionSize.y == 1f && this.selectionSize.z == 1f)
@@ -382,7 +382,7 @@ public class ItemOldSelectionTool : ItemOld{
         Prefab prefab2 = new Prefab(prefab.size);
         prefab2.bCopyAirBlocks = true;
         prefab2.CopyIntoWorld(this.gameManager, this.SelectionStart);
-        prefab.RotateY(a);
+        prefab.RotateY(_bLeft);
         this.SelectionSizeSet(prefab.size.ToVector3());
         prefab.CopyIntoWorld(this.gameManager, this.SelectionStart);
     }
