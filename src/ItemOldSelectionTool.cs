@@ -379,9 +379,9 @@ public class ItemOldSelectionTool : ItemOld{
         // covers, and the size is set before the write so that SelectionStart matches the rotated
         // footprint.
         Prefab prefab = BlockTools.CopyIntoStorage(this.gameManager, this.SelectionStart, this.SelectionEnd);
-        Prefab prefab2 = new Prefab(prefab.size);
-        prefab2.bCopyAirBlocks = true;
-        prefab2.CopyIntoWorld(this.gameManager, this.SelectionStart);
+        Prefab airPrefab = new Prefab(prefab.size);
+        airPrefab.bCopyAirBlocks = true;
+        airPrefab.CopyIntoWorld(this.gameManager, this.SelectionStart);
         prefab.RotateY(_bLeft);
         this.SelectionSizeSet(prefab.size.ToVector3());
         prefab.CopyIntoWorld(this.gameManager, this.SelectionStart);
