@@ -10,9 +10,9 @@ public abstract class ItemActionUse : ItemAction
 {
     protected string soundStart;
 
-    public override void ReadFromXml( XmlElement elementAttack )
+    public override void ReadFromXml( XmlElement _element )
     {
-        if(!elementAttack.HasAttribute("delay"))
+        if(!_element.HasAttribute("delay"))
         {
             // A missing delay means none.
             this.Delay = 0f;
@@ -20,12 +20,12 @@ public abstract class ItemActionUse : ItemAction
         else
         {
             // Read with a point as decimal separator, as the XML writes it, whatever the culture.
-            this.Delay = float.Parse(elementAttack.GetAttribute("delay"), CultureInfo.InvariantCulture);
+            this.Delay = float.Parse(_element.GetAttribute("delay"), CultureInfo.InvariantCulture);
         }
         // A missing attribute leaves soundStart unchanged.
-        if(elementAttack.HasAttribute("sound_start"))
+        if(_element.HasAttribute("sound_start"))
         {
-            this.soundStart = elementAttack.GetAttribute("sound_start");
+            this.soundStart = _element.GetAttribute("sound_start");
         }
     }
 }
