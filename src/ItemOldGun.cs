@@ -366,13 +366,13 @@ public class ItemOldGun : ItemOld
         {
             // The scope texture is centred and the four bands around it are filled black. Drawing
             // happens only on the repaint event, so it happens once per frame.
-            int scA = (Screen.width - gunScope.width) / 2;
-            int scB = (Screen.height - gunScope.height) / 2;
-            GUIHelper.DrawFilledRect(new Rect(0, 0, Screen.width, scB), Color.black, false, Color.black);
-            GUIHelper.DrawFilledRect(new Rect(0, 0, scA, Screen.height), Color.black, false, Color.black);
-            GUIHelper.DrawFilledRect(new Rect(scA + gunScope.width, 0, Screen.width, scB + gunScope.height), Color.black, false, Color.black);
-            GUIHelper.DrawFilledRect(new Rect(0, scB + gunScope.height, Screen.width, Screen.height), Color.black, false, Color.black);
-            Graphics.DrawTexture(new Rect(scA, scB, gunScope.width, gunScope.height), gunScope);
+            int scopeLeft = (Screen.width - gunScope.width) / 2;
+            int scopeTop = (Screen.height - gunScope.height) / 2;
+            GUIHelper.DrawFilledRect(new Rect(0, 0, Screen.width, scopeTop), Color.black, false, Color.black);
+            GUIHelper.DrawFilledRect(new Rect(0, 0, scopeLeft, Screen.height), Color.black, false, Color.black);
+            GUIHelper.DrawFilledRect(new Rect(scopeLeft + gunScope.width, 0, Screen.width, scopeTop + gunScope.height), Color.black, false, Color.black);
+            GUIHelper.DrawFilledRect(new Rect(0, scopeTop + gunScope.height, Screen.width, Screen.height), Color.black, false, Color.black);
+            Graphics.DrawTexture(new Rect(scopeLeft, scopeTop, gunScope.width, gunScope.height), gunScope);
         }
         // The ammo bar is placed 15 pixels above the given HUD point.
         guiComp_Ammo.SetPosition(_x, (int)(_y - guiComp_Ammo.rect.height - 15));
