@@ -22,8 +22,8 @@ public class ItemOldBlock: ItemOld
 	private bool						bHolding = false;
 	private DateTime					dtSelectionBoxUpdate;
     private List<BlockPosType>			listUndo = new List<BlockPosType>();
-	private List<BlockPosType>			listRepeat = new List<BlockPosType>();
-	protected int						brightnessUpdateCounter;
+	private List<BlockPosType>			listRedo = new List<BlockPosType>();
+	protected int						updateCounter;
 	private Prefab                      prefabCopied = new Prefab();
 
 	private GameObject									blockModelObj;
@@ -41,7 +41,7 @@ public class ItemOldBlock: ItemOld
     private static Vector3i                             endSelectionPoint;
     private static bool                                 bSelectionActive;
     private static bool                                 bLockMove;
-    private bool                                        kb_ctrl;
+    private bool                                        kb_shift;
 
     public override void Awake()
 	{
@@ -63,16 +63,16 @@ public class ItemOldBlock: ItemOld
 
     public override void CheckKeys()
     {
-        // Despite the field name, this reads Left Shift. Holding it anchors the selection at the
-        // focused block on the first frame, then drags the end point each frame after.
-        kb_ctrl = Input.GetKey(KeyCode.LeftShift);
-        if (kb_ctrl && !SelectionActive)
+        // Holding Left Shift anchors the selection at the focused block on the first frame, then
+        // drags the end point each frame after.
+        kb_shift = Input.GetKey(KeyCode.LeftShift);
+        if (kb_shift && !SelectionActive)
         {
             SelectionStart = lastFocusedBlockPos;
             SelectionEnd = lastFocusedBlockPos;
             SelectionActive = true;
         }
-        else if (kb_ctrl && SelectionActive)
+        else if (kb_shift && SelectionActive)
         {
             SelectionEnd = lastFocusedBlockPos;
         }
@@ -239,7 +239,7 @@ public class ItemOldBlock: ItemOld
         }
         else if (Input.GetKeyDown(KeyCode.I))
         {
-            DoRepeat();
+            DoRedo();
         }
         
         if (Input.GetKeyDown(KeyCode.Y))
@@ -304,7 +304,7 @@ public class ItemOldBlock: ItemOld
             SetNewBlock(lastFocusedBlockPos, BlockValue.Air);
         }
         // A click without Shift collapses the selection to the focused block and turns it off.
-        if (!kb_ctrl)
+        if (!kb_shift)
         {
             SelectionActive = false;
             SelectionStart = lastFocusedBlockPos;
@@ -314,7 +314,7 @@ public class ItemOldBlock: ItemOld
 
     public override void ExecuteActionReleased()
     {
-        if (!kb_ctrl)
+        if (!kb_shift)
         {
             SelectionActive = false;
             SelectionStart = lastFocusedBlockPos;
@@ -545,7 +545,7 @@ public class ItemOldBlock: ItemOld
         if (listUndo.Count > maxNumEntriesForUndo) {
             listUndo.RemoveAt(0);
         }
-        listRepeat.Clear();
+        listRedo.Clear();
         gameManager.SetBlock(_blockPos, _blockValue, true);
 
         return true;
@@ -590,40 +590,40 @@ public class ItemOldBlock: ItemOld
         {
 			// Undo takes the newest entry and saves the current value at that position for redo.
 			// It writes the old value back without notify (false) and then pops the entry.
-			BlockPosType temp1 = listUndo[size - 1]; 
-            Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
+			BlockPosType entry = listUndo[size - 1]; 
+            Vector3i pos = new Vector3i(entry.x, entry.y, entry.z);
 			
             //Build the entry for the redo and add it to the list
-			listRepeat.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
-			if (listRepeat.Count > maxNumEntriesForUndo) {
-				listRepeat.RemoveAt(0);
+			listRedo.Add(new BlockPosType(pos, gameManager.World.GetBlock(pos), true));
+			if (listRedo.Count > maxNumEntriesForUndo) {
+				listRedo.RemoveAt(0);
 			}
 
             //Remove entry from list so it isnt stored in the undo action now
-            gameManager.SetBlock(tVector, temp1.blockValue, false);
+            gameManager.SetBlock(pos, entry.blockValue, false);
             listUndo.RemoveAt(listUndo.Count - 1);
         }
     }
 
     //Redo an undo action
-    private void DoRepeat()
+    private void DoRedo()
     {
-        int size = listRepeat.Count;
+        int size = listRedo.Count;
         if (size > 0)
         {
-			BlockPosType temp1 = listRepeat[size - 1];
+			BlockPosType entry = listRedo[size - 1];
 
-            Vector3i tVector = new Vector3i(temp1.x, temp1.y, temp1.z);
+            Vector3i pos = new Vector3i(entry.x, entry.y, entry.z);
 			
 			//Build the entry for the undo and add it to the list
-			listUndo.Add(new BlockPosType(tVector, gameManager.World.GetBlock(tVector), true));
+			listUndo.Add(new BlockPosType(pos, gameManager.World.GetBlock(pos), true));
 			if (listUndo.Count > maxNumEntriesForUndo) {
 				listUndo.RemoveAt(0);
 			}
 			
             //Remove entry from list so it isnt stored in the undo action now
-            gameManager.SetBlock(tVector, temp1.blockValue, false);
-            listRepeat.RemoveAt(listRepeat.Count - 1);
+            gameManager.SetBlock(pos, entry.blockValue, false);
+            listRedo.RemoveAt(listRedo.Count - 1);
         }
     }
 	

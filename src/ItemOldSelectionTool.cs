@@ -110,12 +110,12 @@ public class ItemOldSelectionTool : ItemOld{
         }
         // Only the sign of the scroll input is used, so one wheel event moves exactly one step
         // however large the delta is.
-        int b = (int)Mathf.Sign(_scrollWheelInput);
+        int step = (int)Mathf.Sign(_scrollWheelInput);
         if (!this.toolbar.IsSelected)
         {
             // Scrolling up lowers the index; it wraps at both ends, for example index -1 becomes
             // numEntries - 1.
-            this.toolbar.selectedIndex -= b;
+            this.toolbar.selectedIndex -= step;
             if (this.toolbar.selectedIndex < 0)
             {
                 this.toolbar.selectedIndex = this.toolbar.numEntries - 1;
@@ -129,24 +129,24 @@ public class ItemOldSelectionTool : ItemOld{
         switch (this.toolbar.selectedIndex)
         {
             case 3:
-                this.ChangeSelectionSize(new Vector3(0f, (float)b, 0f));
+                this.ChangeSelectionSize(new Vector3(0f, step, 0f));
                 break;
             case 4:
                 // X and Z grow in steps of 2 because start and end are built from half the size on
                 // each side of the point; Y is counted upward from the point.
-                this.ChangeSelectionSize(new Vector3((float)(b * 2), 0f, 0f));
+                this.ChangeSelectionSize(new Vector3(step * 2, 0f, 0f));
                 break;
             case 5:
-                this.ChangeSelectionSize(new Vector3(0f, 0f, (float)(b * 2)));
+                this.ChangeSelectionSize(new Vector3(0f, 0f, step * 2));
                 break;
             case 6:
-                this.MoveSelection(new Vector3(0f, (float)b, 0f));
+                this.MoveSelection(new Vector3(0f, step, 0f));
                 break;
             case 7:
-                this.MoveSelection(new Vector3((float)b, 0f, 0f));
+                this.MoveSelection(new Vector3(step, 0f, 0f));
                 break;
             case 8:
-                this.MoveSelection(new Vector3(0f, 0f, (float)b));
+                this.MoveSelection(new Vector3(0f, 0f, step));
                 break;
             default:
                 break;
@@ -254,9 +254,9 @@ public class ItemOldSelectionTool : ItemOld{
                         break;
                 }
             }
-            GUI.Box(new Rect((float)_x, (float)(_y - 30),150f, 22f), string.Empty);
+            GUI.Box(new Rect(_x, _y - 30,150f, 22f), string.Empty);
             GUIInGame.guiStyleUI.normal.textColor = Color.white;
-            GUI.Label(new Rect((float)(_x + 10), (float)(_y - 27), 150f, 22f), str, GUIInGame.guiStyleUI);
+            GUI.Label(new Rect(_x + 10, _y - 27, 150f, 22f), str, GUIInGame.guiStyleUI);
         }
 	}
 
@@ -324,10 +324,10 @@ public class ItemOldSelectionTool : ItemOld{
 		}
 	}
 
-    private void ChangeSelectionSize(Vector3 a)
+    private void ChangeSelectionSize(Vector3 _delta)
     {
         // Each axis is clamped to at least 1, so the selection never becomes empty.
-        this.selectionSize += a;
+        this.selectionSize += _delta;
         if (this.selectionSize.x < 1f)
         {
             this.selectionSize.x = 1f;
@@ -361,13 +361,13 @@ public class ItemOldSelectionTool : ItemOld{
         this.selectionBox.transform.localScale = this.selectionSize + new Vector3(0.1f, 0.1f, 0.1f);
 	}
 
-    private void MoveSelection(Vector3 a)
+    private void MoveSelection(Vector3 _delta)
     {
-        this.selectionPoint += new Vector3i(a);
+        this.selectionPoint += new Vector3i(_delta);
         this.selectionBox.position = this.selectionPoint.ToVector3() + new Vector3(0.5f, -0.05f, 0.5f);
     }
 
-    private void RotateSelection(bool a)
+    private void RotateSelection(bool _bLeft)
     {
         // A single block is left as it is, because turning it would change nothing.
         if (this.selectionSize.x == 1f && this.selectionSize.y == 1f && this.selectionSize.z == 1f)
@@ -379,10 +379,10 @@ public class ItemOldSelectionTool : ItemOld{
         // covers, and the size is set before the write so that SelectionStart matches the rotated
         // footprint.
         Prefab prefab = BlockTools.CopyIntoStorage(this.gameManager, this.SelectionStart, this.SelectionEnd);
-        Prefab prefab2 = new Prefab(prefab.size);
-        prefab2.bCopyAirBlocks = true;
-        prefab2.CopyIntoWorld(this.gameManager, this.SelectionStart);
-        prefab.RotateY(a);
+        Prefab airPrefab = new Prefab(prefab.size);
+        airPrefab.bCopyAirBlocks = true;
+        airPrefab.CopyIntoWorld(this.gameManager, this.SelectionStart);
+        prefab.RotateY(_bLeft);
         this.SelectionSizeSet(prefab.size.ToVector3());
         prefab.CopyIntoWorld(this.gameManager, this.SelectionStart);
     }

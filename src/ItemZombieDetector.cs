@@ -33,22 +33,21 @@ public class ItemZombieDetector : ItemOldBlock{
 	{
 		base.Update();
         // The cast runs on every 20th frame; the counter increases on every call.
-        if (this.brightnessUpdateCounter++ % 20 == 0)
+        if (this.updateCounter++ % 20 == 0)
         {
-            bool flag = false;
+            bool zombieFound = false;
             Vector3 look = this.entity.GetLook(1f);
             // The ray starts one look vector in front of the head and uses a radius of 5 over a
             // length of 80.
-            RaycastHit[] array = Physics.SphereCastAll(new Ray(this.entity.getHeadPosition() + look, look), 5f, 80f);
-            if (array.Length > 0)
+            RaycastHit[] hits = Physics.SphereCastAll(new Ray(this.entity.getHeadPosition() + look, look), 5f, 80f);
+            if (hits.Length > 0)
             {
                 // This is reset only when something is hit, so a frame with no hits keeps the
                 // previous distance.
                 this.closestDistance = float.MaxValue;
-                RaycastHit[] array2 = array;
-                for (int i = 0; i < array2.Length; i++)
+                for (int i = 0; i < hits.Length; i++)
                 {
-                    RaycastHit raycastHit = array2[i];
+                    RaycastHit raycastHit = hits[i];
                     Transform transform = raycastHit.collider.transform;
                     if (raycastHit.collider.tag.StartsWith("E_BP_"))
                     {
@@ -58,12 +57,12 @@ public class ItemZombieDetector : ItemOldBlock{
                     // A living zombie is detected; the nearest sets the distance.
                     if (entityBase is EntityZombie && !entityBase.IsDead)
                     {
-                        flag = true;
+                        zombieFound = true;
                         this.closestDistance = Mathf.Min(this.closestDistance, raycastHit.distance);
                     }
                 }
             }
-            this.detected = flag;
+            this.detected = zombieFound;
         }
 	}
 
@@ -80,7 +79,7 @@ public class ItemZombieDetector : ItemOldBlock{
         }
         if (this.detected)
         {
-            GUI.Box(new Rect((float)_x, (float)(_y - 45), 112f, 25f), string.Empty);
+            GUI.Box(new Rect(_x, _y - 45, 112f, 25f), string.Empty);
             this.progressBar.SetItemsFull(this.barItems);
             // The bar fills one step every 0.05 seconds, up to distance / 4 items; for example, a
             // distance of 40 fills 10 items.
