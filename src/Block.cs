@@ -130,9 +130,9 @@ public class Block
         // A BlockId at or beyond BlockCount throws here, because the tables are sized by
         // BlockCount.
         Block.Blocks[BlockId] = this;
-        // A block's opacity is the larger of its material opacity and Shape.bxh, so the shape can
+        // A block's opacity is the larger of its material opacity and Shape.LightOpacity, so the shape can
         // raise the opacity but never lower it below the material's.
-        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, (int)Shape.bxh);
+        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, (int)Shape.LightOpacity);
         // TryParse sets CanPickup to false when the value is not a valid bool, so anything other
         // than "true" or "false" disables pickup.
         if (Properties.Values.ContainsKey(Block.PropCanPickup))

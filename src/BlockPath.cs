@@ -10,7 +10,7 @@ public class BlockPath
 	/// The light opacity the shape adds, 0..15; a block is as opaque as the larger of this and
 	/// its material's.
 	/// </summary>
-	public byte bxh;
+	public byte LightOpacity;
 
 	/// <summary>
 	/// The index of the mesh the faces go into.

@@ -16,7 +16,7 @@ public class BlockShapeLeaves : BlockShapeBillboardAbstract
 
 	public BlockShapeLeaves()
 	{
-		this.bxh = 0;
+		this.LightOpacity = 0;
 	}
 
 	public override void Init(Block _block)
