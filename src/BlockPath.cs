@@ -20,7 +20,7 @@ public class BlockPath
 	/// <summary>
 	/// Set when the shape fills its cell: entities stuck in it are pushed out.
 	/// </summary>
-	public bool bxc = true;
+	public bool IsSolidCube = true;
 
 	protected Block block;
 

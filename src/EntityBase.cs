@@ -437,17 +437,17 @@ public class EntityBase : MonoBehaviour {
         }
 
         if (_bc.BlockId > 0 && _bc.HasCollision) {
-            bool _b1 = !Block.Blocks[GameWorld.GetBlock(ix - 1, iy, iz).Type].Shape.bxc;
+            bool _b1 = !Block.Blocks[GameWorld.GetBlock(ix - 1, iy, iz).Type].Shape.IsSolidCube;
 
-            bool _b2 = !Block.Blocks[GameWorld.GetBlock(ix + 1, iy, iz).Type].Shape.bxc;
+            bool _b2 = !Block.Blocks[GameWorld.GetBlock(ix + 1, iy, iz).Type].Shape.IsSolidCube;
 
-            bool _b3 = !Block.Blocks[GameWorld.GetBlock(ix, iy - 1, iz).Type].Shape.bxc;
+            bool _b3 = !Block.Blocks[GameWorld.GetBlock(ix, iy - 1, iz).Type].Shape.IsSolidCube;
 
-            bool _b4 = !Block.Blocks[GameWorld.GetBlock(ix, iy + 1, iz).Type].Shape.bxc;
+            bool _b4 = !Block.Blocks[GameWorld.GetBlock(ix, iy + 1, iz).Type].Shape.IsSolidCube;
 
-            bool _b5 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz - 1).Type].Shape.bxc;
+            bool _b5 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz - 1).Type].Shape.IsSolidCube;
 
-            bool _b6 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz + 1).Type].Shape.bxc;
+            bool _b6 = !Block.Blocks[GameWorld.GetBlock(ix, iy, iz + 1).Type].Shape.IsSolidCube;
 
             // 255 means no open side was found and no motion is set.
             byte _nmrPush = 255;
