@@ -370,7 +370,7 @@ public class Block
         }
     }
 
-    public virtual void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 

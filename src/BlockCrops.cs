@@ -26,9 +26,9 @@ public abstract class BlockCrops : BlockGrowing
 		return Block.Blocks[_blockID].Material.FertileLevel >= 5 || Block.Blocks[_blockID].Material.IsPlant;
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		base.OnBlockAdded2(_world, _x, _y, _z, _blockValue);
+		base.UpdateTick(_world, _x, _y, _z, _blockValue);
 		// The base call may already have removed the block, so growth stops if the cell no longer
 		// holds this value.
 		if (!_world.GetBlock(new Vector3i(_x, _y, _z)).Equals(_blockValue))

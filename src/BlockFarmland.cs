@@ -10,7 +10,7 @@ public class BlockFarmland : Block
 		this.SetRandomTicked(true);
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		Vector3i vector3i = new Vector3i(_x, _y, _z);
 		BlockValue block = _world.GetBlock(vector3i);

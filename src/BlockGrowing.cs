@@ -25,7 +25,7 @@ public class BlockGrowing : Block
 		this.checkPlantChange(_world, _myBlockPos.x, _myBlockPos.y, _myBlockPos.z, _world.GetBlock(_myBlockPos));
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		this.checkPlantChange(_world, _x, _y, _z, _blockValue);
 	}

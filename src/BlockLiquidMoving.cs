@@ -63,7 +63,7 @@ public class BlockLiquidMoving : BlockLiquid
 		return metaMin;
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		byte liquidMovementDecreaseAmount = LiquidMovementDecreaseAmount();

@@ -27,11 +27,11 @@ public class BlockModelTree : BlockGrowing
       particleOnDeath = this.Properties.Values["ParticleOnDeath"].ToString();
   }
 
-  public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+  public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
   {
     // Filler blocks never tick; only the base grows.
     if ((_blockValue.Meta & 1) == 0)
-      base.OnBlockAdded2(_world, _x, _y, _z, _blockValue);
+      base.UpdateTick(_world, _x, _y, _z, _blockValue);
   }
 
   public override void OnNeighborChanged(World _world, Vector3i _myBlockPos, BlockValue _newNeighborBlockValue, BlockValue _oldNeighborBlockValue, Vector3i _blockPosThatChanged)

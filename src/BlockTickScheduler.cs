@@ -51,7 +51,7 @@ public class BlockTickScheduler
 				BlockValue blockValue = world.GetBlock(tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z);
 				if (blockValue.Type == tickNextTickListEntry.Id && blockValue.Type > 0)
 				{
-					Block.Blocks[blockValue.Type].OnBlockAdded2(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
+					Block.Blocks[blockValue.Type].UpdateTick(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
 				}
 			}
 		}
@@ -102,7 +102,7 @@ public class BlockTickScheduler
 			BlockValue blockValue = world.GetBlock(entry.X, entry.Y, entry.Z);
 			if (blockValue.Type == entry.Id && blockValue.Type > 0)
 			{
-				Block.Blocks[blockValue.Type].OnBlockAdded2(world, entry.X, entry.Y, entry.Z, blockValue);
+				Block.Blocks[blockValue.Type].UpdateTick(world, entry.X, entry.Y, entry.Z, blockValue);
 			}
 		}
         return tickList.Count != 0;
@@ -160,7 +160,7 @@ public class BlockTickScheduler
                         Block block = Block.Blocks[blockValue.Type];
 						if (block != null && block.IsRandomTicked())
 						{
-                            block.OnBlockAdded2(world, cx + startPos.x, i, cz + startPos.z, blockValue);
+                            block.UpdateTick(world, cx + startPos.x, i, cz + startPos.z, blockValue);
 						}
 					}
 				}
