@@ -374,7 +374,7 @@ public class Block
     {
     }
 
-    public virtual void OnBlockRemoved2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void RandomDisplayTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 

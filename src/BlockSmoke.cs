@@ -16,7 +16,7 @@ public class BlockSmoke : Block
         SpawnSmoke(_world, _x, _y, _z);
 	}
 
-	public override void OnBlockRemoved2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void RandomDisplayTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
         SpawnSmoke(_world, _x, _y, _z);
     }

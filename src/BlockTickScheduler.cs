@@ -121,7 +121,7 @@ public class BlockTickScheduler
                 BlockValue blockValue = world.GetBlock(x, y, z);
                 if (blockValue.Type > 0)
                 {
-                    Block.Blocks[blockValue.Type].OnBlockRemoved2(world, x, y, z, blockValue);
+                    Block.Blocks[blockValue.Type].RandomDisplayTick(world, x, y, z, blockValue);
                 }
             }
         }
