@@ -657,7 +657,7 @@ public class Block
         return true;
     }
 
-    public virtual bool CanBreakBlock(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual bool CanBlockStay(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
         return true;
     }

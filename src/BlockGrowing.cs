@@ -34,14 +34,14 @@ public class BlockGrowing : Block
 	{
 		// A false result means the plant cannot stay. It drops as an item and its cell becomes
 		// air.
-		if (!this.CanBreakBlock(_world, _x, _y, _z, _blockValue))
+		if (!this.CanBlockStay(_world, _x, _y, _z, _blockValue))
 		{
 			_world.GetGameManager().DropEntityItemServer((int)_blockValue.ToItemValue().rawData, 1, new Vector3((float)_x, (float)_y, (float)_z), Vector3.zero, Constants.cItemDroppedLifetime, -1);
 			_world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
 		}
 	}
 
-	public override bool CanBreakBlock(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override bool CanBlockStay(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		// The plant stays while it has a light level of 8 or more or can see the sky, and the
 		// block below still supports it.

@@ -48,11 +48,11 @@ public class BlockModelTree : BlockGrowing
     else base.OnBlockValueChanged(_world, _chunk, _x, _y, _z, _oldBlockValue, _newBlockValue);
   }
 
-  public override bool CanBreakBlock(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+  public override bool CanBlockStay(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
   {
     // Every tree on a remote client always counts as able to stay.
     if (!_world.IsRemote())
-      return base.CanBreakBlock(_world, _x, _y, _z, _blockValue);
+      return base.CanBlockStay(_world, _x, _y, _z, _blockValue);
     return true;
   }
 

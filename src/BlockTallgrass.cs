@@ -10,7 +10,7 @@ public class BlockTallgrass : BlockGrowing
 	protected override void checkPlantChange(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		// The grass removes itself as soon as it can no longer stay.
-		if (!CanBreakBlock(_world, _x, _y, _z, _blockValue))
+		if (!CanBlockStay(_world, _x, _y, _z, _blockValue))
 		{
 			_world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
 		}
