@@ -692,7 +692,7 @@ public class Block
     }
 
     // set one texture
-    public void SetTextureId2(int _instance, int _textureId)
+    public void SetTextureId(int _instance, int _textureId)
     {
         if (textureInstances[_instance] == null)
             textureInstances[_instance] = new TextureInstance();

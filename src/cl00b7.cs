@@ -30,7 +30,7 @@ public class cl00b7
 				block.Material = BlockMaterial.materials[properties.Values["Material"]];
 			}
 			block.HasCollision = !properties.Values.ContainsKey("Collide") || properties.GetBool("Collide");
-			block.SetTextureId2(0, properties.GetInt("Texture"));
+			block.SetTextureId(0, properties.GetInt("Texture"));
 			block.SetLightValue(properties.GetFloat("LightValue"));
 			block.Register();
 		}
