@@ -11,7 +11,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// The version of the saved chunk format.
 	/// </summary>
-	public static uint C10AA = 11;
+	public static uint CurrentSaveVersion = 11;
 
 	public int X;
 

@@ -372,7 +372,7 @@ public class RegionFileCache : WorldChunkCache
             binaryWriter.Write('t');
             binaryWriter.Write('c');
             binaryWriter.Write((byte)0);
-            binaryWriter.Write((uint)Chunk.C10AA);
+            binaryWriter.Write((uint)Chunk.CurrentSaveVersion);
             MemoryStream memoryStream = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memoryStream);
             a.save(bw);
