@@ -24,7 +24,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// Set: the chunk is never cached or saved.
 	/// </summary>
-	public bool C30AA;
+	public bool NeverSave;
 
 	/// <summary>
 	/// Set when a block changed since the chunk was loaded or saved.
@@ -97,7 +97,7 @@ public class Chunk : IMemoryPoolableObject
 		System.Array.Clear(EntityLists, 0, EntityLists.Length);
 		entityStubs.Clear();
 		tileEntities.Clear();
-		C30AA = doe = dnw = IsLocked = false;
+		NeverSave = doe = dnw = IsLocked = false;
 	}
 
 	/// <summary>

@@ -160,7 +160,7 @@ public class RegionFileCache : WorldChunkCache
     public override void AddChunk(Chunk _chunk)
     {
         // Such chunks are freed at once and never cached.
-        if (_chunk.C30AA)
+        if (_chunk.NeverSave)
         {
             ChunkMemoryPools.PoolChunks.FreeSync(_chunk);
             return;
@@ -232,7 +232,7 @@ public class RegionFileCache : WorldChunkCache
             }
             foreach (Chunk chunk in chunks.Values)
             {
-                if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                if (!chunk.NeverSave & (chunk.doe || _bSaveEvenIfUnchanged))
                 {
                     QueueChunkForSave(chunk);
                 }
@@ -243,7 +243,7 @@ public class RegionFileCache : WorldChunkCache
             {
                 foreach (Chunk chunk in _mainCache.GetChunkArray())
                 {
-                    if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                    if (!chunk.NeverSave & (chunk.doe || _bSaveEvenIfUnchanged))
                     {
                         QueueChunkForSave(chunk);
                     }
