@@ -29,7 +29,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// Set when a block changed since the chunk was loaded or saved.
 	/// </summary>
-	public bool doe;
+	public bool NeedsSaveToDisk;
 
 	/// <summary>
 	/// Set when the chunk was read from disk.
@@ -97,7 +97,7 @@ public class Chunk : IMemoryPoolableObject
 		System.Array.Clear(EntityLists, 0, EntityLists.Length);
 		entityStubs.Clear();
 		tileEntities.Clear();
-		NeverSave = doe = dnw = IsLocked = false;
+		NeverSave = NeedsSaveToDisk = dnw = IsLocked = false;
 	}
 
 	/// <summary>
@@ -148,7 +148,7 @@ public class Chunk : IMemoryPoolableObject
 			}
 			heights[offs] = (byte)y;
 		}
-		doe = true;
+		NeedsSaveToDisk = true;
 	}
 
 	/// <summary>
@@ -157,7 +157,7 @@ public class Chunk : IMemoryPoolableObject
 	public void AddTileEntity(TileEntity _te)
 	{
 		tileEntities[_te.localChunkPos] = _te;
-		doe = true;
+		NeedsSaveToDisk = true;
 	}
 
 	public void RemoveTileEntityAt<T>(World _world, Vector3i _localPos) where T : TileEntity
@@ -166,7 +166,7 @@ public class Chunk : IMemoryPoolableObject
 		if (tileEntities.TryGetValue(_localPos, out te) && te is T)
 		{
 			tileEntities.Remove(_localPos);
-			doe = true;
+			NeedsSaveToDisk = true;
 		}
 	}
 
@@ -276,7 +276,7 @@ public class Chunk : IMemoryPoolableObject
 			entity.write(_bw);
 		}
 		writeTileEntities(_bw, false);
-		doe = false;
+		NeedsSaveToDisk = false;
 	}
 
 	/// <summary>
@@ -345,7 +345,7 @@ public class Chunk : IMemoryPoolableObject
 		{
 			readTileEntities(_br, false);
 		}
-		doe = false;
+		NeedsSaveToDisk = false;
 	}
 
 	private void readBlocks(BinaryReader _br, uint _version)

@@ -177,7 +177,7 @@ public class RegionFileCache : WorldChunkCache
                 Chunk chunk = base.GetChunk(num);
                 // A changed chunk goes to the save thread, which passes it to ChunkMemoryPools.PoolChunks.FreeSync
                 // after writing; an unchanged one is handed there at once.
-                if (autoSaveOnChunkDrop && chunk.doe)
+                if (autoSaveOnChunkDrop && chunk.NeedsSaveToDisk)
                 {
                     lock (chunksToSave)
                     {
@@ -232,7 +232,7 @@ public class RegionFileCache : WorldChunkCache
             }
             foreach (Chunk chunk in chunks.Values)
             {
-                if (!chunk.NeverSave & (chunk.doe || _bSaveEvenIfUnchanged))
+                if (!chunk.NeverSave & (chunk.NeedsSaveToDisk || _bSaveEvenIfUnchanged))
                 {
                     QueueChunkForSave(chunk);
                 }
@@ -243,7 +243,7 @@ public class RegionFileCache : WorldChunkCache
             {
                 foreach (Chunk chunk in _mainCache.GetChunkArray())
                 {
-                    if (!chunk.NeverSave & (chunk.doe || _bSaveEvenIfUnchanged))
+                    if (!chunk.NeverSave & (chunk.NeedsSaveToDisk || _bSaveEvenIfUnchanged))
                     {
                         QueueChunkForSave(chunk);
                     }

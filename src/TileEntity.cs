@@ -76,7 +76,7 @@ public abstract class TileEntity
 	/// </summary>
 	protected void setModified()
 	{
-		chunk.doe = true;
+		chunk.NeedsSaveToDisk = true;
 		ConnectionManager connectionManager = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		if (connectionManager != null)
 		{
@@ -89,7 +89,7 @@ public abstract class TileEntity
 	/// </summary>
 	public void SetChunkModified()
 	{
-		chunk.doe = true;
+		chunk.NeedsSaveToDisk = true;
 	}
 
 	/// <summary>

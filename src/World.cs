@@ -282,7 +282,7 @@ public class World : Chunk2
 		{
 			list.Add(_entity);
 			// The chunk keeps the entity when it is saved.
-			GetChunkFromWorldPos(_entity.GetBlockPosition()).doe |= _entity.IsSavedToChunk();
+			GetChunkFromWorldPos(_entity.GetBlockPosition()).NeedsSaveToDisk |= _entity.IsSavedToChunk();
 		}
 	}
 
