@@ -34,7 +34,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// Set when the chunk was read from disk.
 	/// </summary>
-	public bool dnw;
+	public bool IsLoadedFromDisk;
 
 	public ChunkMesh[] Meshes;
 
@@ -97,7 +97,7 @@ public class Chunk : IMemoryPoolableObject
 		System.Array.Clear(EntityLists, 0, EntityLists.Length);
 		entityStubs.Clear();
 		tileEntities.Clear();
-		NeverSave = NeedsSaveToDisk = dnw = IsLocked = false;
+		NeverSave = NeedsSaveToDisk = IsLoadedFromDisk = IsLocked = false;
 	}
 
 	/// <summary>

@@ -323,7 +323,7 @@ public class RegionFileCache : WorldChunkCache
             BinaryReader _br = new BinaryReader(memoryStream);
             Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
             chunk.load(_br, fileVersion);
-            chunk.dnw = true;
+            chunk.IsLoadedFromDisk = true;
             input.Close();
             return chunk;
         }

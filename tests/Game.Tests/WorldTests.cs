@@ -89,7 +89,7 @@ public class WorldTests : IDisposable
 		Assert.Equal(9, Directory.GetFiles(RegionFileCache.MakeSaveDirName("Flat", "Default")).Length);
 		GameManager gm = StartGame("Flat", "Default");
 		Chunk chunk = gm.World.GetChunkFromWorldPos(new Vector3i(-1, 0, 20));
-		Assert.True(chunk.dnw);
+		Assert.True(chunk.IsLoadedFromDisk);
 		Assert.Equal("grass", Block.Blocks[gm.World.GetBlock(-1, ChunkProviderGenerateFlat.cGroundHeight - 1, 20).Type].GetName());
 		Assert.Equal("stone", Block.Blocks[gm.World.GetBlock(-1, 0, 20).Type].GetName());
 		Assert.Equal(0, gm.World.GetBlock(-1, ChunkProviderGenerateFlat.cGroundHeight, 20).Type);
