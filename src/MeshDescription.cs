@@ -18,7 +18,7 @@ public class MeshDescription
 	/// <summary>
 	/// Forgets the loaded meshes.
 	/// </summary>
-	public static void md0006()
+	public static void Cleanup()
 	{
 		BlockDescriptions.descriptionsList = new MeshDescription[0];
 	}

@@ -170,7 +170,7 @@ public class WorldStaticData {
             MeshDescription meshDescription = array[i];
             meshDescription.textureAtlas.Cleanup();
         }
-        MeshDescription.md0006();
+        MeshDescription.Cleanup();
         // Reset so a later Init without _bForce loads again.
         bInitDone = false;
     }
