@@ -40,9 +40,9 @@ public class BlockTickScheduler
         }
 	}
 
-	public void ScheduleTick(int _x, int _y, int _z, int _p4, int _p5)
+	public void ScheduleTick(int _x, int _y, int _z, int _blockId, int _delay)
 	{
-		TickEntry tickNextTickListEntry = new TickEntry(_x, _y, _z, _p4);
+		TickEntry tickNextTickListEntry = new TickEntry(_x, _y, _z, _blockId);
 		byte range = 8;
 		if (ForceTickCheck)
 		{
@@ -59,9 +59,9 @@ public class BlockTickScheduler
 		{
 			if (world.IsAreaLoaded(_x - range, _y - range, _z - range, _x + range, _y + range, _z + range))
 			{
-				if (_p4 > 0)
+				if (_blockId > 0)
 				{
-					tickNextTickListEntry.SetTime((ulong)_p5 + world.worldTime);
+					tickNextTickListEntry.SetTime((ulong)_delay + world.worldTime);
 				}
 				if (!tickSet.Contains(tickNextTickListEntry))
 				{
