@@ -208,35 +208,35 @@ public class BlockLiquidMoving : BlockLiquid
 	/// The liquid is written only where it could flow (same test as falling), and it replaces what
 	/// is there.
 	/// </summary>
-	private void liquidSetStateIfNeeded(Chunk2 world, int x, int y, int z, int par5)
+	private void liquidSetStateIfNeeded(Chunk2 world, int x, int y, int z, int _meta)
 	{
 		if (IsLiquidBlockBelowGravity(world, x, y, z, world.GetBlock(x, y, z)))
 		{
 			var newBlockValue = new BlockValue((uint)liquidID);
-			newBlockValue.Meta = (byte)par5;
+			newBlockValue.Meta = (byte)_meta;
 			world.SetBlockRPC(new Vector3i(x, y, z), newBlockValue);
 		}
 	}
 
 	/// <summary>
-	/// Depth-first search for the nearest drop. par5 is the step count and par6 the direction just
+	/// Depth-first search for the nearest drop. _steps is the step count and _fromDirection the direction just
 	/// taken; the search never steps straight back and stops after 4 steps. Returns 1000 when no
 	/// drop is found.
 	/// </summary>
-	private int getHeightAdjusted(Chunk2 world, int par2, int par3, int par4, int par5, int par6)
+	private int getHeightAdjusted(Chunk2 world, int _x, int _y, int _z, int _steps, int _fromDirection)
 	{
 		var metaMin = 1000;
 		{
 			for (var k = 0; k < 4; ++k)
 			{
-				if (k == 0 && par6 == 1 || k == 1 && par6 == 0 || k == 2 && par6 == 3 || k == 3 && par6 == 2)
+				if (k == 0 && _fromDirection == 1 || k == 1 && _fromDirection == 0 || k == 2 && _fromDirection == 3 || k == 3 && _fromDirection == 2)
 				{
 					continue;
 				}
 
-				var x = par2;
-				var y = par3;
-				var z = par4;
+				var x = _x;
+				var y = _y;
+				var z = _z;
 
 				switch (k)
 				{
@@ -257,15 +257,15 @@ public class BlockLiquidMoving : BlockLiquid
 
 				if (!IsWaterBlocking(world, x, y - 1, z))
 				{
-					return par5;
+					return _steps;
 				}
 
-				if (par5 >= 4)
+				if (_steps >= 4)
 				{
 					continue;
 				}
 
-				var metaMinInner = getHeightAdjusted(world, x, y, z, par5 + 1, k);
+				var metaMinInner = getHeightAdjusted(world, x, y, z, _steps + 1, k);
 				if (metaMinInner < metaMin)
 				{
 					metaMin = metaMinInner;
@@ -342,9 +342,9 @@ public class BlockLiquidMoving : BlockLiquid
 	/// <summary>
 	/// Air never blocks. Any other block decides through UseAlternateHeightForWater.
 	/// </summary>
-	private bool IsWaterBlocking(Chunk2 world, int par2, int par3, int par4)
+	private bool IsWaterBlocking(Chunk2 world, int _x, int _y, int _z)
 	{
-		var blockValue = world.GetBlock(par2, par3, par4);
+		var blockValue = world.GetBlock(_x, _y, _z);
 		var type = blockValue.Type;
 		if (type == 0)
 		{
@@ -352,16 +352,16 @@ public class BlockLiquidMoving : BlockLiquid
 		}
 
 		var block = Block.Blocks[type];
-		return block.IsMovementBlocked(new Vector3i(par2, par3, par4), blockValue, null);
+		return block.IsMovementBlocked(new Vector3i(_x, _y, _z), blockValue, null);
 	}
 
-	private int getHeightIfLower(Chunk2 world, int par2, int par3, int par4, int par5)
+	private int getHeightIfLower(Chunk2 world, int _x, int _y, int _z, int _metaMin)
 	{
-		var blockValue = world.GetBlock(par2, par3, par4);
-		var metaValue = GetLiquidHeight(world, par2, par3, par4, blockValue);
+		var blockValue = world.GetBlock(_x, _y, _z);
+		var metaValue = GetLiquidHeight(world, _x, _y, _z, blockValue);
 		if (metaValue < 0)
 		{
-			return par5;
+			return _metaMin;
 		}
 
 		if (metaValue == 0)
@@ -376,13 +376,13 @@ public class BlockLiquidMoving : BlockLiquid
 			metaValue = 0;
 		}
 
-		return par5 >= 0 && metaValue >= par5 ? par5 : metaValue;
+		return _metaMin >= 0 && metaValue >= _metaMin ? _metaMin : metaValue;
 	}
 
 	/// <summary>
 	/// Liquid never flows into its own material or into lava.
 	/// </summary>
-	private bool IsLiquidBlockBelowGravity(Chunk2 world, int par2, int par3, int par4, BlockValue block)
+	private bool IsLiquidBlockBelowGravity(Chunk2 world, int _x, int _y, int _z, BlockValue block)
 	{
 		var m = Block.Blocks[block.Type].Material;
 		if (m == Material)
@@ -395,7 +395,7 @@ public class BlockLiquidMoving : BlockLiquid
 			return false;
 		}
 
-		return !IsWaterBlocking(world, par2, par3, par4);
+		return !IsWaterBlocking(world, _x, _y, _z);
 	}
 
 	public override void OnBlockAddedToChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)
