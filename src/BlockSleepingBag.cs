@@ -65,28 +65,28 @@ public class BlockSleepingBag : BlockSiblingRemove
 	/// True when a different player has a spawn point here. The owner's id goes out, or -1 when
 	/// nobody owns it. The first match wins.
 	/// </summary>
-	private bool sleeperIsOtherPlayer(Chunk2 par1World, BlockValue par2BlockValue, Vector3i par3BlockPos, EntityBase par4Entity, out int par5)
+	private bool sleeperIsOtherPlayer(Chunk2 _world, BlockValue _blockValue, Vector3i _blockPos, EntityBase _entity, out int _ownerId)
 	{
-		List<EntityPlayer> players = new List<EntityPlayer>(((World)par1World).Players.Values);
+		List<EntityPlayer> players = new List<EntityPlayer>(((World)_world).Players.Values);
 		for (int i = 0; i < players.Count; i++)
 		{
 			int scount = players[i].SpawnPoints.Count;
 			for (int j = 0; j < scount; j++)
 			{
-				if (players[i].SpawnPoints[j].x == par3BlockPos.x)//x
+				if (players[i].SpawnPoints[j].x == _blockPos.x)//x
 				{
-					if (players[i].SpawnPoints[j].y == par3BlockPos.y)//y
+					if (players[i].SpawnPoints[j].y == _blockPos.y)//y
 					{
-						if (players[i].SpawnPoints[j].z == par3BlockPos.z)//z
+						if (players[i].SpawnPoints[j].z == _blockPos.z)//z
 						{
-							par5 = players[i].EntityId;
-							return par4Entity.EntityId != players[i].EntityId;
+							_ownerId = players[i].EntityId;
+							return _entity.EntityId != players[i].EntityId;
 						}
 					}
 				}
 			}
 		}
-		par5 = -1;
+		_ownerId = -1;
 		return false;
 	}
 
