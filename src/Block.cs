@@ -498,8 +498,8 @@ public class Block
                     while (enumerator.MoveNext())
                     {
                         ItemStack current = enumerator.Current;
-                        Vector3 velocity = World.blockToTransformPos(_blockPos);
-                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, velocity, new Vector3(1f, 0f, 1f), ItemBase.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
+                        Vector3 pos = World.blockToTransformPos(_blockPos);
+                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, pos, new Vector3(1f, 0f, 1f), ItemBase.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
                     }
                 }
             }

@@ -25,37 +25,37 @@ public class BlockSiblingRemove : Block
 	{
 		base.OnBlockRemovedFromChunk(_world, _chunk, _x, _y, _z, _blockValue);
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
-		Vector3i zero = siblingDirection;
+		Vector3i offset = siblingDirection;
 		Vector3i position = _blockPos;
 		// With no configured direction, the neighbours +x, +z, -x, -z are tried in that order for
 		// this block's default value.
-		if (zero.Equals(Vector3i.zero))
+		if (offset.Equals(Vector3i.zero))
 		{
 			if (_world.GetBlock(new Vector3i(_blockPos.x + 1, _blockPos.y, _blockPos.z)).Equals(defaultBlockValue))
 			{
-				zero = new Vector3i(1, 0, 0);
+				offset = new Vector3i(1, 0, 0);
 			}
 			else if (_world.GetBlock(new Vector3i(_blockPos.x, _blockPos.y, _blockPos.z + 1)).Equals(defaultBlockValue))
 			{
-				zero = new Vector3i(0, 0, 1);
+				offset = new Vector3i(0, 0, 1);
 			}
 			else if (_world.GetBlock(new Vector3i(_blockPos.x - 1, _blockPos.y, _blockPos.z)).Equals(defaultBlockValue))
 			{
-				zero = new Vector3i(-1, 0, 0);
+				offset = new Vector3i(-1, 0, 0);
 			}
 			else if (_world.GetBlock(new Vector3i(_blockPos.x, _blockPos.y, _blockPos.z - 1)).Equals(defaultBlockValue))
 			{
-				zero = new Vector3i(0, 0, -1);
+				offset = new Vector3i(0, 0, -1);
 			}
 			// With no neighbour of this kind there is no sibling to clear.
-			if (!zero.Equals(Vector3i.zero))
+			if (!offset.Equals(Vector3i.zero))
 			{
-				_world.SetBlock(position + zero, BlockValue.Air, false);
+				_world.SetBlock(position + offset, BlockValue.Air, false);
 			}
 		}
 		else
 		{
-			Vector3 toRotate = zero.ToVector3();
+			Vector3 toRotate = offset.ToVector3();
 			// The configured direction turns with the block around y. At rotation 0, (0,0,1)
 			// becomes (0,0,-1).
 			switch (_blockValue.Rotation)
@@ -74,14 +74,14 @@ public class BlockSiblingRemove : Block
 					break;
 			}
 			// Rounding clears float error from the rotation, so -0.9999 becomes -1.
-			zero = new Vector3i(Mathf.RoundToInt(toRotate.x), Mathf.RoundToInt(toRotate.y), Mathf.RoundToInt(toRotate.z));
-			if (!zero.Equals(Vector3i.zero))
+			offset = new Vector3i(Mathf.RoundToInt(toRotate.x), Mathf.RoundToInt(toRotate.y), Mathf.RoundToInt(toRotate.z));
+			if (!offset.Equals(Vector3i.zero))
 			{
 				// The sibling is cleared only while it still holds the default value, so a
 				// different block there is left alone.
-				if (_world.GetBlock(position + zero).Equals(defaultBlockValue))
+				if (_world.GetBlock(position + offset).Equals(defaultBlockValue))
 				{
-					_world.SetBlock(position + zero, BlockValue.Air, false);
+					_world.SetBlock(position + offset, BlockValue.Air, false);
 				}
 			}
 		}

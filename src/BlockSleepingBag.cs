@@ -47,9 +47,9 @@ public class BlockSleepingBag : BlockSiblingRemove
 		{
 			((EntityPlayer)_ea).SpawnPoints = new List<Vector3i> { _blockPos };
 			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
-			BlockValue blockAir = defaultBlockValue;
-			blockAir.Rotation = _blockValue.Rotation;
-			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), blockAir);
+			BlockValue secondHalf = defaultBlockValue;
+			secondHalf.Rotation = _blockValue.Rotation;
+			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), secondHalf);
 		}
 		return _blockValue;
     }
