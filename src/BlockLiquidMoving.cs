@@ -44,8 +44,7 @@ public class BlockLiquidMoving : BlockLiquid
 	/// </summary>
 	private void SetToBlockLiquidStaticIfNotRemote(Chunk2 world, int x, int y, int z, BlockValue blockValue)
 	{
-		var m = world.GetBlock(x, y, z).Meta;
-		s_blockLiquidStaticIfNotRemote.Meta = m;
+		s_blockLiquidStaticIfNotRemote.Meta = world.GetBlock(x, y, z).Meta;
 		world.SetBlockRPC(new Vector3i(x, y, z), s_blockLiquidStaticIfNotRemote);
 	}
 

@@ -43,8 +43,7 @@ public class BlockLiquidStatic : BlockLiquid
 	/// </summary>
 	private void SetToBlockLiquidMovingIfNotRemote(Chunk2 world, Vector3i blockPos)
 	{
-		var m = world.GetBlock(blockPos).Meta;
-		s_blockLiquidFlown.Meta = m;
+		s_blockLiquidFlown.Meta = world.GetBlock(blockPos).Meta;
 		world.SetBlockRPC(blockPos, s_blockLiquidFlown);
 	}
 }

@@ -99,10 +99,9 @@ public class BlockModelTree : BlockGrowing
       return;
     if (_bUpdateNeighbors)
     {
-      Vector3i vector3i = _blockPos;
-      this.dropItems(world, vector3i, _blockValue, _entityId);
-      float lightBrightness = world.GetLightBrightness(vector3i);
-      this.SpawnDestroyParticles(world.GetGameManager(), _blockValue, vector3i, lightBrightness, this.GetTextureColor(_blockValue, BlockFace.Top), _entityId);
+      this.dropItems(world, _blockPos, _blockValue, _entityId);
+      float lightBrightness = world.GetLightBrightness(_blockPos);
+      this.SpawnDestroyParticles(world.GetGameManager(), _blockValue, _blockPos, lightBrightness, this.GetTextureColor(_blockValue, BlockFace.Top), _entityId);
     }
     // The base clears its own filler column.
     if ((_blockValue.Meta >> 0 & 1) == 0)

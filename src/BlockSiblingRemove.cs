@@ -26,7 +26,6 @@ public class BlockSiblingRemove : Block
 		base.OnBlockRemovedFromChunk(_world, _chunk, _x, _y, _z, _blockValue);
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		Vector3i offset = siblingDirection;
-		Vector3i position = _blockPos;
 		// With no configured direction, the neighbours +x, +z, -x, -z are tried in that order for
 		// this block's default value.
 		if (offset.Equals(Vector3i.zero))
@@ -50,7 +49,7 @@ public class BlockSiblingRemove : Block
 			// With no neighbour of this kind there is no sibling to clear.
 			if (!offset.Equals(Vector3i.zero))
 			{
-				_world.SetBlock(position + offset, BlockValue.Air, false);
+				_world.SetBlock(_blockPos + offset, BlockValue.Air, false);
 			}
 		}
 		else
@@ -79,9 +78,9 @@ public class BlockSiblingRemove : Block
 			{
 				// The sibling is cleared only while it still holds the default value, so a
 				// different block there is left alone.
-				if (_world.GetBlock(position + offset).Equals(defaultBlockValue))
+				if (_world.GetBlock(_blockPos + offset).Equals(defaultBlockValue))
 				{
-					_world.SetBlock(position + offset, BlockValue.Air, false);
+					_world.SetBlock(_blockPos + offset, BlockValue.Air, false);
 				}
 			}
 		}
