@@ -270,8 +270,8 @@ public class Block
     /// </summary>
     public virtual Rect GetUvRect(int _meshIndex, BlockFace _side, Vector3[] _vertices, BlockValue _blockValue)
     {
-        int num = GetTextureIdFor(_blockValue, _side);
-        UVRectWidthHeight uVRectWidthHeight = BlockDescriptions.descriptionsList[_meshIndex].textureAtlas.uvMapping[num];
+        int textureId = GetTextureIdFor(_blockValue, _side);
+        UVRectWidthHeight uVRectWidthHeight = BlockDescriptions.descriptionsList[_meshIndex].textureAtlas.uvMapping[textureId];
         if (uVRectWidthHeight.blockW == 1 && uVRectWidthHeight.blockH == 1)
         {
             return uVRectWidthHeight.uv;
@@ -478,9 +478,9 @@ public class Block
         {
             return _blockValue.Damage;
         }
-        float num = (float)_blockValue.Damage;
-        num += _damagePoints;
-        if (num >= Constants.cMaxBlockDamage)
+        float totalDamage = (float)_blockValue.Damage;
+        totalDamage += _damagePoints;
+        if (totalDamage >= Constants.cMaxBlockDamage)
         {
             // The destroy hook runs before the block is replaced, so overrides still find the old
             // block in the world.
@@ -507,7 +507,7 @@ public class Block
             // for every destroyed block.
             return Constants.cMaxBlockDamage;
         }
-        _blockValue.Damage = (byte)num;
+        _blockValue.Damage = (byte)totalDamage;
         _world.SetBlockRPC(_blockPos, _blockValue);
         return (int)_blockValue.Damage;
     }
@@ -534,8 +534,8 @@ public class Block
         {
             if (_bGetSameItemIfNoneFound)
             {
-                ItemValue _itemValue = _blockValue.ToItemValue();
-                list.Add(new ItemStack(_itemValue, 1));
+                ItemValue itemValue = _blockValue.ToItemValue();
+                list.Add(new ItemStack(itemValue, 1));
             }
             return list;
         }
@@ -544,15 +544,15 @@ public class Block
             // Random.Range on ints excludes the upper bound, hence + 1; min 1 and max 3 yields 1,
             // 2 or 3. The count is rolled before the probability check, and a count of 0 skips the
             // entry.
-            int num = UnityEngine.Random.Range(current.minCount, current.maxCount + 1);
-            if (num > 0)
+            int count = UnityEngine.Random.Range(current.minCount, current.maxCount + 1);
+            if (count > 0)
             {
                 // The name "*" stands for the block's own item; names that resolve to
                 // ItemValue.None are skipped.
-                ItemValue _itemValue2 = (!current.name.Equals("*")) ? ItemBase.GetItem(current.name) : _blockValue.ToItemValue();
-                if (!_itemValue2.Equals(ItemValue.None) && current.prob > UnityEngine.Random.value)
+                ItemValue itemValue = (!current.name.Equals("*")) ? ItemBase.GetItem(current.name) : _blockValue.ToItemValue();
+                if (!itemValue.Equals(ItemValue.None) && current.prob > UnityEngine.Random.value)
                 {
-                    list.Add(new ItemStack(_itemValue2, num));
+                    list.Add(new ItemStack(itemValue, count));
                 }
             }
         }
@@ -783,10 +783,10 @@ public class Block
     {
         Block block = Block.Blocks[(int)_blockValue.Type];
         TextureAtlas textureAtlas = BlockDescriptions.descriptionsList[block.Shape.MeshIndex].textureAtlas;
-        int num = block.GetTextureIdFor(_blockValue, _side);
-        if (textureAtlas.uvMapping.Length > num)
+        int textureId = block.GetTextureIdFor(_blockValue, _side);
+        if (textureAtlas.uvMapping.Length > textureId)
         {
-            return textureAtlas.uvMapping[num].color;
+            return textureAtlas.uvMapping[textureId].color;
         }
         return Color.gray;
     }

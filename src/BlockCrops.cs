@@ -39,10 +39,10 @@ public abstract class BlockCrops : BlockGrowing
 		// getGrowStages().
 		if (_world.GetBlockLightValue(_x, _y + 1, _z) >= 9 && (int)_blockValue.Meta < this.getGrowStages())
 		{
-			float num = this.getGrowthRate(_world, _x, _y, _z);
+			float rate = this.getGrowthRate(_world, _x, _y, _z);
 			// The chance is 1 in (int)(30/rate)+1. A rate of 5 gives 1 in 7, and a rate of 3 gives
 			// 1 in 11.
-			if (_world.GetRand().Next((int)(30f / num) + 1) == 0)
+			if (_world.GetRand().Next((int)(30f / rate) + 1) == 0)
 			{
 				this.growNextStage(_world, _x, _y, _z, _blockValue);
 			}

@@ -48,11 +48,11 @@ public class BlockFarmland : Block
 
 	private bool isPlant(Chunk2 _world, int _x, int _y, int _z)
 	{
-		int num = 0;
-		// num is 0, so only the cell directly above is checked.
-		for (int i = _x - num; i <= _x + num; i++)
+		int radius = 0;
+		// radius is 0, so only the cell directly above is checked.
+		for (int i = _x - radius; i <= _x + radius; i++)
 		{
-			for (int j = _z - num; j <= _z + num; j++)
+			for (int j = _z - radius; j <= _z + radius; j++)
 			{
 				int type = (int)_world.GetBlock(i, _y + 1, j).Type;
 				if (Block.Blocks[type].HasTag(BlockTags.GrowablePlant))

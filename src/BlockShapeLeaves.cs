@@ -36,14 +36,14 @@ public class BlockShapeLeaves : BlockShapeBillboardAbstract
 
 	public override void renderInnerDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, ChunkMesh[] _meshes)
 	{
-		int num = (int)_drawPos.x;
-		int num2 = (int)_drawPos.y;
-		int num3 = (int)_drawPos.z;
+		int x = (int)_drawPos.x;
+		int y = (int)_drawPos.y;
+		int z = (int)_drawPos.z;
 		// "+" binds before "&", so the sum of the three coordinate remainders is masked into the
 		// range 0–3, even for negative coordinates. Example: x=4, y=1, z=5 gives 1+1+2=4, and 4&3
 		// is 0.
-		uint num4 = (uint)(num % 3 + num3 % 3 + num2 % 3 & 3);
-		_blockValue.Texture = (byte)num4;
-		this.leafShapes[(int)num4].renderInnerDecorations(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
+		uint variant = (uint)(x % 3 + z % 3 + y % 3 & 3);
+		_blockValue.Texture = (byte)variant;
+		this.leafShapes[(int)variant].renderInnerDecorations(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
 	}
 }

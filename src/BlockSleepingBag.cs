@@ -96,8 +96,8 @@ public class BlockSleepingBag : BlockSiblingRemove
     /// </summary>
     public override bool CanBlockBeRemoved(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
 	{
-		int num;
-		if (!sleeperIsOtherPlayer(_world, _blockValue, new Vector3i(_x, _y, _z), _player, out num))
+		int ownerId;
+		if (!sleeperIsOtherPlayer(_world, _blockValue, new Vector3i(_x, _y, _z), _player, out ownerId))
 		{
 			return base.CanBlockBeRemoved(_world, _x, _y, _z, _blockValue, _player);
 		}

@@ -25,11 +25,11 @@ public class ChunkBlockCache : IBlockAccess
         zChunkOffset = (z >> 4);
         // sx and sz are treated as end block coordinates, so loops run from the start chunk up to
         // and including the end chunk.
-        int num = sx >> 4;
-        int num2 = sz >> 4;
-        for (int i = xChunkOffset; i <= num; i++)
+        int lastChunkX = sx >> 4;
+        int lastChunkZ = sz >> 4;
+        for (int i = xChunkOffset; i <= lastChunkX; i++)
         {
-            for (int j = zChunkOffset; j <= num2; j++)
+            for (int j = zChunkOffset; j <= lastChunkZ; j++)
             {
                 Chunk chunk = world.ChunkCache.GetChunkSync(i, j);
                 if (chunk != null)
@@ -51,11 +51,11 @@ public class ChunkBlockCache : IBlockAccess
         if (_y < 0) return BlockValue.Air;
         if (_y >= 256) return BlockValue.Air;
 
-        int num = (_x >> 4) - xChunkOffset;
-        int num2 = (_z >> 4) - zChunkOffset;
-        if (num >= 0 && num < chunks.GetLength(0) && num2 >= 0 && num2 < chunks.GetLength(1))
+        int cx = (_x >> 4) - xChunkOffset;
+        int cz = (_z >> 4) - zChunkOffset;
+        if (cx >= 0 && cx < chunks.GetLength(0) && cz >= 0 && cz < chunks.GetLength(1))
         {
-            Chunk chunk = chunks[num, num2];
+            Chunk chunk = chunks[cx, cz];
             // A grid cell that got no chunk in Init reads as empty and does not consult the world.
             if (chunk == null)
             {

@@ -99,9 +99,9 @@ public class TileEntitySecureDoorBase : TileEntityLootContainer, ISecureTileEnti
         this.isPickproofLocked = _br.ReadBoolean();
         this.isLocked = _br.ReadBoolean();
         this.owner = _br.ReadString();
-        int num = _br.ReadInt32();
+        int count = _br.ReadInt32();
         this.allowedUsers = new List<string>();
-        for (int index = 0; index < num; ++index)
+        for (int index = 0; index < count; ++index)
             this.allowedUsers.Add(_br.ReadString());
         this.password = _br.ReadString();
     }
