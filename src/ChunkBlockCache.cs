@@ -49,7 +49,7 @@ public class ChunkBlockCache : IBlockAccess
     {
         // Heights outside 0 to 255 read as empty rather than indexing a chunk.
         if (_y < 0) return BlockValue.Air;
-        if (_y >= 256) return BlockValue.Air;
+        if (_y >= Chunk2.ChunkBlockYDim) return BlockValue.Air;
 
         int cx = (_x >> 4) - xChunkOffset;
         int cz = (_z >> 4) - zChunkOffset;

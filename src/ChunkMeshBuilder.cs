@@ -268,7 +268,7 @@ public class ChunkMeshBuilder
 					int facesDrawn = block.Shape.getFacesDrawnFullBitfield(blockValue);
 					// Faces are drawn by the neighbour's shape, facing back toward this block; the
 					// four colours follow the listed corner order.
-					if ((facesDrawn & 8) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_South) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY, -1];
 						Block neighborBlock = Block.Blocks[neighbor.Type];
@@ -294,7 +294,7 @@ public class ChunkMeshBuilder
 							}, meshes, isLiquid);
 						}
 					}
-					if ((facesDrawn & 4) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_North) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY, 1];
 						Block neighborBlock = Block.Blocks[neighbor.Type];
@@ -318,7 +318,7 @@ public class ChunkMeshBuilder
 							}, meshes, isLiquid);
 						}
 					}
-					if ((facesDrawn & 0x10) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_West) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[-1, blockY, 0];
 						Block neighborBlock = Block.Blocks[neighbor.Type];
@@ -342,7 +342,7 @@ public class ChunkMeshBuilder
 							}, meshes, isLiquid);
 						}
 					}
-					if ((facesDrawn & 0x20) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_East) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[1, blockY, 0];
 						Block neighborBlock = Block.Blocks[neighbor.Type];
@@ -366,7 +366,7 @@ public class ChunkMeshBuilder
 							}, meshes, isLiquid);
 						}
 					}
-					if ((facesDrawn & 1) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_Top) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY + 1, 0];
 						Block neighborBlock = Block.Blocks[neighbor.Type];
@@ -390,7 +390,7 @@ public class ChunkMeshBuilder
 							}, meshes, isLiquid);
 						}
 					}
-					if ((facesDrawn & 2) == 0)
+					if ((facesDrawn & Block.BlockFaceDrawn_Bottom) == 0)
 					{
 						BlockValue neighbor = neighborBlocks[0, blockY - 1, 0];
 						Block neighborBlock = Block.Blocks[neighbor.Type];

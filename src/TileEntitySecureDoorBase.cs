@@ -111,7 +111,7 @@ public class TileEntitySecureDoorBase : TileEntityLootContainer, ISecureTileEnti
         base.write(_bw, _bNetwork);
         // This is the format version. Read skips everything after it when the value is zero or
         // less.
-        _bw.Write(1);
+        _bw.Write(cVersion);
         _bw.Write(this.isPickproofLocked);
         _bw.Write(this.isLocked);
         _bw.Write(this.owner);
