@@ -132,7 +132,7 @@ public class Block
         Block.Blocks[BlockId] = this;
         // A block's opacity is the larger of its material opacity and Shape.LightOpacity, so the shape can
         // raise the opacity but never lower it below the material's.
-        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, (int)Shape.LightOpacity);
+        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, Shape.LightOpacity);
         // TryParse sets CanPickup to false when the value is not a valid bool, so anything other
         // than "true" or "false" disables pickup.
         if (Properties.Values.ContainsKey(Block.PropCanPickup))
@@ -284,22 +284,22 @@ public class Block
             switch (_side)
             {
                 case BlockFace.North:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.South:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.West:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.East:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Top:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Bottom:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 default:
                     return new Rect(0f, 0f, 0f, 0f);
@@ -316,13 +316,13 @@ public class Block
             // mirroring the texture so it reads the same way from outside. With blockW = 4 and
             // GamePaths.ly giving 1, the column is 4 - 1 - 1 = 2.
             case BlockFace.North:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.South:
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.West:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.ly(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.East:
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
@@ -331,7 +331,7 @@ public class Block
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.Bottom:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.ly(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.ly(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             default:
                 break;
@@ -478,7 +478,7 @@ public class Block
         {
             return _blockValue.Damage;
         }
-        float totalDamage = (float)_blockValue.Damage;
+        float totalDamage = _blockValue.Damage;
         totalDamage += _damagePoints;
         if (totalDamage >= Constants.cMaxBlockDamage)
         {
@@ -492,14 +492,14 @@ public class Block
             // the value, and with no Destroy entries the block drops itself.
             if (!_world.IsEditor())
             {
-                List<ItemStack> list = Block.Blocks[(int)_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
+                List<ItemStack> list = Block.Blocks[_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
                 using (List<ItemStack>.Enumerator enumerator = list.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
                         ItemStack current = enumerator.Current;
                         Vector3 pos = World.blockToTransformPos(_blockPos);
-                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, pos, new Vector3(1f, 0f, 1f), ItemBase.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
+                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, pos, new Vector3(1f, 0f, 1f), ItemBase.itemsList[current.itemValue.type].GetLifetimeOnDrop(), _entityId);
                     }
                 }
             }
@@ -509,7 +509,7 @@ public class Block
         }
         _blockValue.Damage = (byte)totalDamage;
         _world.SetBlockRPC(_blockPos, _blockValue);
-        return (int)_blockValue.Damage;
+        return _blockValue.Damage;
     }
 
     //Drops:
@@ -688,7 +688,7 @@ public class Block
     /// </summary>
     public virtual string GetVariantName(byte _textureInstance)
     {
-        return names[(int)_textureInstance & 7];
+        return names[_textureInstance & 7];
     }
 
     // set one texture
@@ -714,7 +714,7 @@ public class Block
     /// </summary>
     public virtual int GetTextureIdFor(BlockValue _blockValue, BlockFace _side)
     {
-        TextureInstance textureInstance = textureInstances[(int)_blockValue.Texture];
+        TextureInstance textureInstance = textureInstances[_blockValue.Texture];
         if (textureInstance != null)
         {
             return textureInstance.GetTextureId(_blockValue, _side);
@@ -736,7 +736,7 @@ public class Block
         }
         if (result == null)
         {
-            result = Block.Blocks[(int)_blockValue.Type].Material;
+            result = Block.Blocks[_blockValue.Type].Material;
         }
         return result;
     }
@@ -781,7 +781,7 @@ public class Block
     /// </summary>
     public Color GetTextureColor(BlockValue _blockValue, BlockFace _side)
     {
-        Block block = Block.Blocks[(int)_blockValue.Type];
+        Block block = Block.Blocks[_blockValue.Type];
         TextureAtlas textureAtlas = BlockDescriptions.descriptionsList[block.Shape.MeshIndex].textureAtlas;
         int textureId = block.GetTextureIdFor(_blockValue, _side);
         if (textureAtlas.uvMapping.Length > textureId)
@@ -808,7 +808,7 @@ public class Block
         byte[] tarray = new byte[textureInstancesCount];
 
         textureInstancesCount = 0;
-        for (byte i = (byte)0; i < names.Length; i++)
+        for (byte i = 0; i < names.Length; i++)
         {
             if (names[i] != null)
                 tarray[textureInstancesCount++] = i;
@@ -891,7 +891,7 @@ public class Block
         // surface category; they appear half a block above the block's position.
         if (text != null && bd.SurfaceCategory != null)
         {
-            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, bd.SurfaceCategory + "destroy", (Transform)null, true), false, _entityIdThatCaused);
+            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, bd.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
         }
     }
 

@@ -37,7 +37,7 @@ public abstract class BlockCrops : BlockGrowing
 		}
 		// Growth needs a light level of 9 or more above the crop and a stage below
 		// getGrowStages().
-		if (_world.GetBlockLightValue(_x, _y + 1, _z) >= 9 && (int)_blockValue.Meta < this.getGrowStages())
+		if (_world.GetBlockLightValue(_x, _y + 1, _z) >= 9 && _blockValue.Meta < this.getGrowStages())
 		{
 			float rate = this.getGrowthRate(_world, _x, _y, _z);
 			// The chance is 1 in (int)(30/rate)+1. A rate of 5 gives 1 in 7, and a rate of 3 gives

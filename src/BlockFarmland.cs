@@ -54,7 +54,7 @@ public class BlockFarmland : Block
 		{
 			for (int j = _z - radius; j <= _z + radius; j++)
 			{
-				int type = (int)_world.GetBlock(i, _y + 1, j).Type;
+				int type = _world.GetBlock(i, _y + 1, j).Type;
 				if (Block.Blocks[type].HasTag(BlockTags.GrowablePlant))
 				{
 					return true;
@@ -92,7 +92,7 @@ public class BlockFarmland : Block
 	public override void OnNeighborChanged(World _world, Vector3i _myBlockPos, BlockValue _newNeighborBlockValue, BlockValue _oldNeighborBlockValue, Vector3i _blockPosThatChanged)
 	{
 		base.OnNeighborChanged(_world, _myBlockPos, _newNeighborBlockValue, _oldNeighborBlockValue, _blockPosThatChanged);
-		int type = (int)_world.GetBlock(_myBlockPos.x, _myBlockPos.y + 1, _myBlockPos.z).Type;
+		int type = _world.GetBlock(_myBlockPos.x, _myBlockPos.y + 1, _myBlockPos.z).Type;
 		// Any solid block above that is not a plant reverts the farmland.
 		if (type != 0 && !Block.Blocks[type].Material.IsPlant)
 		{

@@ -10,7 +10,7 @@ public class BlockGrowing : Block
 	public override bool CanPlaceBlockAt(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		// Placement also requires the block below to pass canPlantGrowOn.
-		return base.CanPlaceBlockAt(_world, _x, _y, _z, _blockValue) && this.canPlantGrowOn(_blockValue, (int)_world.GetBlock(_x, _y - 1, _z).Type);
+		return base.CanPlaceBlockAt(_world, _x, _y, _z, _blockValue) && this.canPlantGrowOn(_blockValue, _world.GetBlock(_x, _y - 1, _z).Type);
 	}
 
 	protected virtual bool canPlantGrowOn(BlockValue _blockValue, int _dirtBlockId)
@@ -36,7 +36,7 @@ public class BlockGrowing : Block
 		// air.
 		if (!this.CanBlockStay(_world, _x, _y, _z, _blockValue))
 		{
-			_world.GetGameManager().DropEntityItemServer((int)_blockValue.ToItemValue().rawData, 1, new Vector3((float)_x, (float)_y, (float)_z), Vector3.zero, Constants.cItemDroppedLifetime, -1);
+			_world.GetGameManager().DropEntityItemServer((int)_blockValue.ToItemValue().rawData, 1, new Vector3(_x, _y, _z), Vector3.zero, Constants.cItemDroppedLifetime, -1);
 			_world.SetBlockRPC(new Vector3i(_x, _y, _z), BlockValue.Air);
 		}
 	}
@@ -45,6 +45,6 @@ public class BlockGrowing : Block
 	{
 		// The plant stays while it has a light level of 8 or more or can see the sky, and the
 		// block below still supports it.
-		return (_world.GetBlockLightValue(_x, _y, _z) >= 8 || _world.CanBlockSeeTheSky(_x, _y, _z)) && this.canPlantGrowOn(_blockValue, (int)_world.GetBlock(_x, _y - 1, _z).Type);
+		return (_world.GetBlockLightValue(_x, _y, _z) >= 8 || _world.CanBlockSeeTheSky(_x, _y, _z)) && this.canPlantGrowOn(_blockValue, _world.GetBlock(_x, _y - 1, _z).Type);
 	}
 }

@@ -18,7 +18,7 @@ public class BlockModelTree : BlockGrowing
     base.Register();
     // Any other shape is rejected at load time, so a bad block config fails early.
     if (!(this.Shape is BlockShapeModelEntity))
-      throw new System.Exception("Block id " + (object) this.BlockId + " needs the shape BlockShapeModelEntity");
+      throw new System.Exception("Block id " + this.BlockId + " needs the shape BlockShapeModelEntity");
     // When UpwardsCount is absent it stays 0 and no filler blocks are written. A non-numeric value
     // makes int.Parse throw.
     if (this.Properties.Values.ContainsKey("UpwardsCount"))
@@ -64,7 +64,7 @@ public class BlockModelTree : BlockGrowing
     {
       for (int index2 = _z - 3; index2 <= _z + 3; ++index2)
       {
-        if (Block.Blocks[(int) _world.GetBlock(index1, _y, index2).Type] is BlockModelTree)
+        if (Block.Blocks[_world.GetBlock(index1, _y, index2).Type] is BlockModelTree)
           return false;
       }
     }
@@ -94,7 +94,7 @@ public class BlockModelTree : BlockGrowing
   private void removeBlocks(Chunk2 world, Chunk _chunk, Vector3i _blockPos, BlockValue _blockValue, int _entityId, bool _bUpdateNeighbors)
   {
     if (_chunk == null)
-      _chunk = (Chunk) world.GetChunkFromWorldPos(_blockPos);
+      _chunk = world.GetChunkFromWorldPos(_blockPos);
     if (_chunk == null)
       return;
     if (_bUpdateNeighbors)
@@ -118,7 +118,7 @@ public class BlockModelTree : BlockGrowing
       for (int index = _blockPos.y - 1; index >= _blockPos.y - this.upwardsCount && index >= 0; --index)
       {
         BlockValue block = world.GetBlock(_blockPos.x, index, _blockPos.z);
-        if ((int) block.Type != (int) _blockValue.Type)
+        if (block.Type != _blockValue.Type)
           break;
         if ((block.Meta >> 0 & 1) == 0)
         {
@@ -131,13 +131,13 @@ public class BlockModelTree : BlockGrowing
 
   private void dropItems(Chunk2 _world, Vector3i _blockPos, BlockValue _blockValue, int _entityId)
   {
-    foreach (ItemStack stack in Block.Blocks[(int) _blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true))
+    foreach (ItemStack stack in Block.Blocks[_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true))
       _world.GetGameManager().DropEntityItemServer((int) stack.itemValue.rawData, stack.count, World.blockToTransformPos(_blockPos), new Vector3(0.5f, 0.0f, 0.5f), ItemBase.itemsList[stack.itemValue.type].GetLifetimeOnDrop(), _entityId);
   }
 
   public override void OnExploded(Chunk2 _world, int _x, int _y, int _z, int _playerThatStartedExpl)
   {
-    this.removeBlocks(_world, (Chunk) null, new Vector3i(_x, _y, _z), _world.GetBlock(_x, _y, _z), _playerThatStartedExpl, true);
+    this.removeBlocks(_world, null, new Vector3i(_x, _y, _z), _world.GetBlock(_x, _y, _z), _playerThatStartedExpl, true);
   }
 
   public override void OnBlockDestroyedBy(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, int _entityId)
@@ -155,7 +155,7 @@ public class BlockModelTree : BlockGrowing
     else
     {
       // The particle spawns half a block above the base.
-      _gameManager.SpawnParticleEffect(new ParticleEffect(particleOnDeath, World.blockToTransformPos(_blockPos) + new Vector3(0.0f, 0.5f, 0.0f), _lightValue, _color, this.Material.SurfaceCategory + "destroy", (Transform) null, true), false, _entityIdThatCaused);
+      _gameManager.SpawnParticleEffect(new ParticleEffect(particleOnDeath, World.blockToTransformPos(_blockPos) + new Vector3(0.0f, 0.5f, 0.0f), _lightValue, _color, this.Material.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
     }
   }
 

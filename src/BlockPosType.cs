@@ -24,7 +24,7 @@ public class BlockPosType
 		this.updateLight = _updateLight;
 	}
 
-	public BlockPosType(Vector3i _blockPos, BlockValue _blockValue, bool _updateLight) : this((int)_blockPos.x, (int)_blockPos.y, (int)_blockPos.z, _blockValue.rawData, _updateLight)
+	public BlockPosType(Vector3i _blockPos, BlockValue _blockValue, bool _updateLight) : this(_blockPos.x, _blockPos.y, _blockPos.z, _blockValue.rawData, _updateLight)
 	{
 	}
 

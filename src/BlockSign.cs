@@ -35,7 +35,7 @@ public class BlockSign : Block
   {
     Vector3i _blockPos = new Vector3i(_x, _y, _z);
     if (_chunk == null)
-      _chunk = (Chunk) _world.GetChunkFromWorldPos(_blockPos);
+      _chunk = _world.GetChunkFromWorldPos(_blockPos);
     if (_chunk == null)
       return;
     if ((_blockValue.Meta >> 0 & 1) == 0)
@@ -52,7 +52,7 @@ public class BlockSign : Block
       for (int index = _blockPos.y - 1; index >= _blockPos.y - this.upwardsCount && index >= 0; --index)
       {
         BlockValue block = _world.GetBlock(_blockPos.x, index, _blockPos.z);
-        if ((int) block.Type != (int) _blockValue.Type)
+        if (block.Type != _blockValue.Type)
           break;
         if ((block.Meta >> 0 & 1) == 0)
         {

@@ -27,7 +27,7 @@ public class BlockSmoke : Block
         if (!_world.GetGameManager().HasBlockParticleEffect(blockPos))
 		{
             Vector3 offset = new Vector3(0.5f, 1f, 0.5f);
-            _world.GetGameManager().SpawnBlockParticleEffect(blockPos, new ParticleEffect("smoke", new Vector3((float)_x, (float)_y, (float)_z) + offset, 1f, Color.white));
+            _world.GetGameManager().SpawnBlockParticleEffect(blockPos, new ParticleEffect("smoke", new Vector3(_x, _y, _z) + offset, 1f, Color.white));
 		}
 	}
 }

@@ -121,10 +121,10 @@ public class RenderClouds : UnityEngine.MonoBehaviour
             {
                 for (int tileZ = -tileRange + 1; tileZ <= tileRange; ++tileZ)
                 {
-                    float tileU = (float)(tileX * tileSize);
-                    float tileV = (float)(tileZ * tileSize);
-                    float vertX = tileU - (float)fracX;
-                    float vertZ = tileV - (float)fracZ;
+                    float tileU = tileX * tileSize;
+                    float tileV = tileZ * tileSize;
+                    float vertX = tileU - fracX;
+                    float vertZ = tileV - fracZ;
                     // The top quad and an underside quad use reversed winding, the underside
                     // lowered by epsilon, so the clouds show from above and below even with zero
                     // thickness.

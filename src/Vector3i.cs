@@ -39,12 +39,12 @@ public struct Vector3i
 
 	public Vector3 ToVector3()
 	{
-		return new Vector3((float)this.x, (float)this.y, (float)this.z);
+		return new Vector3(this.x, this.y, this.z);
 	}
 
 	public float GetDistanceSquared(int _x, int _y, int _z)
 	{
-		float dx = (float)(this.x - _x), dy = (float)(this.y - _y), dz = (float)(this.z - _z);
+		float dx = this.x - _x, dy = this.y - _y, dz = this.z - _z;
 		return dx * dx + dy * dy + dz * dz;
 	}
 
