@@ -856,7 +856,7 @@ public class Block
         return false;
     }
 
-    public static void PlayEffect(System.Nullable<int> tzpe, World world, int i, int j, int k, EntityBase entity, Vector3 _vector)
+    public static void PlayEffect(System.Nullable<int> type, World world, int i, int j, int k, EntityBase entity, Vector3 _vector)
     {
     }
 

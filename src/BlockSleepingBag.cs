@@ -38,15 +38,15 @@ public class BlockSleepingBag : BlockSiblingRemove
 		return _world.GetBlock(_blockPos + getSpawnPointSibling(_blockValue.Rotation)).Equals(BlockValue.Air);
 	}
 
-	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _ea)
+	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _entityAlive)
 	{
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		// A player's spawn points are replaced by this bag alone, the key is set to the player's
 		// id, and the second half is placed with the same rotation.
-		if (_ea is EntityPlayer)
+		if (_entityAlive is EntityPlayer)
 		{
-			((EntityPlayer)_ea).SpawnPoints = new List<Vector3i> { _blockPos };
-			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
+			((EntityPlayer)_entityAlive).SpawnPoints = new List<Vector3i> { _blockPos };
+			((EntityPlayer)_entityAlive).selectedSpawnPointKey = _entityAlive.EntityId;
 			BlockValue secondHalf = defaultBlockValue;
 			secondHalf.Rotation = _blockValue.Rotation;
 			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), secondHalf);

@@ -19,7 +19,7 @@ public class BlockSpikes : BlockDamage
 				Block.Blocks[_world.GetBlock(_x, _y - 1, _z).Type].HasCollision;
     }
 
-	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _ea)
+	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _entityAlive)
 	{
 		// The wear stage is this type's offset from the default type, so default+2 gives 2. The
 		// stage types must be consecutive in Block.Blocks.
