@@ -8,7 +8,7 @@ public class BlockLiquidMoving : BlockLiquid
 {
 	private const int MaxLiquidMeta = 8;
 
-	private BlockValue s_blockLiquidStaticIfNotRemote;
+	private BlockValue liquidStaticValue;
 
 	/// <summary>
 	/// Kept on the block object and shared by every position of this type, so it holds only for the
@@ -25,11 +25,11 @@ public class BlockLiquidMoving : BlockLiquid
 		base.ResolveSiblingBlock();
 		if (Properties.Values.ContainsKey("LiquidStatic"))
 		{
-			s_blockLiquidStaticIfNotRemote = ItemBase.GetItem(Properties.Values["LiquidStatic"]).ToBlockValue();
+			liquidStaticValue = ItemBase.GetItem(Properties.Values["LiquidStatic"]).ToBlockValue();
 		}
 		else
 		{
-			s_blockLiquidStaticIfNotRemote = BlockValue.Air;
+			liquidStaticValue = BlockValue.Air;
 		}
 	}
 
@@ -44,8 +44,8 @@ public class BlockLiquidMoving : BlockLiquid
 	/// </summary>
 	private void SetToBlockLiquidStaticIfNotRemote(Chunk2 world, int x, int y, int z, BlockValue blockValue)
 	{
-		s_blockLiquidStaticIfNotRemote.Meta = world.GetBlock(x, y, z).Meta;
-		world.SetBlockRPC(new Vector3i(x, y, z), s_blockLiquidStaticIfNotRemote);
+		liquidStaticValue.Meta = world.GetBlock(x, y, z).Meta;
+		world.SetBlockRPC(new Vector3i(x, y, z), liquidStaticValue);
 	}
 
 	/// <summary>

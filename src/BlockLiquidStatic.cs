@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BlockLiquidStatic : BlockLiquid
 {
-	private BlockValue s_blockLiquidFlown;
+	private BlockValue liquidMovingValue;
 
 	public BlockLiquidStatic()
 	{
@@ -17,11 +17,11 @@ public class BlockLiquidStatic : BlockLiquid
 		base.ResolveSiblingBlock();
 		if (Properties.Values.ContainsKey("LiquidMoving"))
 		{
-			s_blockLiquidFlown = ItemBase.GetItem(Properties.Values["LiquidMoving"]).ToBlockValue();
+			liquidMovingValue = ItemBase.GetItem(Properties.Values["LiquidMoving"]).ToBlockValue();
 		}
 		else
 		{
-			s_blockLiquidFlown = BlockValue.Air;
+			liquidMovingValue = BlockValue.Air;
 		}
 	}
 
@@ -32,7 +32,7 @@ public class BlockLiquidStatic : BlockLiquid
 
 		// It reacts only to a real type change to something other than this liquid or its moving
 		// form. Flow settling next to it does not wake it.
-		if (_oldNeighborBlockValue.Type != _newNeighborBlockValue.Type && _myBlockValue.Type == liquidID && _newNeighborBlockValue.Type != liquidID && _newNeighborBlockValue.Type != s_blockLiquidFlown.Type)
+		if (_oldNeighborBlockValue.Type != _newNeighborBlockValue.Type && _myBlockValue.Type == liquidID && _newNeighborBlockValue.Type != liquidID && _newNeighborBlockValue.Type != liquidMovingValue.Type)
 		{
 			SetToBlockLiquidMovingIfNotRemote(_world, _myBlockPos);
 		}
@@ -43,7 +43,7 @@ public class BlockLiquidStatic : BlockLiquid
 	/// </summary>
 	private void SetToBlockLiquidMovingIfNotRemote(Chunk2 world, Vector3i blockPos)
 	{
-		s_blockLiquidFlown.Meta = world.GetBlock(blockPos).Meta;
-		world.SetBlockRPC(blockPos, s_blockLiquidFlown);
+		liquidMovingValue.Meta = world.GetBlock(blockPos).Meta;
+		world.SetBlockRPC(blockPos, liquidMovingValue);
 	}
 }
