@@ -184,12 +184,12 @@ public class WorldGameObject : MonoBehaviour {
         int playerChunkZ = MathUtil.FloorToInt(m_GameManager.ss.myEntityPlayerMP.PosZ) >> Chunk2.ChunkBlockZPow;
         foreach (ChunkGameObject current in m_GameManager.m_ChunkManager.GetChunks())
         {
-            int chunkXDistanceSqr = (playerChunkX - current.chunk.X) * (playerChunkX - current.chunk.X) + (playerChunkZ - current.chunk.Z) * (playerChunkZ - current.chunk.Z);
+            int chunkDistanceSqr = (playerChunkX - current.chunk.X) * (playerChunkX - current.chunk.X) + (playerChunkZ - current.chunk.Z) * (playerChunkZ - current.chunk.Z);
             // The comparisons are strict on squared chunk distance. At dx 4, dz 3 (25) transparent
             // meshes hide but grass stays.
-            bool showTransparentMesh = chunkXDistanceSqr < 25;
-            bool showGrassMesh = chunkXDistanceSqr < 49;
-            bool showOtherMeshses = chunkXDistanceSqr < 64;
+            bool showTransparentMesh = chunkDistanceSqr < 25;
+            bool showGrassMesh = chunkDistanceSqr < 49;
+            bool showLeavesMesh = chunkDistanceSqr < 64;
             // Checking activeSelf first skips SetActive calls that would not change anything.
             if (current.m_MeshesGO[BlockDescriptions.MESH_WATER].activeSelf != showTransparentMesh)
             {
@@ -204,9 +204,9 @@ public class WorldGameObject : MonoBehaviour {
             {
                 current.m_MeshesGO[BlockDescriptions.MESH_DECALS].SetActive(showGrassMesh);
             }
-            if (current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].activeSelf != showOtherMeshses)
+            if (current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].activeSelf != showLeavesMesh)
             {
-                current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].SetActive(showOtherMeshses);
+                current.m_MeshesGO[BlockDescriptions.MESH_LEAVES].SetActive(showLeavesMesh);
             }
         }
     }
