@@ -109,7 +109,7 @@ public class BlockLiquidMoving : BlockLiquid
 			}
 
 			// Two or more full neighbours turn water into a full source, but only over a block
-			// whose material passes IsMovement, or over full liquid of the same material.
+			// that passes IsMovementBlocked, or over full liquid of the same material.
 			if (maxNeighborsFull >= 2 && Material == BlockMaterial.water) // water
 			{
 				if (Block.Blocks[block.Type].IsMovementBlocked(vector3i, block, null))
@@ -339,7 +339,7 @@ public class BlockLiquidMoving : BlockLiquid
 	}
 
 	/// <summary>
-	/// Air never blocks. Any other block decides through UseAlternateHeightForWater.
+	/// Air never blocks. Any other block decides through IsMovementBlocked.
 	/// </summary>
 	private bool IsWaterBlocking(Chunk2 world, int _x, int _y, int _z)
 	{
