@@ -744,14 +744,14 @@ public class Block
     //Get Texture's Category (ground, clay, wood etc...)
     public string GetParticleCategory(BlockValue _blockValue, BlockFace _side)
     {
-        BlockMaterial bd = GetMaterialFor(_blockValue, _side);
-        if (bd != null && bd.ParticleCategory != null)
+        BlockMaterial material = GetMaterialFor(_blockValue, _side);
+        if (material != null && material.ParticleCategory != null)
         {
-            return bd.ParticleCategory;
+            return material.ParticleCategory;
         }
-        if (bd != null && bd.SurfaceCategory != null)
+        if (material != null && material.SurfaceCategory != null)
         {
-            return bd.SurfaceCategory;
+            return material.SurfaceCategory;
         }
         return null;
     }
@@ -885,13 +885,13 @@ public class Block
 
     public virtual void SpawnDestroyParticles(IGameManager _gameManager, BlockValue _blockValue, Vector3i _blockPos, float _lightValue, Color _color, int _entityIdThatCaused)
     {
-        BlockMaterial bd = GetMaterialFor(_blockValue, BlockFace.Top);
-        string text = GetDestroyParticleCategory(_blockValue);
+        BlockMaterial material = GetMaterialFor(_blockValue, BlockFace.Top);
+        string category = GetDestroyParticleCategory(_blockValue);
         // Particles spawn only when a destroy category exists and the top-face material has a
         // surface category; they appear half a block above the block's position.
-        if (text != null && bd.SurfaceCategory != null)
+        if (category != null && material.SurfaceCategory != null)
         {
-            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, bd.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
+            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + category, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, material.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
         }
     }
 

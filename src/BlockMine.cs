@@ -53,7 +53,7 @@ public class BlockMine : Block
 	/// <summary>
 	/// It never blocks movement, so entities can step onto it.
 	/// </summary>
-	public override bool IsMovementBlocked(Vector3i _blockPos, BlockValue blockDef, EntityBase _entity)
+	public override bool IsMovementBlocked(Vector3i _blockPos, BlockValue _blockValue, EntityBase _entity)
 	{
 		return false;
 	}
