@@ -130,9 +130,9 @@ public class Block
         // A BlockId at or beyond BlockCount throws here, because the tables are sized by
         // BlockCount.
         Block.Blocks[BlockId] = this;
-        // A block's opacity is the larger of its material opacity and Shape.bxh, so the shape can
+        // A block's opacity is the larger of its material opacity and Shape.LightOpacity, so the shape can
         // raise the opacity but never lower it below the material's.
-        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, (int)Shape.bxh);
+        Block.LightOpacities[BlockId] = System.Math.Max(Material.LightOpacity, Shape.LightOpacity);
         // TryParse sets CanPickup to false when the value is not a valid bool, so anything other
         // than "true" or "false" disables pickup.
         if (Properties.Values.ContainsKey(Block.PropCanPickup))
@@ -270,8 +270,8 @@ public class Block
     /// </summary>
     public virtual Rect GetUvRect(int _meshIndex, BlockFace _side, Vector3[] _vertices, BlockValue _blockValue)
     {
-        int num = GetTextureIdFor(_blockValue, _side);
-        UVRectWidthHeight uVRectWidthHeight = BlockDescriptions.descriptionsList[_meshIndex].textureAtlas.uvMapping[num];
+        int textureId = GetTextureIdFor(_blockValue, _side);
+        UVRectWidthHeight uVRectWidthHeight = BlockDescriptions.descriptionsList[_meshIndex].textureAtlas.uvMapping[textureId];
         if (uVRectWidthHeight.blockW == 1 && uVRectWidthHeight.blockH == 1)
         {
             return uVRectWidthHeight.uv;
@@ -284,22 +284,22 @@ public class Block
             switch (_side)
             {
                 case BlockFace.North:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.South:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.West:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.East:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Top:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 case BlockFace.Bottom:
-                    return new Rect(uVRectWidthHeight.uv.x + (float)(_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (float)(_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                    return new Rect(uVRectWidthHeight.uv.x + (_blockValue.UvX % uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + (_blockValue.UvY % uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
                 default:
                     return new Rect(0f, 0f, 0f, 0f);
@@ -316,13 +316,13 @@ public class Block
             // mirroring the texture so it reads the same way from outside. With blockW = 4 and
             // GamePaths.ly giving 1, the column is 4 - 1 - 1 = 2.
             case BlockFace.North:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.South:
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.West:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.East:
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(z, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
@@ -331,7 +331,7 @@ public class Block
                 return new Rect(uVRectWidthHeight.uv.x + GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             case BlockFace.Bottom:
-                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (float)(uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
+                return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(z, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 
             default:
                 break;
@@ -370,11 +370,11 @@ public class Block
         }
     }
 
-    public virtual void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 
-    public virtual void OnBlockRemoved2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual void RandomDisplayTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
     }
 
@@ -478,9 +478,9 @@ public class Block
         {
             return _blockValue.Damage;
         }
-        float num = (float)_blockValue.Damage;
-        num += _damagePoints;
-        if (num >= Constants.cMaxBlockDamage)
+        float totalDamage = _blockValue.Damage;
+        totalDamage += _damagePoints;
+        if (totalDamage >= Constants.cMaxBlockDamage)
         {
             // The destroy hook runs before the block is replaced, so overrides still find the old
             // block in the world.
@@ -492,14 +492,14 @@ public class Block
             // the value, and with no Destroy entries the block drops itself.
             if (!_world.IsEditor())
             {
-                List<ItemStack> list = Block.Blocks[(int)_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
+                List<ItemStack> list = Block.Blocks[_blockValue.Type].GetDroppedItems(EnumDropEvent.Destroy, _blockValue, true);
                 using (List<ItemStack>.Enumerator enumerator = list.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
                         ItemStack current = enumerator.Current;
-                        Vector3 velocity = World.blockToTransformPos(_blockPos);
-                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, velocity, new Vector3(1f, 0f, 1f), ItemBase.itemsList[(int)current.itemValue.type].GetLifetimeOnDrop(), _entityId);
+                        Vector3 pos = World.blockToTransformPos(_blockPos);
+                        _world.GetGameManager().DropEntityItemServer((int)current.itemValue.rawData, current.count, pos, new Vector3(1f, 0f, 1f), ItemBase.itemsList[current.itemValue.type].GetLifetimeOnDrop(), _entityId);
                     }
                 }
             }
@@ -507,9 +507,9 @@ public class Block
             // for every destroyed block.
             return Constants.cMaxBlockDamage;
         }
-        _blockValue.Damage = (byte)num;
+        _blockValue.Damage = (byte)totalDamage;
         _world.SetBlockRPC(_blockPos, _blockValue);
-        return (int)_blockValue.Damage;
+        return _blockValue.Damage;
     }
 
     //Drops:
@@ -534,8 +534,8 @@ public class Block
         {
             if (_bGetSameItemIfNoneFound)
             {
-                ItemValue _itemValue = _blockValue.ToItemValue();
-                list.Add(new ItemStack(_itemValue, 1));
+                ItemValue itemValue = _blockValue.ToItemValue();
+                list.Add(new ItemStack(itemValue, 1));
             }
             return list;
         }
@@ -544,15 +544,15 @@ public class Block
             // Random.Range on ints excludes the upper bound, hence + 1; min 1 and max 3 yields 1,
             // 2 or 3. The count is rolled before the probability check, and a count of 0 skips the
             // entry.
-            int num = UnityEngine.Random.Range(current.minCount, current.maxCount + 1);
-            if (num > 0)
+            int count = UnityEngine.Random.Range(current.minCount, current.maxCount + 1);
+            if (count > 0)
             {
                 // The name "*" stands for the block's own item; names that resolve to
                 // ItemValue.None are skipped.
-                ItemValue _itemValue2 = (!current.name.Equals("*")) ? ItemBase.GetItem(current.name) : _blockValue.ToItemValue();
-                if (!_itemValue2.Equals(ItemValue.None) && current.prob > UnityEngine.Random.value)
+                ItemValue itemValue = (!current.name.Equals("*")) ? ItemBase.GetItem(current.name) : _blockValue.ToItemValue();
+                if (!itemValue.Equals(ItemValue.None) && current.prob > UnityEngine.Random.value)
                 {
-                    list.Add(new ItemStack(_itemValue2, num));
+                    list.Add(new ItemStack(itemValue, count));
                 }
             }
         }
@@ -657,7 +657,7 @@ public class Block
         return true;
     }
 
-    public virtual bool CanBreakBlock(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+    public virtual bool CanBlockStay(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
     {
         return true;
     }
@@ -688,11 +688,11 @@ public class Block
     /// </summary>
     public virtual string GetVariantName(byte _textureInstance)
     {
-        return names[(int)_textureInstance & 7];
+        return names[_textureInstance & 7];
     }
 
     // set one texture
-    public void SetTextureId2(int _instance, int _textureId)
+    public void SetTextureId(int _instance, int _textureId)
     {
         if (textureInstances[_instance] == null)
             textureInstances[_instance] = new TextureInstance();
@@ -714,7 +714,7 @@ public class Block
     /// </summary>
     public virtual int GetTextureIdFor(BlockValue _blockValue, BlockFace _side)
     {
-        TextureInstance textureInstance = textureInstances[(int)_blockValue.Texture];
+        TextureInstance textureInstance = textureInstances[_blockValue.Texture];
         if (textureInstance != null)
         {
             return textureInstance.GetTextureId(_blockValue, _side);
@@ -736,7 +736,7 @@ public class Block
         }
         if (result == null)
         {
-            result = Block.Blocks[(int)_blockValue.Type].Material;
+            result = Block.Blocks[_blockValue.Type].Material;
         }
         return result;
     }
@@ -744,14 +744,14 @@ public class Block
     //Get Texture's Category (ground, clay, wood etc...)
     public string GetParticleCategory(BlockValue _blockValue, BlockFace _side)
     {
-        BlockMaterial bd = GetMaterialFor(_blockValue, _side);
-        if (bd != null && bd.ParticleCategory != null)
+        BlockMaterial material = GetMaterialFor(_blockValue, _side);
+        if (material != null && material.ParticleCategory != null)
         {
-            return bd.ParticleCategory;
+            return material.ParticleCategory;
         }
-        if (bd != null && bd.SurfaceCategory != null)
+        if (material != null && material.SurfaceCategory != null)
         {
-            return bd.SurfaceCategory;
+            return material.SurfaceCategory;
         }
         return null;
     }
@@ -781,12 +781,12 @@ public class Block
     /// </summary>
     public Color GetTextureColor(BlockValue _blockValue, BlockFace _side)
     {
-        Block block = Block.Blocks[(int)_blockValue.Type];
+        Block block = Block.Blocks[_blockValue.Type];
         TextureAtlas textureAtlas = BlockDescriptions.descriptionsList[block.Shape.MeshIndex].textureAtlas;
-        int num = block.GetTextureIdFor(_blockValue, _side);
-        if (textureAtlas.uvMapping.Length > num)
+        int textureId = block.GetTextureIdFor(_blockValue, _side);
+        if (textureAtlas.uvMapping.Length > textureId)
         {
-            return textureAtlas.uvMapping[num].color;
+            return textureAtlas.uvMapping[textureId].color;
         }
         return Color.gray;
     }
@@ -808,7 +808,7 @@ public class Block
         byte[] tarray = new byte[textureInstancesCount];
 
         textureInstancesCount = 0;
-        for (byte i = (byte)0; i < names.Length; i++)
+        for (byte i = 0; i < names.Length; i++)
         {
             if (names[i] != null)
                 tarray[textureInstancesCount++] = i;
@@ -856,7 +856,7 @@ public class Block
         return false;
     }
 
-    public static void PlayEffect(System.Nullable<int> tzpe, World world, int i, int j, int k, EntityBase entity, Vector3 _vector)
+    public static void PlayEffect(System.Nullable<int> type, World world, int i, int j, int k, EntityBase entity, Vector3 _vector)
     {
     }
 
@@ -885,13 +885,13 @@ public class Block
 
     public virtual void SpawnDestroyParticles(IGameManager _gameManager, BlockValue _blockValue, Vector3i _blockPos, float _lightValue, Color _color, int _entityIdThatCaused)
     {
-        BlockMaterial bd = GetMaterialFor(_blockValue, BlockFace.Top);
-        string text = GetDestroyParticleCategory(_blockValue);
+        BlockMaterial material = GetMaterialFor(_blockValue, BlockFace.Top);
+        string category = GetDestroyParticleCategory(_blockValue);
         // Particles spawn only when a destroy category exists and the top-face material has a
         // surface category; they appear half a block above the block's position.
-        if (text != null && bd.SurfaceCategory != null)
+        if (category != null && material.SurfaceCategory != null)
         {
-            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, bd.SurfaceCategory + "destroy", (Transform)null, true), false, _entityIdThatCaused);
+            _gameManager.SpawnParticleEffect(new ParticleEffect("blockdestroy_" + category, World.blockToTransformPos(_blockPos) + new Vector3( 0f, 0.5f, 0f ), _lightValue, _color, material.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
         }
     }
 

@@ -26,9 +26,9 @@ public abstract class BlockCrops : BlockGrowing
 		return Block.Blocks[_blockID].Material.FertileLevel >= 5 || Block.Blocks[_blockID].Material.IsPlant;
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
-		base.OnBlockAdded2(_world, _x, _y, _z, _blockValue);
+		base.UpdateTick(_world, _x, _y, _z, _blockValue);
 		// The base call may already have removed the block, so growth stops if the cell no longer
 		// holds this value.
 		if (!_world.GetBlock(new Vector3i(_x, _y, _z)).Equals(_blockValue))
@@ -37,12 +37,12 @@ public abstract class BlockCrops : BlockGrowing
 		}
 		// Growth needs a light level of 9 or more above the crop and a stage below
 		// getGrowStages().
-		if (_world.GetBlockLightValue(_x, _y + 1, _z) >= 9 && (int)_blockValue.Meta < this.getGrowStages())
+		if (_world.GetBlockLightValue(_x, _y + 1, _z) >= 9 && _blockValue.Meta < this.getGrowStages())
 		{
-			float num = this.getGrowthRate(_world, _x, _y, _z);
+			float rate = this.getGrowthRate(_world, _x, _y, _z);
 			// The chance is 1 in (int)(30/rate)+1. A rate of 5 gives 1 in 7, and a rate of 3 gives
 			// 1 in 11.
-			if (_world.GetRand().Next((int)(30f / num) + 1) == 0)
+			if (_world.GetRand().Next((int)(30f / rate) + 1) == 0)
 			{
 				this.growNextStage(_world, _x, _y, _z, _blockValue);
 			}

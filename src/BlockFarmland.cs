@@ -10,7 +10,7 @@ public class BlockFarmland : Block
 		this.SetRandomTicked(true);
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		Vector3i vector3i = new Vector3i(_x, _y, _z);
 		BlockValue block = _world.GetBlock(vector3i);
@@ -48,13 +48,13 @@ public class BlockFarmland : Block
 
 	private bool isPlant(Chunk2 _world, int _x, int _y, int _z)
 	{
-		int num = 0;
-		// num is 0, so only the cell directly above is checked.
-		for (int i = _x - num; i <= _x + num; i++)
+		int radius = 0;
+		// radius is 0, so only the cell directly above is checked.
+		for (int i = _x - radius; i <= _x + radius; i++)
 		{
-			for (int j = _z - num; j <= _z + num; j++)
+			for (int j = _z - radius; j <= _z + radius; j++)
 			{
-				int type = (int)_world.GetBlock(i, _y + 1, j).Type;
+				int type = _world.GetBlock(i, _y + 1, j).Type;
 				if (Block.Blocks[type].HasTag(BlockTags.GrowablePlant))
 				{
 					return true;
@@ -92,7 +92,7 @@ public class BlockFarmland : Block
 	public override void OnNeighborChanged(World _world, Vector3i _myBlockPos, BlockValue _newNeighborBlockValue, BlockValue _oldNeighborBlockValue, Vector3i _blockPosThatChanged)
 	{
 		base.OnNeighborChanged(_world, _myBlockPos, _newNeighborBlockValue, _oldNeighborBlockValue, _blockPosThatChanged);
-		int type = (int)_world.GetBlock(_myBlockPos.x, _myBlockPos.y + 1, _myBlockPos.z).Type;
+		int type = _world.GetBlock(_myBlockPos.x, _myBlockPos.y + 1, _myBlockPos.z).Type;
 		// Any solid block above that is not a plant reverts the farmland.
 		if (type != 0 && !Block.Blocks[type].Material.IsPlant)
 		{

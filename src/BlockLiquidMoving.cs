@@ -8,7 +8,7 @@ public class BlockLiquidMoving : BlockLiquid
 {
 	private const int MaxLiquidMeta = 8;
 
-	private BlockValue s_blockLiquidStaticIfNotRemote;
+	private BlockValue liquidStaticValue;
 
 	/// <summary>
 	/// Kept on the block object and shared by every position of this type, so it holds only for the
@@ -25,11 +25,11 @@ public class BlockLiquidMoving : BlockLiquid
 		base.ResolveSiblingBlock();
 		if (Properties.Values.ContainsKey("LiquidStatic"))
 		{
-			s_blockLiquidStaticIfNotRemote = ItemBase.GetItem(Properties.Values["LiquidStatic"]).ToBlockValue();
+			liquidStaticValue = ItemBase.GetItem(Properties.Values["LiquidStatic"]).ToBlockValue();
 		}
 		else
 		{
-			s_blockLiquidStaticIfNotRemote = BlockValue.Air;
+			liquidStaticValue = BlockValue.Air;
 		}
 	}
 
@@ -44,9 +44,8 @@ public class BlockLiquidMoving : BlockLiquid
 	/// </summary>
 	private void SetToBlockLiquidStaticIfNotRemote(Chunk2 world, int x, int y, int z, BlockValue blockValue)
 	{
-		var m = world.GetBlock(x, y, z).Meta;
-		s_blockLiquidStaticIfNotRemote.Meta = m;
-		world.SetBlockRPC(new Vector3i(x, y, z), s_blockLiquidStaticIfNotRemote);
+		liquidStaticValue.Meta = world.GetBlock(x, y, z).Meta;
+		world.SetBlockRPC(new Vector3i(x, y, z), liquidStaticValue);
 	}
 
 	/// <summary>
@@ -63,7 +62,7 @@ public class BlockLiquidMoving : BlockLiquid
 		return metaMin;
 	}
 
-	public override void OnBlockAdded2(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
+	public override void UpdateTick(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue)
 	{
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		byte liquidMovementDecreaseAmount = LiquidMovementDecreaseAmount();
@@ -110,7 +109,7 @@ public class BlockLiquidMoving : BlockLiquid
 			}
 
 			// Two or more full neighbours turn water into a full source, but only over a block
-			// whose material passes IsMovement, or over full liquid of the same material.
+			// that passes IsMovementBlocked, or over full liquid of the same material.
 			if (maxNeighborsFull >= 2 && Material == BlockMaterial.water) // water
 			{
 				if (Block.Blocks[block.Type].IsMovementBlocked(vector3i, block, null))
@@ -208,35 +207,35 @@ public class BlockLiquidMoving : BlockLiquid
 	/// The liquid is written only where it could flow (same test as falling), and it replaces what
 	/// is there.
 	/// </summary>
-	private void liquidSetStateIfNeeded(Chunk2 world, int x, int y, int z, int par5)
+	private void liquidSetStateIfNeeded(Chunk2 world, int x, int y, int z, int _meta)
 	{
 		if (IsLiquidBlockBelowGravity(world, x, y, z, world.GetBlock(x, y, z)))
 		{
 			var newBlockValue = new BlockValue((uint)liquidID);
-			newBlockValue.Meta = (byte)par5;
+			newBlockValue.Meta = (byte)_meta;
 			world.SetBlockRPC(new Vector3i(x, y, z), newBlockValue);
 		}
 	}
 
 	/// <summary>
-	/// Depth-first search for the nearest drop. par5 is the step count and par6 the direction just
+	/// Depth-first search for the nearest drop. _steps is the step count and _fromDirection the direction just
 	/// taken; the search never steps straight back and stops after 4 steps. Returns 1000 when no
 	/// drop is found.
 	/// </summary>
-	private int getHeightAdjusted(Chunk2 world, int par2, int par3, int par4, int par5, int par6)
+	private int getHeightAdjusted(Chunk2 world, int _x, int _y, int _z, int _steps, int _fromDirection)
 	{
 		var metaMin = 1000;
 		{
 			for (var k = 0; k < 4; ++k)
 			{
-				if (k == 0 && par6 == 1 || k == 1 && par6 == 0 || k == 2 && par6 == 3 || k == 3 && par6 == 2)
+				if (k == 0 && _fromDirection == 1 || k == 1 && _fromDirection == 0 || k == 2 && _fromDirection == 3 || k == 3 && _fromDirection == 2)
 				{
 					continue;
 				}
 
-				var x = par2;
-				var y = par3;
-				var z = par4;
+				var x = _x;
+				var y = _y;
+				var z = _z;
 
 				switch (k)
 				{
@@ -257,15 +256,15 @@ public class BlockLiquidMoving : BlockLiquid
 
 				if (!IsWaterBlocking(world, x, y - 1, z))
 				{
-					return par5;
+					return _steps;
 				}
 
-				if (par5 >= 4)
+				if (_steps >= 4)
 				{
 					continue;
 				}
 
-				var metaMinInner = getHeightAdjusted(world, x, y, z, par5 + 1, k);
+				var metaMinInner = getHeightAdjusted(world, x, y, z, _steps + 1, k);
 				if (metaMinInner < metaMin)
 				{
 					metaMin = metaMinInner;
@@ -340,11 +339,11 @@ public class BlockLiquidMoving : BlockLiquid
 	}
 
 	/// <summary>
-	/// Air never blocks. Any other block decides through UseAlternateHeightForWater.
+	/// Air never blocks. Any other block decides through IsMovementBlocked.
 	/// </summary>
-	private bool IsWaterBlocking(Chunk2 world, int par2, int par3, int par4)
+	private bool IsWaterBlocking(Chunk2 world, int _x, int _y, int _z)
 	{
-		var blockValue = world.GetBlock(par2, par3, par4);
+		var blockValue = world.GetBlock(_x, _y, _z);
 		var type = blockValue.Type;
 		if (type == 0)
 		{
@@ -352,16 +351,16 @@ public class BlockLiquidMoving : BlockLiquid
 		}
 
 		var block = Block.Blocks[type];
-		return block.IsMovementBlocked(new Vector3i(par2, par3, par4), blockValue, null);
+		return block.IsMovementBlocked(new Vector3i(_x, _y, _z), blockValue, null);
 	}
 
-	private int getHeightIfLower(Chunk2 world, int par2, int par3, int par4, int par5)
+	private int getHeightIfLower(Chunk2 world, int _x, int _y, int _z, int _metaMin)
 	{
-		var blockValue = world.GetBlock(par2, par3, par4);
-		var metaValue = GetLiquidHeight(world, par2, par3, par4, blockValue);
+		var blockValue = world.GetBlock(_x, _y, _z);
+		var metaValue = GetLiquidHeight(world, _x, _y, _z, blockValue);
 		if (metaValue < 0)
 		{
-			return par5;
+			return _metaMin;
 		}
 
 		if (metaValue == 0)
@@ -376,13 +375,13 @@ public class BlockLiquidMoving : BlockLiquid
 			metaValue = 0;
 		}
 
-		return par5 >= 0 && metaValue >= par5 ? par5 : metaValue;
+		return _metaMin >= 0 && metaValue >= _metaMin ? _metaMin : metaValue;
 	}
 
 	/// <summary>
 	/// Liquid never flows into its own material or into lava.
 	/// </summary>
-	private bool IsLiquidBlockBelowGravity(Chunk2 world, int par2, int par3, int par4, BlockValue block)
+	private bool IsLiquidBlockBelowGravity(Chunk2 world, int _x, int _y, int _z, BlockValue block)
 	{
 		var m = Block.Blocks[block.Type].Material;
 		if (m == Material)
@@ -395,7 +394,7 @@ public class BlockLiquidMoving : BlockLiquid
 			return false;
 		}
 
-		return !IsWaterBlocking(world, par2, par3, par4);
+		return !IsWaterBlocking(world, _x, _y, _z);
 	}
 
 	public override void OnBlockAddedToChunk(Chunk2 _world, Chunk _chunk, int _x, int _y, int _z, BlockValue _blockValue)

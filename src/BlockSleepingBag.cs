@@ -38,18 +38,18 @@ public class BlockSleepingBag : BlockSiblingRemove
 		return _world.GetBlock(_blockPos + getSpawnPointSibling(_blockValue.Rotation)).Equals(BlockValue.Air);
 	}
 
-	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _ea)
+	public override BlockValue OnEntityPlaced(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, LivingEntity _entityAlive)
 	{
 		Vector3i _blockPos = new Vector3i(_x, _y, _z);
 		// A player's spawn points are replaced by this bag alone, the key is set to the player's
 		// id, and the second half is placed with the same rotation.
-		if (_ea is EntityPlayer)
+		if (_entityAlive is EntityPlayer)
 		{
-			((EntityPlayer)_ea).SpawnPoints = new List<Vector3i> { _blockPos };
-			((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
-			BlockValue blockAir = defaultBlockValue;
-			blockAir.Rotation = _blockValue.Rotation;
-			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), blockAir);
+			((EntityPlayer)_entityAlive).SpawnPoints = new List<Vector3i> { _blockPos };
+			((EntityPlayer)_entityAlive).selectedSpawnPointKey = _entityAlive.EntityId;
+			BlockValue secondHalf = defaultBlockValue;
+			secondHalf.Rotation = _blockValue.Rotation;
+			_world.SetBlockRPC(_blockPos + getSpawnPointSibling(_blockValue.Rotation), secondHalf);
 		}
 		return _blockValue;
     }
@@ -65,28 +65,28 @@ public class BlockSleepingBag : BlockSiblingRemove
 	/// True when a different player has a spawn point here. The owner's id goes out, or -1 when
 	/// nobody owns it. The first match wins.
 	/// </summary>
-	private bool sleeperIsOtherPlayer(Chunk2 par1World, BlockValue par2BlockValue, Vector3i par3BlockPos, EntityBase par4Entity, out int par5)
+	private bool sleeperIsOtherPlayer(Chunk2 _world, BlockValue _blockValue, Vector3i _blockPos, EntityBase _entity, out int _ownerId)
 	{
-		List<EntityPlayer> players = new List<EntityPlayer>(((World)par1World).Players.Values);
+		List<EntityPlayer> players = new List<EntityPlayer>(((World)_world).Players.Values);
 		for (int i = 0; i < players.Count; i++)
 		{
 			int scount = players[i].SpawnPoints.Count;
 			for (int j = 0; j < scount; j++)
 			{
-				if (players[i].SpawnPoints[j].x == par3BlockPos.x)//x
+				if (players[i].SpawnPoints[j].x == _blockPos.x)//x
 				{
-					if (players[i].SpawnPoints[j].y == par3BlockPos.y)//y
+					if (players[i].SpawnPoints[j].y == _blockPos.y)//y
 					{
-						if (players[i].SpawnPoints[j].z == par3BlockPos.z)//z
+						if (players[i].SpawnPoints[j].z == _blockPos.z)//z
 						{
-							par5 = players[i].EntityId;
-							return par4Entity.EntityId != players[i].EntityId;
+							_ownerId = players[i].EntityId;
+							return _entity.EntityId != players[i].EntityId;
 						}
 					}
 				}
 			}
 		}
-		par5 = -1;
+		_ownerId = -1;
 		return false;
 	}
 
@@ -96,8 +96,8 @@ public class BlockSleepingBag : BlockSiblingRemove
     /// </summary>
     public override bool CanBlockBeRemoved(Chunk2 _world, int _x, int _y, int _z, BlockValue _blockValue, EntityBase _player)
 	{
-		int num;
-		if (!sleeperIsOtherPlayer(_world, _blockValue, new Vector3i(_x, _y, _z), _player, out num))
+		int ownerId;
+		if (!sleeperIsOtherPlayer(_world, _blockValue, new Vector3i(_x, _y, _z), _player, out ownerId))
 		{
 			return base.CanBlockBeRemoved(_world, _x, _y, _z, _blockValue, _player);
 		}

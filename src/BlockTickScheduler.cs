@@ -40,9 +40,9 @@ public class BlockTickScheduler
         }
 	}
 
-	public void ScheduleTick(int _x, int _y, int _z, int _p4, int _p5)
+	public void ScheduleTick(int _x, int _y, int _z, int _blockId, int _delay)
 	{
-		TickEntry tickNextTickListEntry = new TickEntry(_x, _y, _z, _p4);
+		TickEntry tickNextTickListEntry = new TickEntry(_x, _y, _z, _blockId);
 		byte range = 8;
 		if (ForceTickCheck)
 		{
@@ -51,7 +51,7 @@ public class BlockTickScheduler
 				BlockValue blockValue = world.GetBlock(tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z);
 				if (blockValue.Type == tickNextTickListEntry.Id && blockValue.Type > 0)
 				{
-					Block.Blocks[blockValue.Type].OnBlockAdded2(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
+					Block.Blocks[blockValue.Type].UpdateTick(world, tickNextTickListEntry.X, tickNextTickListEntry.Y, tickNextTickListEntry.Z, blockValue);
 				}
 			}
 		}
@@ -59,9 +59,9 @@ public class BlockTickScheduler
 		{
 			if (world.IsAreaLoaded(_x - range, _y - range, _z - range, _x + range, _y + range, _z + range))
 			{
-				if (_p4 > 0)
+				if (_blockId > 0)
 				{
-					tickNextTickListEntry.SetTime((ulong)_p5 + world.worldTime);
+					tickNextTickListEntry.SetTime((ulong)_delay + world.worldTime);
 				}
 				if (!tickSet.Contains(tickNextTickListEntry))
 				{
@@ -102,7 +102,7 @@ public class BlockTickScheduler
 			BlockValue blockValue = world.GetBlock(entry.X, entry.Y, entry.Z);
 			if (blockValue.Type == entry.Id && blockValue.Type > 0)
 			{
-				Block.Blocks[blockValue.Type].OnBlockAdded2(world, entry.X, entry.Y, entry.Z, blockValue);
+				Block.Blocks[blockValue.Type].UpdateTick(world, entry.X, entry.Y, entry.Z, blockValue);
 			}
 		}
         return tickList.Count != 0;
@@ -121,7 +121,7 @@ public class BlockTickScheduler
                 BlockValue blockValue = world.GetBlock(x, y, z);
                 if (blockValue.Type > 0)
                 {
-                    Block.Blocks[blockValue.Type].OnBlockRemoved2(world, x, y, z, blockValue);
+                    Block.Blocks[blockValue.Type].RandomDisplayTick(world, x, y, z, blockValue);
                 }
             }
         }
@@ -160,7 +160,7 @@ public class BlockTickScheduler
                         Block block = Block.Blocks[blockValue.Type];
 						if (block != null && block.IsRandomTicked())
 						{
-                            block.OnBlockAdded2(world, cx + startPos.x, i, cz + startPos.z, blockValue);
+                            block.UpdateTick(world, cx + startPos.x, i, cz + startPos.z, blockValue);
 						}
 					}
 				}

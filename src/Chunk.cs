@@ -11,7 +11,7 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// The version of the saved chunk format.
 	/// </summary>
-	public static uint C10AA = 11;
+	public static uint CurrentSaveVersion = 11;
 
 	public int X;
 
@@ -24,17 +24,17 @@ public class Chunk : IMemoryPoolableObject
 	/// <summary>
 	/// Set: the chunk is never cached or saved.
 	/// </summary>
-	public bool C30AA;
+	public bool NeverSave;
 
 	/// <summary>
 	/// Set when a block changed since the chunk was loaded or saved.
 	/// </summary>
-	public bool doe;
+	public bool NeedsSaveToDisk;
 
 	/// <summary>
 	/// Set when the chunk was read from disk.
 	/// </summary>
-	public bool dnw;
+	public bool IsLoadedFromDisk;
 
 	public ChunkMesh[] Meshes;
 
@@ -97,7 +97,7 @@ public class Chunk : IMemoryPoolableObject
 		System.Array.Clear(EntityLists, 0, EntityLists.Length);
 		entityStubs.Clear();
 		tileEntities.Clear();
-		C30AA = doe = dnw = IsLocked = false;
+		NeverSave = NeedsSaveToDisk = IsLoadedFromDisk = IsLocked = false;
 	}
 
 	/// <summary>
@@ -148,7 +148,7 @@ public class Chunk : IMemoryPoolableObject
 			}
 			heights[offs] = (byte)y;
 		}
-		doe = true;
+		NeedsSaveToDisk = true;
 	}
 
 	/// <summary>
@@ -157,7 +157,7 @@ public class Chunk : IMemoryPoolableObject
 	public void AddTileEntity(TileEntity _te)
 	{
 		tileEntities[_te.localChunkPos] = _te;
-		doe = true;
+		NeedsSaveToDisk = true;
 	}
 
 	public void RemoveTileEntityAt<T>(World _world, Vector3i _localPos) where T : TileEntity
@@ -166,7 +166,7 @@ public class Chunk : IMemoryPoolableObject
 		if (tileEntities.TryGetValue(_localPos, out te) && te is T)
 		{
 			tileEntities.Remove(_localPos);
-			doe = true;
+			NeedsSaveToDisk = true;
 		}
 	}
 
@@ -276,7 +276,7 @@ public class Chunk : IMemoryPoolableObject
 			entity.write(_bw);
 		}
 		writeTileEntities(_bw, false);
-		doe = false;
+		NeedsSaveToDisk = false;
 	}
 
 	/// <summary>
@@ -345,7 +345,7 @@ public class Chunk : IMemoryPoolableObject
 		{
 			readTileEntities(_br, false);
 		}
-		doe = false;
+		NeedsSaveToDisk = false;
 	}
 
 	private void readBlocks(BinaryReader _br, uint _version)

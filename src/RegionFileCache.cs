@@ -160,7 +160,7 @@ public class RegionFileCache : WorldChunkCache
     public override void AddChunk(Chunk _chunk)
     {
         // Such chunks are freed at once and never cached.
-        if (_chunk.C30AA)
+        if (_chunk.NeverSave)
         {
             ChunkMemoryPools.PoolChunks.FreeSync(_chunk);
             return;
@@ -177,7 +177,7 @@ public class RegionFileCache : WorldChunkCache
                 Chunk chunk = base.GetChunk(key);
                 // A changed chunk goes to the save thread, which passes it to ChunkMemoryPools.PoolChunks.FreeSync
                 // after writing; an unchanged one is handed there at once.
-                if (autoSaveOnChunkDrop && chunk.doe)
+                if (autoSaveOnChunkDrop && chunk.NeedsSaveToDisk)
                 {
                     lock (chunksToSave)
                     {
@@ -232,7 +232,7 @@ public class RegionFileCache : WorldChunkCache
             }
             foreach (Chunk chunk in chunks.Values)
             {
-                if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                if (!chunk.NeverSave & (chunk.NeedsSaveToDisk || _bSaveEvenIfUnchanged))
                 {
                     QueueChunkForSave(chunk);
                 }
@@ -243,7 +243,7 @@ public class RegionFileCache : WorldChunkCache
             {
                 foreach (Chunk chunk in _mainCache.GetChunkArray())
                 {
-                    if (!chunk.C30AA & (chunk.doe || _bSaveEvenIfUnchanged))
+                    if (!chunk.NeverSave & (chunk.NeedsSaveToDisk || _bSaveEvenIfUnchanged))
                     {
                         QueueChunkForSave(chunk);
                     }
@@ -323,7 +323,7 @@ public class RegionFileCache : WorldChunkCache
             BinaryReader br = new BinaryReader(memoryStream);
             Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
             chunk.load(br, fileVersion);
-            chunk.dnw = true;
+            chunk.IsLoadedFromDisk = true;
             input.Close();
             return chunk;
         }
@@ -372,7 +372,7 @@ public class RegionFileCache : WorldChunkCache
             binaryWriter.Write('t');
             binaryWriter.Write('c');
             binaryWriter.Write((byte)0);
-            binaryWriter.Write(Chunk.C10AA);
+            binaryWriter.Write(Chunk.CurrentSaveVersion);
             MemoryStream memoryStream = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memoryStream);
             _chunk.save(bw);

@@ -99,9 +99,9 @@ public class TileEntitySecureDoorBase : TileEntityLootContainer, ISecureTileEnti
         this.isPickproofLocked = _br.ReadBoolean();
         this.isLocked = _br.ReadBoolean();
         this.owner = _br.ReadString();
-        int num = _br.ReadInt32();
+        int count = _br.ReadInt32();
         this.allowedUsers = new List<string>();
-        for (int index = 0; index < num; ++index)
+        for (int index = 0; index < count; ++index)
             this.allowedUsers.Add(_br.ReadString());
         this.password = _br.ReadString();
     }
@@ -111,7 +111,7 @@ public class TileEntitySecureDoorBase : TileEntityLootContainer, ISecureTileEnti
         base.write(_bw, _bNetwork);
         // This is the format version. Read skips everything after it when the value is zero or
         // less.
-        _bw.Write(1);
+        _bw.Write(cVersion);
         _bw.Write(this.isPickproofLocked);
         _bw.Write(this.isLocked);
         _bw.Write(this.owner);

@@ -165,7 +165,7 @@ public class WorldStaticData {
         {
             meshDescription.textureAtlas.Cleanup();
         }
-        MeshDescription.md0006();
+        MeshDescription.Cleanup();
         // Reset so a later Init without _bForce loads again.
         bInitDone = false;
     }
