@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class EAIApproachNoisySpot : EntityAITask
 {
-	private Vector3 TargetectPosition = Vector3.zero;
+	private Vector3 targetPosition = Vector3.zero;
 	
 	public EAIApproachNoisySpot()
 	{
@@ -15,16 +15,16 @@ public class EAIApproachNoisySpot : EntityAITask
 
 	public override bool ShouldExecute()
 	{
-		TargetectPosition = entity.GetNoisySpot();
+		targetPosition = entity.GetNoisySpot();
 		// Vector3.zero means "no noise", so a real noise at the exact world origin is ignored.
-		return TargetectPosition != Vector3.zero;
+		return targetPosition != Vector3.zero;
 	}
 
 	public override bool CanUse()
 	{
 		// The task stops as soon as a new or different noise position comes in; ShouldExecute will
 		// then pick it up again.
-		return entity.GetNoisySpot().Equals(TargetectPosition);
+		return entity.GetNoisySpot().Equals(targetPosition);
 	}
 
 	public override void StartExecuting()
@@ -34,9 +34,9 @@ public class EAIApproachNoisySpot : EntityAITask
 
 	public override void UpdateTask()
 	{
-		entity.SetLookPosition(TargetectPosition);
+		entity.SetLookPosition(targetPosition);
 		if(entity.getNavigator().GetCurrentPath() == null || entity.getNavigator().GetCurrentPath().IsFinished())
-			entity.LookAtPoint(TargetectPosition.x, TargetectPosition.y, TargetectPosition.z, 30, 0);
+			entity.LookAtPoint(targetPosition.x, targetPosition.y, targetPosition.z, 30, 0);
 		if(--updateTimer <= 0)
  			updatePath();
 	}
@@ -47,20 +47,20 @@ public class EAIApproachNoisySpot : EntityAITask
 		// The path is recomputed every 10 to 24 ticks; the random part spreads the pathfinding
 		// load across entities.
 		updateTimer = 10 + entity.GetRandom().Next(15);
-		PathFinderThread.Instance.FindPath(entity, TargetectPosition, entity.GetApproachSpeed(), this);
+		PathFinderThread.Instance.FindPath(entity, targetPosition, entity.GetApproachSpeed(), this);
 	}
 	
 	public override void ResetTask()
 	{
 		// Clears the target, the path and the look point so that nothing stale carries into the
 		// next run.
-		TargetectPosition = Vector3.zero;
+		targetPosition = Vector3.zero;
 		entity.getNavigator().ClearPath();
 		entity.SetLookPosition(Vector3.zero);
 	}
 	
 	public override String ToString()
 	{
-		return base.ToString()+": "+TargetectPosition;
+		return base.ToString()+": "+targetPosition;
 	}
 }
