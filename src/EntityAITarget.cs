@@ -128,7 +128,7 @@ public abstract class EntityAITarget : EntityAITask
 			}
 			if (this.seeTime == 0)
 			{
-				this.seeTime = isSuitableTarget(_entity) ? 1 : 2;
+				this.seeTime = CanEasilyReach(_entity) ? 1 : 2;
 			}
 			if (this.seeTime == 2)
 			{
@@ -138,7 +138,7 @@ public abstract class EntityAITarget : EntityAITask
 		return true;
 	}
 	
-	private bool isSuitableTarget(LivingEntity target)
+	private bool CanEasilyReach(LivingEntity target)
 	{
 		// The next path check is 10 to 14 calls later.
 		this.targetSearchDelay = 10 + this.entity.GetRandom().Next(5);
