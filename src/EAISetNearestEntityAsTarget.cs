@@ -28,7 +28,7 @@ public class EAISetNearestEntityAsTarget : EntityAITarget
 		}
 		List<LivingEntity> candidates = world.Entities.Values.OfType<LivingEntity>().Where(e => targetClass.IsInstanceOfType(e) && entity.DistanceSqrTo(e) <= maxXZDistance * maxXZDistance).ToList();
 		candidates.Sort(new EntityDistanceComparer(this, entity));
-		targetEntity = candidates.FirstOrDefault(e => func_48376_a(e, false));
+		targetEntity = candidates.FirstOrDefault(e => IsSuitableTarget(e, false));
 		return targetEntity != null;
 	}
 

@@ -82,7 +82,7 @@ public abstract class EntityAITarget : EntityAITask
 	/// Candidate filter. It rejects null, self, the dead, tamed allies or the owner, anything
 	/// outside home range and, if required, anything out of sight.
 	/// </summary>
-	protected bool func_48376_a(LivingEntity _entity, bool par2)
+	protected bool IsSuitableTarget(LivingEntity _entity, bool par2)
 	{
 		if (_entity == null)
 		{
