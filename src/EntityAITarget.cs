@@ -10,7 +10,7 @@ public abstract class EntityAITarget : EntityAITask
 
 	private bool checkCanNavigate;
 
-	private int seeTime;
+	private int targetSearchStatus;
 
 	private int targetSearchDelay;
 
@@ -22,7 +22,7 @@ public abstract class EntityAITarget : EntityAITask
 
 	public EntityAITarget(float par2, bool par3, bool par4)
 	{
-		this.seeTime = 0;
+		this.targetSearchStatus = 0;
 		this.targetSearchDelay = 0;
 		this.unseenTicks = 0;
 		this.maxXZDistance = par2;
@@ -68,7 +68,7 @@ public abstract class EntityAITarget : EntityAITask
 
 	public override void StartExecuting()
 	{
-		this.seeTime = 0;
+		this.targetSearchStatus = 0;
 		this.targetSearchDelay = 0;
 		this.unseenTicks = 0;
 	}
@@ -120,17 +120,17 @@ public abstract class EntityAITarget : EntityAITask
 		}
 		if (this.checkCanNavigate)
 		{
-			// seeTime caches the path check: 0 means unknown, 1 means reachable, 2 means
+			// targetSearchStatus caches the path check: 0 means unknown, 1 means reachable, 2 means
 			// unreachable. It resets when targetSearchDelay runs out.
 			if (--this.targetSearchDelay <= 0)
 			{
-				this.seeTime = 0;
+				this.targetSearchStatus = 0;
 			}
-			if (this.seeTime == 0)
+			if (this.targetSearchStatus == 0)
 			{
-				this.seeTime = CanEasilyReach(_entity) ? 1 : 2;
+				this.targetSearchStatus = CanEasilyReach(_entity) ? 1 : 2;
 			}
-			if (this.seeTime == 2)
+			if (this.targetSearchStatus == 2)
 			{
 				return false;
 			}
