@@ -26,10 +26,10 @@ public class EAIApproachAndAttackTarget : EntityAITask
 	{
 	}
 
-	public EAIApproachAndAttackTarget(bool par3)
+	public EAIApproachAndAttackTarget(bool _useMemory)
 	{
 		this.attackTimeout = 0;
-		this.useMemory = par3;
+		this.useMemory = _useMemory;
 		// Mutex bits 3 match the walking tasks such as EAIApproachSpot, so this task excludes them
 		// while running.
 		this.MutexBits = 3;

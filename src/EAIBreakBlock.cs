@@ -28,13 +28,13 @@ public class EAIBreakBlock : EntityAITask
 		this.updateTimeLimit = 30;
 	}
 
-	private static bool CheckForBreakBlockAt(LivingEntity par0EntityLiving, int par1, int par2, int par3, out BlockValue foundBlockValue)
+	private static bool CheckForBreakBlockAt(LivingEntity _entity, int _x, int _y, int _z, out BlockValue foundBlockValue)
 	{
-		foundBlockValue = par0EntityLiving.GameWorld.GetBlock(par1, par2, par3);
+		foundBlockValue = _entity.GameWorld.GetBlock(_x, _y, _z);
 		int type = foundBlockValue.Type;
 		// Only faces turned toward the entity are tested, so blocks are judged from the side it
 		// stands on.
-		BlockFaceFlag front = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(par1, par2, par3), par0EntityLiving.GetPosition());
+		BlockFaceFlag front = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(_x, _y, _z), _entity.GetPosition());
 		return type > 0 && Block.Blocks[type].CanGrowByAttack(foundBlockValue, front) > 0.5f;
 	}
 

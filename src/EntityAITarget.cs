@@ -16,18 +16,18 @@ public abstract class EntityAITarget : EntityAITask
 
 	private int unseenTicks;
 
-	public EntityAITarget(float par2, bool par3) : this(par2, par3, false)
+	public EntityAITarget(float _maxXZDistance, bool _needsLos) : this(_maxXZDistance, _needsLos, false)
 	{
 	}
 
-	public EntityAITarget(float par2, bool par3, bool par4)
+	public EntityAITarget(float _maxXZDistance, bool _needsLos, bool _checkCanNavigate)
 	{
 		this.targetSearchStatus = 0;
 		this.targetSearchDelay = 0;
 		this.unseenTicks = 0;
-		this.maxXZDistance = par2;
-		this.needsLos = par3;
-		this.checkCanNavigate = par4;
+		this.maxXZDistance = _maxXZDistance;
+		this.needsLos = _needsLos;
+		this.checkCanNavigate = _checkCanNavigate;
 	}
 
 	public override bool CanUse()

@@ -19,7 +19,7 @@ public abstract class EntityAITask
 		world = entity.GameWorld;
 	}
 
-	public virtual void ReceiveMessage(string _par1)
+	public virtual void ReceiveMessage(string _message)
 	{
 	}
 
@@ -45,9 +45,9 @@ public abstract class EntityAITask
 	{
 	}
 
-	public virtual void SetPriority(int _b)
+	public virtual void SetPriority(int _priority)
 	{
-		priority = _b;
+		priority = _priority;
 	}
 
 	public virtual int GetPriority()

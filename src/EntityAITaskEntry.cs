@@ -4,10 +4,10 @@ public class EntityAITaskEntry
 	public int priority;
 	private EntityAITasks tasks;
 
-	public EntityAITaskEntry(EntityAITasks _eait, int par2, EntityAITask par3EntityAIBase)
+	public EntityAITaskEntry(EntityAITasks _tasks, int _priority, EntityAITask _task)
 	{
-		priority = par2;
-		task = par3EntityAIBase;
-        tasks = _eait;
+		priority = _priority;
+		task = _task;
+        tasks = _tasks;
 	}
 }

@@ -62,9 +62,9 @@ public class PathNavigator
 		recalculateOnSight = _b;
 	}
 
-	public void SetPathSpeed(float _b)
+	public void SetPathSpeed(float _speed)
 	{
-		speed = _b;
+		speed = _speed;
 	}
 
 	public void SetCanBreakBlocks(bool _b)
