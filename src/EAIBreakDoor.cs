@@ -13,7 +13,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		base.SetEntity(_theEntity);
 		// Switches the navigator to plan through doors, which EntityAIDoorInteract.ShouldExecute
 		// requires.
-		this.entity.getNavigator().SetCanSwim(true);
+		this.entity.getNavigator().SetCanBreakDoors(true);
 	}
 
 	public override bool ShouldExecute()

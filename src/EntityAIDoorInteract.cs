@@ -32,8 +32,8 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		}
 		PathNavigator navigator = this.entity.getNavigator();
 		PathFollower path = navigator.GetCurrentPath();
-		// Stops here if navigator.GetCanSwim() returns false.
-		if ((path == null) || (path.IsFinished()) || !navigator.GetCanSwim())
+		// Stops here if navigator.GetCanBreakDoors() returns false.
+		if ((path == null) || (path.IsFinished()) || !navigator.GetCanBreakDoors())
 		{
 			return false;
 		}

@@ -106,7 +106,7 @@ public class LivingEntity : EntityBase
 	/// </summary>
 	public bool CodeBreakDoors
 	{
-		get { return navigator.GetCanSwim(); }
+		get { return navigator.GetCanBreakDoors(); }
 	}
 
 	private bool markedForUnload;

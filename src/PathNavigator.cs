@@ -14,7 +14,7 @@ public class PathNavigator
 	private int ticksAtLastPos;
 	private Vector3 lastPosCheck;
 	private bool canOpenDoors;
-	private bool canSwim;
+	private bool canBreakDoors;
 	private bool avoidSun;
 	private bool canBreakBlocks;
 
@@ -23,7 +23,7 @@ public class PathNavigator
 		recalculateOnSight = false;
 		lastPosCheck = new Vector3(0f, 0f, 0f);
 		canOpenDoors = true;
-		canSwim = false;
+		canBreakDoors = false;
 		avoidSun = false;
 		canBreakBlocks = false;
 		entity = _entityAlive;
@@ -42,9 +42,9 @@ public class PathNavigator
 		return avoidSun;
 	}
 
-	public void SetCanSwim(bool _b)
+	public void SetCanBreakDoors(bool _b)
 	{
-		canSwim = _b;
+		canBreakDoors = _b;
 	}
 
 	public void SetCanOpenDoors(bool _b)
@@ -52,9 +52,9 @@ public class PathNavigator
 		canOpenDoors = _b;
 	}
 
-	public bool GetCanSwim()
+	public bool GetCanBreakDoors()
 	{
-		return canSwim;
+		return canBreakDoors;
 	}
 
 	public void SetRecalculateOnSight(bool _b)
@@ -89,7 +89,7 @@ public class PathNavigator
 		}
 		else 
         {
-			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
 		}
 		return pathEntity;
 	}
@@ -140,7 +140,7 @@ public class PathNavigator
 		}
 		else
 		{
-			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
 		}
 		return pathEntity;
 	}
@@ -150,7 +150,7 @@ public class PathNavigator
         Vector3 start = new Vector3(entity.PosX, entity.PosY, entity.PosZ);
         Vector3 end = start + (_target - start).normalized * 10f;
         Vector3i blockPos = World.worldToBlockPos(end);
-        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
     }
 
 	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
