@@ -20,7 +20,7 @@ public class EAISwim : EntityAITask
 	{
 		base.SetEntity(_theEntity);
 		// Navigator is set to allow planning through water so paths are not cut off at its edge.
-		entity.getNavigator().SetCanBreakBlocks(true);
+		entity.getNavigator().SetCanSwim(true);
 	}
 
 	/// <summary>

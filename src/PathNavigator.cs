@@ -16,7 +16,7 @@ public class PathNavigator
 	private bool canOpenDoors;
 	private bool canBreakDoors;
 	private bool avoidSun;
-	private bool canBreakBlocks;
+	private bool canSwim;
 
 	public PathNavigator(LivingEntity _entityAlive, World _world, float _maxPathLength)
 	{
@@ -25,7 +25,7 @@ public class PathNavigator
 		canOpenDoors = true;
 		canBreakDoors = false;
 		avoidSun = false;
-		canBreakBlocks = false;
+		canSwim = false;
 		entity = _entityAlive;
 		world = _world;
 		maxPathLength = _maxPathLength;
@@ -67,9 +67,9 @@ public class PathNavigator
 		speed = _speed;
 	}
 
-	public void SetCanBreakBlocks(bool _b)
+	public void SetCanSwim(bool _b)
 	{
-		canBreakBlocks = _b;
+		canSwim = _b;
 	}
 
 	public PathFollower CreatePathTo(float _x, float _y, float _z)
@@ -89,7 +89,7 @@ public class PathNavigator
 		}
 		else 
         {
-			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
+			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canSwim);
 		}
 		return pathEntity;
 	}
@@ -140,7 +140,7 @@ public class PathNavigator
 		}
 		else
 		{
-			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
+			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canSwim);
 		}
 		return pathEntity;
 	}
@@ -150,7 +150,7 @@ public class PathNavigator
         Vector3 start = new Vector3(entity.PosX, entity.PosY, entity.PosZ);
         Vector3 end = start + (_target - start).normalized * 10f;
         Vector3i blockPos = World.worldToBlockPos(end);
-        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidSun, canBreakBlocks);
+        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidSun, canSwim);
     }
 
 	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
@@ -272,7 +272,7 @@ public class PathNavigator
 
     private int GetPathableYPos()
     {
-        if (!entity.IsInWater() || !canBreakBlocks)
+        if (!entity.IsInWater() || !canSwim)
         {
             return (int)(entity.EntityBox.minY + 0.5);
         }
@@ -294,7 +294,7 @@ public class PathNavigator
 
 	private bool CanNavigate()
 	{
-		return entity.OnGround || canBreakBlocks && IsInLiquid();
+		return entity.OnGround || canSwim && IsInLiquid();
 	}
 
 	private bool IsInLiquid()
