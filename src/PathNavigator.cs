@@ -15,7 +15,7 @@ public class PathNavigator
 	private Vector3 lastPosCheck;
 	private bool canOpenDoors;
 	private bool canBreakDoors;
-	private bool avoidSun;
+	private bool avoidsWater;
 	private bool canSwim;
 
 	public PathNavigator(LivingEntity _entityAlive, World _world, float _maxPathLength)
@@ -24,7 +24,7 @@ public class PathNavigator
 		lastPosCheck = new Vector3(0f, 0f, 0f);
 		canOpenDoors = true;
 		canBreakDoors = false;
-		avoidSun = false;
+		avoidsWater = false;
 		canSwim = false;
 		entity = _entityAlive;
 		world = _world;
@@ -32,14 +32,14 @@ public class PathNavigator
 		maxPathLengthSqr = _maxPathLength * _maxPathLength;
 	}
 
-	public void SetAvoidSun(bool _b)
+	public void SetAvoidsWater(bool _b)
 	{
-		avoidSun = _b;
+		avoidsWater = _b;
 	}
 
-	public bool GetAvoidSun()
+	public bool GetAvoidsWater()
 	{
-		return avoidSun;
+		return avoidsWater;
 	}
 
 	public void SetCanBreakDoors(bool _b)
@@ -89,7 +89,7 @@ public class PathNavigator
 		}
 		else 
         {
-			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canSwim);
+			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
 		return pathEntity;
 	}
@@ -140,7 +140,7 @@ public class PathNavigator
 		}
 		else
 		{
-			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidSun, canSwim);
+			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
 		return pathEntity;
 	}
@@ -150,7 +150,7 @@ public class PathNavigator
         Vector3 start = new Vector3(entity.PosX, entity.PosY, entity.PosZ);
         Vector3 end = start + (_target - start).normalized * 10f;
         Vector3i blockPos = World.worldToBlockPos(end);
-        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidSun, canSwim);
+        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
     }
 
 	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
