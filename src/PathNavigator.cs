@@ -9,7 +9,7 @@ public class PathNavigator
 	private float speed;
 	private float maxPathLengthSqr;
 	private float maxPathLength;
-	private bool recalculateOnSight;
+	private bool avoidSun;
 	private int totalTicks;
 	private int ticksAtLastPos;
 	private Vector3 lastPosCheck;
@@ -20,7 +20,7 @@ public class PathNavigator
 
 	public PathNavigator(LivingEntity _entityAlive, World _world, float _maxPathLength)
 	{
-		recalculateOnSight = false;
+		avoidSun = false;
 		lastPosCheck = new Vector3(0f, 0f, 0f);
 		canOpenDoors = true;
 		canBreakDoors = false;
@@ -57,9 +57,9 @@ public class PathNavigator
 		return canBreakDoors;
 	}
 
-	public void SetRecalculateOnSight(bool _b)
+	public void SetAvoidSun(bool _b)
 	{
-		recalculateOnSight = _b;
+		avoidSun = _b;
 	}
 
 	public void SetPathSpeed(float _speed)
@@ -106,7 +106,7 @@ public class PathNavigator
 		{
 			currentPath = _pe;
 		}
-		if (recalculateOnSight)
+		if (avoidSun)
 		{
 			RemoveSunnyPath();
 		}
