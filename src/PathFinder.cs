@@ -16,16 +16,16 @@ public class PathFinder
     /// While set, any liquid cell blocks with -1 and a drop onto liquid is rejected; while clear,
     /// liquid counts as passable.
     /// </summary>
-    private bool isPathingInWater;
+    private bool avoidsWater;
 
     private bool canEntityDrown;
 
-    public PathFinder(IBlockAccess _blockAccess, bool _isWoddenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
+    public PathFinder(IBlockAccess _blockAccess, bool _isWoddenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
     {
         blockAccess = _blockAccess;
         isWoodenDoorAllowed = _isWoddenDoorAllowed;
         isMovementBlockAllowed = _isMovementBlockAllowed;
-        isPathingInWater = _isPathingInWater;
+        avoidsWater = _avoidsWater;
         canEntityDrown = _canEntityDrown;
     }
 
@@ -43,7 +43,7 @@ public class PathFinder
     {
         openSet.ClearPath();
         nodeMap.Clear();
-        bool wasPathingInWater = isPathingInWater;
+        bool wasAvoidingWater = avoidsWater;
         int startY;
         // A drownable entity in water starts from the first non-liquid cell above it, and liquid
         // counts as passable for this search only.
@@ -56,8 +56,8 @@ public class PathFinder
                 startY++;
                 blockType = blockAccess.GetBlock(MathUtil.FloorToInt(entity.PosX), startY, MathUtil.FloorToInt(entity.PosZ)).Type;
             }
-            wasPathingInWater = isPathingInWater;
-            isPathingInWater = false;
+            wasAvoidingWater = avoidsWater;
+            avoidsWater = false;
         }
         else
         {
@@ -73,7 +73,7 @@ public class PathFinder
         PathNode entitySize = new PathNode(MathUtil.FloorToInt(entity.width + 1f), MathUtil.FloorToInt(entity.height + 1f), MathUtil.FloorToInt(entity.depth + 1f));
         PathFollower path = FindPath(entity, startNode, endNode, entitySize, distance);
         // The field is shared by every search on this instance, so it must be put back.
-        isPathingInWater = wasPathingInWater;
+        avoidsWater = wasAvoidingWater;
         return path;
     }
 
@@ -190,7 +190,7 @@ public class PathFinder
             while (y > 0)
             {
                 below = GetPassability(entity, x, y - 1, z, size);
-                if (isPathingInWater && below == -1)
+                if (avoidsWater && below == -1)
                 {
                     return null;
                 }
@@ -233,7 +233,7 @@ public class PathFinder
     /// <summary>
     /// Checks every cell of the size box from the corner (x, y, z). Returns 1 when all are open, 2
     /// when open but some cell is liquid, 0 on the first blocking cell, and -1 on liquid while
-    /// isPathingInWater is set.
+    /// avoidsWater is set.
     /// </summary>
     private int GetPassability(EntityBase entity, int x, int y, int z, PathNode size)
     {
@@ -253,7 +253,7 @@ public class PathFinder
                     }
                     if (block.Material.IsLiquid)
                     {
-                        if (!isPathingInWater)
+                        if (!avoidsWater)
                         {
                             inLiquid = true;
                         }
