@@ -20,10 +20,10 @@ public class PathFinder
 
     private bool canEntityDrown;
 
-    public PathFinder(IBlockAccess _blockAccess, bool _isWoddenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
+    public PathFinder(IBlockAccess _blockAccess, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
     {
         blockAccess = _blockAccess;
-        isWoodenDoorAllowed = _isWoddenDoorAllowed;
+        isWoodenDoorAllowed = _isWoodenDoorAllowed;
         isMovementBlockAllowed = _isMovementBlockAllowed;
         avoidsWater = _avoidsWater;
         canEntityDrown = _canEntityDrown;
