@@ -13,7 +13,7 @@ public abstract class EntityAIDoorInteract : EntityAITask
 
 	protected BlockDoor targetDoor;
 
-	private bool isDoorOpen;
+	private bool hasPassedDoor;
 
 	private float entityPositionX;
 
@@ -70,12 +70,12 @@ public abstract class EntityAIDoorInteract : EntityAITask
 
 	public override bool CanUse()
 	{
-		return !this.isDoorOpen;
+		return !this.hasPassedDoor;
 	}
 
 	public override void StartExecuting()
 	{
-		this.isDoorOpen = false;
+		this.hasPassedDoor = false;
 		// Stores the starting offset from the entity to the centre of the door block; UpdateTask
 		// compares later offsets with it.
 		this.entityPositionX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
@@ -91,7 +91,7 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		float dot = this.entityPositionX * dirX + this.entityPositionZ * dirZ;
 		if (dot < 0.0F)
 		{
-			this.isDoorOpen = true;
+			this.hasPassedDoor = true;
 		}
 	}
 
