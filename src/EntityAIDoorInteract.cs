@@ -15,9 +15,9 @@ public abstract class EntityAIDoorInteract : EntityAITask
 
 	private bool hasPassedDoor;
 
-	private float entityPositionX;
+	private float startOffsetX;
 
-	private float entityPositionZ;
+	private float startOffsetZ;
 
 	public EntityAIDoorInteract()
 	{
@@ -78,8 +78,8 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		this.hasPassedDoor = false;
 		// Stores the starting offset from the entity to the centre of the door block; UpdateTask
 		// compares later offsets with it.
-		this.entityPositionX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
-		this.entityPositionZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		this.startOffsetX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
+		this.startOffsetZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
 	}
 
 	public override void UpdateTask()
@@ -88,7 +88,7 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		float dirZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
 		// A negative dot product means the offset has flipped direction, so the entity has passed
 		// through the door and the task ends.
-		float dot = this.entityPositionX * dirX + this.entityPositionZ * dirZ;
+		float dot = this.startOffsetX * dirX + this.startOffsetZ * dirZ;
 		if (dot < 0.0F)
 		{
 			this.hasPassedDoor = true;
