@@ -96,7 +96,7 @@ public class PathFinderThread
             }
             catch (Exception e)
             {
-                Debug.LogError("Exception in '174AA' thread: " + e.Message);
+                Debug.LogError("Exception in 'PathFinderThread' thread: " + e.Message);
                 Debug.LogError(e.StackTrace);
             }
         }
