@@ -123,15 +123,13 @@ public class PathFinderThread
 
     public PathDescr GetPath(int _entityId)
     {
-        PathDescr result;
         lock (pathDescriptions)
         {
             PathDescr descr;
             if (pathDescriptions.TryGetValue(_entityId, out descr) && descr.path != null)
             {
                 pathDescriptions.Remove(_entityId);
-                result = descr;
-                return result;
+                return descr;
             }
         }
         return PathDescr.Empty;
