@@ -71,8 +71,8 @@ public class EAIBreakBlock : EntityAITask
 			int num5 = 0;
 			// 0.0175 approximates degrees to radians; the pi shift flips the facing so yaw 0 gives
 			// a step of (0, +1) in x and z.
-			float num6 = -Mathf.Sin(yawAngle * 0.0175f - 3.14159274f);
-			float num7 = -Mathf.Cos(yawAngle * 0.0175f - 3.14159274f);
+			float num6 = -Mathf.Sin(yawAngle * 0.0175f - Mathf.PI);
+			float num7 = -Mathf.Cos(yawAngle * 0.0175f - Mathf.PI);
 			// Components under 0.1 count as zero, so near-axis yaws probe a single column and
 			// diagonals probe both.
 			if (Mathf.Abs(num6) > 0.1f)

@@ -49,7 +49,7 @@ public class MoveHelper
 		{
 			return;
 		}
-		float yaw = (float)(-Math.Atan2(z, x) * 180.0 / 3.1415926535897931) + 90.0f;
+		float yaw = (float)(-Math.Atan2(z, x) * 180.0 / Math.PI) + 90.0f;
         entity.RotationYaw = LimitAngle(entity.RotationYaw, yaw, 30.0f);
 		entity.SetAIMoveSpeed((entity.hasBeenAttackedTime > 0) ? 0f : speed);
         if (y > (double)entity.StepHeight && x * x + z * z < 1.0 && entity.CanEntityJump())
