@@ -40,96 +40,96 @@ public class EAIBreakBlock : EntityAITask
 
 	public static bool CheckForFoundBreakBlock(LivingEntity theEntity)
 	{
-		float num;
-		Vector3i vector3i;
-		BlockValue blockValue;
-		return EAIBreakBlock.CheckForFoundBreakBlock(theEntity, EAIBreakBlock.GetYawAngle(theEntity), out num, out vector3i, out blockValue);
+		float attackAngle;
+		Vector3i attackAddPos;
+		BlockValue attackBlockValue;
+		return EAIBreakBlock.CheckForFoundBreakBlock(theEntity, EAIBreakBlock.GetYawAngle(theEntity), out attackAngle, out attackAddPos, out attackBlockValue);
 	}
 
 	public static bool CheckForFoundBreakBlock(LivingEntity theEntity, float yawAngle, out float attackAngle, out Vector3i attackAddPos, out BlockValue attackBlockValue)
 	{
-		int num = MathUtil.FloorToInt(theEntity.PosX);
+		int x = MathUtil.FloorToInt(theEntity.PosX);
 		// The 0.5 bias puts the foot block at the block the body stands in, not the one beneath on
 		// slopes.
-		int num2 = MathUtil.FloorToInt(theEntity.PosY + 0.5f);
-		int num3 = MathUtil.FloorToInt(theEntity.PosZ);
+		int y = MathUtil.FloorToInt(theEntity.PosY + 0.5f);
+		int z = MathUtil.FloorToInt(theEntity.PosZ);
 		// Probe order: head height then foot height at the own cell, then cells ahead along the
 		// yaw; the first hit wins and sets the angle.
 		attackAddPos = new Vector3i(0, 1, 0);
-		bool flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2 + 1, num3, out attackBlockValue);
+		bool found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x, y + 1, z, out attackBlockValue);
 		attackAngle = 0f;
-		if (!flag)
+		if (!found)
 		{
 			attackAddPos = new Vector3i(0, 0, 0);
-			flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2, num3, out attackBlockValue);
+			found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x, y, z, out attackBlockValue);
 			// Foot-level blocks are struck with a downward pitch, head-level ones at 0.
 			attackAngle = -65f;
 		}
-		if (!flag)
+		if (!found)
 		{
-			int num4 = 0;
-			int num5 = 0;
+			int stepX = 0;
+			int stepZ = 0;
 			// 0.0175 approximates degrees to radians; the pi shift flips the facing so yaw 0 gives
 			// a step of (0, +1) in x and z.
-			float num6 = -Mathf.Sin(yawAngle * 0.0175f - Mathf.PI);
-			float num7 = -Mathf.Cos(yawAngle * 0.0175f - Mathf.PI);
+			float dirX = -Mathf.Sin(yawAngle * 0.0175f - Mathf.PI);
+			float dirZ = -Mathf.Cos(yawAngle * 0.0175f - Mathf.PI);
 			// Components under 0.1 count as zero, so near-axis yaws probe a single column and
 			// diagonals probe both.
-			if (Mathf.Abs(num6) > 0.1f)
+			if (Mathf.Abs(dirX) > 0.1f)
 			{
-				num4 = (int)Mathf.Sign(num6);
+				stepX = (int)Mathf.Sign(dirX);
 			}
-			if (Mathf.Abs(num7) > 0.1f)
+			if (Mathf.Abs(dirZ) > 0.1f)
 			{
-				num5 = (int)Mathf.Sign(num7);
+				stepZ = (int)Mathf.Sign(dirZ);
 			}
-			attackAddPos = new Vector3i(num4, 1, num5);
-			flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2 + 1, num3 + num5, out attackBlockValue);
+			attackAddPos = new Vector3i(stepX, 1, stepZ);
+			found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + stepX, y + 1, z + stepZ, out attackBlockValue);
 			attackAngle = 0f;
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(num4, 0, num5);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2, num3 + num5, out attackBlockValue);
+				attackAddPos = new Vector3i(stepX, 0, stepZ);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + stepX, y, z + stepZ, out attackBlockValue);
 				attackAngle = -45f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(2 * num4, 1, 2 * num5);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2 + 1, num3 + 2 * num5, out attackBlockValue);
+				attackAddPos = new Vector3i(2 * stepX, 1, 2 * stepZ);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + 2 * stepX, y + 1, z + 2 * stepZ, out attackBlockValue);
 				attackAngle = 0f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(2 * num4, 0, 2 * num5);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2, num3 + 2 * num5, out attackBlockValue);
+				attackAddPos = new Vector3i(2 * stepX, 0, 2 * stepZ);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + 2 * stepX, y, z + 2 * stepZ, out attackBlockValue);
 				attackAngle = -45f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(num4, 0, 0);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + num4, num2, num3, out attackBlockValue);
+				attackAddPos = new Vector3i(stepX, 0, 0);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + stepX, y, z, out attackBlockValue);
 				attackAngle = -45f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(2 * num4, 1, 0);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num + 2 * num4, num2 + 1, num3, out attackBlockValue);
+				attackAddPos = new Vector3i(2 * stepX, 1, 0);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x + 2 * stepX, y + 1, z, out attackBlockValue);
 				attackAngle = 0f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(0, 0, num5);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2, num3 + num5, out attackBlockValue);
+				attackAddPos = new Vector3i(0, 0, stepZ);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x, y, z + stepZ, out attackBlockValue);
 				attackAngle = -45f;
 			}
-			if (!flag)
+			if (!found)
 			{
-				attackAddPos = new Vector3i(0, 1, 2 * num5);
-				flag = EAIBreakBlock.CheckForBreakBlockAt(theEntity, num, num2 + 1, num3 + 2 * num5, out attackBlockValue);
+				attackAddPos = new Vector3i(0, 1, 2 * stepZ);
+				found = EAIBreakBlock.CheckForBreakBlockAt(theEntity, x, y + 1, z + 2 * stepZ, out attackBlockValue);
 				attackAngle = 0f;
 			}
 		}
-		return flag;
+		return found;
 	}
 
 	private static float GetYawAngle(LivingEntity theEntity)
@@ -168,14 +168,14 @@ public class EAIBreakBlock : EntityAITask
 		}
 		this.updateTimeLimit = 30;
 		float yawAngle = EAIBreakBlock.GetYawAngle(this.entity);
-		bool flag = EAIBreakBlock.CheckForFoundBreakBlock(this.entity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
-		if (flag)
+		bool found = EAIBreakBlock.CheckForFoundBreakBlock(this.entity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
+		if (found)
 		{
 			// Zero lets the next CanExecute scan again at once while a block keeps being found.
 			this.updateTimeLimit = 0;
 			this.entity.SeekYaw(yawAngle, 0.2f, false);
 		}
-		return flag;
+		return found;
 	}
 
 	/// <summary>
@@ -216,20 +216,20 @@ public class EAIBreakBlock : EntityAITask
 			return false;
 		}
 		Vector3 targetPos = EntityAITask.GetTargetPos(this.entity);
-		Vector3i vector3i = World.worldToBlockPos(targetPos);
-		float num = _path.GetLastPoint().SquaredDistanceTo(vector3i.x, vector3i.y, vector3i.z);
+		Vector3i targetBlockPos = World.worldToBlockPos(targetPos);
+		float pathEndDistanceSqr = _path.GetLastPoint().SquaredDistanceTo(targetBlockPos.x, targetBlockPos.y, targetBlockPos.z);
 		// A path ending within about 1.45 blocks of the target means the way is open, so no block
 		// breaking is needed.
-		if (num < 2.1f)
+		if (pathEndDistanceSqr < 2.1f)
 		{
 			return false;
 		}
-		float num2 = this.entity.DistanceSqrTo(targetPos.x, targetPos.y, targetPos.z);
+		float distanceSqr = this.entity.DistanceSqrTo(targetPos.x, targetPos.y, targetPos.z);
 		// With no attack target or one 16 or more units away, the path only counts if its end is
 		// farther from the target than the entity is.
 		if (this.entity.getEntityTarget() == null || this.entity.DistanceSqrTo(targetPos.x, targetPos.y, targetPos.z) >= 256f)
 		{
-			return num > num2;
+			return pathEndDistanceSqr > distanceSqr;
 		}
 		return true;
 	}
