@@ -133,22 +133,22 @@ public class EAIApproachAndAttackTarget : EntityAITask
 		if (!this.entity.Climbing)
 		{
 			this.canSeeTarget = this.entity.getEntitySenses().CanSee(this.theTarget);
-			bool flag = false;
+			bool pathDone = false;
 			if (this.entity.getNavigator().GetCurrentPath() == null || this.entity.getNavigator().GetCurrentPath().IsFinished())
 			{
-				flag = true;
+				pathDone = true;
 			}
-			float num = this.entity.DistanceSqrTo(this.theTarget.PosX, this.theTarget.EntityBox.minY, this.theTarget.PosZ);
+			float distanceSqr = this.entity.DistanceSqrTo(this.theTarget.PosX, this.theTarget.EntityBox.minY, this.theTarget.PosZ);
 			// An item with no attack action reaches nothing, so the entity only approaches.
-			float num2 = (this.entity.inventory.holdingItem.AttackAction != null) ? this.entity.inventory.holdingItem.AttackAction.Range * this.entity.inventory.holdingItem.AttackAction.Range : 0f;
-			// Inner radius is 70% of attack range; for range 2, num2 = 4 and num3 = 1.96, so the
-			// path is cleared within 1.4 units.
-			float num3 = num2 * 0.7f * 0.7f;
-			if (num > num2)
+			float attackRangeSqr = (this.entity.inventory.holdingItem.AttackAction != null) ? this.entity.inventory.holdingItem.AttackAction.Range * this.entity.inventory.holdingItem.AttackAction.Range : 0f;
+			// Inner radius is 70% of attack range; for range 2, attackRangeSqr = 4 and innerRangeSqr =
+			// 1.96, so the path is cleared within 1.4 units.
+			float innerRangeSqr = attackRangeSqr * 0.7f * 0.7f;
+			if (distanceSqr > attackRangeSqr)
 			{
 				// Out of range with no path left and a breakable block ahead, the target counts as
 				// unseen so the look point is cleared.
-				this.canSeeTarget = (this.canSeeTarget && (!flag || !EAIBreakBlock.CheckForFoundBreakBlock(this.entity)));
+				this.canSeeTarget = (this.canSeeTarget && (!pathDone || !EAIBreakBlock.CheckForFoundBreakBlock(this.entity)));
 				this.entity.SetLookPosition(this.canSeeTarget ? this.theTarget.getHeadPosition() : Vector3.zero);
 				this.attackedTargetThisRound = false;
 			}
@@ -166,7 +166,7 @@ public class EAIApproachAndAttackTarget : EntityAITask
 						return;
 					}
 					this.attackedTargetThisRound = true;
-					if (num <= num3)
+					if (distanceSqr <= innerRangeSqr)
 					{
 						this.entity.getNavigator().ClearPath();
 					}
