@@ -32,7 +32,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 
 	public override bool CanUse()
 	{
-		float num = this.entity.DistanceSqrTo(this.doorPosX, this.doorPosY, this.doorPosZ);
+		float distanceSqr = this.entity.DistanceSqrTo(this.doorPosX, this.doorPosY, this.doorPosZ);
 		this.targetDoor = base.getInteractableDoor(this.doorPosX, this.doorPosY, this.doorPosZ);
 		if (this.targetDoor == null)
 		{
@@ -40,7 +40,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		}
 		// Stops once the door is gone or usable, the delay runs out, or the entity is 2 or more
 		// units from it.
-		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && (double)num < 4.0;
+		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && (double)distanceSqr < 4.0;
 	}
 
 	public override void UpdateTask()
