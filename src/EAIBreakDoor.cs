@@ -49,10 +49,8 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		// About one update in 20 lands a hit.
 		if (this.entity.GetRandom().Next(20) == 0)
 		{
-			float num = (float)this.doorPosY;
 			EntityZombie entityZombie = this.entity as EntityZombie;
-			Vector3 position = this.entity.GetPosition();
-			if (num <= position.y && entityZombie != null)
+			if (this.doorPosY <= this.entity.GetPosition().y && entityZombie != null)
 			{
 				// Lowers the zombie's eye height when the door block is at or below its position;
 				// Reset restores 1.
