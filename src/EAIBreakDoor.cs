@@ -40,7 +40,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		}
 		// Stops once the door is gone or usable, the delay runs out, or the entity is 2 or more
 		// units from it.
-		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && (double)distanceSqr < 4.0;
+		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && distanceSqr < 4.0;
 	}
 
 	public override void UpdateTask()

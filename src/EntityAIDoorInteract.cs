@@ -78,14 +78,14 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		this.hasPassedDoor = false;
 		// Stores the starting offset from the entity to the centre of the door block; UpdateTask
 		// compares later offsets with it.
-		this.startOffsetX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
-		this.startOffsetZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		this.startOffsetX = this.doorPosX + 0.5F - this.entity.PosX;
+		this.startOffsetZ = this.doorPosZ + 0.5F - this.entity.PosZ;
 	}
 
 	public override void UpdateTask()
 	{
-		float dirX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
-		float dirZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		float dirX = this.doorPosX + 0.5F - this.entity.PosX;
+		float dirZ = this.doorPosZ + 0.5F - this.entity.PosZ;
 		// A negative dot product means the offset has flipped direction, so the entity has passed
 		// through the door and the task ends.
 		float dot = this.startOffsetX * dirX + this.startOffsetZ * dirZ;

@@ -43,7 +43,7 @@ public abstract class EntityAITarget : EntityAITask
 		}
 		// Even though the field is named maxXZDistance, the full 3D squared distance is compared
 		// here.
-		if ((double)this.entity.DistanceSqrTo(targetEntity) > (double)(this.maxXZDistance * this.maxXZDistance))
+		if (this.entity.DistanceSqrTo(targetEntity) > this.maxXZDistance * this.maxXZDistance)
 		{
 			return false;
 		}

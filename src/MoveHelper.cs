@@ -43,7 +43,7 @@ public class MoveHelper
 		int entityY = MathUtil.FloorToInt(entity.EntityBox.minY + 0.5);
 		double x = posX - entity.PosX;
 		double z = posZ - entity.PosZ;
-		double y = posY - (double)entityY;
+		double y = posY - entityY;
 		double dist2 = x * x + y * y + z * z;
         if (dist2 < 2.500000277905201E-07)
 		{
@@ -52,12 +52,12 @@ public class MoveHelper
 		float yaw = (float)(-Math.Atan2(z, x) * 180.0 / Math.PI) + 90.0f;
         entity.RotationYaw = LimitAngle(entity.RotationYaw, yaw, 30.0f);
 		entity.SetAIMoveSpeed((entity.hasBeenAttackedTime > 0) ? 0f : speed);
-        if (y > (double)entity.StepHeight && x * x + z * z < 1.0 && entity.CanEntityJump())
+        if (y > entity.StepHeight && x * x + z * z < 1.0 && entity.CanEntityJump())
 		{
             Vector3i blockPos = new Vector3i(MathUtil.FloorToInt(posX), MathUtil.FloorToInt(posY - 1.0), MathUtil.FloorToInt(posZ));
             BlockValue blockValue = entity.GameWorld.GetBlock(blockPos.x, blockPos.y, blockPos.z);
             BlockPath block = Block.Blocks[blockValue.Type].Shape;
-            if (block.GetStepHeight(blockPos, blockValue, entity.GetPosition()) > (double)entity.StepHeight)
+            if (block.GetStepHeight(blockPos, blockValue, entity.GetPosition()) > entity.StepHeight)
             {
                 entity.GetJumpHelper().SetJumping();
             }

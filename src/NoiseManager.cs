@@ -93,7 +93,7 @@ public class NoiseManager
                                     if (entity.EntityId != _entityThatCausedSound)
                                     {
                                         double num2 = entity.DistanceSqrTo(_position.x, _position.y, _position.z);
-                                        if (num2 <= (double)num)
+                                        if (num2 <= num)
                                         {
                                             entity.OnNoiseNearby(_position, noise);
                                         }

@@ -36,7 +36,7 @@ public class PathFinder
 
     public PathFollower CreatePathTo(EntityBase _entity, int _x, int _y, int _z, float _distance)
     {
-        return CreatePathToPosition(_entity, (float) _x + 0.5f, (float) _y + 0.5f, (float) _z + 0.5f, _distance);
+        return CreatePathToPosition(_entity, _x + 0.5f, _y + 0.5f, _z + 0.5f, _distance);
     }
 
     private PathFollower CreatePathToPosition(EntityBase entity, double x, double y, double z, float distance)

@@ -67,9 +67,9 @@ public class PathFollower
 	{
 		// Centres the entity on the node: width 1.6 truncates (1.6+1) to 2 and adds 1.0, while
 		// width 0.6 adds 0.5.
-		double x = (double)points[_index].X + (double)(int)(_entity.width + 1f) * 0.5;
+		double x = points[_index].X + (int)(_entity.width + 1f) * 0.5;
 		double y = points[_index].Y;
-		double z = (double)points[_index].Z + (double)(int)(_entity.depth + 1f) * 0.5;
+		double z = points[_index].Z + (int)(_entity.depth + 1f) * 0.5;
 		return new Vector3((float)x, (float)y, (float)z);
 	}
 

@@ -397,13 +397,13 @@ public class PathNavigator
         {
             for (int z = startZ; z < startZ + _sizeZ; z++)
             {
-                double dx = (double)x + 0.5 - _origin.x;
-                double dz = (double)z + 0.5 - _origin.z;
+                double dx = x + 0.5 - _origin.x;
+                double dz = z + 0.5 - _origin.z;
                 if (dx * _dirX + dz * _dirZ < 0.0)
                 {
                     continue;
                 }
-                int blockId = (int)world.GetBlock(x, _y - 1, z).Type;
+                int blockId = world.GetBlock(x, _y - 1, z).Type;
                 if (blockId <= 0)
                 {
                     return false;
@@ -421,8 +421,8 @@ public class PathNavigator
             {
                 for (int z = _z; z < _z + _sizeZ; z++)
                 {
-                    double dx = (double)x + 0.5 - _origin.x;
-                    double dz = (double)z + 0.5 - _origin.z;
+                    double dx = x + 0.5 - _origin.x;
+                    double dz = z + 0.5 - _origin.z;
                     if (dx * _dirX + dz * _dirZ < 0.0)
                     {
                         continue;

@@ -38,11 +38,11 @@ public class RandomPositionFinder
 		
 		if(_entity.HasHome())
 		{
-			double homeDistance = (double)_entity.GetHomePosition().GetDistanceSquared(
+			double homeDistance = _entity.GetHomePosition().GetDistanceSquared(
 				MathUtil.FloorToInt(_entity.PosX),
 				MathUtil.FloorToInt(_entity.PosY),
 				MathUtil.FloorToInt(_entity.PosZ)) + 4.0D;
-			double maxHomeDistance = (double)(_entity.GetMaximumHomeDistance() + (float)_xd);
+			double maxHomeDistance = _entity.GetMaximumHomeDistance() + _xd;
 			isHome = homeDistance < maxHomeDistance * maxHomeDistance;
 		}
 		else
@@ -92,7 +92,7 @@ public class RandomPositionFinder
 
 		if (vectorNotInvalid)
 		{
-			return new Vector3((float)bestX, (float)bestY, (float)bestZ);
+			return new Vector3(bestX, bestY, bestZ);
 		}
 		
 		// Vector3.zero means "nothing found", so callers cannot tell this from a real point at the
