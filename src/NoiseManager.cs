@@ -62,14 +62,14 @@ public class NoiseManager
         {
             return;
         }
-        Vector3i vector3i = World.worldToBlockPos(_position);
-        Chunk chunkFromWorldPos = this.world.GetChunkFromWorldPos(vector3i);
+        Vector3i blockPos = World.worldToBlockPos(_position);
+        Chunk chunkFromWorldPos = this.world.GetChunkFromWorldPos(blockPos);
         if (chunkFromWorldPos == null)
         {
             return;
         }
         // Compared against squared distance, so Range 10 allows up to 100.
-        int num = noise.Range * noise.Range;
+        int rangeSqr = noise.Range * noise.Range;
         // Only the 5x5 chunks around the sound's chunk are searched. Entities beyond them are
         // never told, even if Range reaches further.
         for (int i = chunkFromWorldPos.X - 2; i <= chunkFromWorldPos.X + 2; i++)
@@ -81,7 +81,7 @@ public class NoiseManager
                 {
                     // y >> 4 picks a 16-block entity slice. For example, y 37 gives slice 2, so
                     // slices 1 to 3 are checked, clamped to the array.
-                    for (int k = (vector3i.y >> 4) - 1; k <= (vector3i.y >> 4) + 1; k++)
+                    for (int k = (blockPos.y >> 4) - 1; k <= (blockPos.y >> 4) + 1; k++)
                     {
                         if (k >= 0 && k < chunk.EntityLists.Length)
                         {
@@ -92,8 +92,8 @@ public class NoiseManager
                                     // The entity that made the sound is never notified of it.
                                     if (entity.EntityId != _entityThatCausedSound)
                                     {
-                                        double num2 = entity.DistanceSqrTo(_position.x, _position.y, _position.z);
-                                        if (num2 <= num)
+                                        double distanceSqr = entity.DistanceSqrTo(_position.x, _position.y, _position.z);
+                                        if (distanceSqr <= rangeSqr)
                                         {
                                             entity.OnNoiseNearby(_position, noise);
                                         }
