@@ -63,15 +63,15 @@ public class PathPointHeap
 		float distance = pathPoint.Penalty;
 		while (_idx > 0)
 		{
-			int num = _idx - 1 >> 1;
-			PathNode parent = this.points[num];
+			int parentIndex = _idx - 1 >> 1;
+			PathNode parent = this.points[parentIndex];
 			if (distance >= parent.Penalty)
 			{
 				break;
 			}
 			this.points[_idx] = parent;
 			parent.Index = _idx;
-			_idx = num;
+			_idx = parentIndex;
 		}
 		this.points[_idx] = pathPoint;
 		pathPoint.Index = _idx;
@@ -83,24 +83,24 @@ public class PathPointHeap
 		float distance = pathPoint.Penalty;
 		for (;;)
 		{
-			int num = 1 + (_idx << 1);
-			int num2 = num + 1;
-			if (num >= this.count)
+			int leftIndex = 1 + (_idx << 1);
+			int rightIndex = leftIndex + 1;
+			if (leftIndex >= this.count)
 			{
 				break;
 			}
-			PathNode left = this.points[num];
+			PathNode left = this.points[leftIndex];
 			float leftDistance = left.Penalty;
 			PathNode right;
 			float rightDistance;
-			if (num2 >= this.count)
+			if (rightIndex >= this.count)
 			{
 				right = null;
 				rightDistance = float.PositiveInfinity;
 			}
 			else
 			{
-				right = this.points[num2];
+				right = this.points[rightIndex];
 				rightDistance = right.Penalty;
 			}
 			if (leftDistance < rightDistance)
@@ -111,7 +111,7 @@ public class PathPointHeap
 				}
 				this.points[_idx] = left;
 				left.Index = _idx;
-				_idx = num;
+				_idx = leftIndex;
 			}
 			else
 			{
@@ -121,7 +121,7 @@ public class PathPointHeap
 				}
 				this.points[_idx] = right;
 				right.Index = _idx;
-				_idx = num2;
+				_idx = rightIndex;
 			}
 		}
 		this.points[_idx] = pathPoint;
