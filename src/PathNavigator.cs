@@ -82,29 +82,29 @@ public class PathNavigator
 		int x = MathUtil.FloorToInt(_x);
 		int z = MathUtil.FloorToInt(_z);
 
-		PathFollower pathEntity;
+		PathFollower path;
         if (entity.DistanceSqrTo(_x, _y, _z) >= maxPathLengthSqr)
 		{
-            pathEntity = CreatePathTowards(new Vector3(_x, _y, _z));
+            path = CreatePathTowards(new Vector3(_x, _y, _z));
 		}
 		else 
         {
-			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
+			path = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
-		return pathEntity;
+		return path;
 	}
 
-	public bool SetPath(PathFollower _pe, float _speed)
+	public bool SetPath(PathFollower _path, float _speed)
     {
-		if (_pe == null)
+		if (_path == null)
 		{
 			currentPath = null;
 			return false;
 		}
 
-		if (!_pe.Equals(currentPath))
+		if (!_path.Equals(currentPath))
 		{
-			currentPath = _pe;
+			currentPath = _path;
 		}
 		if (avoidSun)
 		{
@@ -133,16 +133,16 @@ public class PathNavigator
 			return null;
 		}
 
-        PathFollower pathEntity;
+        PathFollower path;
         if (_entity.DistanceSqrTo(entity) >= maxPathLengthSqr)
 		{
-			pathEntity = CreatePathTowards(_entity.transform.position);
+			path = CreatePathTowards(_entity.transform.position);
 		}
 		else
 		{
-			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
+			path = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
-		return pathEntity;
+		return path;
 	}
 
     private PathFollower CreatePathTowards(Vector3 _target)
@@ -155,16 +155,16 @@ public class PathNavigator
 
 	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
 	{
-		PathFollower pathEntity = CreatePathTo(MathUtil.FloorToInt(_x), (int)_y, MathUtil.FloorToInt(_z));
-		return SetPath(pathEntity, _speed);
+		PathFollower path = CreatePathTo(MathUtil.FloorToInt(_x), (int)_y, MathUtil.FloorToInt(_z));
+		return SetPath(path, _speed);
 	}
 
 	public bool TryMoveToEntity(LivingEntity _entity, float _speed)
 	{
-		PathFollower pathEntity = CreatePathToEntity(_entity);
-		if (pathEntity != null)
+		PathFollower path = CreatePathToEntity(_entity);
+		if (path != null)
 		{
-			return SetPath(pathEntity, _speed);
+			return SetPath(path, _speed);
 		}
 		return false;
 	}
@@ -197,7 +197,7 @@ public class PathNavigator
 
 	private void PathFollow()
 	{
-		Vector3 end1 = GetEntityPosition();
+		Vector3 entityPos = GetEntityPosition();
         int pathLength = currentPath.GetPointCount();
         int index = currentPath.GetIndex();
         while (true)
@@ -205,7 +205,7 @@ public class PathNavigator
             if (index >= currentPath.GetPointCount())
                 break;
             int pointY = currentPath.GetPoint(index).Y;
-            if (pointY != (int)end1.y)
+            if (pointY != (int)entityPos.y)
             {
                 pathLength = index;
                 break;
@@ -217,8 +217,8 @@ public class PathNavigator
          float widthSqr = entity.width * entity.width;
          for (int i = currentPath.GetIndex(); i < pathLength; i++)
          {
-             Vector3 end2 = currentPath.GetPositionAt(entity, i);
-             if ((end2 - end1).sqrMagnitude < widthSqr)
+             Vector3 pointPos = currentPath.GetPositionAt(entity, i);
+             if ((pointPos - entityPos).sqrMagnitude < widthSqr)
              {
                  currentPath.SetIndex(i + 1);
              }
@@ -229,7 +229,7 @@ public class PathNavigator
          int depth = width;
          for (int j = pathLength - 1; j >= currentPath.GetIndex(); j--)
          {
-             if (IsDirectPathClear(end1, currentPath.GetPositionAt(entity, j), width, height, depth))
+             if (IsDirectPathClear(entityPos, currentPath.GetPositionAt(entity, j), width, height, depth))
              {
                  currentPath.SetIndex(j);
                  break;
@@ -238,15 +238,15 @@ public class PathNavigator
 
          if (totalTicks - ticksAtLastPos > 100)
          {
-             if ((lastPosCheck - end1).sqrMagnitude < 2.25)
+             if ((lastPosCheck - entityPos).sqrMagnitude < 2.25)
              {
                  ClearPath();
              }
 
              ticksAtLastPos = totalTicks;
-             lastPosCheck.x = end1.x;
-             lastPosCheck.y = end1.y;
-             lastPosCheck.z = end1.z;
+             lastPosCheck.x = entityPos.x;
+             lastPosCheck.y = entityPos.y;
+             lastPosCheck.z = entityPos.z;
          }
 	}
 
