@@ -81,7 +81,7 @@ public class PathFinder
     {
         start.Cost = 0f;
         start.Heuristic = start.DistanceTo(end);
-        start.Penalty = start.Heuristic;
+        start.TotalCost = start.Heuristic;
         openSet.ClearPath();
         openSet.AddPoint(start);
         // If the target is never reached, the path leads to the popped node nearest it instead, or
@@ -116,7 +116,7 @@ public class PathFinder
                     }
                     else
                     {
-                        neighbor.Penalty = neighbor.Cost + neighbor.Heuristic;
+                        neighbor.TotalCost = neighbor.Cost + neighbor.Heuristic;
                         openSet.AddPoint(neighbor);
                     }
                 }

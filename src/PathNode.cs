@@ -14,7 +14,7 @@ public class PathNode
 
 	public float Heuristic;
 
-	public float Penalty;
+	public float TotalCost;
 
 	public PathNode Parent;
 

@@ -47,8 +47,8 @@ public class PathPointHeap
 
 	public void ChangeDistance(PathNode _pp, float _f)
 	{
-		float distance = _pp.Penalty;
-		_pp.Penalty = _f;
+		float distance = _pp.TotalCost;
+		_pp.TotalCost = _f;
 		if (_f < distance)
 		{
 			this.SortBack(_pp.Index);
@@ -60,12 +60,12 @@ public class PathPointHeap
 	private void SortBack(int _idx)
 	{
 		PathNode pathPoint = this.points[_idx];
-		float distance = pathPoint.Penalty;
+		float distance = pathPoint.TotalCost;
 		while (_idx > 0)
 		{
 			int parentIndex = _idx - 1 >> 1;
 			PathNode parent = this.points[parentIndex];
-			if (distance >= parent.Penalty)
+			if (distance >= parent.TotalCost)
 			{
 				break;
 			}
@@ -80,7 +80,7 @@ public class PathPointHeap
 	private void SortForward(int _idx)
 	{
 		PathNode pathPoint = this.points[_idx];
-		float distance = pathPoint.Penalty;
+		float distance = pathPoint.TotalCost;
 		for (;;)
 		{
 			int leftIndex = 1 + (_idx << 1);
@@ -90,7 +90,7 @@ public class PathPointHeap
 				break;
 			}
 			PathNode left = this.points[leftIndex];
-			float leftDistance = left.Penalty;
+			float leftDistance = left.TotalCost;
 			PathNode right;
 			float rightDistance;
 			if (rightIndex >= this.count)
@@ -101,7 +101,7 @@ public class PathPointHeap
 			else
 			{
 				right = this.points[rightIndex];
-				rightDistance = right.Penalty;
+				rightDistance = right.TotalCost;
 			}
 			if (leftDistance < rightDistance)
 			{
