@@ -41,7 +41,7 @@ public class PathFinder
 
     private PathFollower CreatePathToPosition(EntityBase entity, double x, double y, double z, float distance)
     {
-        openSet.ClearPath();
+        openSet.Clear();
         nodeMap.Clear();
         bool wasAvoidingWater = avoidsWater;
         int startY;
@@ -82,12 +82,12 @@ public class PathFinder
         start.Cost = 0f;
         start.Heuristic = start.DistanceTo(end);
         start.TotalCost = start.Heuristic;
-        openSet.ClearPath();
+        openSet.Clear();
         openSet.AddPoint(start);
         // If the target is never reached, the path leads to the popped node nearest it instead, or
         // is null when no node got closer than start.
         PathNode closest = start;
-        while (!openSet.IsPathEmpty())
+        while (!openSet.IsEmpty())
         {
             PathNode current = openSet.Dequeue();
             if (current.Equals(end))

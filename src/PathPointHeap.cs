@@ -27,7 +27,7 @@ public class PathPointHeap
 		return _pp;
 	}
 
-	public void ClearPath()
+	public void Clear()
 	{
 		this.count = 0;
 	}
@@ -128,7 +128,7 @@ public class PathPointHeap
 		pathPoint.Index = _idx;
 	}
 
-	public bool IsPathEmpty()
+	public bool IsEmpty()
 	{
 		return this.count == 0;
 	}
