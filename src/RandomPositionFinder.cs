@@ -7,26 +7,26 @@ using UnityEngine;
 public class RandomPositionFinder
 {
 	private static Vector3 staticVector = Vector3.zero;
-	public static Vector3 FindRandomPosition(LivingEntity _entity, int _xd, int _zd)
+	public static Vector3 FindRandomPosition(LivingEntity _entity, int _xzRange, int _yRange)
 	{
-		return findRandomTargetBlock(_entity, _xd, _zd, Vector3.zero);
+		return findRandomTargetBlock(_entity, _xzRange, _yRange, Vector3.zero);
 	}
 
-	public static Vector3 FindRandomPositionAway(LivingEntity _entity, int _xd, int _zd, Vector3 _vec)
+	public static Vector3 FindRandomPositionAway(LivingEntity _entity, int _xzRange, int _yRange, Vector3 _vec)
 	{
 		// The offset goes from _vec to the entity, and only tries with a positive dot product
 		// against it are kept.
 		staticVector = _entity.GetPosition() - _vec;
-		return findRandomTargetBlock(_entity, _xd, _zd, staticVector);
+		return findRandomTargetBlock(_entity, _xzRange, _yRange, staticVector);
 	}
 
-	public static Vector3 FindRandomPositionTowards(LivingEntity _entity, int _xd, int _zd, Vector3 _vec)
+	public static Vector3 FindRandomPositionTowards(LivingEntity _entity, int _xzRange, int _yRange, Vector3 _vec)
 	{
 		staticVector = _vec - _entity.GetPosition();
-		return findRandomTargetBlock(_entity, _xd, _zd, staticVector);
+		return findRandomTargetBlock(_entity, _xzRange, _yRange, staticVector);
 	}
 
-	private static Vector3 findRandomTargetBlock(LivingEntity _entity, int _xd, int _zd, Vector3 _dir)
+	private static Vector3 findRandomTargetBlock(LivingEntity _entity, int _xzRange, int _yRange, Vector3 _dir)
 	{
 		System.Random random = _entity.GetRandom();
 		bool vectorNotInvalid = false;
@@ -42,7 +42,7 @@ public class RandomPositionFinder
 				MathUtil.FloorToInt(_entity.PosX),
 				MathUtil.FloorToInt(_entity.PosY),
 				MathUtil.FloorToInt(_entity.PosZ)) + 4.0D;
-			double maxHomeDistance = _entity.GetMaximumHomeDistance() + _xd;
+			double maxHomeDistance = _entity.GetMaximumHomeDistance() + _xzRange;
 			isHome = homeDistance < maxHomeDistance * maxHomeDistance;
 		}
 		else
@@ -53,12 +53,12 @@ public class RandomPositionFinder
 		//get 10 Block randomly from the entitiy
 		for (int i = 0; i < 10; ++i)
 		{
-			// Each offset falls in [-d, d-1]; for _xd = 10, x and z range from -10 to 9. A value
+			// Each offset falls in [-d, d-1]; for _xzRange = 10, x and z range from -10 to 9. A value
 			// of 0 makes Random.Next throw.
-			int x = random.Next(2 * _xd) - _xd;
-			// The vertical spread is taken from _zd, not from _xd.
-			int y = random.Next(2 * _zd) - _zd;
-			int z = random.Next(2 * _xd) - _xd;
+			int x = random.Next(2 * _xzRange) - _xzRange;
+			// The vertical spread is taken from _yRange, not from _xzRange.
+			int y = random.Next(2 * _yRange) - _yRange;
+			int z = random.Next(2 * _xzRange) - _xzRange;
 
 			// Tries that point against the wanted direction are skipped, so fewer than 10 may be
 			// weighed.
