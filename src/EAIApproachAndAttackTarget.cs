@@ -38,7 +38,7 @@ public class EAIApproachAndAttackTarget : EntityAITask
 	public override void ReceiveMessage(string _className)
 	{
 		// An unknown class name gives a null type, which disables the target type filter in
-		// CanExecute.
+		// ShouldExecute.
 		this.detectTypeClass = System.Type.GetType(_className);
 	}
 

@@ -171,7 +171,7 @@ public class EAIBreakBlock : EntityAITask
 		bool found = EAIBreakBlock.CheckForFoundBreakBlock(this.entity, yawAngle, out this.angle, out this.blockAddPos, out this.foundBlock);
 		if (found)
 		{
-			// Zero lets the next CanExecute scan again at once while a block keeps being found.
+			// Zero lets the next ShouldExecute scan again at once while a block keeps being found.
 			this.updateTimeLimit = 0;
 			this.entity.SeekYaw(yawAngle, 0.2f, false);
 		}

@@ -53,7 +53,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 			if (this.doorPosY <= this.entity.GetPosition().y && entityZombie != null)
 			{
 				// Lowers the zombie's eye height when the door block is at or below its position;
-				// Reset restores 1.
+				// ResetTask restores 1.
 				entityZombie.eyeHeightHackMod = 0.5f;
 			}
 			this.entity.SetLookPosition(Vector3.zero);
