@@ -11,14 +11,14 @@ public abstract class TargetTaskBase : EntityTask
     private bool hasLosToggle;
     private bool pathingToggle;
     private int pathingToggleCountDown;
-    private int pathingToggleCountDown2;
+    private int pathingStatus;
     private int lastSeenCount;
 
-    public TargetTaskBase(float _maxXZDistance, bool _haslosToggle) : this(_maxXZDistance, _haslosToggle, false) {}
+    public TargetTaskBase(float _maxXZDistance, bool _hasLosToggle) : this(_maxXZDistance, _hasLosToggle, false) {}
 
     public TargetTaskBase(float _maxXZDistance, bool _hasLosToggle, bool _pathingToggle) {
         this.pathingToggleCountDown = 0;
-        this.pathingToggleCountDown2 = 0;
+        this.pathingStatus = 0;
         this.lastSeenCount = 0;
 
         this.maxXZDistance = _maxXZDistance;
@@ -52,7 +52,7 @@ public abstract class TargetTaskBase : EntityTask
 
     public override void StartExecuting() {
         this.pathingToggleCountDown = 0;
-        this.pathingToggleCountDown2 = 0;
+        this.pathingStatus = 0;
         this.lastSeenCount = 0;
     }
 
@@ -89,32 +89,32 @@ public abstract class TargetTaskBase : EntityTask
         if(this.hasLosToggle && !hasLineOfSight)
             return false;
 
-        // pathingToggleCountDown2 caches the path result: 0 unknown, 1 reachable, 2 unreachable.
+        // pathingStatus caches the path result: 0 unknown, 1 reachable, 2 unreachable.
         // It is recomputed only when the countdown set in hasPath runs out.
         if(this.pathingToggle) {
             if(--this.pathingToggleCountDown <= 0)
-                this.pathingToggleCountDown2 = 0;
-            if(this.pathingToggleCountDown2 == 0)
-                this.pathingToggleCountDown2 = this.hasPath(_e) ? 1 : 2;
-            if(this.pathingToggleCountDown2 == 2)
+                this.pathingStatus = 0;
+            if(this.pathingStatus == 0)
+                this.pathingStatus = this.hasPath(_e) ? 1 : 2;
+            if(this.pathingStatus == 2)
                 return false;
         }
 
         return true;
     }
 
-    private bool hasPath(LivingEntity par1) {
+    private bool hasPath(LivingEntity _target) {
         // Next path check comes 10 to 14 calls later, bounding pathfinding cost.
         this.pathingToggleCountDown = 10 + this.theEntity.GetRandom().Next(5);
-        PathEntity pathentity = this.theEntity.getNavigator().GetPathToEntity(par1, this.theEntity.IsAlert);
+        PathEntity pathentity = this.theEntity.getNavigator().GetPathToEntity(_target, this.theEntity.IsAlert);
         if(pathentity == null)
             return false;
         PathPoint pathpoint = pathentity.getFinalPathPoint();
         if(pathpoint == null)
             return false;
 
-        int diffX = pathpoint.x - Helpers.worldToBlockPos(par1.position.x);
-        int diffZ = pathpoint.z - Helpers.worldToBlockPos(par1.position.z);
+        int diffX = pathpoint.x - Helpers.worldToBlockPos(_target.position.x);
+        int diffZ = pathpoint.z - Helpers.worldToBlockPos(_target.position.z);
         // Reachable when the path ends within about 1.5 blocks of the target in XZ; with integer
         // offsets this allows (1,1) but not (2,0).
         return diffX * diffX + diffZ * diffZ <= 2.3f;
