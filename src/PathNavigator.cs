@@ -348,8 +348,8 @@ public class PathNavigator
             _sizeZ -= 2;
             double stepX = 1.0 / Math.Abs(dirX);
             double stepZ = 1.0 / Math.Abs(dirZ);
-            double distX = x * 1 - _start.x;
-            double distZ = z * 1 - _start.z;
+            double distX = x - _start.x;
+            double distZ = z - _start.z;
             if (dirX >= 0.0)
                 ++distX;
             if (dirZ >= 0.0)
