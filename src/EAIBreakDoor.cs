@@ -13,7 +13,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		base.SetEntity(_theEntity);
 		// Switches the navigator to plan through doors, which EntityAIDoorInteract.ShouldExecute
 		// requires.
-		this.entity.getNavigator().SetCanSwim(true);
+		this.entity.getNavigator().SetCanBreakDoors(true);
 	}
 
 	public override bool ShouldExecute()
@@ -32,7 +32,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 
 	public override bool CanUse()
 	{
-		float num = this.entity.DistanceSqrTo(this.doorPosX, this.doorPosY, this.doorPosZ);
+		float distanceSqr = this.entity.DistanceSqrTo(this.doorPosX, this.doorPosY, this.doorPosZ);
 		this.targetDoor = base.getInteractableDoor(this.doorPosX, this.doorPosY, this.doorPosZ);
 		if (this.targetDoor == null)
 		{
@@ -40,7 +40,7 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		}
 		// Stops once the door is gone or usable, the delay runs out, or the entity is 2 or more
 		// units from it.
-		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && (double)num < 4.0;
+		return this.delay >= 0 && (this.targetDoor == null || !this.targetDoor.IsUseable(this.entity.GameWorld, this.doorPosX, this.doorPosY, this.doorPosZ)) && distanceSqr < 4.0;
 	}
 
 	public override void UpdateTask()
@@ -49,13 +49,11 @@ public class EAIBreakDoor : EntityAIDoorInteract
 		// About one update in 20 lands a hit.
 		if (this.entity.GetRandom().Next(20) == 0)
 		{
-			float num = (float)this.doorPosY;
 			EntityZombie entityZombie = this.entity as EntityZombie;
-			Vector3 position = this.entity.GetPosition();
-			if (num <= position.y && entityZombie != null)
+			if (this.doorPosY <= this.entity.GetPosition().y && entityZombie != null)
 			{
 				// Lowers the zombie's eye height when the door block is at or below its position;
-				// Reset restores 1.
+				// ResetTask restores 1.
 				entityZombie.eyeHeightHackMod = 0.5f;
 			}
 			this.entity.SetLookPosition(Vector3.zero);

@@ -13,11 +13,11 @@ public abstract class EntityAIDoorInteract : EntityAITask
 
 	protected BlockDoor targetDoor;
 
-	private bool isDoorOpen;
+	private bool hasPassedDoor;
 
-	private float entityPositionX;
+	private float startOffsetX;
 
-	private float entityPositionZ;
+	private float startOffsetZ;
 
 	public EntityAIDoorInteract()
 	{
@@ -32,8 +32,8 @@ public abstract class EntityAIDoorInteract : EntityAITask
 		}
 		PathNavigator navigator = this.entity.getNavigator();
 		PathFollower path = navigator.GetCurrentPath();
-		// Stops here if navigator.GetCanSwim() returns false.
-		if ((path == null) || (path.IsFinished()) || !navigator.GetCanSwim())
+		// Stops here if navigator.GetCanBreakDoors() returns false.
+		if ((path == null) || (path.IsFinished()) || !navigator.GetCanBreakDoors())
 		{
 			return false;
 		}
@@ -70,28 +70,28 @@ public abstract class EntityAIDoorInteract : EntityAITask
 
 	public override bool CanUse()
 	{
-		return !this.isDoorOpen;
+		return !this.hasPassedDoor;
 	}
 
 	public override void StartExecuting()
 	{
-		this.isDoorOpen = false;
+		this.hasPassedDoor = false;
 		// Stores the starting offset from the entity to the centre of the door block; UpdateTask
 		// compares later offsets with it.
-		this.entityPositionX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
-		this.entityPositionZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		this.startOffsetX = this.doorPosX + 0.5F - this.entity.PosX;
+		this.startOffsetZ = this.doorPosZ + 0.5F - this.entity.PosZ;
 	}
 
 	public override void UpdateTask()
 	{
-		float dirX = (float)((double)(this.doorPosX + 0.5F) - (double)this.entity.PosX);
-		float dirZ = (float)((double)(this.doorPosZ + 0.5F) - (double)this.entity.PosZ);
+		float dirX = this.doorPosX + 0.5F - this.entity.PosX;
+		float dirZ = this.doorPosZ + 0.5F - this.entity.PosZ;
 		// A negative dot product means the offset has flipped direction, so the entity has passed
 		// through the door and the task ends.
-		float dot = this.entityPositionX * dirX + this.entityPositionZ * dirZ;
+		float dot = this.startOffsetX * dirX + this.startOffsetZ * dirZ;
 		if (dot < 0.0F)
 		{
-			this.isDoorOpen = true;
+			this.hasPassedDoor = true;
 		}
 	}
 

@@ -10,24 +10,24 @@ public abstract class EntityAITarget : EntityAITask
 
 	private bool checkCanNavigate;
 
-	private int seeTime;
+	private int targetSearchStatus;
 
 	private int targetSearchDelay;
 
 	private int unseenTicks;
 
-	public EntityAITarget(float par2, bool par3) : this(par2, par3, false)
+	public EntityAITarget(float _maxXZDistance, bool _needsLos) : this(_maxXZDistance, _needsLos, false)
 	{
 	}
 
-	public EntityAITarget(float par2, bool par3, bool par4)
+	public EntityAITarget(float _maxXZDistance, bool _needsLos, bool _checkCanNavigate)
 	{
-		this.seeTime = 0;
+		this.targetSearchStatus = 0;
 		this.targetSearchDelay = 0;
 		this.unseenTicks = 0;
-		this.maxXZDistance = par2;
-		this.needsLos = par3;
-		this.checkCanNavigate = par4;
+		this.maxXZDistance = _maxXZDistance;
+		this.needsLos = _needsLos;
+		this.checkCanNavigate = _checkCanNavigate;
 	}
 
 	public override bool CanUse()
@@ -43,7 +43,7 @@ public abstract class EntityAITarget : EntityAITask
 		}
 		// Even though the field is named maxXZDistance, the full 3D squared distance is compared
 		// here.
-		if ((double)this.entity.DistanceSqrTo(targetEntity) > (double)(this.maxXZDistance * this.maxXZDistance))
+		if (this.entity.DistanceSqrTo(targetEntity) > this.maxXZDistance * this.maxXZDistance)
 		{
 			return false;
 		}
@@ -68,7 +68,7 @@ public abstract class EntityAITarget : EntityAITask
 
 	public override void StartExecuting()
 	{
-		this.seeTime = 0;
+		this.targetSearchStatus = 0;
 		this.targetSearchDelay = 0;
 		this.unseenTicks = 0;
 	}
@@ -82,7 +82,7 @@ public abstract class EntityAITarget : EntityAITask
 	/// Candidate filter. It rejects null, self, the dead, tamed allies or the owner, anything
 	/// outside home range and, if required, anything out of sight.
 	/// </summary>
-	protected bool func_48376_a(LivingEntity _entity, bool par2)
+	protected bool IsSuitableTarget(LivingEntity _entity, bool par2)
 	{
 		if (_entity == null)
 		{
@@ -120,17 +120,17 @@ public abstract class EntityAITarget : EntityAITask
 		}
 		if (this.checkCanNavigate)
 		{
-			// seeTime caches the path check: 0 means unknown, 1 means reachable, 2 means
+			// targetSearchStatus caches the path check: 0 means unknown, 1 means reachable, 2 means
 			// unreachable. It resets when targetSearchDelay runs out.
 			if (--this.targetSearchDelay <= 0)
 			{
-				this.seeTime = 0;
+				this.targetSearchStatus = 0;
 			}
-			if (this.seeTime == 0)
+			if (this.targetSearchStatus == 0)
 			{
-				this.seeTime = isSuitableTarget(_entity) ? 1 : 2;
+				this.targetSearchStatus = CanEasilyReach(_entity) ? 1 : 2;
 			}
-			if (this.seeTime == 2)
+			if (this.targetSearchStatus == 2)
 			{
 				return false;
 			}
@@ -138,7 +138,7 @@ public abstract class EntityAITarget : EntityAITask
 		return true;
 	}
 	
-	private bool isSuitableTarget(LivingEntity target)
+	private bool CanEasilyReach(LivingEntity target)
 	{
 		// The next path check is 10 to 14 calls later.
 		this.targetSearchDelay = 10 + this.entity.GetRandom().Next(5);

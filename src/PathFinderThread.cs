@@ -96,7 +96,7 @@ public class PathFinderThread
             }
             catch (Exception e)
             {
-                Debug.LogError("Exception in '174AA' thread: " + e.Message);
+                Debug.LogError("Exception in 'PathFinderThread' thread: " + e.Message);
                 Debug.LogError(e.StackTrace);
             }
         }
@@ -123,15 +123,13 @@ public class PathFinderThread
 
     public PathDescr GetPath(int _entityId)
     {
-        PathDescr result;
         lock (pathDescriptions)
         {
             PathDescr descr;
             if (pathDescriptions.TryGetValue(_entityId, out descr) && descr.path != null)
             {
                 pathDescriptions.Remove(_entityId);
-                result = descr;
-                return result;
+                return descr;
             }
         }
         return PathDescr.Empty;

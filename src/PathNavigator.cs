@@ -9,42 +9,42 @@ public class PathNavigator
 	private float speed;
 	private float maxPathLengthSqr;
 	private float maxPathLength;
-	private bool recalculateOnSight;
+	private bool avoidSun;
 	private int totalTicks;
 	private int ticksAtLastPos;
 	private Vector3 lastPosCheck;
 	private bool canOpenDoors;
+	private bool canBreakDoors;
+	private bool avoidsWater;
 	private bool canSwim;
-	private bool avoidSun;
-	private bool canBreakBlocks;
 
 	public PathNavigator(LivingEntity _entityAlive, World _world, float _maxPathLength)
 	{
-		recalculateOnSight = false;
+		avoidSun = false;
 		lastPosCheck = new Vector3(0f, 0f, 0f);
 		canOpenDoors = true;
+		canBreakDoors = false;
+		avoidsWater = false;
 		canSwim = false;
-		avoidSun = false;
-		canBreakBlocks = false;
 		entity = _entityAlive;
 		world = _world;
 		maxPathLength = _maxPathLength;
 		maxPathLengthSqr = _maxPathLength * _maxPathLength;
 	}
 
-	public void SetAvoidSun(bool _b)
+	public void SetAvoidsWater(bool _b)
 	{
-		avoidSun = _b;
+		avoidsWater = _b;
 	}
 
-	public bool GetAvoidSun()
+	public bool GetAvoidsWater()
 	{
-		return avoidSun;
+		return avoidsWater;
 	}
 
-	public void SetCanSwim(bool _b)
+	public void SetCanBreakDoors(bool _b)
 	{
-		canSwim = _b;
+		canBreakDoors = _b;
 	}
 
 	public void SetCanOpenDoors(bool _b)
@@ -52,24 +52,24 @@ public class PathNavigator
 		canOpenDoors = _b;
 	}
 
-	public bool GetCanSwim()
+	public bool GetCanBreakDoors()
 	{
-		return canSwim;
+		return canBreakDoors;
 	}
 
-	public void SetRecalculateOnSight(bool _b)
+	public void SetAvoidSun(bool _b)
 	{
-		recalculateOnSight = _b;
+		avoidSun = _b;
 	}
 
-	public void SetPathSpeed(float _b)
+	public void SetPathSpeed(float _speed)
 	{
-		speed = _b;
+		speed = _speed;
 	}
 
-	public void SetCanBreakBlocks(bool _b)
+	public void SetCanSwim(bool _b)
 	{
-		canBreakBlocks = _b;
+		canSwim = _b;
 	}
 
 	public PathFollower CreatePathTo(float _x, float _y, float _z)
@@ -82,31 +82,31 @@ public class PathNavigator
 		int x = MathUtil.FloorToInt(_x);
 		int z = MathUtil.FloorToInt(_z);
 
-		PathFollower pathEntity;
+		PathFollower path;
         if (entity.DistanceSqrTo(_x, _y, _z) >= maxPathLengthSqr)
 		{
-            pathEntity = CreatePathTowards(new Vector3(_x, _y, _z));
+            path = CreatePathTowards(new Vector3(_x, _y, _z));
 		}
 		else 
         {
-			pathEntity = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+			path = world.CreatePathTo(entity, x, (int)_y, z, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
-		return pathEntity;
+		return path;
 	}
 
-	public bool SetPath(PathFollower _pe, float _speed)
+	public bool SetPath(PathFollower _path, float _speed)
     {
-		if (_pe == null)
+		if (_path == null)
 		{
 			currentPath = null;
 			return false;
 		}
 
-		if (!_pe.Equals(currentPath))
+		if (!_path.Equals(currentPath))
 		{
-			currentPath = _pe;
+			currentPath = _path;
 		}
-		if (recalculateOnSight)
+		if (avoidSun)
 		{
 			RemoveSunnyPath();
 		}
@@ -133,16 +133,16 @@ public class PathNavigator
 			return null;
 		}
 
-        PathFollower pathEntity;
+        PathFollower path;
         if (_entity.DistanceSqrTo(entity) >= maxPathLengthSqr)
 		{
-			pathEntity = CreatePathTowards(_entity.transform.position);
+			path = CreatePathTowards(_entity.transform.position);
 		}
 		else
 		{
-			pathEntity = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+			path = world.CreatePathTo(entity, _entity, maxPathLength, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
 		}
-		return pathEntity;
+		return path;
 	}
 
     private PathFollower CreatePathTowards(Vector3 _target)
@@ -150,21 +150,21 @@ public class PathNavigator
         Vector3 start = new Vector3(entity.PosX, entity.PosY, entity.PosZ);
         Vector3 end = start + (_target - start).normalized * 10f;
         Vector3i blockPos = World.worldToBlockPos(end);
-        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canSwim, avoidSun, canBreakBlocks);
+        return world.CreatePathTo(entity, blockPos.x, blockPos.y, blockPos.z, 16f, canOpenDoors, canBreakDoors, avoidsWater, canSwim);
     }
 
 	public bool TryMoveTo(float _x, float _y, float _z, float _speed)
 	{
-		PathFollower pathEntity = CreatePathTo(MathUtil.FloorToInt(_x), (int)_y, MathUtil.FloorToInt(_z));
-		return SetPath(pathEntity, _speed);
+		PathFollower path = CreatePathTo(MathUtil.FloorToInt(_x), (int)_y, MathUtil.FloorToInt(_z));
+		return SetPath(path, _speed);
 	}
 
 	public bool TryMoveToEntity(LivingEntity _entity, float _speed)
 	{
-		PathFollower pathEntity = CreatePathToEntity(_entity);
-		if (pathEntity != null)
+		PathFollower path = CreatePathToEntity(_entity);
+		if (path != null)
 		{
-			return SetPath(pathEntity, _speed);
+			return SetPath(path, _speed);
 		}
 		return false;
 	}
@@ -197,7 +197,7 @@ public class PathNavigator
 
 	private void PathFollow()
 	{
-		Vector3 end1 = GetEntityPosition();
+		Vector3 entityPos = GetEntityPosition();
         int pathLength = currentPath.GetPointCount();
         int index = currentPath.GetIndex();
         while (true)
@@ -205,7 +205,7 @@ public class PathNavigator
             if (index >= currentPath.GetPointCount())
                 break;
             int pointY = currentPath.GetPoint(index).Y;
-            if (pointY != (int)end1.y)
+            if (pointY != (int)entityPos.y)
             {
                 pathLength = index;
                 break;
@@ -217,8 +217,8 @@ public class PathNavigator
          float widthSqr = entity.width * entity.width;
          for (int i = currentPath.GetIndex(); i < pathLength; i++)
          {
-             Vector3 end2 = currentPath.GetPositionAt(entity, i);
-             if ((end2 - end1).sqrMagnitude < widthSqr)
+             Vector3 pointPos = currentPath.GetPositionAt(entity, i);
+             if ((pointPos - entityPos).sqrMagnitude < widthSqr)
              {
                  currentPath.SetIndex(i + 1);
              }
@@ -229,7 +229,7 @@ public class PathNavigator
          int depth = width;
          for (int j = pathLength - 1; j >= currentPath.GetIndex(); j--)
          {
-             if (IsDirectPathClear(end1, currentPath.GetPositionAt(entity, j), width, height, depth))
+             if (IsDirectPathClear(entityPos, currentPath.GetPositionAt(entity, j), width, height, depth))
              {
                  currentPath.SetIndex(j);
                  break;
@@ -238,15 +238,15 @@ public class PathNavigator
 
          if (totalTicks - ticksAtLastPos > 100)
          {
-             if ((lastPosCheck - end1).sqrMagnitude < 2.25)
+             if ((lastPosCheck - entityPos).sqrMagnitude < 2.25)
              {
                  ClearPath();
              }
 
              ticksAtLastPos = totalTicks;
-             lastPosCheck.x = end1.x;
-             lastPosCheck.y = end1.y;
-             lastPosCheck.z = end1.z;
+             lastPosCheck.x = entityPos.x;
+             lastPosCheck.y = entityPos.y;
+             lastPosCheck.z = entityPos.z;
          }
 	}
 
@@ -272,7 +272,7 @@ public class PathNavigator
 
     private int GetPathableYPos()
     {
-        if (!entity.IsInWater() || !canBreakBlocks)
+        if (!entity.IsInWater() || !canSwim)
         {
             return (int)(entity.EntityBox.minY + 0.5);
         }
@@ -294,7 +294,7 @@ public class PathNavigator
 
 	private bool CanNavigate()
 	{
-		return entity.OnGround || canBreakBlocks && IsInLiquid();
+		return entity.OnGround || canSwim && IsInLiquid();
 	}
 
 	private bool IsInLiquid()
@@ -348,8 +348,8 @@ public class PathNavigator
             _sizeZ -= 2;
             double stepX = 1.0 / Math.Abs(dirX);
             double stepZ = 1.0 / Math.Abs(dirZ);
-            double distX = x * 1 - _start.x;
-            double distZ = z * 1 - _start.z;
+            double distX = x - _start.x;
+            double distZ = z - _start.z;
             if (dirX >= 0.0)
                 ++distX;
             if (dirZ >= 0.0)
@@ -397,13 +397,13 @@ public class PathNavigator
         {
             for (int z = startZ; z < startZ + _sizeZ; z++)
             {
-                double dx = (double)x + 0.5 - _origin.x;
-                double dz = (double)z + 0.5 - _origin.z;
+                double dx = x + 0.5 - _origin.x;
+                double dz = z + 0.5 - _origin.z;
                 if (dx * _dirX + dz * _dirZ < 0.0)
                 {
                     continue;
                 }
-                int blockId = (int)world.GetBlock(x, _y - 1, z).Type;
+                int blockId = world.GetBlock(x, _y - 1, z).Type;
                 if (blockId <= 0)
                 {
                     return false;
@@ -421,8 +421,8 @@ public class PathNavigator
             {
                 for (int z = _z; z < _z + _sizeZ; z++)
                 {
-                    double dx = (double)x + 0.5 - _origin.x;
-                    double dz = (double)z + 0.5 - _origin.z;
+                    double dx = x + 0.5 - _origin.x;
+                    double dz = z + 0.5 - _origin.z;
                     if (dx * _dirX + dz * _dirZ < 0.0)
                     {
                         continue;

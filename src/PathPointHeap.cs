@@ -27,7 +27,7 @@ public class PathPointHeap
 		return _pp;
 	}
 
-	public void ClearPath()
+	public void Clear()
 	{
 		this.count = 0;
 	}
@@ -47,8 +47,8 @@ public class PathPointHeap
 
 	public void ChangeDistance(PathNode _pp, float _f)
 	{
-		float distance = _pp.Penalty;
-		_pp.Penalty = _f;
+		float distance = _pp.TotalCost;
+		_pp.TotalCost = _f;
 		if (_f < distance)
 		{
 			this.SortBack(_pp.Index);
@@ -60,18 +60,18 @@ public class PathPointHeap
 	private void SortBack(int _idx)
 	{
 		PathNode pathPoint = this.points[_idx];
-		float distance = pathPoint.Penalty;
+		float distance = pathPoint.TotalCost;
 		while (_idx > 0)
 		{
-			int num = _idx - 1 >> 1;
-			PathNode parent = this.points[num];
-			if (distance >= parent.Penalty)
+			int parentIndex = _idx - 1 >> 1;
+			PathNode parent = this.points[parentIndex];
+			if (distance >= parent.TotalCost)
 			{
 				break;
 			}
 			this.points[_idx] = parent;
 			parent.Index = _idx;
-			_idx = num;
+			_idx = parentIndex;
 		}
 		this.points[_idx] = pathPoint;
 		pathPoint.Index = _idx;
@@ -80,28 +80,28 @@ public class PathPointHeap
 	private void SortForward(int _idx)
 	{
 		PathNode pathPoint = this.points[_idx];
-		float distance = pathPoint.Penalty;
+		float distance = pathPoint.TotalCost;
 		for (;;)
 		{
-			int num = 1 + (_idx << 1);
-			int num2 = num + 1;
-			if (num >= this.count)
+			int leftIndex = 1 + (_idx << 1);
+			int rightIndex = leftIndex + 1;
+			if (leftIndex >= this.count)
 			{
 				break;
 			}
-			PathNode left = this.points[num];
-			float leftDistance = left.Penalty;
+			PathNode left = this.points[leftIndex];
+			float leftDistance = left.TotalCost;
 			PathNode right;
 			float rightDistance;
-			if (num2 >= this.count)
+			if (rightIndex >= this.count)
 			{
 				right = null;
 				rightDistance = float.PositiveInfinity;
 			}
 			else
 			{
-				right = this.points[num2];
-				rightDistance = right.Penalty;
+				right = this.points[rightIndex];
+				rightDistance = right.TotalCost;
 			}
 			if (leftDistance < rightDistance)
 			{
@@ -111,7 +111,7 @@ public class PathPointHeap
 				}
 				this.points[_idx] = left;
 				left.Index = _idx;
-				_idx = num;
+				_idx = leftIndex;
 			}
 			else
 			{
@@ -121,14 +121,14 @@ public class PathPointHeap
 				}
 				this.points[_idx] = right;
 				right.Index = _idx;
-				_idx = num2;
+				_idx = rightIndex;
 			}
 		}
 		this.points[_idx] = pathPoint;
 		pathPoint.Index = _idx;
 	}
 
-	public bool IsPathEmpty()
+	public bool IsEmpty()
 	{
 		return this.count == 0;
 	}
