@@ -314,7 +314,7 @@ public class Block
         {
             // North, West and Bottom count columns from the last one (blockW - 1) downwards,
             // mirroring the texture so it reads the same way from outside. With blockW = 4 and
-            // GamePaths.ly giving 1, the column is 4 - 1 - 1 = 2.
+            // GamePaths.FloorMod giving 1, the column is 4 - 1 - 1 = 2.
             case BlockFace.North:
                 return new Rect(uVRectWidthHeight.uv.x + uVRectWidthHeight.uv.width * (uVRectWidthHeight.blockW - 1) - GamePaths.FloorMod(x, uVRectWidthHeight.blockW) * uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.y + GamePaths.FloorMod(y, uVRectWidthHeight.blockH) * uVRectWidthHeight.uv.height, uVRectWidthHeight.uv.width, uVRectWidthHeight.uv.height);
 

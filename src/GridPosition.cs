@@ -13,7 +13,7 @@ public class GridPosition
 	}
 
 	/// <summary>
-	/// Each axis goes through GamePaths.lu, so positions built from a Vector3 and from ints compare
+	/// Each axis goes through GamePaths.FloorToInt, so positions built from a Vector3 and from ints compare
 	/// by the same integer fields.
 	/// </summary>
 	public GridPosition(Vector3 _other) : this(GamePaths.FloorToInt(_other.x), GamePaths.FloorToInt(_other.y), GamePaths.FloorToInt(_other.z)) { }
