@@ -425,8 +425,8 @@ public class DebugMenuWindow : BaseWindow
 
     public override void OnClose()
     {
-        // Closing also closes the in-game menu, cl00cd, through the game manager's window
+        // Closing also closes the in-game menu, GUIWindowInGameMenu, through the game manager's window
         // manager.
-        this.gameManager.windowManager.Close(cl00cd.ID);
+        this.gameManager.windowManager.Close(GUIWindowInGameMenu.ID);
     }
 }

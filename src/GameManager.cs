@@ -105,7 +105,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
-		windowManager.Add(cl00cd.ID, new cl00cd(this));
+		windowManager.Add(GUIWindowInGameMenu.ID, new GUIWindowInGameMenu(this));
 		windowManager.Add(cl00cc.fd0000, new cl00cc(this, null));
 		windowManager.Add(DebugMenuWindow.WindowName, new DebugMenuWindow(this, null));
 		windowManager.Add(CreativeModeWindow.CreativeModeWindowName, new CreativeModeWindow(this));
@@ -222,7 +222,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		if (Input.GetKeyDown(KeyCode.Escape) && !windowManager.IsWindowOpen(ConsoleWindow.WindowName))
 		{
-			windowManager.SwitchVisible(cl00cd.ID);
+			windowManager.SwitchVisible(GUIWindowInGameMenu.ID);
 		}
 		chat.md0002();
 	}

@@ -270,6 +270,6 @@ public class cl00cc : GUIWindow
     public override void OnClose()
     {
         // Closing this panel also closes the in-game menu window.
-        gameManager.windowManager.Close(cl00cd.ID);
+        gameManager.windowManager.Close(GUIWindowInGameMenu.ID);
     }
 }

@@ -33,7 +33,7 @@ public class WindowTests : ServerSceneTests
 		GamePrefs.Set(GamePrefsEnum.DebugMenuEnabled, true);
 		Input.Press(KeyCode.Escape);
 		Frames(2);
-		Assert.True(gm.windowManager.IsWindowOpen(cl00cd.ID));
+		Assert.True(gm.windowManager.IsWindowOpen(GUIWindowInGameMenu.ID));
 		Assert.True(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InGameMenu).gameObject.activeSelf);
 		Assert.Contains("Recalc stability", Screen());
 		Input.Press(KeyCode.Escape);

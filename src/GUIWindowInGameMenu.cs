@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// In-game menu opener; opens the developer panel beside it when the debug pref is on.
 /// </summary>
-public class cl00cd : GUIWindow, INGuiButtonOnClick
+public class GUIWindowInGameMenu : GUIWindow, INGuiButtonOnClick
 {
-    public cl00cd(GameManager _gm) : base(ID, 0, 0, false)
+    public GUIWindowInGameMenu(GameManager _gm) : base(ID, 0, 0, false)
     {
         gameManager = _gm;
     }
@@ -32,7 +32,7 @@ public class cl00cd : GUIWindow, INGuiButtonOnClick
         gameManager.windowManager.Close(cl00cc.fd0000);
     }
 
-    public static string ID = typeof(cl00cd).Name;
+    public static string ID = typeof(GUIWindowInGameMenu).Name;
     protected GameManager gameManager;
     protected GameObject wdwTerrainTools;
 }
