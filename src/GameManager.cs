@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
 		windowManager.Add(GUIWindowInGameMenu.ID, new GUIWindowInGameMenu(this));
-		windowManager.Add(cl00cc.fd0000, new cl00cc(this, null));
+		windowManager.Add(GUIWindowDevPanel.fd0000, new GUIWindowDevPanel(this, null));
 		windowManager.Add(DebugMenuWindow.WindowName, new DebugMenuWindow(this, null));
 		windowManager.Add(CreativeModeWindow.CreativeModeWindowName, new CreativeModeWindow(this));
 		windowManager.Add(GUIWindowWOChooseVisible.ID, new GUIWindowWOChooseVisible());

@@ -38,7 +38,7 @@ public class WindowTests : ServerSceneTests
 		Assert.Contains("Recalc stability", Screen());
 		Input.Press(KeyCode.Escape);
 		Frames(2);
-		Assert.False(gm.windowManager.IsWindowOpen(cl00cc.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.fd0000));
 	}
 
 	[Fact]
@@ -56,7 +56,7 @@ public class WindowTests : ServerSceneTests
 	[Fact]
 	public void DevPanelSetsThePlayerOnTheGroundThere()
 	{
-		Open(cl00cc.fd0000);
+		Open(GUIWindowDevPanel.fd0000);
 		GUI.Type(1, "20");
 		Frames(1);
 		GUI.Type(2, "-7");
@@ -64,13 +64,13 @@ public class WindowTests : ServerSceneTests
 		GUI.Click("Set position");
 		Frames(2);
 		Assert.Equal(new Vector3(20f, grass, -7f), player.GetPosition());
-		Assert.False(gm.windowManager.IsWindowOpen(cl00cc.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.fd0000));
 	}
 
 	[Fact]
 	public void DevPanelAndDebugMenuKeepADayBeyondTenWhenTheTimeIsSet()
 	{
-		foreach (string window in new[] { cl00cc.fd0000, DebugMenuWindow.WindowName })
+		foreach (string window in new[] { GUIWindowDevPanel.fd0000, DebugMenuWindow.WindowName })
 		{
 			gm.World.worldTime = 12 * 24000ul + 6000ul;
 			Open(window);

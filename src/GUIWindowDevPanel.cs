@@ -7,16 +7,16 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Developer panel; drawn only while the game runs. Chunk work always targets cluster 0.
 /// </summary>
-public class cl00cc : GUIWindow
+public class GUIWindowDevPanel : GUIWindow
 {
-    public static string fd0000 = typeof(cl00cc).Name;
+    public static string fd0000 = typeof(GUIWindowDevPanel).Name;
 
     protected GameManager gameManager;
 
     private string posX = string.Empty;
     private string posZ = string.Empty;
 
-    public cl00cc(GameManager _gm, GUIInGame _guiInGame) : base(fd0000, new UnityEngine.Rect(25f, 120f, 140f, 595f), true)
+    public GUIWindowDevPanel(GameManager _gm, GUIInGame _guiInGame) : base(fd0000, new UnityEngine.Rect(25f, 120f, 140f, 595f), true)
     {
         gameManager = _gm;
     }
