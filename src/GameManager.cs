@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(cl00ba.WindowId, new cl00ba(null));
 		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
 		windowManager.Add(cl00cb.fd0000, new cl00cb(this));
-		windowManager.Add(cl00ce.fd0000, new cl00ce(this));
+		windowManager.Add(GUIWindowInventory.fd0000, new GUIWindowInventory(this));
 		windowManager.Add(cl00c2.fd0000, new cl00c2(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
 		chat = new cl00cf(this);

@@ -108,10 +108,10 @@ public class WindowTests : ServerSceneTests
 	public void InventoryOpensTheToolbeltAndBagAndSwitchesItsSubWindow()
 	{
 		player.bag.SetItem(0, ItemBase.GetItem("pickaxe"), 1);
-		Open(cl00ce.fd0000);
+		Open(GUIWindowInventory.fd0000);
 		Assert.True(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InventoryMenu).gameObject.activeSelf);
 		Assert.Contains("1. pickaxe 1", Screen());
-		((cl00ce)gm.windowManager.GetWindow(cl00ce.fd0000)).md0005(RankingWindow.RankingWindowName);
+		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.fd0000)).md0005(RankingWindow.RankingWindowName);
 		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.True(gm.windowManager.IsWindowOpen(RankingWindow.RankingWindowName));
 	}

@@ -3,15 +3,15 @@ using UnityEngine;
 /// <summary>
 /// Inventory shell; remembers which sub-window was last shown.
 /// </summary>
-public class cl00ce : GUIWindow
+public class GUIWindowInventory : GUIWindow
 {
-    public static string fd0000 = typeof(cl00ce).Name;
+    public static string fd0000 = typeof(GUIWindowInventory).Name;
 
     private GameManager gameManager;
 
     private BaseWindow activeWindow;
 
-    public cl00ce(GameManager _gameManager) :
+    public GUIWindowInventory(GameManager _gameManager) :
         base(fd0000, 0, 0, false)
     {
         gameManager = _gameManager;
