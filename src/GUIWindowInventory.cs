@@ -40,7 +40,7 @@ public class GUIWindowInventory : GUIWindow
     /// <summary>
     /// Returns the type name of the active window, or an empty string if none is set.
     /// </summary>
-    public string md0004()
+    public string GetActiveWindowName()
     {
         if (activeWindow != null)
         {
@@ -54,14 +54,14 @@ public class GUIWindowInventory : GUIWindow
     /// Swaps the sub-window: the old one is closed first. An unknown ID leaves activeWindow null,
     /// so the next open falls back to cl00c2.
     /// </summary>
-    public void md0005(string windowID)
+    public void SwitchWindow(string _windowId)
     {
         if (activeWindow != null)
         {
             gameManager.windowManager.Close(activeWindow);
         }
 
-        activeWindow = gameManager.windowManager.GetWindow(windowID);
+        activeWindow = gameManager.windowManager.GetWindow(_windowId);
         if (activeWindow != null)
         {
             gameManager.windowManager.Open(activeWindow, false);

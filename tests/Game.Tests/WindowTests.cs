@@ -111,7 +111,7 @@ public class WindowTests : ServerSceneTests
 		Open(GUIWindowInventory.fd0000);
 		Assert.True(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InventoryMenu).gameObject.activeSelf);
 		Assert.Contains("1. pickaxe 1", Screen());
-		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.fd0000)).md0005(RankingWindow.RankingWindowName);
+		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.fd0000)).SwitchWindow(RankingWindow.RankingWindowName);
 		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.True(gm.windowManager.IsWindowOpen(RankingWindow.RankingWindowName));
 	}
