@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(RankingWindow.RankingWindowName, new RankingWindow(this));
 		windowManager.Add(cl00ba.WindowId, new cl00ba(null));
 		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
-		windowManager.Add(cl00cb.fd0000, new cl00cb(this));
+		windowManager.Add(GUIWindowForge.fd0000, new GUIWindowForge(this));
 		windowManager.Add(GUIWindowInventory.fd0000, new GUIWindowInventory(this));
 		windowManager.Add(cl00c2.fd0000, new cl00c2(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
@@ -542,8 +542,8 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		TileEntityForge forge = World.GetTileEntity(_blockPos) as TileEntityForge;
 		if (forge != null && ss.myEntityPlayerMP != null && _entityIdThatOpened == ss.myEntityPlayerMP.EntityId)
 		{
-			((cl00cb)windowManager.GetWindow(cl00cb.fd0000)).md0002(forge);
-			windowManager.Open(cl00cb.fd0000);
+			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.fd0000)).md0002(forge);
+			windowManager.Open(GUIWindowForge.fd0000);
 		}
 		return true;
 	}

@@ -132,7 +132,7 @@ public class WindowTests : ServerSceneTests
 		Assert.Same(forge, fuel.tileEntityForge);
 		Assert.True(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.False(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
-		gm.windowManager.Close(cl00cb.fd0000);
+		gm.windowManager.Close(GUIWindowForge.fd0000);
 		Assert.Null(fuel.tileEntityForge);
 		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
 		Assert.True(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));

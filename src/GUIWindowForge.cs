@@ -4,14 +4,14 @@ using UnityEngine;
 /// Forge panel: binds one TileEntityForge to the four NGUI forge grids while open and releases the
 /// server lock on close.
 /// </summary>
-public class cl00cb : GUIWindow
+public class GUIWindowForge : GUIWindow
 {
-    public static string fd0000 = typeof(cl00cb).Name;
+    public static string fd0000 = typeof(GUIWindowForge).Name;
 
     private TileEntityForge forge;
     private GameManager gameManager;
 
-    public cl00cb(GameManager _gm) :
+    public GUIWindowForge(GameManager _gm) :
         base(fd0000, 0, 0, false)
     {
         gameManager = _gm;
