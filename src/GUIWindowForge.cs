@@ -21,7 +21,7 @@ public class GUIWindowForge : GUIWindow
     /// Must be called before the window opens; open binds the grids to it and close reads it, so it
     /// should not be null then.
     /// </summary>
-    public void md0002(TileEntityForge _te)
+    public void SetTileEntityForge(TileEntityForge _te)
     {
         forge = _te;
     }
@@ -79,7 +79,7 @@ public class GUIWindowForge : GUIWindow
         // released.
         SetForgeOnGrids(null);
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.Forge);
-        // Uses the forge kept from open; if md0002 was never called this throws before the unlock
+        // Uses the forge kept from open; if SetTileEntityForge was never called this throws before the unlock
         // and the bag close.
         Vector3i blockPos = forge.ToWorldPos();
         gameManager.TEUnlockServer(forge.GetClrIdx(), blockPos, forge.entityId);

@@ -542,7 +542,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		TileEntityForge forge = World.GetTileEntity(_blockPos) as TileEntityForge;
 		if (forge != null && ss.myEntityPlayerMP != null && _entityIdThatOpened == ss.myEntityPlayerMP.EntityId)
 		{
-			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.fd0000)).md0002(forge);
+			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.fd0000)).SetTileEntityForge(forge);
 			windowManager.Open(GUIWindowForge.fd0000);
 		}
 		return true;
