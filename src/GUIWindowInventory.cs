@@ -21,10 +21,10 @@ public class GUIWindowInventory : GUIWindow
     {
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/open_inventory");
         NGUIWindowManager.Instance.Open(EnumNGUIWindow.InventoryMenu);
-        // The first open falls back to cl00c2; later opens reuse the last chosen window.
+        // The first open falls back to GUIWindowBag; later opens reuse the last chosen window.
         if (activeWindow == null)
         {
-            activeWindow = gameManager.windowManager.GetWindow(cl00c2.fd0000);
+            activeWindow = gameManager.windowManager.GetWindow(GUIWindowBag.fd0000);
         }
 
         gameManager.windowManager.Open(activeWindow, false);
@@ -52,7 +52,7 @@ public class GUIWindowInventory : GUIWindow
 
     /// <summary>
     /// Swaps the sub-window: the old one is closed first. An unknown ID leaves activeWindow null,
-    /// so the next open falls back to cl00c2.
+    /// so the next open falls back to GUIWindowBag.
     /// </summary>
     public void SwitchWindow(string _windowId)
     {

@@ -75,16 +75,16 @@ public class GUIWindowManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens the local player's toolbelt and bag (cl00c2), beside a window that trades with them.
+	/// Opens the local player's toolbelt and bag (GUIWindowBag), beside a window that trades with them.
 	/// </summary>
 	public void OpenBag(bool _bModal)
 	{
-		Open(cl00c2.fd0000, _bModal);
+		Open(GUIWindowBag.fd0000, _bModal);
 	}
 
 	public void CloseBag()
 	{
-		Close(cl00c2.fd0000);
+		Close(GUIWindowBag.fd0000);
 	}
 
 	public void SwitchVisible(string _name)

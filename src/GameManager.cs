@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
 		windowManager.Add(GUIWindowForge.fd0000, new GUIWindowForge(this));
 		windowManager.Add(GUIWindowInventory.fd0000, new GUIWindowInventory(this));
-		windowManager.Add(cl00c2.fd0000, new cl00c2(this));
+		windowManager.Add(GUIWindowBag.fd0000, new GUIWindowBag(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
 		chat = new cl00cf(this);
 		// The console of a server is also served over telnet, on the port after the game's.

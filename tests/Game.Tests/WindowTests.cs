@@ -112,7 +112,7 @@ public class WindowTests : ServerSceneTests
 		Assert.True(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InventoryMenu).gameObject.activeSelf);
 		Assert.Contains("1. pickaxe 1", Screen());
 		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.fd0000)).SwitchWindow(RankingWindow.RankingWindowName);
-		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
 		Assert.True(gm.windowManager.IsWindowOpen(RankingWindow.RankingWindowName));
 	}
 
@@ -130,11 +130,11 @@ public class WindowTests : ServerSceneTests
 		Input.Press(KeyCode.F);
 		Frames(2);
 		Assert.Same(forge, fuel.tileEntityForge);
-		Assert.True(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
+		Assert.True(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
 		Assert.False(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
 		gm.windowManager.Close(GUIWindowForge.fd0000);
 		Assert.Null(fuel.tileEntityForge);
-		Assert.False(gm.windowManager.IsWindowOpen(cl00c2.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
 		Assert.True(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
 	}
 

@@ -4,13 +4,13 @@ using UnityEngine;
 /// The local player's toolbelt and bag, a line for each stack: the inventory's first sub-window,
 /// which the forge opens too (GUIWindowManager.OpenBag).
 /// </summary>
-public class cl00c2 : GUIWindow
+public class GUIWindowBag : GUIWindow
 {
-	public static string fd0000 = typeof(cl00c2).Name;
+	public static string fd0000 = typeof(GUIWindowBag).Name;
 
 	private GameManager gameManager;
 
-	public cl00c2(GameManager _gm) : base(fd0000, 240, 400, true)
+	public GUIWindowBag(GameManager _gm) : base(fd0000, 240, 400, true)
 	{
 		gameManager = _gm;
 	}
