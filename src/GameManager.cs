@@ -115,7 +115,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(GUIWindowWorldProperties.ID, new GUIWindowWorldProperties(this));
 		windowManager.Add(SkinWindow.EditPlayerWindowId, new SkinWindow());
 		windowManager.Add(RankingWindow.RankingWindowName, new RankingWindow(this));
-		windowManager.Add(cl00ba.WindowId, new cl00ba(null));
+		windowManager.Add(GUIWindowInGameMessageBox.WindowId, new GUIWindowInGameMessageBox(null));
 		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
 		windowManager.Add(GUIWindowForge.fd0000, new GUIWindowForge(this));
 		windowManager.Add(GUIWindowInventory.fd0000, new GUIWindowInventory(this));

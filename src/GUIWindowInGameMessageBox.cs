@@ -1,15 +1,15 @@
 using UnityEngine;
 
-public class cl00ba : GUIWindow
+public class GUIWindowInGameMessageBox : GUIWindow
 {
-	public static string WindowId = nameof(cl00ba);
+	public static string WindowId = nameof(GUIWindowInGameMessageBox);
 
 	private IGUIWindowMessageBoxCallback Callback;
 
 	public string Message = string.Empty;
 	public string Names = string.Empty;
 
-	public cl00ba(IGUIWindowMessageBoxCallback _callback) : base(WindowId, 480, 120, true)
+	public GUIWindowInGameMessageBox(IGUIWindowMessageBoxCallback _callback) : base(WindowId, 480, 120, true)
 	{
 		Callback = _callback;
 	}
