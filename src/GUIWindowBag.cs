@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class GUIWindowBag : GUIWindow
 {
-	public static string fd0000 = typeof(GUIWindowBag).Name;
+	public static string ID = typeof(GUIWindowBag).Name;
 
 	private GameManager gameManager;
 
-	public GUIWindowBag(GameManager _gm) : base(fd0000, 240, 400, true)
+	public GUIWindowBag(GameManager _gm) : base(ID, 240, 400, true)
 	{
 		gameManager = _gm;
 	}

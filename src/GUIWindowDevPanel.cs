@@ -9,14 +9,14 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class GUIWindowDevPanel : GUIWindow
 {
-    public static string fd0000 = typeof(GUIWindowDevPanel).Name;
+    public static string ID = typeof(GUIWindowDevPanel).Name;
 
     protected GameManager gameManager;
 
     private string posX = string.Empty;
     private string posZ = string.Empty;
 
-    public GUIWindowDevPanel(GameManager _gm, GUIInGame _guiInGame) : base(fd0000, new UnityEngine.Rect(25f, 120f, 140f, 595f), true)
+    public GUIWindowDevPanel(GameManager _gm, GUIInGame _guiInGame) : base(ID, new UnityEngine.Rect(25f, 120f, 140f, 595f), true)
     {
         gameManager = _gm;
     }

@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class GUIWindowForge : GUIWindow
 {
-    public static string fd0000 = typeof(GUIWindowForge).Name;
+    public static string ID = typeof(GUIWindowForge).Name;
 
     private TileEntityForge forge;
     private GameManager gameManager;
 
     public GUIWindowForge(GameManager _gm) :
-        base(fd0000, 0, 0, false)
+        base(ID, 0, 0, false)
     {
         gameManager = _gm;
     }

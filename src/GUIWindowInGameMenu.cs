@@ -20,8 +20,8 @@ public class GUIWindowInGameMenu : GUIWindow, INGuiButtonOnClick
         // The panel is moved to 150 px from the right edge before it opens.
         if (GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) && gameManager.windowManager.IsWindowOpen(ID))
         {
-            gameManager.windowManager.GetWindow(GUIWindowDevPanel.fd0000).SetPosition((float)(Screen.width - 150), 20f);
-            gameManager.windowManager.Open(GUIWindowDevPanel.fd0000, false);
+            gameManager.windowManager.GetWindow(GUIWindowDevPanel.ID).SetPosition((float)(Screen.width - 150), 20f);
+            gameManager.windowManager.Open(GUIWindowDevPanel.ID, false);
         }
     }
 
@@ -29,7 +29,7 @@ public class GUIWindowInGameMenu : GUIWindow, INGuiButtonOnClick
     {
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.InGameMenu);
         // Closed every time, even if it never opened.
-        gameManager.windowManager.Close(GUIWindowDevPanel.fd0000);
+        gameManager.windowManager.Close(GUIWindowDevPanel.ID);
     }
 
     public static string ID = typeof(GUIWindowInGameMenu).Name;

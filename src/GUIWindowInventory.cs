@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class GUIWindowInventory : GUIWindow
 {
-    public static string fd0000 = typeof(GUIWindowInventory).Name;
+    public static string ID = typeof(GUIWindowInventory).Name;
 
     private GameManager gameManager;
 
     private BaseWindow activeWindow;
 
     public GUIWindowInventory(GameManager _gameManager) :
-        base(fd0000, 0, 0, false)
+        base(ID, 0, 0, false)
     {
         gameManager = _gameManager;
     }
@@ -24,7 +24,7 @@ public class GUIWindowInventory : GUIWindow
         // The first open falls back to GUIWindowBag; later opens reuse the last chosen window.
         if (activeWindow == null)
         {
-            activeWindow = gameManager.windowManager.GetWindow(GUIWindowBag.fd0000);
+            activeWindow = gameManager.windowManager.GetWindow(GUIWindowBag.ID);
         }
 
         gameManager.windowManager.Open(activeWindow, false);

@@ -79,12 +79,12 @@ public class GUIWindowManager : MonoBehaviour
 	/// </summary>
 	public void OpenBag(bool _bModal)
 	{
-		Open(GUIWindowBag.fd0000, _bModal);
+		Open(GUIWindowBag.ID, _bModal);
 	}
 
 	public void CloseBag()
 	{
-		Close(GUIWindowBag.fd0000);
+		Close(GUIWindowBag.ID);
 	}
 
 	public void SwitchVisible(string _name)

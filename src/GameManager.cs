@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
 		windowManager.Add(GUIWindowInGameMenu.ID, new GUIWindowInGameMenu(this));
-		windowManager.Add(GUIWindowDevPanel.fd0000, new GUIWindowDevPanel(this, null));
+		windowManager.Add(GUIWindowDevPanel.ID, new GUIWindowDevPanel(this, null));
 		windowManager.Add(DebugMenuWindow.WindowName, new DebugMenuWindow(this, null));
 		windowManager.Add(CreativeModeWindow.CreativeModeWindowName, new CreativeModeWindow(this));
 		windowManager.Add(GUIWindowWOChooseVisible.ID, new GUIWindowWOChooseVisible());
@@ -116,10 +116,10 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(SkinWindow.EditPlayerWindowId, new SkinWindow());
 		windowManager.Add(RankingWindow.RankingWindowName, new RankingWindow(this));
 		windowManager.Add(GUIWindowInGameMessageBox.WindowId, new GUIWindowInGameMessageBox(null));
-		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
-		windowManager.Add(GUIWindowForge.fd0000, new GUIWindowForge(this));
-		windowManager.Add(GUIWindowInventory.fd0000, new GUIWindowInventory(this));
-		windowManager.Add(GUIWindowBag.fd0000, new GUIWindowBag(this));
+		windowManager.Add(cl00ca.ID, new cl00ca(this));
+		windowManager.Add(GUIWindowForge.ID, new GUIWindowForge(this));
+		windowManager.Add(GUIWindowInventory.ID, new GUIWindowInventory(this));
+		windowManager.Add(GUIWindowBag.ID, new GUIWindowBag(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
 		chat = new cl00cf(this);
 		// The console of a server is also served over telnet, on the port after the game's.
@@ -542,8 +542,8 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		TileEntityForge forge = World.GetTileEntity(_blockPos) as TileEntityForge;
 		if (forge != null && ss.myEntityPlayerMP != null && _entityIdThatOpened == ss.myEntityPlayerMP.EntityId)
 		{
-			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.fd0000)).SetTileEntityForge(forge);
-			windowManager.Open(GUIWindowForge.fd0000);
+			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID)).SetTileEntityForge(forge);
+			windowManager.Open(GUIWindowForge.ID);
 		}
 		return true;
 	}

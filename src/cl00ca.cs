@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class cl00ca : GUIWindow
 {
-    public static string fd0000 = typeof(cl00ca).Name;
+    public static string ID = typeof(cl00ca).Name;
 
     public cl00ca(GameManager _gm) :
-        base(fd0000, 240, 180, true)
+        base(ID, 240, 180, true)
     {
     }
 

@@ -38,7 +38,7 @@ public class WindowTests : ServerSceneTests
 		Assert.Contains("Recalc stability", Screen());
 		Input.Press(KeyCode.Escape);
 		Frames(2);
-		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.ID));
 	}
 
 	[Fact]
@@ -56,7 +56,7 @@ public class WindowTests : ServerSceneTests
 	[Fact]
 	public void DevPanelSetsThePlayerOnTheGroundThere()
 	{
-		Open(GUIWindowDevPanel.fd0000);
+		Open(GUIWindowDevPanel.ID);
 		GUI.Type(1, "20");
 		Frames(1);
 		GUI.Type(2, "-7");
@@ -64,13 +64,13 @@ public class WindowTests : ServerSceneTests
 		GUI.Click("Set position");
 		Frames(2);
 		Assert.Equal(new Vector3(20f, grass, -7f), player.GetPosition());
-		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowDevPanel.ID));
 	}
 
 	[Fact]
 	public void DevPanelAndDebugMenuKeepADayBeyondTenWhenTheTimeIsSet()
 	{
-		foreach (string window in new[] { GUIWindowDevPanel.fd0000, DebugMenuWindow.WindowName })
+		foreach (string window in new[] { GUIWindowDevPanel.ID, DebugMenuWindow.WindowName })
 		{
 			gm.World.worldTime = 12 * 24000ul + 6000ul;
 			Open(window);
@@ -108,11 +108,11 @@ public class WindowTests : ServerSceneTests
 	public void InventoryOpensTheToolbeltAndBagAndSwitchesItsSubWindow()
 	{
 		player.bag.SetItem(0, ItemBase.GetItem("pickaxe"), 1);
-		Open(GUIWindowInventory.fd0000);
+		Open(GUIWindowInventory.ID);
 		Assert.True(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InventoryMenu).gameObject.activeSelf);
 		Assert.Contains("1. pickaxe 1", Screen());
-		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.fd0000)).SwitchWindow(RankingWindow.RankingWindowName);
-		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
+		((GUIWindowInventory)gm.windowManager.GetWindow(GUIWindowInventory.ID)).SwitchWindow(RankingWindow.RankingWindowName);
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.ID));
 		Assert.True(gm.windowManager.IsWindowOpen(RankingWindow.RankingWindowName));
 	}
 
@@ -130,11 +130,11 @@ public class WindowTests : ServerSceneTests
 		Input.Press(KeyCode.F);
 		Frames(2);
 		Assert.Same(forge, fuel.tileEntityForge);
-		Assert.True(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
+		Assert.True(gm.windowManager.IsWindowOpen(GUIWindowBag.ID));
 		Assert.False(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
-		gm.windowManager.Close(GUIWindowForge.fd0000);
+		gm.windowManager.Close(GUIWindowForge.ID);
 		Assert.Null(fuel.tileEntityForge);
-		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.fd0000));
+		Assert.False(gm.windowManager.IsWindowOpen(GUIWindowBag.ID));
 		Assert.True(gm.TELockServer(pos, forge.entityId, player.EntityId + 1));
 	}
 
