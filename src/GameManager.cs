@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// </summary>
 	public Texture2D MapTexture;
 
-	private cl00cf chat;
+	private ChatFeed chat;
 
 	private ConsoleWindow console;
 
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(GUIWindowInventory.ID, new GUIWindowInventory(this));
 		windowManager.Add(GUIWindowBag.ID, new GUIWindowBag(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
-		chat = new cl00cf(this);
+		chat = new ChatFeed(this);
 		// The console of a server is also served over telnet, on the port after the game's.
 		if (!Network.isClient)
 		{

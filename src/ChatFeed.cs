@@ -5,9 +5,9 @@ using UnityEngine;
 /// <summary>
 /// Chat feed: queues lines and hands them to the NGUI chat window when md0002 runs.
 /// </summary>
-public class cl00cf
+public class ChatFeed
 {
-    public static string fd0003 = typeof(cl00cf).Name;
+    public static string fd0003 = typeof(ChatFeed).Name;
 
     private Color defaultColor = new Color(0.8f, 0.8f, 0.8f);
 
@@ -17,7 +17,7 @@ public class cl00cf
 
     protected List<ChatLine> sContentToRemove = new List<ChatLine>();
 
-    public cl00cf(GameManager _gm)
+    public ChatFeed(GameManager _gm)
     {
         // The window is looked up once; if it is missing now, lines stay queued forever.
         chatWindow = (UnityEngine.Object.FindObjectOfType(typeof(NGuiWindowChat)) as NGuiWindowChat);
