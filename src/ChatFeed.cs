@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Chat feed: queues lines and hands them to the NGUI chat window when md0002 runs.
+/// Chat feed: queues lines and hands them to the NGUI chat window when FlushToWindow runs.
 /// </summary>
 public class ChatFeed
 {
-    public static string fd0003 = typeof(ChatFeed).Name;
+    public static string ID = typeof(ChatFeed).Name;
 
     private Color defaultColor = new Color(0.8f, 0.8f, 0.8f);
 
@@ -27,7 +27,7 @@ public class ChatFeed
     /// Removal is deferred to a second list because removing from sContent inside its foreach would
     /// throw.
     /// </summary>
-    public void md0002()
+    public void FlushToWindow()
     {
         foreach (ChatLine line in this.sContent)
         {
@@ -51,9 +51,9 @@ public class ChatFeed
         this.sContentToRemove.Clear();
     }
 
-    private void md0003(string text, Color color, string playerName)
+    private void AddLine(string _text, Color _color, string _playerName)
     {
-        sContent.Add(new ChatLine(text, color, playerName));
+        sContent.Add(new ChatLine(_text, _color, _playerName));
         // At most 16 lines are kept; adding a 17th drops the oldest.
         if (sContent.Count > 16)
         {
@@ -61,16 +61,16 @@ public class ChatFeed
         }
     }
 
-    public void md0004(string _msg, int _teamNo, string _playerName)
+    public void AddPlayerMessage(string _msg, int _teamNo, string _playerName)
     {
         // Team -1 uses the default grey; any other value indexes Constants.cTeamColors directly,
         // unchecked.
-        md0003(_msg, (_teamNo == -1) ? defaultColor : Constants.cTeamColors[_teamNo], _playerName);
+        AddLine(_msg, (_teamNo == -1) ? defaultColor : Constants.cTeamColors[_teamNo], _playerName);
     }
 
-    public void md0005(string _msg)
+    public void AddMessage(string _msg)
     {
-        md0003(_msg, defaultColor, string.Empty);
+        AddLine(_msg, defaultColor, string.Empty);
     }
 
     protected struct ChatLine

@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		{
 			windowManager.SwitchVisible(GUIWindowInGameMenu.ID);
 		}
-		chat.md0002();
+		chat.FlushToWindow();
 	}
 
 	private void FixedUpdate()
