@@ -87,7 +87,7 @@ public class WorldStaticData {
         if (_name.Equals("blocks"))
         {
             Block.InitializeBlocks();
-            cl00b7.md0002(_xmlFile);
+            BlocksFromXml.md0002(_xmlFile);
             return;
         }
         if (_name.Equals("buffs"))

@@ -7,7 +7,7 @@ using System.Xml;
 /// is "BlockShape" + Shape), Material, Texture, LightValue, Collide (false for blocks one walks
 /// through) and what the blocks read themselves, such as CanPickup and SiblingBlock.
 /// </summary>
-public class cl00b7
+public class BlocksFromXml
 {
 	public static void md0002(XmlFile _xmlFile)
 	{
