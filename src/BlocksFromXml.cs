@@ -9,7 +9,7 @@ using System.Xml;
 /// </summary>
 public class BlocksFromXml
 {
-	public static void md0002(XmlFile _xmlFile)
+	public static void CreateBlocks(XmlFile _xmlFile)
 	{
 		foreach (XmlElement element in _xmlFile.xmlDoc.DocumentElement.SelectNodes("block"))
 		{

@@ -87,7 +87,7 @@ public class WorldStaticData {
         if (_name.Equals("blocks"))
         {
             Block.InitializeBlocks();
-            BlocksFromXml.md0002(_xmlFile);
+            BlocksFromXml.CreateBlocks(_xmlFile);
             return;
         }
         if (_name.Equals("buffs"))
