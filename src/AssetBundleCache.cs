@@ -9,29 +9,29 @@ using UnityEngine;
 /// <summary>
 /// Singleton cache of asset bundles keyed by name plus a version suffix.
 /// </summary>
-public class cl00b3
+public class AssetBundleCache
 {
     private const int BundleVersion = 1;
 
-    private static cl00b3 instance;
-    private Dictionary<string, cl00b3.BundleEntry> bundles = new Dictionary<string, cl00b3.BundleEntry>();
+    private static AssetBundleCache instance;
+    private Dictionary<string, AssetBundleCache.BundleEntry> bundles = new Dictionary<string, AssetBundleCache.BundleEntry>();
     private HashSet<string> loadedBundles = new HashSet<string>();
     private string altPostfix;
 
 
-    private cl00b3()
+    private AssetBundleCache()
     {
     }
 
-    public static cl00b3 Instance
+    public static AssetBundleCache Instance
     {
         get
         {
-            if (cl00b3.instance == null)
+            if (AssetBundleCache.instance == null)
             {
-                cl00b3.instance = new cl00b3();
+                AssetBundleCache.instance = new AssetBundleCache();
             }
-            return cl00b3.instance;
+            return AssetBundleCache.instance;
         }
     }
 
@@ -65,7 +65,7 @@ public class cl00b3
         // The key is the bundle name with "1" appended, the same suffix used when storing, so
         // lookups only find entries added by the loaders here.
         string text = _bundleName + 1.ToString();
-        cl00b3.BundleEntry scl;
+        AssetBundleCache.BundleEntry scl;
         if (!this.bundles.TryGetValue(text, out scl))
         {
             return null;
@@ -82,7 +82,7 @@ public class cl00b3
         if (!this.bundles.ContainsKey(text2))
         {
             AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
+            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, 1);
             scl.Bundle = assetBundle;
             this.bundles.Add(text2, scl);
             this.loadedBundles.Add(text2);
@@ -139,7 +139,7 @@ public class cl00b3
         if (!this.bundles.ContainsKey(text2))
         {
             AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
+            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, 1);
             scl.Bundle = assetBundle;
             scl.Version = 0;
             this.bundles.Add(text2, scl);
@@ -151,7 +151,7 @@ public class cl00b3
     public void md0009(string _name)
     {
         string key = _name + 1.ToString();
-        cl00b3.BundleEntry scl;
+        AssetBundleCache.BundleEntry scl;
         if (this.bundles.TryGetValue(key, out scl))
         {
             // Unload(true) also destroys objects already loaded from the bundle.
