@@ -43,24 +43,24 @@ public class AssetBundleCache
         }
     }
 
-    public void md0003(string _name, string _url, MonoBehaviour _mono)
+    public void LoadBundleFromUrl(string _name, string _url, MonoBehaviour _mono)
     {
         _mono.StartCoroutine(this.LoadBundleCoroutine(_name, _url));
     }
 
-    public void md0004(string _name)
+    public void LoadBundle(string _name)
     {
         this.LoadBundleFromDisk(_name);
     }
 
-    public float md0005()
+    public float GetLoadedRatio()
     {
         // Ratio of entries in loadedBundles to cached bundles; with no cached bundles this divides
         // by zero and yields NaN or infinity rather than throwing.
         return ((float)this.loadedBundles.Count / (float)this.bundles.Count);
     }
 
-    public UnityEngine.Object md0006(string _bundleName, string _objName)
+    public UnityEngine.Object LoadObject(string _bundleName, string _objName)
     {
         // The key is the bundle name with "1" appended, the same suffix used when storing, so
         // lookups only find entries added by the loaders here.
@@ -148,7 +148,7 @@ public class AssetBundleCache
         yield break;
     }
 
-    public void md0009(string _name)
+    public void UnloadBundle(string _name)
     {
         string key = _name + 1.ToString();
         AssetBundleCache.BundleEntry scl;
