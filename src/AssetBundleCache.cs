@@ -64,7 +64,7 @@ public class AssetBundleCache
     {
         // The key is the bundle name with "1" appended, the same suffix used when storing, so
         // lookups only find entries added by the loaders here.
-        string text = _bundleName + 1.ToString();
+        string text = _bundleName + BundleVersion;
         AssetBundleCache.BundleEntry scl;
         if (!this.bundles.TryGetValue(text, out scl))
         {
@@ -78,11 +78,11 @@ public class AssetBundleCache
     private void LoadBundleFromDisk(string _bundleName)
     {
         string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
-        string text2 = _bundleName + 1.ToString();
+        string text2 = _bundleName + BundleVersion;
         if (!this.bundles.ContainsKey(text2))
         {
             AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, 1);
+            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, BundleVersion);
             scl.Bundle = assetBundle;
             this.bundles.Add(text2, scl);
             this.loadedBundles.Add(text2);
@@ -133,13 +133,13 @@ public class AssetBundleCache
             }
             yield return 0;
         }
-        string text2 = _bundleName + 1.ToString();
+        string text2 = _bundleName + BundleVersion;
         // Re-checked after the waits because another coroutine or a disk load may have added the
         // same bundle meanwhile; Add would throw on a duplicate key.
         if (!this.bundles.ContainsKey(text2))
         {
             AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, 1);
+            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, BundleVersion);
             scl.Bundle = assetBundle;
             scl.Version = 0;
             this.bundles.Add(text2, scl);
@@ -150,7 +150,7 @@ public class AssetBundleCache
 
     public void UnloadBundle(string _name)
     {
-        string key = _name + 1.ToString();
+        string key = _name + BundleVersion;
         AssetBundleCache.BundleEntry scl;
         if (this.bundles.TryGetValue(key, out scl))
         {
