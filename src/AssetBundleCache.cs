@@ -64,28 +64,28 @@ public class AssetBundleCache
     {
         // The key is the bundle name with "1" appended, the same suffix used when storing, so
         // lookups only find entries added by the loaders here.
-        string text = _bundleName + BundleVersion;
-        AssetBundleCache.BundleEntry scl;
-        if (!this.bundles.TryGetValue(text, out scl))
+        string key = _bundleName + BundleVersion;
+        AssetBundleCache.BundleEntry entry;
+        if (!this.bundles.TryGetValue(key, out entry))
         {
             return null;
         }
-        UnityEngine.Object result = scl.Bundle.Load(Helpers.md0011(_objName));
+        UnityEngine.Object result = entry.Bundle.Load(Helpers.md0011(_objName));
         return result;
     }
 
 
     private void LoadBundleFromDisk(string _bundleName)
     {
-        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
-        string text2 = _bundleName + BundleVersion;
-        if (!this.bundles.ContainsKey(text2))
+        string path = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string key = _bundleName + BundleVersion;
+        if (!this.bundles.ContainsKey(key))
         {
-            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, BundleVersion);
-            scl.Bundle = assetBundle;
-            this.bundles.Add(text2, scl);
-            this.loadedBundles.Add(text2);
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(path);
+            AssetBundleCache.BundleEntry entry = new AssetBundleCache.BundleEntry(path, BundleVersion);
+            entry.Bundle = assetBundle;
+            this.bundles.Add(key, entry);
+            this.loadedBundles.Add(key);
         }
     }
 
@@ -97,15 +97,15 @@ public class AssetBundleCache
         {
             yield return 1;
         }
-        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string path = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
         // Loops until the file exists: a failed download, or an empty base URL, retries on every
         // following frame rather than giving up.
-        while (!File.Exists(text))
+        while (!File.Exists(path))
         {
             if (!string.IsNullOrEmpty(_baseUrl))
             {
-                string pstrUrl = _baseUrl + _bundleName + this.altPostfix;
-                WWW www = new WWW(pstrUrl);
+                string url = _baseUrl + _bundleName + this.altPostfix;
+                WWW www = new WWW(url);
                 {
                     using (www)
                     {
@@ -116,7 +116,7 @@ public class AssetBundleCache
                         }
                         else
                         {
-                            FileInfo fileInfo = new FileInfo(text);
+                            FileInfo fileInfo = new FileInfo(path);
                             if (!fileInfo.Directory.Exists)
                             {
                                 fileInfo.Directory.Create();
@@ -133,17 +133,17 @@ public class AssetBundleCache
             }
             yield return 0;
         }
-        string text2 = _bundleName + BundleVersion;
+        string key = _bundleName + BundleVersion;
         // Re-checked after the waits because another coroutine or a disk load may have added the
         // same bundle meanwhile; Add would throw on a duplicate key.
-        if (!this.bundles.ContainsKey(text2))
+        if (!this.bundles.ContainsKey(key))
         {
-            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            AssetBundleCache.BundleEntry scl = new AssetBundleCache.BundleEntry(text, BundleVersion);
-            scl.Bundle = assetBundle;
-            scl.Version = 0;
-            this.bundles.Add(text2, scl);
-            this.loadedBundles.Add(text2);
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(path);
+            AssetBundleCache.BundleEntry entry = new AssetBundleCache.BundleEntry(path, BundleVersion);
+            entry.Bundle = assetBundle;
+            entry.Version = 0;
+            this.bundles.Add(key, entry);
+            this.loadedBundles.Add(key);
         }
         yield break;
     }
@@ -151,12 +151,12 @@ public class AssetBundleCache
     public void UnloadBundle(string _name)
     {
         string key = _name + BundleVersion;
-        AssetBundleCache.BundleEntry scl;
-        if (this.bundles.TryGetValue(key, out scl))
+        AssetBundleCache.BundleEntry entry;
+        if (this.bundles.TryGetValue(key, out entry))
         {
             // Unload(true) also destroys objects already loaded from the bundle.
-            scl.Bundle.Unload(true);
-            scl.Bundle = null;
+            entry.Bundle.Unload(true);
+            entry.Bundle = null;
             this.bundles.Remove(key);
             this.loadedBundles.Remove(key);
         }
@@ -181,10 +181,10 @@ public class AssetBundleCache
         public int Version;
         public string Url;
 
-        public BundleEntry(string strUrlIn, int intVersionIn)
+        public BundleEntry(string _url, int _version)
         {
-            this.Url = strUrlIn;
-            this.Version = intVersionIn;
+            this.Url = _url;
+            this.Version = _version;
         }
     }
 }
