@@ -77,7 +77,7 @@ public class AssetBundleCache
 
     private void LoadBundleFromDisk(string _bundleName)
     {
-        string path = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string path = Helpers.PersistentDataFolder() + "/Data/Bundles/" + _bundleName + this.altPostfix;
         string key = _bundleName + BundleVersion;
         if (!this.bundles.ContainsKey(key))
         {
@@ -93,11 +93,11 @@ public class AssetBundleCache
     {
         // Waits frame by frame until the data root folder exists before building any paths under
         // it.
-        while (!Directory.Exists(Helpers.md0041() + "/"))
+        while (!Directory.Exists(Helpers.PersistentDataFolder() + "/"))
         {
             yield return 1;
         }
-        string path = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string path = Helpers.PersistentDataFolder() + "/Data/Bundles/" + _bundleName + this.altPostfix;
         // Loops until the file exists: a failed download, or an empty base URL, retries on every
         // following frame rather than giving up.
         while (!File.Exists(path))

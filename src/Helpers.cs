@@ -64,7 +64,7 @@ public class Helpers
 	/// <summary>
 	/// The folder of what the game writes, such as the bundles it downloads.
 	/// </summary>
-	public static string md0041()
+	public static string PersistentDataFolder()
 	{
 		return Application.persistentDataPath;
 	}
