@@ -1,9 +1,9 @@
 /// <summary>
 /// Counts the world's ticks.
 /// </summary>
-public class cl004d
+public class TickCounter
 {
-	public static cl004d Instance = new cl004d();
+	public static TickCounter Instance = new TickCounter();
 
 	public ulong fd000a;
 }
