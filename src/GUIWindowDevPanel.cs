@@ -210,7 +210,7 @@ public class GUIWindowDevPanel : GUIWindow
         }
 
         GUILayout.Space(5f);
-        GUILayout.Label(new GUIContent("Ticks: " + TickCounter.Instance.fd000a), new GUILayoutOption[0]);
+        GUILayout.Label(new GUIContent("Ticks: " + TickCounter.Instance.Ticks), new GUILayoutOption[0]);
         GUILayout.Label(new GUIContent("Time: " + gameManager.World.worldTime), new GUILayoutOption[0]);
         if (Network.isServer)
         {

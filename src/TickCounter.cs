@@ -5,5 +5,5 @@ public class TickCounter
 {
 	public static TickCounter Instance = new TickCounter();
 
-	public ulong fd000a;
+	public ulong Ticks;
 }

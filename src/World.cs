@@ -150,7 +150,7 @@ public class World : Chunk2
 	public void Tick(System.Collections.Generic.HashSet<long> _activeChunks, EntityPlayer _player)
 	{
 		worldTime++;
-		TickCounter.Instance.fd000a++;
+		TickCounter.Instance.Ticks++;
 		TickScheduler.Tick(_activeChunks, _player);
 		foreach (long key in _activeChunks)
 		{
