@@ -21,7 +21,7 @@ public abstract class ConsoleCommand
 	/// <summary>
 	/// The interval in milliseconds at which "loop" reruns this command.
 	/// </summary>
-	public virtual int BH1AA()
+	public virtual int GetLoopInterval()
 	{
 		return 1000;
 	}

@@ -175,7 +175,7 @@ public class ConsoleWindow : BaseWindow
 	{
 		// A looped command reruns with no parameters each time its interval in milliseconds has
 		// passed.
-		if (this.loopCommand != null && this.sw.ElapsedMilliseconds - this.lastLoopTime > (long)this.loopCommand.BH1AA())
+		if (this.loopCommand != null && this.sw.ElapsedMilliseconds - this.lastLoopTime > (long)this.loopCommand.GetLoopInterval())
 		{
 			this.Print(string.Empty + ++this.loopCount + " ===");
 			this.lastLoopTime = this.sw.ElapsedMilliseconds;
