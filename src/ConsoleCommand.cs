@@ -29,7 +29,7 @@ public abstract class ConsoleCommand
 	/// <summary>
 	/// Prints this command's line of the help: its aliases, then its description.
 	/// </summary>
-	public virtual void CH1AA(ConsoleWindow _console)
+	public virtual void PrintHelpLine(ConsoleWindow _console)
 	{
 		_console.Print(" " + string.Join(", ", Array.FindAll(this.GetAliases(), a => a.Length > 0)) + " => " + this.GetDescription());
 	}

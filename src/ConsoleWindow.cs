@@ -221,7 +221,7 @@ public class ConsoleWindow : BaseWindow
 		this.AddEntry(new ConsoleWindow.LogEntry("*** Commands ***", string.Empty, LogType.Log));
 		foreach (ConsoleCommand current in this.commands)
 		{
-			current.CH1AA(this);
+			current.PrintHelpLine(this);
 		}
 	}
 
