@@ -129,7 +129,7 @@ public class EntityBase : MonoBehaviour {
     protected virtual void Update() {
         // Fraction of the current tick already elapsed; positions are blended from the last tick
         // toward the current one.
-        float _frameTime = GameWorld.aen.CF1AA;
+        float _frameTime = GameWorld.aen.partialTick;
 
         // Example: last tick at x=10, PosX=11, fraction 0.25 gives a drawn x of 10.25. At 1 or
         // above it snaps to the current position.
