@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class clskinetify : MonoBehaviour
+public class RagdollActivator : MonoBehaviour
 {
     public Transform varsource;
 
