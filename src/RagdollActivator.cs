@@ -7,7 +7,7 @@ public class RagdollActivator : MonoBehaviour
     /// <summary>
     /// Makes every child rigidbody non-kinematic so the ragdoll falls under physics.
     /// </summary>
-    public void metgodriven()
+    public void EnableRagdoll()
     {
         Rigidbody[] ragdollbodies = GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody ragdollBodies in ragdollbodies)
