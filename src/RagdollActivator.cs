@@ -2,22 +2,22 @@ using UnityEngine;
 
 public class RagdollActivator : MonoBehaviour
 {
-    public Transform varsource;
+    public Transform sourceBody;
 
     /// <summary>
     /// Makes every child rigidbody non-kinematic so the ragdoll falls under physics.
     /// </summary>
     public void EnableRagdoll()
     {
-        Rigidbody[] ragdollbodies = GetComponentsInChildren<Rigidbody>();
-        foreach (Rigidbody ragdollBodies in ragdollbodies)
+        Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
+        foreach (Rigidbody body in bodies)
         {
-            ragdollBodies.isKinematic = false;
+            body.isKinematic = false;
         }
-        // The varsource body gets one upward velocity change of 1 unit/s, however many bodies.
-        if(varsource!=null && varsource.GetComponent<Rigidbody>() != null)
+        // The source body gets one upward velocity change of 1 unit/s, however many bodies.
+        if(sourceBody!=null && sourceBody.GetComponent<Rigidbody>() != null)
         {
-            varsource.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
+            sourceBody.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
         }
     }
 }
