@@ -110,7 +110,7 @@ public class AudioManager
         {
             string tsubdir = name.Substring(0, num);
             string tname = name.Substring(num + 1);
-            EnumAudioClip newmember = (EnumAudioClip)(10000 + numNewClips);
+            EnumAudioClip newmember = EnumAudioClip.DynamicEnumsStartHere + numNewClips;
             if (AddClip(newmember, tsubdir, tname))
             {
                 numNewClips++;
@@ -119,7 +119,7 @@ public class AudioManager
         }
         foreach (string subdir in dynamicSubdirs)
         {
-            EnumAudioClip newmember = (EnumAudioClip)(10000 + numNewClips);
+            EnumAudioClip newmember = EnumAudioClip.DynamicEnumsStartHere + numNewClips;
             if (AddClip(newmember, subdir, name))
             {
                 numNewClips++;
