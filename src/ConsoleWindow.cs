@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ConsoleWindow : BaseWindow
 {
-	public ConsoleWindow() : base(new Rect(0f, 0f, (float)Screen.width, (float)(Screen.height / 3)))
+	public ConsoleWindow() : base(new Rect(0f, 0f, Screen.width, Screen.height / 3))
 	{
 		this.sw.Start();
 		// The threaded registration delivers log messages from any thread. Passing null later
@@ -96,11 +96,11 @@ public class ConsoleWindow : BaseWindow
 		int num2 = 0;
 		int num3 = Screen.width;
 		int num4 = Screen.height / 3;
-		GUI.Box(new Rect((float)num, (float)num2, (float)num3, (float)num4), string.Empty);
+		GUI.Box(new Rect(num, num2, num3, num4), string.Empty);
 		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
 		{
-			GUILayout.Width((float)num3),
-			GUILayout.Height((float)num4)
+			GUILayout.Width(num3),
+			GUILayout.Height(num4)
 		});
 		foreach (ConsoleWindow.LogEntry current in this.GetEntries())
 		{
@@ -126,13 +126,13 @@ public class ConsoleWindow : BaseWindow
 		GUILayout.EndScrollView();
 		GUI.color = Color.white;
 		GUI.SetNextControlName("CommandField");
-		this.commandText = GUI.TextField(new Rect((float)num, (float)num4, (float)(num3 - 50), 23f), this.commandText);
+		this.commandText = GUI.TextField(new Rect(num, num4, num3 - 50, 23f), this.commandText);
 		if (this.focusRequested)
 		{
 			this.focusRequested = false;
 			GUI.FocusControl("CommandField");
 		}
-		if (GUI.Button(new Rect((float)(num + num3 - 50), (float)num4, 50f, 23f), "Close"))
+		if (GUI.Button(new Rect(num + num3 - 50, num4, 50f, 23f), "Close"))
 		{
 			this.IsActive = false;
 		}
@@ -175,7 +175,7 @@ public class ConsoleWindow : BaseWindow
 	{
 		// A looped command reruns with no parameters each time its interval in milliseconds has
 		// passed.
-		if (this.loopCommand != null && this.sw.ElapsedMilliseconds - this.lastLoopTime > (long)this.loopCommand.GetLoopInterval())
+		if (this.loopCommand != null && this.sw.ElapsedMilliseconds - this.lastLoopTime > this.loopCommand.GetLoopInterval())
 		{
 			this.Print(string.Empty + ++this.loopCount + " ===");
 			this.lastLoopTime = this.sw.ElapsedMilliseconds;

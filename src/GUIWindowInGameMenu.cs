@@ -20,7 +20,7 @@ public class GUIWindowInGameMenu : GUIWindow, INGuiButtonOnClick
         // The panel is moved to 150 px from the right edge before it opens.
         if (GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) && gameManager.windowManager.IsWindowOpen(ID))
         {
-            gameManager.windowManager.GetWindow(GUIWindowDevPanel.ID).SetPosition((float)(Screen.width - 150), 20f);
+            gameManager.windowManager.GetWindow(GUIWindowDevPanel.ID).SetPosition(Screen.width - 150, 20f);
             gameManager.windowManager.Open(GUIWindowDevPanel.ID, false);
         }
     }

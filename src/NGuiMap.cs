@@ -59,12 +59,12 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         if (!this.bInitialized)
             return;
         // Each time the window opens, the view is centred on the local player.
-        this.mapMiddlePos = (Vector2) new Vector3(((Component) this.gameManager.World.GetLocalPlayer()).transform.position.x, ((Component) this.gameManager.World.GetLocalPlayer()).transform.position.z, 0.0f);
+        this.mapMiddlePos = new Vector2(this.gameManager.World.GetLocalPlayer().transform.position.x, this.gameManager.World.GetLocalPlayer().transform.position.z);
     }
  
     protected virtual void Update()
     {
-        if (this.gameManager.World == null || (UnityEngine.Object) this.gameManager.World.GetLocalPlayer() == (UnityEngine.Object) null || (UnityEngine.Object) this.gameManager.MapTexture == (UnityEngine.Object) null)
+        if (this.gameManager.World == null || this.gameManager.World.GetLocalPlayer() == null || this.gameManager.MapTexture == null)
             return;
         // Update checks the same preconditions as init, so by this point init is expected to
         // succeed.
@@ -87,7 +87,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
                     // having just made a sprite for every spawn point.
                     Vector3 localPosition = this.mapSprites[key].sprite.transform.localPosition;
                     // A click within 20 map units on both axes selects that bed.
-                    if ((double) Mathf.Abs(localPosition.x - mousePos.x) < 20.0 && (double) Mathf.Abs(localPosition.y - mousePos.y) < 20.0)
+                    if (Mathf.Abs(localPosition.x - mousePos.x) < 20.0 && Mathf.Abs(localPosition.y - mousePos.y) < 20.0)
                     {
                         this.localPlayer.selectedSpawnPointKey = key;
                         break;
@@ -100,13 +100,13 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         if (!this.bAllowSelecting || !GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) || !Input.GetKeyUp(KeyCode.Mouse1))
             return;
         Vector3 vector3_1 = this.screenToWorldPos(Input.mousePosition);
-        if ((double) vector3_1.x < -(double) this.MapDTMSize / 2.0)
+        if (vector3_1.x < -this.MapDTMSize / 2.0)
             vector3_1.x = -this.MapDTMSize / 2f;
-        if ((double) vector3_1.x > (double) this.MapDTMSize / 2.0)
+        if (vector3_1.x > this.MapDTMSize / 2.0)
             vector3_1.x = this.MapDTMSize / 2f;
-        if ((double) vector3_1.z < -(double) this.MapDTMSize / 2.0)
+        if (vector3_1.z < -this.MapDTMSize / 2.0)
             vector3_1.z = -this.MapDTMSize / 2f;
-        if ((double) vector3_1.z > (double) this.MapDTMSize / 2.0)
+        if (vector3_1.z > this.MapDTMSize / 2.0)
             vector3_1.z = this.MapDTMSize / 2f;
         this.localPlayer.setPosition(vector3_1.x, 180f, vector3_1.z);
         this.localPlayer.Respawn(RespawnType.Teleport);
@@ -117,17 +117,17 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         // The ratios below are computed from the size fields once, so changes to MapOnScreenSize,
         // MapTextureSize or MapDTMSize after init have no effect.
         this.gameManager = (GameManager) UnityEngine.Object.FindObjectOfType(typeof (GameManager));
-        if (this.gameManager.World == null || (UnityEngine.Object) this.gameManager.World.GetLocalPlayer() == (UnityEngine.Object) null || (UnityEngine.Object) this.gameManager.MapTexture == (UnityEngine.Object) null)
+        if (this.gameManager.World == null || this.gameManager.World.GetLocalPlayer() == null || this.gameManager.MapTexture == null)
             return;
         this.world = this.gameManager.World;
         this.localPlayer = this.world.GetLocalPlayer();
-        this.uiMapTexture = ((Component) this.transform.Find("Map")).GetComponent<UITexture>();
-        this.uiMapTexture.material.SetTexture("_MaskTex", (Texture) this.MaskTexture);
-        this.uiMapTexture.material.SetTexture("_MainTex", (Texture) this.gameManager.MapTexture);
-        if ((UnityEngine.Object) this.btnZoomIn != (UnityEngine.Object) null && (UnityEngine.Object) ((Component) this.btnZoomIn).GetComponent<NGuiButtonOnClickHandler>() != (UnityEngine.Object) null)
-            ((Component) this.btnZoomIn).GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = (INGuiButtonOnClick) this;
-        if ((UnityEngine.Object) this.btnZoomOut != (UnityEngine.Object) null && (UnityEngine.Object) ((Component) this.btnZoomOut).GetComponent<NGuiButtonOnClickHandler>() != (UnityEngine.Object) null)
-            ((Component) this.btnZoomOut).GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = (INGuiButtonOnClick) this;
+        this.uiMapTexture = this.transform.Find("Map").GetComponent<UITexture>();
+        this.uiMapTexture.material.SetTexture("_MaskTex", this.MaskTexture);
+        this.uiMapTexture.material.SetTexture("_MainTex", this.gameManager.MapTexture);
+        if (this.btnZoomIn != null && this.btnZoomIn.GetComponent<NGuiButtonOnClickHandler>() != null)
+            this.btnZoomIn.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
+        if (this.btnZoomOut != null && this.btnZoomOut.GetComponent<NGuiButtonOnClickHandler>() != null)
+            this.btnZoomOut.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         this.screenToTextureRatio = this.MapOnScreenSize / this.MapTextureSize;
         this.screenToWorldRatio = this.MapOnScreenSize / this.MapDTMSize;
         this.textureToWorldRatio = this.MapTextureSize / this.MapDTMSize;
@@ -143,23 +143,23 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         // <= 1.
         float num1 = this.MapOnScreenSize * 0.5f * (1f / this.screenToWorldRatio) * this.factorScale;
         float num2 = this.MapOnScreenSize * this.textureToScreenRatio * this.factorScale / this.MapTextureSize;
-        if ((double) (this.mapMiddlePos.x - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 < 0.0)
+        if ((double) (this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
         {
-            this.mapMiddlePos = (Vector2) new Vector3(-0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y, 0.0f);
+            this.mapMiddlePos = new Vector2(-0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y);
         }
         else
         {
-            if ((double) (this.mapMiddlePos.x - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 + (double) num2 > 1.0)
-                this.mapMiddlePos = (Vector2) new Vector3((0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y, 0.0f);
+            if ((double) (this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + num2 > 1.0)
+                this.mapMiddlePos = new Vector2((0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y);
         }
-        if ((double) (this.mapMiddlePos.y - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 < 0.0)
+        if ((double) (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
         {
-            this.mapMiddlePos = (Vector2) new Vector3(this.mapMiddlePos.x, -0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, 0.0f);
+            this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, -0.5f * this.MapTextureSize / this.textureToWorldRatio + num1);
         }
         else
         {
-            if ((double) (this.mapMiddlePos.y - num1) * (double) this.textureToWorldRatio / (double) this.MapTextureSize + 0.5 + (double) num2 > 1.0)
-                this.mapMiddlePos = (Vector2) new Vector3(this.mapMiddlePos.x, (0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, 0.0f);
+            if ((double) (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + num2 > 1.0)
+                this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, (0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1);
         }
         // Square UV window into the map texture, num2 wide.
         this.uiMapTexture.uvRect = new Rect((this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, num2, num2);
@@ -176,23 +176,23 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.Players)
         {
             int playerId = entityPlayer.Value.EntityId;
-            GameObject gameObject1 = (GameObject) null;
+            GameObject gameObject1 = null;
             // Player sprites are keyed by entity ID widened to long. When bDrawPlayer is false the
             // local player gets no sprite, and creation is tried again every frame.
             if (!this.mapSprites.ContainsKey(playerId))
             {
                 if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId && this.bDrawPlayer)
                 {
-                    gameObject1 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpritePlayer).gameObject);
+                    gameObject1 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpritePlayer.gameObject);
                     // Depth order: local player 20, other players 2, own beds 1, other beds 0.
                     gameObject1.GetComponent<UISprite>().depth = 20;
                 }
                 if (entityPlayer.Value.EntityId != this.gameManager.ss.myPlayerId)
                 {
-                    gameObject1 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteOther).gameObject);
-                    ((Component) gameObject1.transform).GetComponent<UISprite>().depth = 2;
+                    gameObject1 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteOther.gameObject);
+                    gameObject1.transform.GetComponent<UISprite>().depth = 2;
                 }
-                if ((bool) (UnityEngine.Object) gameObject1)
+                if (gameObject1)
                 {
                     gameObject1.transform.localScale = this.getSpriteScale();
                     this.mapSprites[playerId] = new NGuiMap.MapSpriteEntry(gameObject1, false, Vector3i.zero, entityPlayer.Value.EntityId);
@@ -200,27 +200,27 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
             }
             else
                 gameObject1 = this.mapSprites[playerId].sprite;
-            if ((UnityEngine.Object) gameObject1 != (UnityEngine.Object) null)
+            if (gameObject1 != null)
             {
-                gameObject1.transform.localPosition = this.worldToMapPos(((Component) entityPlayer.Value).transform.position);
+                gameObject1.transform.localPosition = this.worldToMapPos(entityPlayer.Value.transform.position);
                 // The icon is rotated against the yaw so it points the way the player faces.
                 gameObject1.transform.localEulerAngles = new Vector3(0.0f, 0.0f, -entityPlayer.Value.RotationYaw);
-                this.activeSpriteKeys.Add((long) playerId);
+                this.activeSpriteKeys.Add(playerId);
             }
             for (int index = 0; index < entityPlayer.Value.SpawnPoints.Count; ++index)
             {
                 long spawnPointKey = (long) entityPlayer.Value.SpawnPoints[index].GetHashCode() << 32 | (long) (uint) entityPlayer.Value.EntityId;
                 if (!this.mapSprites.ContainsKey(spawnPointKey))
                 {
-                    GameObject gameObject2 = (GameObject) null;
+                    GameObject gameObject2 = null;
                     if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId)
                     {
-                        gameObject2 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteSleepingBagPlayer).gameObject);
+                        gameObject2 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagPlayer.gameObject);
                         gameObject2.GetComponent<UISprite>().depth = 1;
                     }
                     else
                     {
-                        gameObject2 = NGUITools.AddChild(((Component) this.transformSpritesParent).gameObject, ((Component) this.prefabMapSpriteSleepingBagOther).gameObject);
+                        gameObject2 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagOther.gameObject);
                         gameObject2.GetComponent<UISprite>().depth = 0;
                     }
                     gameObject2.transform.localScale = this.getSpriteScale();
@@ -239,7 +239,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         }
         this.mapSprites.RemoveAllMarked(new DictionarySave<long, NGuiMap.MapSpriteEntry>.DictionaryRemoveCallback((long _key) =>
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.mapSprites[_key].sprite);
+            UnityEngine.Object.Destroy(this.mapSprites[_key].sprite);
             this.mapSprites.Remove(_key);
         }));
         // A selection whose bed sprite no longer exists is reset to -1, and the marker is hidden.
@@ -252,7 +252,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         {
             this.localPlayer.selectedSpawnPointKey = -1L;
         }
-        ((Component) this.spriteSelected).gameObject.SetActive(active);
+        this.spriteSelected.gameObject.SetActive(active);
     }
  
     private Vector3 worldToMapPos(Vector3 a)
@@ -269,7 +269,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         Vector3 screenPoint1 = this.NGUICamera.camera.WorldToScreenPoint(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).parent.position);
         Vector3 localPosition = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).localPosition;
         float pixelRatioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
-        return new Vector3((a.x - screenPoint1.x) * pixelRatioFactor - localPosition.x, -1f * ((float) Screen.height - a.y - screenPoint1.y) * pixelRatioFactor - localPosition.y, 0.0f);
+        return new Vector3((a.x - screenPoint1.x) * pixelRatioFactor - localPosition.x, -1f * (Screen.height - a.y - screenPoint1.y) * pixelRatioFactor - localPosition.y, 0.0f);
     }
  
     private Vector3 screenToWorldPos(Vector3 a)
@@ -281,9 +281,9 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
  
     public void NGuiButtonOnClick(Transform _t)
     {
-        if ((UnityEngine.Object) _t == (UnityEngine.Object) this.btnZoomOut)
+        if (_t == this.btnZoomOut)
             this.factorScale = Mathf.Min(this.factorScale + 0.1f, 0.6f);
-        if (!((UnityEngine.Object) _t == (UnityEngine.Object) this.btnZoomIn))
+        if (!(_t == this.btnZoomIn))
             return;
         this.factorScale = Mathf.Max(this.factorScale - 0.1f, 0.1f);
     }
@@ -311,7 +311,7 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
             if (this.bInitialized)
                 this.updateSprites();
         }
-        if ((UnityEngine.Object) this.localPlayer == (UnityEngine.Object) null)
+        if (this.localPlayer == null)
             return Vector3.zero;
         if (this.localPlayer.selectedSpawnPointKey == -1L && this.localPlayer.SpawnPoints.Count == 0 || !this.mapSprites.ContainsKey(this.localPlayer.selectedSpawnPointKey) && this.localPlayer.SpawnPoints.Count == 0)
             return Vector3.zero;

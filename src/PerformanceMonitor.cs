@@ -119,30 +119,30 @@ internal static class PerformanceMonitor
         {
             PerformanceMonitor.Counter counter = array[j];
             GUI.color = Color.black;
-            GUI.Label(new Rect(551f, (float)(num + 1), 230f, 30f), counter.Name);
+            GUI.Label(new Rect(551f, num + 1, 230f, 30f), counter.Name);
             GUI.color = Color.white;
-            GUI.Label(new Rect(550f, (float)num, 230f, 30f), counter.Name);
+            GUI.Label(new Rect(550f, num, 230f, 30f), counter.Name);
             GUI.color = Color.black;
-            GUI.Label(new Rect(781f, (float)(num + 1), 100f, 30f), string.Format("{0:F2}%", counter.Perc));
+            GUI.Label(new Rect(781f, num + 1, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
             GUI.color = Color.white;
-            GUI.Label(new Rect(780f, (float)num, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
+            GUI.Label(new Rect(780f, num, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
             GUI.color = Color.black;
             // Dividing by 1000 shows microseconds as milliseconds, for example 2500 becomes 2.50.
-            GUI.Label(new Rect(881f, (float)(num + 1), 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
+            GUI.Label(new Rect(881f, num + 1, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(880f, (float)num, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
+            GUI.Label(new Rect(880f, num, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(961f, (float)(num + 1), 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
+            GUI.Label(new Rect(961f, num + 1, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(960f, (float)num, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
+            GUI.Label(new Rect(960f, num, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(1021f, (float)(num + 1), 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
+            GUI.Label(new Rect(1021f, num + 1, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(1020f, (float)num, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
+            GUI.Label(new Rect(1020f, num, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(1081f, (float)(num + 1), 80f, 30f), string.Format("{0}", counter.Count));
+            GUI.Label(new Rect(1081f, num + 1, 80f, 30f), string.Format("{0}", counter.Count));
             GUI.color = Color.white;
-            GUI.Label(new Rect(1080f, (float)num, 80f, 30f), string.Format("{0}", counter.Count));
+            GUI.Label(new Rect(1080f, num, 80f, 30f), string.Format("{0}", counter.Count));
             num += 20;
         }
     }
