@@ -92,15 +92,15 @@ public class ConsoleWindow : BaseWindow
 
 	public override void DrawWindow(bool _inputActive)
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = Screen.width;
-		int num4 = Screen.height / 3;
-		GUI.Box(new Rect(num, num2, num3, num4), string.Empty);
+		int x = 0;
+		int y = 0;
+		int width = Screen.width;
+		int height = Screen.height / 3;
+		GUI.Box(new Rect(x, y, width, height), string.Empty);
 		this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[]
 		{
-			GUILayout.Width(num3),
-			GUILayout.Height(num4)
+			GUILayout.Width(width),
+			GUILayout.Height(height)
 		});
 		foreach (ConsoleWindow.LogEntry current in this.GetEntries())
 		{
@@ -126,13 +126,13 @@ public class ConsoleWindow : BaseWindow
 		GUILayout.EndScrollView();
 		GUI.color = Color.white;
 		GUI.SetNextControlName("CommandField");
-		this.commandText = GUI.TextField(new Rect(num, num4, num3 - 50, 23f), this.commandText);
+		this.commandText = GUI.TextField(new Rect(x, height, width - 50, 23f), this.commandText);
 		if (this.focusRequested)
 		{
 			this.focusRequested = false;
 			GUI.FocusControl("CommandField");
 		}
-		if (GUI.Button(new Rect(num + num3 - 50, num4, 50f, 23f), "Close"))
+		if (GUI.Button(new Rect(x + width - 50, height, 50f, 23f), "Close"))
 		{
 			this.IsActive = false;
 		}
@@ -250,64 +250,64 @@ public class ConsoleWindow : BaseWindow
 		}
 		this.loopCommand = null;
 		this.loopCount = 0;
-		bool flag = false;
+		bool bLoop = false;
 		if (_command.StartsWith("loop "))
 		{
-			flag = true;
+			bLoop = true;
 			_command = _command.Substring(5);
 		}
 		// The command is split on single spaces, so repeated spaces give empty parameters.
-		string[] array = _command.Split(new char[]
+		string[] words = _command.Split(new char[]
 		{
 			' '
 		});
-		if (array.Length == 0)
+		if (words.Length == 0)
 		{
 			return;
 		}
 		// "clear" and "help" are handled before registered commands and cannot be overridden.
-		if (array[0].Equals("clear"))
+		if (words[0].Equals("clear"))
 		{
 			this.ClearLog();
 		}
-		else if (array[0].Equals("help"))
+		else if (words[0].Equals("help"))
 		{
 			this.PrintHelp();
 		}
 		else
 		{
-			bool flag2 = false;
+			bool bFound = false;
 			foreach (ConsoleCommand current in this.commands)
 			{
-				string[] array2 = current.GetAliases();
-				foreach (string text in array2)
+				string[] aliases = current.GetAliases();
+				foreach (string alias in aliases)
 				{
 					// Empty aliases never match. The break leaves only this command's alias list,
 					// so every command sharing the alias runs.
-					if (text.Length > 0 && text.Equals(array[0]))
+					if (alias.Length > 0 && alias.Equals(words[0]))
 					{
-						if (!flag)
+						if (!bLoop)
 						{
 							// Parameters passed on exclude the command name.
-							string[] array4 = new string[array.Length - 1];
-							for (int j = 1; j < array.Length; j++)
+							string[] parameters = new string[words.Length - 1];
+							for (int j = 1; j < words.Length; j++)
 							{
-								array4[j - 1] = array[j];
+								parameters[j - 1] = words[j];
 							}
-							current.Execute(array4);
+							current.Execute(parameters);
 						}
 						else
 						{
 							this.loopCommand = current;
 						}
-						flag2 = true;
+						bFound = true;
 						break;
 					}
 				}
 			}
-			if (!flag2)
+			if (!bFound)
 			{
-				this.Print("*** ERROR: unknown command '" + array[0] + "'");
+				this.Print("*** ERROR: unknown command '" + words[0] + "'");
 			}
 		}
 	}
