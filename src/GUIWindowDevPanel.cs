@@ -79,43 +79,43 @@ public class GUIWindowDevPanel : GUIWindow
                 LightProcessor lightProcessor = new LightProcessor(gameManager.World);
                 Stopwatch stopwatch = new Stopwatch();
                 stopwatch.Start();
-                List<Chunk> list = gameManager.World.ChunkClusters[0].GetChunkArray();
+                List<Chunk> chunks = gameManager.World.ChunkClusters[0].GetChunkArray();
 
                 // The passes must run in this order over every chunk: reset, sunlight without then
                 // with the true flag, then block light. Each pass reads the state left by the pass
                 // before it in neighbouring chunks.
-                foreach (Chunk chunk in list)
+                foreach (Chunk chunk in chunks)
                 {
                     chunk.ResetLights();
                     chunk.RefreshSunlight();
                 }
 
-                foreach (Chunk chunk2 in list)
+                foreach (Chunk chunk in chunks)
                 {
-                    lightProcessor.GenerateSunlight(chunk2, false);
+                    lightProcessor.GenerateSunlight(chunk, false);
                 }
 
-                foreach (Chunk chunk3 in list)
+                foreach (Chunk chunk in chunks)
                 {
-                    lightProcessor.GenerateSunlight(chunk3, true);
+                    lightProcessor.GenerateSunlight(chunk, true);
                 }
 
-                foreach (Chunk chunk4 in list)
+                foreach (Chunk chunk in chunks)
                 {
-                    lightProcessor.LightChunk(chunk4);
+                    lightProcessor.LightChunk(chunk);
                 }
 
                 // Only lighting is timed; the flagging below is left out of the figure.
                 stopwatch.Stop();
 
-                foreach (Chunk chunk5 in list)
+                foreach (Chunk chunk in chunks)
                 {
                     // The flag is set after all passes, so no chunk is flagged while neighbours
                     // are still half-lit.
-                    chunk5.NeedsChunkColumnSunLightRecalc = true;
+                    chunk.NeedsChunkColumnSunLightRecalc = true;
                 }
 
-                Log.Out("#" + list.Count + " chunks needed " + stopwatch.ElapsedMilliseconds + "ms");
+                Log.Out("#" + chunks.Count + " chunks needed " + stopwatch.ElapsedMilliseconds + "ms");
             }
         }
 
@@ -129,15 +129,15 @@ public class GUIWindowDevPanel : GUIWindow
 
                 // All chunks are reset before any is initialized, so stability never reads a stale
                 // neighbour.
-                foreach (Chunk item5 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach (Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    item5.ResetStability();
+                    chunk.ResetStability();
                 }
 
-                foreach (Chunk chunk6 in gameManager.World.ChunkClusters[0].GetChunkArray())
+                foreach (Chunk chunk in gameManager.World.ChunkClusters[0].GetChunkArray())
                 {
-                    stabilityInitializer.DistributeStability(chunk6);
-                    chunk6.NeedsChunkColumnSunLightRecalc = true;
+                    stabilityInitializer.DistributeStability(chunk);
+                    chunk.NeedsChunkColumnSunLightRecalc = true;
                 }
 
                 Log.Out("#" + gameManager.World.ChunkClusters[0].GetChunkArray().Count + " chunks needed " + microStopwatch.ElapsedMilliseconds + "ms");
@@ -148,12 +148,12 @@ public class GUIWindowDevPanel : GUIWindow
         // Decorations and chunk reload are disabled unless md0044 allows them; GUI.enabled is
         // restored below.
         GUI.enabled = gameManager.md0044();
-        bool val = gameManager.ChunkProvider.IsDecorationsEnabled();
+        bool bDecorations = gameManager.ChunkProvider.IsDecorationsEnabled();
         // DrawLayoutToggle returns the toggle's new state; a difference means the user clicked it.
-        if (val != DrawLayoutToggle(val, " Decorations", GUILayout.Width(120f)))
+        if (bDecorations != DrawLayoutToggle(bDecorations, " Decorations", GUILayout.Width(120f)))
         {
-            val = !val;
-            gameManager.ChunkProvider.SetDecorationsEnabled(val);
+            bDecorations = !bDecorations;
+            gameManager.ChunkProvider.SetDecorationsEnabled(bDecorations);
             // Reload order: the chunk manager relights all, then chunk reload, then entities from
             // fd0004 are unloaded.
             gameManager.m_ChunkManager.ReletiveRelightAll();
@@ -194,18 +194,18 @@ public class GUIWindowDevPanel : GUIWindow
         GUILayout.Space(5f);
         // One day is 24000 ticks; worldTime 30000 shows Day 2.
         GUILayout.Label(new GUIContent("Day: " + ((int)gameManager.World.worldTime / 24000 + 1)), new GUILayoutOption[0]);
-        int num = 0;
+        int day = 0;
         if (Network.isServer)
         {
             // Server only. Moves to day 0–10 and keeps the time of day: 30000 moved to day 3 gives
             // 6000 + 72000 = 78000. A day beyond 10 shows as 10 and changes only when moved.
-            num = (int)GUILayout.HorizontalSlider((int)(gameManager.World.worldTime / 24000ul), 0f, 10f, new GUILayoutOption[]
+            day = (int)GUILayout.HorizontalSlider((int)(gameManager.World.worldTime / 24000ul), 0f, 10f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if (num != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
+            if (day != Mathf.Min((int)(gameManager.World.worldTime / 24000ul), 10))
             {
-                gameManager.World.worldTime = gameManager.World.worldTime % 24000ul + (ulong)((long)num * 24000L);
+                gameManager.World.worldTime = gameManager.World.worldTime % 24000ul + (ulong)((long)day * 24000L);
             }
         }
 
@@ -216,14 +216,14 @@ public class GUIWindowDevPanel : GUIWindow
         {
             // Sets time within the day and keeps the world's day, which the day slider has set
             // if it moved this frame.
-            float num2 = GUILayout.HorizontalSlider((int)(gameManager.World.worldTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
+            float timeOfDay = GUILayout.HorizontalSlider((int)(gameManager.World.worldTime % 24000ul), 0f, 24000f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if (num2 != (gameManager.World.worldTime % 24000ul))
+            if (timeOfDay != (gameManager.World.worldTime % 24000ul))
             {
                 // worldTime is rebuilt through float, so at large values it loses whole ticks.
-                gameManager.World.worldTime = (ulong)(num2 + ((float)(gameManager.World.worldTime / 24000ul) * 24000f));
+                gameManager.World.worldTime = (ulong)(timeOfDay + ((float)(gameManager.World.worldTime / 24000ul) * 24000f));
             }
         }
 
@@ -233,13 +233,13 @@ public class GUIWindowDevPanel : GUIWindow
             GUILayout.Label("Speed: " + gameManager.ss.timeOfDayInc, new GUILayoutOption[0]);
             // Speed runs 1–500 time-of-day units per second; the value is cut to int before
             // compare and save.
-            float num3 = GUILayout.HorizontalSlider(gameManager.ss.timeOfDayInc, 1f, 500f, new GUILayoutOption[]
+            float speed = GUILayout.HorizontalSlider(gameManager.ss.timeOfDayInc, 1f, 500f, new GUILayoutOption[]
             {
                 GUILayout.Width(120f)
             });
-            if ((int)num3 != gameManager.ss.timeOfDayInc)
+            if ((int)speed != gameManager.ss.timeOfDayInc)
             {
-                gameManager.ss.timeOfDayInc = (int)num3;
+                gameManager.ss.timeOfDayInc = (int)speed;
             }
 
             GUILayout.Space(5f);
