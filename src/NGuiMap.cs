@@ -99,16 +99,16 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         // is clamped to ±MapDTMSize/2 and placed at height 180.
         if (!this.bAllowSelecting || !GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) || !Input.GetKeyUp(KeyCode.Mouse1))
             return;
-        Vector3 vector3_1 = this.screenToWorldPos(Input.mousePosition);
-        if (vector3_1.x < -this.MapDTMSize / 2.0)
-            vector3_1.x = -this.MapDTMSize / 2f;
-        if (vector3_1.x > this.MapDTMSize / 2.0)
-            vector3_1.x = this.MapDTMSize / 2f;
-        if (vector3_1.z < -this.MapDTMSize / 2.0)
-            vector3_1.z = -this.MapDTMSize / 2f;
-        if (vector3_1.z > this.MapDTMSize / 2.0)
-            vector3_1.z = this.MapDTMSize / 2f;
-        this.localPlayer.setPosition(vector3_1.x, 180f, vector3_1.z);
+        Vector3 worldPos = this.screenToWorldPos(Input.mousePosition);
+        if (worldPos.x < -this.MapDTMSize / 2.0)
+            worldPos.x = -this.MapDTMSize / 2f;
+        if (worldPos.x > this.MapDTMSize / 2.0)
+            worldPos.x = this.MapDTMSize / 2f;
+        if (worldPos.z < -this.MapDTMSize / 2.0)
+            worldPos.z = -this.MapDTMSize / 2f;
+        if (worldPos.z > this.MapDTMSize / 2.0)
+            worldPos.z = this.MapDTMSize / 2f;
+        this.localPlayer.setPosition(worldPos.x, 180f, worldPos.z);
         this.localPlayer.Respawn(RespawnType.Teleport);
     }
  
@@ -137,32 +137,32 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
  
     private void clampMapView()
     {
-        // num1 is half the visible span in world units, and num2 is the visible fraction of the
+        // halfSpan is half the visible span in world units, and uvSize is the visible fraction of the
         // texture, which is factorScale because the ratios cancel. The UV rect origin is (middle -
-        // num1) mapped into 0..1. Each axis is pushed back so that origin >= 0 and origin + num2
+        // halfSpan) mapped into 0..1. Each axis is pushed back so that origin >= 0 and origin + uvSize
         // <= 1.
-        float num1 = this.MapOnScreenSize * 0.5f * (1f / this.screenToWorldRatio) * this.factorScale;
-        float num2 = this.MapOnScreenSize * this.textureToScreenRatio * this.factorScale / this.MapTextureSize;
-        if ((double) (this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
+        float halfSpan = this.MapOnScreenSize * 0.5f * (1f / this.screenToWorldRatio) * this.factorScale;
+        float uvSize = this.MapOnScreenSize * this.textureToScreenRatio * this.factorScale / this.MapTextureSize;
+        if ((double) (this.mapMiddlePos.x - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
         {
-            this.mapMiddlePos = new Vector2(-0.5f * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y);
+            this.mapMiddlePos = new Vector2(-0.5f * this.MapTextureSize / this.textureToWorldRatio + halfSpan, this.mapMiddlePos.y);
         }
         else
         {
-            if ((double) (this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + num2 > 1.0)
-                this.mapMiddlePos = new Vector2((0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1, this.mapMiddlePos.y);
+            if ((double) (this.mapMiddlePos.x - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + uvSize > 1.0)
+                this.mapMiddlePos = new Vector2((0.5f - uvSize) * this.MapTextureSize / this.textureToWorldRatio + halfSpan, this.mapMiddlePos.y);
         }
-        if ((double) (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
+        if ((double) (this.mapMiddlePos.y - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5 < 0.0)
         {
-            this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, -0.5f * this.MapTextureSize / this.textureToWorldRatio + num1);
+            this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, -0.5f * this.MapTextureSize / this.textureToWorldRatio + halfSpan);
         }
         else
         {
-            if ((double) (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + num2 > 1.0)
-                this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, (0.5f - num2) * this.MapTextureSize / this.textureToWorldRatio + num1);
+            if ((double) (this.mapMiddlePos.y - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5 + uvSize > 1.0)
+                this.mapMiddlePos = new Vector2(this.mapMiddlePos.x, (0.5f - uvSize) * this.MapTextureSize / this.textureToWorldRatio + halfSpan);
         }
-        // Square UV window into the map texture, num2 wide.
-        this.uiMapTexture.uvRect = new Rect((this.mapMiddlePos.x - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, (this.mapMiddlePos.y - num1) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, num2, num2);
+        // Square UV window into the map texture, uvSize wide.
+        this.uiMapTexture.uvRect = new Rect((this.mapMiddlePos.x - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, (this.mapMiddlePos.y - halfSpan) * this.textureToWorldRatio / this.MapTextureSize + 0.5f, uvSize, uvSize);
     }
  
     protected virtual Vector3 getSpriteScale()
@@ -176,35 +176,35 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         foreach (KeyValuePair<int, EntityPlayer> entityPlayer in this.world.Players)
         {
             int playerId = entityPlayer.Value.EntityId;
-            GameObject gameObject1 = null;
+            GameObject playerSprite = null;
             // Player sprites are keyed by entity ID widened to long. When bDrawPlayer is false the
             // local player gets no sprite, and creation is tried again every frame.
             if (!this.mapSprites.ContainsKey(playerId))
             {
                 if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId && this.bDrawPlayer)
                 {
-                    gameObject1 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpritePlayer.gameObject);
+                    playerSprite = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpritePlayer.gameObject);
                     // Depth order: local player 20, other players 2, own beds 1, other beds 0.
-                    gameObject1.GetComponent<UISprite>().depth = 20;
+                    playerSprite.GetComponent<UISprite>().depth = 20;
                 }
                 if (entityPlayer.Value.EntityId != this.gameManager.ss.myPlayerId)
                 {
-                    gameObject1 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteOther.gameObject);
-                    gameObject1.transform.GetComponent<UISprite>().depth = 2;
+                    playerSprite = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteOther.gameObject);
+                    playerSprite.transform.GetComponent<UISprite>().depth = 2;
                 }
-                if (gameObject1)
+                if (playerSprite)
                 {
-                    gameObject1.transform.localScale = this.getSpriteScale();
-                    this.mapSprites[playerId] = new NGuiMap.MapSpriteEntry(gameObject1, false, Vector3i.zero, entityPlayer.Value.EntityId);
+                    playerSprite.transform.localScale = this.getSpriteScale();
+                    this.mapSprites[playerId] = new NGuiMap.MapSpriteEntry(playerSprite, false, Vector3i.zero, entityPlayer.Value.EntityId);
                 }
             }
             else
-                gameObject1 = this.mapSprites[playerId].sprite;
-            if (gameObject1 != null)
+                playerSprite = this.mapSprites[playerId].sprite;
+            if (playerSprite != null)
             {
-                gameObject1.transform.localPosition = this.worldToMapPos(entityPlayer.Value.transform.position);
+                playerSprite.transform.localPosition = this.worldToMapPos(entityPlayer.Value.transform.position);
                 // The icon is rotated against the yaw so it points the way the player faces.
-                gameObject1.transform.localEulerAngles = new Vector3(0.0f, 0.0f, -entityPlayer.Value.RotationYaw);
+                playerSprite.transform.localEulerAngles = new Vector3(0.0f, 0.0f, -entityPlayer.Value.RotationYaw);
                 this.activeSpriteKeys.Add(playerId);
             }
             for (int index = 0; index < entityPlayer.Value.SpawnPoints.Count; ++index)
@@ -212,19 +212,19 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
                 long spawnPointKey = (long) entityPlayer.Value.SpawnPoints[index].GetHashCode() << 32 | (long) (uint) entityPlayer.Value.EntityId;
                 if (!this.mapSprites.ContainsKey(spawnPointKey))
                 {
-                    GameObject gameObject2 = null;
+                    GameObject bedSprite = null;
                     if (entityPlayer.Value.EntityId == this.gameManager.ss.myPlayerId)
                     {
-                        gameObject2 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagPlayer.gameObject);
-                        gameObject2.GetComponent<UISprite>().depth = 1;
+                        bedSprite = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagPlayer.gameObject);
+                        bedSprite.GetComponent<UISprite>().depth = 1;
                     }
                     else
                     {
-                        gameObject2 = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagOther.gameObject);
-                        gameObject2.GetComponent<UISprite>().depth = 0;
+                        bedSprite = NGUITools.AddChild(this.transformSpritesParent.gameObject, this.prefabMapSpriteSleepingBagOther.gameObject);
+                        bedSprite.GetComponent<UISprite>().depth = 0;
                     }
-                    gameObject2.transform.localScale = this.getSpriteScale();
-                    this.mapSprites[spawnPointKey] = new NGuiMap.MapSpriteEntry(gameObject2, true, entityPlayer.Value.SpawnPoints[index], -1);
+                    bedSprite.transform.localScale = this.getSpriteScale();
+                    this.mapSprites[spawnPointKey] = new NGuiMap.MapSpriteEntry(bedSprite, true, entityPlayer.Value.SpawnPoints[index], -1);
                 }
                 this.mapSprites[spawnPointKey].sprite.transform.localPosition = this.worldToMapPos(entityPlayer.Value.SpawnPoints[index].ToVector3());
                 this.activeSpriteKeys.Add(spawnPointKey);
@@ -232,10 +232,10 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         }
         // Entries not seen this frame are only marked here and removed after the loop, so the
         // dictionary is not changed while its keys are being enumerated.
-        foreach (long index in this.mapSprites.Keys)
+        foreach (long key in this.mapSprites.Keys)
         {
-            if (!this.activeSpriteKeys.Contains(index))
-                this.mapSprites.MarkToRemove(index);
+            if (!this.activeSpriteKeys.Contains(key))
+                this.mapSprites.MarkToRemove(key);
         }
         this.mapSprites.RemoveAllMarked(new DictionarySave<long, NGuiMap.MapSpriteEntry>.DictionaryRemoveCallback((long _key) =>
         {
@@ -255,28 +255,28 @@ public class NGuiMap : MonoBehaviour, INGuiButtonOnClick
         this.spriteSelected.gameObject.SetActive(active);
     }
  
-    private Vector3 worldToMapPos(Vector3 a)
+    private Vector3 worldToMapPos(Vector3 _worldPos)
     {
         // World X/Z relative to the view centre, scaled by zoom. Z sits at -0.5 in front of the
         // map.
-        return new Vector3((a.x - this.mapMiddlePos.x) * this.screenToWorldRatio / this.factorScale, (a.z - this.mapMiddlePos.y) * this.screenToWorldRatio / this.factorScale, -0.5f);
+        return new Vector3((_worldPos.x - this.mapMiddlePos.x) * this.screenToWorldRatio / this.factorScale, (_worldPos.z - this.mapMiddlePos.y) * this.screenToWorldRatio / this.factorScale, -0.5f);
     }
  
-    private Vector3 screenToMapPos(Vector3 a)
+    private Vector3 screenToMapPos(Vector3 _screenPos)
     {
-        // Converts a mouse position into the map window's local units using the UI pixel ratio.
+        // Converts _screenPos mouse position into the map window's local units using the UI pixel ratio.
         // Screen Y is flipped because NGUI has Y increasing upward.
-        Vector3 screenPoint1 = this.NGUICamera.camera.WorldToScreenPoint(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).parent.position);
+        Vector3 parentScreenPos = this.NGUICamera.camera.WorldToScreenPoint(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).parent.position);
         Vector3 localPosition = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).localPosition;
         float pixelRatioFactor = NGuiDragAndDropItemRoot.GetPixelRatioFactor(NGuiDragAndDropItemRoot.uiRoot);
-        return new Vector3((a.x - screenPoint1.x) * pixelRatioFactor - localPosition.x, -1f * (Screen.height - a.y - screenPoint1.y) * pixelRatioFactor - localPosition.y, 0.0f);
+        return new Vector3((_screenPos.x - parentScreenPos.x) * pixelRatioFactor - localPosition.x, -1f * (Screen.height - _screenPos.y - parentScreenPos.y) * pixelRatioFactor - localPosition.y, 0.0f);
     }
  
-    private Vector3 screenToWorldPos(Vector3 a)
+    private Vector3 screenToWorldPos(Vector3 _screenPos)
     {
-        Vector3 vector3 = this.screenToMapPos(a);
+        Vector3 mapPos = this.screenToMapPos(_screenPos);
         // Inverse of worldToMapPos. The world Y is always 0.
-        return new Vector3(vector3.x / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.x, 0.0f, vector3.y / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.y);
+        return new Vector3(mapPos.x / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.x, 0.0f, mapPos.y / this.screenToWorldRatio * this.factorScale + this.mapMiddlePos.y);
     }
  
     public void NGuiButtonOnClick(Transform _t)
