@@ -5,25 +5,25 @@ using System;
 /// </summary>
 internal class HashEntry
 {
-    public int hash;
+    public int key;
 
     public object value;
 
     public HashEntry next;
 
-    public int index;
+    public int hash;
 
     public HashEntry(int _i1, int _i2, object _obj, HashEntry _entry)
     {
         value = _obj;
         next = _entry;
-        hash = _i2;
-        index = _i1;
+        key = _i2;
+        hash = _i1;
     }
 
-    public int GetHash()
+    public int GetKey()
     {
-        return hash;
+        return key;
     }
 
     public object GetValue()
@@ -32,8 +32,8 @@ internal class HashEntry
     }
 
     /// <summary>
-    /// Two entries are equal when their hash matches and their values are the same reference or
-    /// Equals says so. index and next are ignored.
+    /// Two entries are equal when their key matches and their values are the same reference or
+    /// Equals says so. hash and next are ignored.
     /// </summary>
     public bool equals(object _obj)
     {
@@ -42,8 +42,8 @@ internal class HashEntry
             return false;
         }
         HashEntry _o = (HashEntry)_obj;
-        int _i1 = GetHash();
-        int _i2 = (_o).GetHash();
+        int _i1 = GetKey();
+        int _i2 = (_o).GetKey();
         if (_i1 == _i2)
         {
 
@@ -59,11 +59,11 @@ internal class HashEntry
     }
 
     /// <summary>
-    /// Passes the raw hash through IntObjectMap.HashOf, so this can differ from the hash field.
+    /// Passes the raw key through IntObjectMap.HashOf, so this can differ from the key field.
     /// </summary>
     public int hashCode()
     {
-        return IntObjectMap.HashOf(hash);
+        return IntObjectMap.HashOf(key);
     }
 
     public string toString()
@@ -71,7 +71,7 @@ internal class HashEntry
         return string.Concat(new object[]
         {
             string.Empty,
-            GetHash(),
+            GetKey(),
             "=",
             GetValue()
         });

@@ -61,7 +61,7 @@ public class IntObjectMap
 		// go straight to the zone of interest rather then looping.
 		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.hash == _p)
+			if (hashEntry.key == _p)
 			{
 				return hashEntry.value;
 			}
@@ -81,7 +81,7 @@ public class IntObjectMap
 		
 		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.hash == a)
+			if (hashEntry.key == a)
 			{
 				return hashEntry;
 			}
@@ -98,7 +98,7 @@ public class IntObjectMap
 		
 		for (HashEntry hashEntry = table[j]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.hash == _key)
+			if (hashEntry.key == _key)
 			{
 				hashEntry.value = _value;
 				return;
@@ -143,7 +143,7 @@ public class IntObjectMap
 				do
 				{
 					HashEntry hashEntry1 = hashEntry.next;
-					int k = IndexFor(hashEntry.index, i);
+					int k = IndexFor(hashEntry.hash, i);
 					hashEntry.next = a[k];
 					a[k] = hashEntry;
 					hashEntry = hashEntry1;
@@ -172,7 +172,7 @@ public class IntObjectMap
 		{
 			hashEntry2 = hashEntry1.next;
 			
-			if (hashEntry1.hash == a)
+			if (hashEntry1.key == a)
 			{
 				modCount++;
 				count--;
