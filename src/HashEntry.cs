@@ -13,12 +13,12 @@ internal class HashEntry
 
     public int hash;
 
-    public HashEntry(int _i1, int _i2, object _obj, HashEntry _entry)
+    public HashEntry(int _hash, int _key, object _value, HashEntry _next)
     {
-        value = _obj;
-        next = _entry;
-        key = _i2;
-        hash = _i1;
+        value = _value;
+        next = _next;
+        key = _key;
+        hash = _hash;
     }
 
     public int GetKey()
@@ -41,16 +41,16 @@ internal class HashEntry
         {
             return false;
         }
-        HashEntry _o = (HashEntry)_obj;
-        int _i1 = GetKey();
-        int _i2 = (_o).GetKey();
-        if (_i1 == _i2)
+        HashEntry other = (HashEntry)_obj;
+        int thisKey = GetKey();
+        int otherKey = other.GetKey();
+        if (thisKey == otherKey)
         {
 
-            object _obj1 = GetValue();
-            object _obj2 = (_o).GetValue();
+            object thisValue = GetValue();
+            object otherValue = other.GetValue();
             // A null value equals only another null value.
-            if (_obj1 == _obj2 || (_obj1 != null && (_obj1).Equals(_obj2)))
+            if (thisValue == otherValue || (thisValue != null && thisValue.Equals(otherValue)))
             {
                 return true;
             }

@@ -40,28 +40,28 @@ public class IntObjectMap
 	/// <summary>
 	/// returns a uniqley distributed hash from the key by using binary xors.
 	/// </summary>
-	private static int ComputeHash(int a)
+	private static int ComputeHash(int _key)
 	{
-		a ^= a >> 20 ^ a >> 12;
-		return a ^ a >> 7 ^ a >> 4;
+		_key ^= _key >> 20 ^ _key >> 12;
+		return _key ^ _key >> 7 ^ _key >> 4;
 	}
 	
 	/// <summary>
 	/// returns the array index from the given hash and the map length.
 	/// </summary>
-	private static int IndexFor(int a, int b)
+	private static int IndexFor(int _hash, int _length)
 	{
-		return a & b - 1;
+		return _hash & _length - 1;
 	}
 	
-	public object Lookup(int _p)
+	public object Lookup(int _key)
 	{
-		int i = ComputeHash(_p);
+		int hash = ComputeHash(_key);
 
 		// go straight to the zone of interest rather then looping.
-		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
+		for (HashEntry hashEntry = table[IndexFor(hash, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.key == _p)
+			if (hashEntry.key == _key)
 			{
 				return hashEntry.value;
 			}
@@ -70,18 +70,18 @@ public class IntObjectMap
 		return null;
 	}
 
-	public bool ContainsKey(int _item)
+	public bool ContainsKey(int _key)
 	{
-		return GetEntry(_item) != null;
+		return GetEntry(_key) != null;
 	}
 
-	private HashEntry GetEntry(int a)
+	private HashEntry GetEntry(int _key)
 	{
-		int i = ComputeHash(a);
+		int hash = ComputeHash(_key);
 		
-		for (HashEntry hashEntry = table[IndexFor(i, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
+		for (HashEntry hashEntry = table[IndexFor(hash, table.Length)]; hashEntry != null; hashEntry = hashEntry.next)
 		{
-			if (hashEntry.key == a)
+			if (hashEntry.key == _key)
 			{
 				return hashEntry;
 			}
@@ -93,10 +93,10 @@ public class IntObjectMap
 	public void Put(int _key, object _value)
 	{
 		keys.Add(_key);
-		int i = ComputeHash(_key);
-		int j = IndexFor(i, table.Length);
+		int hash = ComputeHash(_key);
+		int bucket = IndexFor(hash, table.Length);
 		
-		for (HashEntry hashEntry = table[j]; hashEntry != null; hashEntry = hashEntry.next)
+		for (HashEntry hashEntry = table[bucket]; hashEntry != null; hashEntry = hashEntry.next)
 		{
 			if (hashEntry.key == _key)
 			{
@@ -106,47 +106,47 @@ public class IntObjectMap
 		}
 		
 		modCount++;
-		AddEntry(i, _key, _value, j);
+		AddEntry(hash, _key, _value, bucket);
 	}
 	
-	private void Resize(int a)
+	private void Resize(int _newCapacity)
 	{
-		HashEntry[] objArray = table;
-		int i = objArray.Length;
-		if (i == 0x40000000)
+		HashEntry[] oldTable = table;
+		int oldCapacity = oldTable.Length;
+		if (oldCapacity == 0x40000000)
 		{
 			threshold = System.Int32.MaxValue;
 			return;
 		}
 		else
 		{
-			HashEntry[] objArray1 = new HashEntry[a];
-			Transfer(objArray1);
-			table = objArray1;
-			threshold = (int)(a * LoadFactor);
+			HashEntry[] newTable = new HashEntry[_newCapacity];
+			Transfer(newTable);
+			table = newTable;
+			threshold = (int)(_newCapacity * LoadFactor);
 			return;
 		}
 	}
 	
-	private void Transfer(HashEntry[] a)
+	private void Transfer(HashEntry[] _newTable)
 	{
-		HashEntry[] ahashentry = table;
-		int i = a.Length;
-		for (int j = 0; j < ahashentry.Length; j++)
+		HashEntry[] oldTable = table;
+		int newCapacity = _newTable.Length;
+		for (int j = 0; j < oldTable.Length; j++)
 		{
-			HashEntry hashEntry = ahashentry[j];
+			HashEntry hashEntry = oldTable[j];
 			
 			if (hashEntry != null)
 			{
-				ahashentry[j] = null;
+				oldTable[j] = null;
 
 				do
 				{
-					HashEntry hashEntry1 = hashEntry.next;
-					int k = IndexFor(hashEntry.hash, i);
-					hashEntry.next = a[k];
-					a[k] = hashEntry;
-					hashEntry = hashEntry1;
+					HashEntry next = hashEntry.next;
+					int bucket = IndexFor(hashEntry.hash, newCapacity);
+					hashEntry.next = _newTable[bucket];
+					_newTable[bucket] = hashEntry;
+					hashEntry = next;
 				}
 				while (hashEntry != null);
 			}
@@ -160,59 +160,59 @@ public class IntObjectMap
 		return hashEntry != null ? hashEntry.value : null;
 	}
 	
-	private HashEntry RemoveEntry(int a)
+	private HashEntry RemoveEntry(int _key)
 	{
-		int i = ComputeHash(a);
-		int j = IndexFor(i, table.Length);
-		HashEntry hashEntry = table[j];
-		HashEntry hashEntry1 = hashEntry;
-		HashEntry hashEntry2;
+		int hash = ComputeHash(_key);
+		int bucket = IndexFor(hash, table.Length);
+		HashEntry prev = table[bucket];
+		HashEntry entry = prev;
+		HashEntry next;
 		
-		for (; hashEntry1 != null; hashEntry1 = hashEntry2)
+		for (; entry != null; entry = next)
 		{
-			hashEntry2 = hashEntry1.next;
+			next = entry.next;
 			
-			if (hashEntry1.key == a)
+			if (entry.key == _key)
 			{
 				modCount++;
 				count--;
 				
-				if (hashEntry == hashEntry1)
+				if (prev == entry)
 				{
-					table[j] = hashEntry2;
+					table[bucket] = next;
 				}
 				else
 				{
-					hashEntry.next = hashEntry2;
+					prev.next = next;
 				}
 
-				return hashEntry1;
+				return entry;
 			}
 			
-			hashEntry = hashEntry1;
+			prev = entry;
 		}
 		
-		return hashEntry1;
+		return entry;
 	}
 	
 	public void Clear()
 	{
 		modCount++;
-		HashEntry[] objArray = table;
+		HashEntry[] oldTable = table;
 		
-		for (int i = 0; i < objArray.Length; i++)
+		for (int i = 0; i < oldTable.Length; i++)
 		{
-			objArray[i] = null;
+			oldTable[i] = null;
 		}
 
 		count = 0;
 		keys.Clear();
 	}
 	
-	private void AddEntry(int a, int b, object c, int d)
+	private void AddEntry(int _hash, int _key, object _value, int _bucket)
 	{
-		HashEntry hashEntry = table[d];
-		table[d] = new HashEntry(a, b, c, hashEntry);
+		HashEntry first = table[_bucket];
+		table[_bucket] = new HashEntry(_hash, _key, _value, first);
 		
 		if (count++ >= threshold)
 		{
