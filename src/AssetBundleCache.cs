@@ -70,8 +70,7 @@ public class AssetBundleCache
         {
             return null;
         }
-        UnityEngine.Object result = entry.Bundle.Load(Helpers.md0011(_objName));
-        return result;
+        return entry.Bundle.Load(Helpers.md0011(_objName));
     }
 
 

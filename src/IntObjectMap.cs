@@ -111,8 +111,7 @@ public class IntObjectMap
 	
 	private void Resize(int _newCapacity)
 	{
-		HashEntry[] oldTable = table;
-		int oldCapacity = oldTable.Length;
+		int oldCapacity = table.Length;
 		if (oldCapacity == 0x40000000)
 		{
 			threshold = System.Int32.MaxValue;
@@ -198,11 +197,9 @@ public class IntObjectMap
 	public void Clear()
 	{
 		modCount++;
-		HashEntry[] oldTable = table;
-		
-		for (int i = 0; i < oldTable.Length; i++)
+		for (int i = 0; i < table.Length; i++)
 		{
-			oldTable[i] = null;
+			table[i] = null;
 		}
 
 		count = 0;

@@ -14,8 +14,7 @@ public class XmlFile
 
     public XmlFile(string _name)
     {
-        byte[] array = XmlFile.LoadData(_name);
-        this.LoadFromMem(array);
+        this.LoadFromMem(XmlFile.LoadData(_name));
     }
 
     public XmlFile(TextAsset _ta)
@@ -33,8 +32,7 @@ public class XmlFile
         this.directory = _directory;
         // The extension check ignores case, so "a.XML" stays unchanged and "a" becomes "a.xml".
         this.filename = ((!_file.ToLower().EndsWith(".xml")) ? (_file + ".xml") : _file);
-        byte[] array = XmlFile.LoadData(_directory, this.filename);
-        this.LoadFromMem(array);
+        this.LoadFromMem(XmlFile.LoadData(_directory, this.filename));
     }
 
     public static byte[] LoadData(string _name)
@@ -53,8 +51,7 @@ public class XmlFile
             this.xmlDoc = new XmlDocument();
             // A null resolver keeps external DTDs and entities from being fetched during parsing.
             this.xmlDoc.XmlResolver = null;
-            string @string = Encoding.UTF8.GetString(_data);
-            this.xmlDoc.LoadXml(@string);
+            this.xmlDoc.LoadXml(Encoding.UTF8.GetString(_data));
         }
         catch (Exception ex)
         {
