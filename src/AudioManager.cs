@@ -105,11 +105,11 @@ public class AudioManager
     /// </summary>
     private EnumAudioClip AddDynamicClip(string name)
     {
-        int num = -1;
-        if ((num = name.LastIndexOf('/')) != -1)
+        int slash = -1;
+        if ((slash = name.LastIndexOf('/')) != -1)
         {
-            string tsubdir = name.Substring(0, num);
-            string tname = name.Substring(num + 1);
+            string tsubdir = name.Substring(0, slash);
+            string tname = name.Substring(slash + 1);
             EnumAudioClip newmember = EnumAudioClip.DynamicEnumsStartHere + numNewClips;
             if (AddClip(newmember, tsubdir, tname))
             {

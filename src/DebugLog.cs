@@ -89,14 +89,14 @@ internal class DebugLog
 		}
 		else
 		{
-			Stopwatch stopwatch2 = (Stopwatch)this.timers[_txt];
-			stopwatch2.Stop();
+			Stopwatch stopwatch = (Stopwatch)this.timers[_txt];
+			stopwatch.Stop();
 			Debug.Log(string.Concat(new object[]
 			{
 				"END   ",
 				_txt,
 				". Time ",
-				stopwatch2.ElapsedMilliseconds,
+				stopwatch.ElapsedMilliseconds,
 				"ms ",
 				_addTxt
 			}));

@@ -19,10 +19,10 @@ public class ListThreadsCommand : ConsoleCommand
 	public override void Execute(string[] _params)
 	{
 		this.m_Console.Print("Threads:");
-		int num = 0;
-		foreach (string text in ThreadMaster.ThreadNames)
+		int number = 0;
+		foreach (string name in ThreadMaster.ThreadNames)
 		{
-			this.m_Console.Print(string.Empty + ++num + ". " + text);
+			this.m_Console.Print(string.Empty + ++number + ". " + name);
 		}
 	}
 

@@ -24,9 +24,9 @@ class MemoryChunkBuffer : MemoryStream
     {
         // GetBuffer returns the whole backing array, which can be longer than the data, so only
         // Length bytes are passed on.
-        byte[] abyte = base.GetBuffer();
+        byte[] buffer = base.GetBuffer();
         // A region spans 16 chunks per axis, so chunk 20 is in region 1 and chunk -1 in region -1.
         String fileName = RegionFileAccessAbstract.MakeFilename(chunkX >> 4, chunkZ >> 4);
-        regionFileManager.WriteChunk(directory + "/" + fileName, new Coordinate((short)chunkX, (short)chunkZ), abyte, (int)Length);
+        regionFileManager.WriteChunk(directory + "/" + fileName, new Coordinate((short)chunkX, (short)chunkZ), buffer, (int)Length);
     }
 }

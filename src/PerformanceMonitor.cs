@@ -107,43 +107,43 @@ internal static class PerformanceMonitor
         GUI.color = Color.white;
         GUI.Label(new Rect(1080f, 30f, 80f, 30f), string.Format("Count", new object[0]));
         // A copy taken under the lock, like the other accessors.
-        PerformanceMonitor.Counter[] array = PerformanceMonitor.Counters.ToArray();
-        for (int i = 0; i < array.Length; i++)
+        PerformanceMonitor.Counter[] counters = PerformanceMonitor.Counters.ToArray();
+        for (int i = 0; i < counters.Length; i++)
         {
             // Time is taken as microseconds: 1500 µs out of 3,000,000 µs elapsed gives 0.05%.
-            array[i].Perc = array[i].Time * 100f / PerformanceMonitor.elapsed_.ElapsedMicroseconds;
+            counters[i].Perc = counters[i].Time * 100f / PerformanceMonitor.elapsed_.ElapsedMicroseconds;
         }
-        Array.Sort<PerformanceMonitor.Counter>(array, new Comparison<PerformanceMonitor.Counter>(PerformanceMonitor.CompareByPerc));
-        int num = 60;
-        for (int j = 0; j < array.Length; j++)
+        Array.Sort<PerformanceMonitor.Counter>(counters, new Comparison<PerformanceMonitor.Counter>(PerformanceMonitor.CompareByPerc));
+        int y = 60;
+        for (int j = 0; j < counters.Length; j++)
         {
-            PerformanceMonitor.Counter counter = array[j];
+            PerformanceMonitor.Counter counter = counters[j];
             GUI.color = Color.black;
-            GUI.Label(new Rect(551f, num + 1, 230f, 30f), counter.Name);
+            GUI.Label(new Rect(551f, y + 1, 230f, 30f), counter.Name);
             GUI.color = Color.white;
-            GUI.Label(new Rect(550f, num, 230f, 30f), counter.Name);
+            GUI.Label(new Rect(550f, y, 230f, 30f), counter.Name);
             GUI.color = Color.black;
-            GUI.Label(new Rect(781f, num + 1, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
+            GUI.Label(new Rect(781f, y + 1, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
             GUI.color = Color.white;
-            GUI.Label(new Rect(780f, num, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
+            GUI.Label(new Rect(780f, y, 100f, 30f), string.Format("{0:F2}%", counter.Perc));
             GUI.color = Color.black;
             // Dividing by 1000 shows microseconds as milliseconds, for example 2500 becomes 2.50.
-            GUI.Label(new Rect(881f, num + 1, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
+            GUI.Label(new Rect(881f, y + 1, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(880f, num, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
+            GUI.Label(new Rect(880f, y, 80f, 30f), string.Format("{0:0.00}", counter.Average / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(961f, num + 1, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
+            GUI.Label(new Rect(961f, y + 1, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(960f, num, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
+            GUI.Label(new Rect(960f, y, 60f, 30f), string.Format("{0:0.0}", counter.Last / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(1021f, num + 1, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
+            GUI.Label(new Rect(1021f, y + 1, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
             GUI.color = Color.white;
-            GUI.Label(new Rect(1020f, num, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
+            GUI.Label(new Rect(1020f, y, 60f, 30f), string.Format("{0:0.0}", counter.Max / 1000f));
             GUI.color = Color.black;
-            GUI.Label(new Rect(1081f, num + 1, 80f, 30f), string.Format("{0}", counter.Count));
+            GUI.Label(new Rect(1081f, y + 1, 80f, 30f), string.Format("{0}", counter.Count));
             GUI.color = Color.white;
-            GUI.Label(new Rect(1080f, num, 80f, 30f), string.Format("{0}", counter.Count));
-            num += 20;
+            GUI.Label(new Rect(1080f, y, 80f, 30f), string.Format("{0}", counter.Count));
+            y += 20;
         }
     }
     private static int CompareByPerc(PerformanceMonitor.Counter c1, PerformanceMonitor.Counter c2)

@@ -19,27 +19,27 @@ public class SetTimeCommand : ConsoleCommand
 	public override void Execute(string[] _params)
 	{
 		// With no parameter, the time is set to 0.
-		int num = 0;
+		int time = 0;
 		if (_params.Length > 0)
 		{
 			if (_params[0].Equals("day"))
 			{
-				num = 8000;
+				time = 8000;
 			}
 			else if (_params[0].Equals("night"))
 			{
-				num = 21000;
+				time = 21000;
 			}
 			else
 			{
-				int.TryParse(_params[0], out num);
+				int.TryParse(_params[0], out time);
 				// A number is taken as an offset from 8000, so "settime 100" sets 8100. A
 				// parameter that does not parse gives 8000.
-				num += 8000;
+				time += 8000;
 			}
 		}
-		this.gameManager.World.worldTime = (ulong)num;
-		this.m_Console.Print("Set time to " + num);
+		this.gameManager.World.worldTime = (ulong)time;
+		this.m_Console.Print("Set time to " + time);
 	}
 
 	public override string GetDescription()

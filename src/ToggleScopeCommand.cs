@@ -28,12 +28,12 @@ public class ToggleScopeCommand : ConsoleCommand
 		else if (_params.Length == 2)
 		{
 			// Only "1" enables the scope; any other second parameter disables it.
-			bool flag = _params[1].Equals("1");
-			DebugLog.instance.enableScope(_params[0], flag);
+			bool bEnable = _params[1].Equals("1");
+			DebugLog.instance.enableScope(_params[0], bEnable);
 			this.m_Console.Print(string.Concat(new string[]
 			{
 				string.Empty,
-				(!flag) ? "Disabled" : "Enabled",
+				(!bEnable) ? "Disabled" : "Enabled",
 				" scope ",
 				_params[0]
 			}));

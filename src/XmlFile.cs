@@ -65,18 +65,18 @@ public class XmlFile
         // null.
         if (_file == null)
         {
-            object[] array = Helpers.FindFiles(_directory, "*.xml");
-            if (array.Length == 0)
+            object[] files = Helpers.FindFiles(_directory, "*.xml");
+            if (files.Length == 0)
             {
                 return null;
             }
             if (EFileFormatInfo.ContentsPath)
             {
-                _file = ((UnityEngine.Object)array[0]).name;
+                _file = ((UnityEngine.Object)files[0]).name;
             }
             else
             {
-                _file = ((FileInfo)array[0]).Name;
+                _file = ((FileInfo)files[0]).Name;
             }
         }
         return File.ReadAllBytes(_directory + "/" + _file);

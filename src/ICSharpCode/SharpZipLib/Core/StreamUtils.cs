@@ -34,13 +34,13 @@ namespace ICSharpCode.SharpZipLib.Core{
 			}
 			while (count > 0)
 			{
-				int num = stream.Read(buffer, offset, count);
-				if (num <= 0)
+				int readCount = stream.Read(buffer, offset, count);
+				if (readCount <= 0)
 				{
 					throw new EndOfStreamException();
 				}
-				offset += num;
-				count -= num;
+				offset += readCount;
+				count -= readCount;
 			}
 		}
 		/// <summary>
@@ -65,18 +65,18 @@ namespace ICSharpCode.SharpZipLib.Core{
 			{
 				throw new ArgumentException("Buffer is too small", "buffer");
 			}
-			bool flag = true;
-			while (flag)
+			bool copying = true;
+			while (copying)
 			{
-				int num = source.Read(buffer, 0, buffer.Length);
-				if (num > 0)
+				int readCount = source.Read(buffer, 0, buffer.Length);
+				if (readCount > 0)
 				{
-					destination.Write(buffer, 0, num);
+					destination.Write(buffer, 0, readCount);
 				}
 				else
 				{
 					destination.Flush();
-					flag = false;
+					copying = false;
 				}
 			}
 		}
