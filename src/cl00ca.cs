@@ -22,7 +22,7 @@ public class cl00ca : GUIWindow
 
         GUILayout.BeginHorizontal();
         GUILayout.Space(20);
-        // Closing goes through fd0007, so the base class's close path runs, not just this panel's.
+        // Closing goes through WindowManager, so the base class's close path runs, not just this panel's.
         if (DrawLayoutButton("Ok"))
         {
             WindowManager.Close(this);
