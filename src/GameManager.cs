@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	/// </summary>
 	public Texture2D MapTexture;
 
-	private cl00cf chat;
+	private ChatFeed chat;
 
 	private ConsoleWindow console;
 
@@ -105,8 +105,8 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(SpawnObjectWindow.WindowName, new SpawnObjectWindow(this));
 		windowManager.Add(GUIWindowKeypad.ID, new GUIWindowKeypad(this));
 		windowManager.Add(DynamicPrefabMenuWindow.WindowId, new DynamicPrefabMenuWindow(this));
-		windowManager.Add(cl00cd.ID, new cl00cd(this));
-		windowManager.Add(cl00cc.fd0000, new cl00cc(this, null));
+		windowManager.Add(GUIWindowInGameMenu.ID, new GUIWindowInGameMenu(this));
+		windowManager.Add(GUIWindowDevPanel.ID, new GUIWindowDevPanel(this, null));
 		windowManager.Add(DebugMenuWindow.WindowName, new DebugMenuWindow(this, null));
 		windowManager.Add(CreativeModeWindow.CreativeModeWindowName, new CreativeModeWindow(this));
 		windowManager.Add(GUIWindowWOChooseVisible.ID, new GUIWindowWOChooseVisible());
@@ -115,13 +115,13 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		windowManager.Add(GUIWindowWorldProperties.ID, new GUIWindowWorldProperties(this));
 		windowManager.Add(SkinWindow.EditPlayerWindowId, new SkinWindow());
 		windowManager.Add(RankingWindow.RankingWindowName, new RankingWindow(this));
-		windowManager.Add(cl00ba.WindowId, new cl00ba(null));
-		windowManager.Add(cl00ca.fd0000, new cl00ca(this));
-		windowManager.Add(cl00cb.fd0000, new cl00cb(this));
-		windowManager.Add(cl00ce.fd0000, new cl00ce(this));
-		windowManager.Add(cl00c2.fd0000, new cl00c2(this));
+		windowManager.Add(GUIWindowInGameMessageBox.WindowId, new GUIWindowInGameMessageBox(null));
+		windowManager.Add(cl00ca.ID, new cl00ca(this));
+		windowManager.Add(GUIWindowForge.ID, new GUIWindowForge(this));
+		windowManager.Add(GUIWindowInventory.ID, new GUIWindowInventory(this));
+		windowManager.Add(GUIWindowBag.ID, new GUIWindowBag(this));
 		windowManager.Add(EnumNGUIWindow.Map.ToString(), new GenericWindow(EnumNGUIWindow.Map));
-		chat = new cl00cf(this);
+		chat = new ChatFeed(this);
 		// The console of a server is also served over telnet, on the port after the game's.
 		if (!Network.isClient)
 		{
@@ -222,9 +222,9 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		if (Input.GetKeyDown(KeyCode.Escape) && !windowManager.IsWindowOpen(ConsoleWindow.WindowName))
 		{
-			windowManager.SwitchVisible(cl00cd.ID);
+			windowManager.SwitchVisible(GUIWindowInGameMenu.ID);
 		}
-		chat.md0002();
+		chat.FlushToWindow();
 	}
 
 	private void FixedUpdate()
@@ -542,8 +542,8 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		TileEntityForge forge = World.GetTileEntity(_blockPos) as TileEntityForge;
 		if (forge != null && ss.myEntityPlayerMP != null && _entityIdThatOpened == ss.myEntityPlayerMP.EntityId)
 		{
-			((cl00cb)windowManager.GetWindow(cl00cb.fd0000)).md0002(forge);
-			windowManager.Open(cl00cb.fd0000);
+			((GUIWindowForge)windowManager.GetWindow(GUIWindowForge.ID)).SetTileEntityForge(forge);
+			windowManager.Open(GUIWindowForge.ID);
 		}
 		return true;
 	}

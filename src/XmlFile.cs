@@ -14,8 +14,7 @@ public class XmlFile
 
     public XmlFile(string _name)
     {
-        byte[] array = XmlFile.LoadData(_name);
-        this.LoadFromMem(array);
+        this.LoadFromMem(XmlFile.LoadData(_name));
     }
 
     public XmlFile(TextAsset _ta)
@@ -33,8 +32,7 @@ public class XmlFile
         this.directory = _directory;
         // The extension check ignores case, so "a.XML" stays unchanged and "a" becomes "a.xml".
         this.filename = ((!_file.ToLower().EndsWith(".xml")) ? (_file + ".xml") : _file);
-        byte[] array = XmlFile.LoadData(_directory, this.filename);
-        this.LoadFromMem(array);
+        this.LoadFromMem(XmlFile.LoadData(_directory, this.filename));
     }
 
     public static byte[] LoadData(string _name)
@@ -53,8 +51,7 @@ public class XmlFile
             this.xmlDoc = new XmlDocument();
             // A null resolver keeps external DTDs and entities from being fetched during parsing.
             this.xmlDoc.XmlResolver = null;
-            string @string = Encoding.UTF8.GetString(_data);
-            this.xmlDoc.LoadXml(@string);
+            this.xmlDoc.LoadXml(Encoding.UTF8.GetString(_data));
         }
         catch (Exception ex)
         {
@@ -68,18 +65,18 @@ public class XmlFile
         // null.
         if (_file == null)
         {
-            object[] array = Helpers.FindFiles(_directory, "*.xml");
-            if (array.Length == 0)
+            object[] files = Helpers.FindFiles(_directory, "*.xml");
+            if (files.Length == 0)
             {
                 return null;
             }
             if (EFileFormatInfo.ContentsPath)
             {
-                _file = ((UnityEngine.Object)array[0]).name;
+                _file = ((UnityEngine.Object)files[0]).name;
             }
             else
             {
-                _file = ((FileInfo)array[0]).Name;
+                _file = ((FileInfo)files[0]).Name;
             }
         }
         return File.ReadAllBytes(_directory + "/" + _file);

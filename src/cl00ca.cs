@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class cl00ca : GUIWindow
 {
-    public static string fd0000 = typeof(cl00ca).Name;
+    public static string ID = typeof(cl00ca).Name;
 
     public cl00ca(GameManager _gm) :
-        base(fd0000, 240, 180, true)
+        base(ID, 240, 180, true)
     {
     }
 
@@ -22,7 +22,7 @@ public class cl00ca : GUIWindow
 
         GUILayout.BeginHorizontal();
         GUILayout.Space(20);
-        // Closing goes through fd0007, so the base class's close path runs, not just this panel's.
+        // Closing goes through WindowManager, so the base class's close path runs, not just this panel's.
         if (DrawLayoutButton("Ok"))
         {
             WindowManager.Close(this);

@@ -7,9 +7,9 @@ using System.Xml;
 /// is "BlockShape" + Shape), Material, Texture, LightValue, Collide (false for blocks one walks
 /// through) and what the blocks read themselves, such as CanPickup and SiblingBlock.
 /// </summary>
-public class cl00b7
+public class BlocksFromXml
 {
-	public static void md0002(XmlFile _xmlFile)
+	public static void CreateBlocks(XmlFile _xmlFile)
 	{
 		foreach (XmlElement element in _xmlFile.xmlDoc.DocumentElement.SelectNodes("block"))
 		{

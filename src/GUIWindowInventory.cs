@@ -3,16 +3,16 @@ using UnityEngine;
 /// <summary>
 /// Inventory shell; remembers which sub-window was last shown.
 /// </summary>
-public class cl00ce : GUIWindow
+public class GUIWindowInventory : GUIWindow
 {
-    public static string fd0000 = typeof(cl00ce).Name;
+    public static string ID = typeof(GUIWindowInventory).Name;
 
     private GameManager gameManager;
 
     private BaseWindow activeWindow;
 
-    public cl00ce(GameManager _gameManager) :
-        base(fd0000, 0, 0, false)
+    public GUIWindowInventory(GameManager _gameManager) :
+        base(ID, 0, 0, false)
     {
         gameManager = _gameManager;
     }
@@ -21,10 +21,10 @@ public class cl00ce : GUIWindow
     {
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayerId(), "Crafting/open_inventory");
         NGUIWindowManager.Instance.Open(EnumNGUIWindow.InventoryMenu);
-        // The first open falls back to cl00c2; later opens reuse the last chosen window.
+        // The first open falls back to GUIWindowBag; later opens reuse the last chosen window.
         if (activeWindow == null)
         {
-            activeWindow = gameManager.windowManager.GetWindow(cl00c2.fd0000);
+            activeWindow = gameManager.windowManager.GetWindow(GUIWindowBag.ID);
         }
 
         gameManager.windowManager.Open(activeWindow, false);
@@ -40,7 +40,7 @@ public class cl00ce : GUIWindow
     /// <summary>
     /// Returns the type name of the active window, or an empty string if none is set.
     /// </summary>
-    public string md0004()
+    public string GetActiveWindowName()
     {
         if (activeWindow != null)
         {
@@ -52,16 +52,16 @@ public class cl00ce : GUIWindow
 
     /// <summary>
     /// Swaps the sub-window: the old one is closed first. An unknown ID leaves activeWindow null,
-    /// so the next open falls back to cl00c2.
+    /// so the next open falls back to GUIWindowBag.
     /// </summary>
-    public void md0005(string windowID)
+    public void SwitchWindow(string _windowId)
     {
         if (activeWindow != null)
         {
             gameManager.windowManager.Close(activeWindow);
         }
 
-        activeWindow = gameManager.windowManager.GetWindow(windowID);
+        activeWindow = gameManager.windowManager.GetWindow(_windowId);
         if (activeWindow != null)
         {
             gameManager.windowManager.Open(activeWindow, false);

@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// In-game menu opener; opens the developer panel beside it when the debug pref is on.
 /// </summary>
-public class cl00cd : GUIWindow, INGuiButtonOnClick
+public class GUIWindowInGameMenu : GUIWindow, INGuiButtonOnClick
 {
-    public cl00cd(GameManager _gm) : base(ID, 0, 0, false)
+    public GUIWindowInGameMenu(GameManager _gm) : base(ID, 0, 0, false)
     {
         gameManager = _gm;
     }
@@ -20,8 +20,8 @@ public class cl00cd : GUIWindow, INGuiButtonOnClick
         // The panel is moved to 150 px from the right edge before it opens.
         if (GamePrefs.GetBool(GamePrefsEnum.DebugMenuEnabled) && gameManager.windowManager.IsWindowOpen(ID))
         {
-            gameManager.windowManager.GetWindow(cl00cc.fd0000).SetPosition((float)(Screen.width - 150), 20f);
-            gameManager.windowManager.Open(cl00cc.fd0000, false);
+            gameManager.windowManager.GetWindow(GUIWindowDevPanel.ID).SetPosition(Screen.width - 150, 20f);
+            gameManager.windowManager.Open(GUIWindowDevPanel.ID, false);
         }
     }
 
@@ -29,10 +29,10 @@ public class cl00cd : GUIWindow, INGuiButtonOnClick
     {
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.InGameMenu);
         // Closed every time, even if it never opened.
-        gameManager.windowManager.Close(cl00cc.fd0000);
+        gameManager.windowManager.Close(GUIWindowDevPanel.ID);
     }
 
-    public static string ID = typeof(cl00cd).Name;
+    public static string ID = typeof(GUIWindowInGameMenu).Name;
     protected GameManager gameManager;
     protected GameObject wdwTerrainTools;
 }

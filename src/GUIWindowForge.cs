@@ -4,15 +4,15 @@ using UnityEngine;
 /// Forge panel: binds one TileEntityForge to the four NGUI forge grids while open and releases the
 /// server lock on close.
 /// </summary>
-public class cl00cb : GUIWindow
+public class GUIWindowForge : GUIWindow
 {
-    public static string fd0000 = typeof(cl00cb).Name;
+    public static string ID = typeof(GUIWindowForge).Name;
 
     private TileEntityForge forge;
     private GameManager gameManager;
 
-    public cl00cb(GameManager _gm) :
-        base(fd0000, 0, 0, false)
+    public GUIWindowForge(GameManager _gm) :
+        base(ID, 0, 0, false)
     {
         gameManager = _gm;
     }
@@ -21,7 +21,7 @@ public class cl00cb : GUIWindow
     /// Must be called before the window opens; open binds the grids to it and close reads it, so it
     /// should not be null then.
     /// </summary>
-    public void md0002(TileEntityForge _te)
+    public void SetTileEntityForge(TileEntityForge _te)
     {
         forge = _te;
     }
@@ -79,7 +79,7 @@ public class cl00cb : GUIWindow
         // released.
         SetForgeOnGrids(null);
         NGUIWindowManager.Instance.Close(EnumNGUIWindow.Forge);
-        // Uses the forge kept from open; if md0002 was never called this throws before the unlock
+        // Uses the forge kept from open; if SetTileEntityForge was never called this throws before the unlock
         // and the bag close.
         Vector3i blockPos = forge.ToWorldPos();
         gameManager.TEUnlockServer(forge.GetClrIdx(), blockPos, forge.entityId);

@@ -9,29 +9,29 @@ using UnityEngine;
 /// <summary>
 /// Singleton cache of asset bundles keyed by name plus a version suffix.
 /// </summary>
-public class cl00b3
+public class AssetBundleCache
 {
     private const int BundleVersion = 1;
 
-    private static cl00b3 instance;
-    private Dictionary<string, cl00b3.BundleEntry> bundles = new Dictionary<string, cl00b3.BundleEntry>();
+    private static AssetBundleCache instance;
+    private Dictionary<string, AssetBundleCache.BundleEntry> bundles = new Dictionary<string, AssetBundleCache.BundleEntry>();
     private HashSet<string> loadedBundles = new HashSet<string>();
     private string altPostfix;
 
 
-    private cl00b3()
+    private AssetBundleCache()
     {
     }
 
-    public static cl00b3 Instance
+    public static AssetBundleCache Instance
     {
         get
         {
-            if (cl00b3.instance == null)
+            if (AssetBundleCache.instance == null)
             {
-                cl00b3.instance = new cl00b3();
+                AssetBundleCache.instance = new AssetBundleCache();
             }
-            return cl00b3.instance;
+            return AssetBundleCache.instance;
         }
     }
 
@@ -43,49 +43,48 @@ public class cl00b3
         }
     }
 
-    public void md0003(string _name, string _url, MonoBehaviour _mono)
+    public void LoadBundleFromUrl(string _name, string _url, MonoBehaviour _mono)
     {
         _mono.StartCoroutine(this.LoadBundleCoroutine(_name, _url));
     }
 
-    public void md0004(string _name)
+    public void LoadBundle(string _name)
     {
         this.LoadBundleFromDisk(_name);
     }
 
-    public float md0005()
+    public float GetLoadedRatio()
     {
         // Ratio of entries in loadedBundles to cached bundles; with no cached bundles this divides
         // by zero and yields NaN or infinity rather than throwing.
         return ((float)this.loadedBundles.Count / (float)this.bundles.Count);
     }
 
-    public UnityEngine.Object md0006(string _bundleName, string _objName)
+    public UnityEngine.Object LoadObject(string _bundleName, string _objName)
     {
         // The key is the bundle name with "1" appended, the same suffix used when storing, so
         // lookups only find entries added by the loaders here.
-        string text = _bundleName + 1.ToString();
-        cl00b3.BundleEntry scl;
-        if (!this.bundles.TryGetValue(text, out scl))
+        string key = _bundleName + BundleVersion;
+        AssetBundleCache.BundleEntry entry;
+        if (!this.bundles.TryGetValue(key, out entry))
         {
             return null;
         }
-        UnityEngine.Object result = scl.Bundle.Load(Helpers.md0011(_objName));
-        return result;
+        return entry.Bundle.Load(Helpers.md0011(_objName));
     }
 
 
     private void LoadBundleFromDisk(string _bundleName)
     {
-        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
-        string text2 = _bundleName + 1.ToString();
-        if (!this.bundles.ContainsKey(text2))
+        string path = Helpers.PersistentDataFolder() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string key = _bundleName + BundleVersion;
+        if (!this.bundles.ContainsKey(key))
         {
-            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
-            scl.Bundle = assetBundle;
-            this.bundles.Add(text2, scl);
-            this.loadedBundles.Add(text2);
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(path);
+            AssetBundleCache.BundleEntry entry = new AssetBundleCache.BundleEntry(path, BundleVersion);
+            entry.Bundle = assetBundle;
+            this.bundles.Add(key, entry);
+            this.loadedBundles.Add(key);
         }
     }
 
@@ -93,19 +92,19 @@ public class cl00b3
     {
         // Waits frame by frame until the data root folder exists before building any paths under
         // it.
-        while (!Directory.Exists(Helpers.md0041() + "/"))
+        while (!Directory.Exists(Helpers.PersistentDataFolder() + "/"))
         {
             yield return 1;
         }
-        string text = Helpers.md0041() + "/Data/Bundles/" + _bundleName + this.altPostfix;
+        string path = Helpers.PersistentDataFolder() + "/Data/Bundles/" + _bundleName + this.altPostfix;
         // Loops until the file exists: a failed download, or an empty base URL, retries on every
         // following frame rather than giving up.
-        while (!File.Exists(text))
+        while (!File.Exists(path))
         {
             if (!string.IsNullOrEmpty(_baseUrl))
             {
-                string pstrUrl = _baseUrl + _bundleName + this.altPostfix;
-                WWW www = new WWW(pstrUrl);
+                string url = _baseUrl + _bundleName + this.altPostfix;
+                WWW www = new WWW(url);
                 {
                     using (www)
                     {
@@ -116,7 +115,7 @@ public class cl00b3
                         }
                         else
                         {
-                            FileInfo fileInfo = new FileInfo(text);
+                            FileInfo fileInfo = new FileInfo(path);
                             if (!fileInfo.Directory.Exists)
                             {
                                 fileInfo.Directory.Create();
@@ -133,30 +132,30 @@ public class cl00b3
             }
             yield return 0;
         }
-        string text2 = _bundleName + 1.ToString();
+        string key = _bundleName + BundleVersion;
         // Re-checked after the waits because another coroutine or a disk load may have added the
         // same bundle meanwhile; Add would throw on a duplicate key.
-        if (!this.bundles.ContainsKey(text2))
+        if (!this.bundles.ContainsKey(key))
         {
-            AssetBundle assetBundle = AssetBundle.CreateFromFile(text);
-            cl00b3.BundleEntry scl = new cl00b3.BundleEntry(text, 1);
-            scl.Bundle = assetBundle;
-            scl.Version = 0;
-            this.bundles.Add(text2, scl);
-            this.loadedBundles.Add(text2);
+            AssetBundle assetBundle = AssetBundle.CreateFromFile(path);
+            AssetBundleCache.BundleEntry entry = new AssetBundleCache.BundleEntry(path, BundleVersion);
+            entry.Bundle = assetBundle;
+            entry.Version = 0;
+            this.bundles.Add(key, entry);
+            this.loadedBundles.Add(key);
         }
         yield break;
     }
 
-    public void md0009(string _name)
+    public void UnloadBundle(string _name)
     {
-        string key = _name + 1.ToString();
-        cl00b3.BundleEntry scl;
-        if (this.bundles.TryGetValue(key, out scl))
+        string key = _name + BundleVersion;
+        AssetBundleCache.BundleEntry entry;
+        if (this.bundles.TryGetValue(key, out entry))
         {
             // Unload(true) also destroys objects already loaded from the bundle.
-            scl.Bundle.Unload(true);
-            scl.Bundle = null;
+            entry.Bundle.Unload(true);
+            entry.Bundle = null;
             this.bundles.Remove(key);
             this.loadedBundles.Remove(key);
         }
@@ -181,10 +180,10 @@ public class cl00b3
         public int Version;
         public string Url;
 
-        public BundleEntry(string strUrlIn, int intVersionIn)
+        public BundleEntry(string _url, int _version)
         {
-            this.Url = strUrlIn;
-            this.Version = intVersionIn;
+            this.Url = _url;
+            this.Version = _version;
         }
     }
 }
