@@ -56,7 +56,7 @@ public abstract class Package
       Package.m_PackageTypeToClass.Add(PackageType.ConfigFile, typeof (NetPackage_ConfigFile));
       Package.m_PackageTypeToClass.Add(PackageType.MapChunks, typeof (NetPackage_MapChunks));
       Package.m_PackageTypeToClass.Add(PackageType.ParticleEffect, typeof (NetPackage_ParticleEffect));
-      Package.m_PackageTypeToClass.Add(PackageType.ItemInstance, typeof (C25AA));
+      Package.m_PackageTypeToClass.Add(PackageType.ItemInstance, typeof (NetPackage_ItemInstance));
       Package.m_PackageTypeToClass.Add(PackageType.SkyManager, typeof (PackageSkyManager));
       Package.m_PackageTypeToClass.Add(PackageType.GameWorldStateSync, typeof (NetPackageGameWorldStateSync));
     }

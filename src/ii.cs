@@ -1,7 +1,7 @@
 using System.IO;
 
 /// <summary>
-/// An item instance, as C25AA carries the world's quest item: the item's raw data and a count.
+/// An item instance, as NetPackage_ItemInstance carries the world's quest item: the item's raw data and a count.
 /// </summary>
 public struct ii
 {

@@ -1,14 +1,14 @@
 using System.IO;
 
-public partial class C25AA : Package
+public partial class NetPackage_ItemInstance : Package
 {
 	private ii iinst;
 
-	public C25AA()
+	public NetPackage_ItemInstance()
 	{
 	}
 
-	public C25AA(ii _bi)
+	public NetPackage_ItemInstance(ii _bi)
 	{
 		this.iinst = _bi;
 	}
