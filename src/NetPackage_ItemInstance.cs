@@ -2,13 +2,13 @@ using System.IO;
 
 public partial class NetPackage_ItemInstance : Package
 {
-	private ii iinst;
+	private ItemInstance iinst;
 
 	public NetPackage_ItemInstance()
 	{
 	}
 
-	public NetPackage_ItemInstance(ii _bi)
+	public NetPackage_ItemInstance(ItemInstance _bi)
 	{
 		this.iinst = _bi;
 	}
@@ -20,7 +20,7 @@ public partial class NetPackage_ItemInstance : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		this.iinst = ii.Empty;
+		this.iinst = ItemInstance.Empty;
 		this.iinst.read(_reader);
 	}
 

@@ -63,7 +63,7 @@ public class World : Chunk2
 	/// <summary>
 	/// The quest item and the sky's state, as the server sends them.
 	/// </summary>
-	public ii questItem;
+	public ItemInstance questItem;
 
 	public hw B77AA;
 

@@ -3,9 +3,9 @@ using System.IO;
 /// <summary>
 /// An item instance, as NetPackage_ItemInstance carries the world's quest item: the item's raw data and a count.
 /// </summary>
-public struct ii
+public struct ItemInstance
 {
-	public static ii Empty;
+	public static ItemInstance Empty;
 
 	public int itemRawData;
 
