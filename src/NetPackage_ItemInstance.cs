@@ -2,15 +2,15 @@ using System.IO;
 
 public partial class NetPackage_ItemInstance : Package
 {
-	private ItemInstance iinst;
+	private ItemInstance itemInstance;
 
 	public NetPackage_ItemInstance()
 	{
 	}
 
-	public NetPackage_ItemInstance(ItemInstance _bi)
+	public NetPackage_ItemInstance(ItemInstance _itemInstance)
 	{
-		this.iinst = _bi;
+		this.itemInstance = _itemInstance;
 	}
 
 	public override PackageType GetPackageType()
@@ -20,15 +20,15 @@ public partial class NetPackage_ItemInstance : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		this.iinst = ItemInstance.Empty;
-		this.iinst.read(_reader);
+		this.itemInstance = ItemInstance.Empty;
+		this.itemInstance.read(_reader);
 	}
 
 	public override void Write(BinaryWriter _writer)
 	{
 		// Base data is written before the item's own fields.
 		base.Write(_writer);
-		this.iinst.write(_writer);
+		this.itemInstance.write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -38,7 +38,7 @@ public partial class NetPackage_ItemInstance : Package
 		{
 			return;
 		}
-		_world.questItem = this.iinst;
+		_world.questItem = this.itemInstance;
 	}
 
 	public override int GetEstimatedPackageSize()
