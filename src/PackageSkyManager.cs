@@ -1,10 +1,10 @@
 public partial class PackageSkyManager : Package {
-	private hw gcy;
+	private SkyManager gcy;
 
 	public PackageSkyManager() {
 	}
 
-	public PackageSkyManager(hw _bi) {
+	public PackageSkyManager(SkyManager _bi) {
 		gcy = _bi;
 	}
 
@@ -13,8 +13,8 @@ public partial class PackageSkyManager : Package {
 	}
 
 	public override void Read(System.IO.BinaryReader _reader) {
-		// Deserializes into the instance held by hw.gda, not a new object.
-		gcy = hw.gda;
+		// Deserializes into the instance held by SkyManager.gda, not a new object.
+		gcy = SkyManager.gda;
 		gcy.B2AAA(_reader);
 	}
 

@@ -65,7 +65,7 @@ public class World : Chunk2
 	/// </summary>
 	public ItemInstance questItem;
 
-	public hw B77AA;
+	public SkyManager B77AA;
 
 	public World(GameManager _gameManager, WorldChunkCache _chunkCache, IGameStateManager _gameStateManager, bool _bEditor)
 	{

@@ -4,9 +4,9 @@ using System.IO;
 /// The sky manager's state, one instance (gda), as PackageSkyManager carries it. The sky here
 /// follows the world time and is drawn by the engine's stand-in, so it holds nothing of its own.
 /// </summary>
-public class hw
+public class SkyManager
 {
-	public static hw gda = new hw();
+	public static SkyManager gda = new SkyManager();
 
 	public void B2AAA(BinaryReader _br)
 	{
