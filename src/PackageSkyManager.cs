@@ -13,8 +13,8 @@ public partial class PackageSkyManager : Package {
 	}
 
 	public override void Read(System.IO.BinaryReader _reader) {
-		// Deserializes into the instance held by SkyManager.gda, not a new object.
-		gcy = SkyManager.gda;
+		// Deserializes into the instance held by SkyManager.Instance, not a new object.
+		gcy = SkyManager.Instance;
 		gcy.B2AAA(_reader);
 	}
 

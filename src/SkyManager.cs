@@ -1,12 +1,12 @@
 using System.IO;
 
 /// <summary>
-/// The sky manager's state, one instance (gda), as PackageSkyManager carries it. The sky here
+/// The sky manager's state, one Instance, as PackageSkyManager carries it. The sky here
 /// follows the world time and is drawn by the engine's stand-in, so it holds nothing of its own.
 /// </summary>
 public class SkyManager
 {
-	public static SkyManager gda = new SkyManager();
+	public static SkyManager Instance = new SkyManager();
 
 	public void B2AAA(BinaryReader _br)
 	{
