@@ -15,13 +15,13 @@ public partial class PackageSkyManager : Package {
 	public override void Read(System.IO.BinaryReader _reader) {
 		// Deserializes into the instance held by SkyManager.Instance, not a new object.
 		gcy = SkyManager.Instance;
-		gcy.B2AAA(_reader);
+		gcy.Read(_reader);
 	}
 
 	public override void Write(System.IO.BinaryWriter _writer) {
 		// The base fields are written before the sky payload.
 		base.Write(_writer);
-		gcy.gdo(_writer);
+		gcy.Write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback) {

@@ -8,11 +8,11 @@ public class SkyManager
 {
 	public static SkyManager Instance = new SkyManager();
 
-	public void B2AAA(BinaryReader _br)
+	public void Read(BinaryReader _br)
 	{
 	}
 
-	public void gdo(BinaryWriter _bw)
+	public void Write(BinaryWriter _bw)
 	{
 	}
 }
