@@ -1,11 +1,11 @@
 public partial class PackageSkyManager : Package {
-	private SkyManager gcy;
+	private SkyManager skyManager;
 
 	public PackageSkyManager() {
 	}
 
-	public PackageSkyManager(SkyManager _bi) {
-		gcy = _bi;
+	public PackageSkyManager(SkyManager _skyManager) {
+		skyManager = _skyManager;
 	}
 
 	public override PackageType GetPackageType() {
@@ -14,21 +14,21 @@ public partial class PackageSkyManager : Package {
 
 	public override void Read(System.IO.BinaryReader _reader) {
 		// Deserializes into the instance held by SkyManager.Instance, not a new object.
-		gcy = SkyManager.Instance;
-		gcy.Read(_reader);
+		skyManager = SkyManager.Instance;
+		skyManager.Read(_reader);
 	}
 
 	public override void Write(System.IO.BinaryWriter _writer) {
 		// The base fields are written before the sky payload.
 		base.Write(_writer);
-		gcy.Write(_writer);
+		skyManager.Write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback) {
 		if (_world == null) {
 			return;
 		}
-		_world.B77AA = gcy;
+		_world.B77AA = skyManager;
 	}
 
 	public override int GetEstimatedPackageSize() {
