@@ -326,7 +326,7 @@ public class AudioManager
         PlayLocalSound(_entity, _clipName, _playMode);
         NetPackage_AudioManagerClientMessage package = new NetPackage_AudioManagerClientMessage(_playerId, _entity.EntityId, _clipName, _playMode);
         // Not back to the player's own client, whose id is its player's.
-        package.wz = _playerId;
+        package.senderId = _playerId;
         SingletonMonoBehaviour<ConnectionManager>.Instance.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
     }
 

@@ -161,7 +161,7 @@ public class EntityTrackerEntry
 			if(TrackedEntity is LivingEntity && ((LivingEntity)TrackedEntity).bPlayerStatsChanged)
 			{	
 				Package playerStats = new NetPackage_PlayerStats((LivingEntity)TrackedEntity);
-				playerStats.wz = TrackedEntity.EntityId;
+				playerStats.senderId = TrackedEntity.EntityId;
 				SendToViewers(playerStats, -1);
 
 				((LivingEntity)TrackedEntity).bPlayerStatsChanged = false;

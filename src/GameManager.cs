@@ -678,7 +678,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		}
 		connectionManager.SendToClient(_clientId, new NetPackage_WorldSpawnPoints(new SpawnPointList(World.PlayerStartPoints)));
 		NetPackage_PersistentPlayerData login = new NetPackage_PersistentPlayerData(ppData, null, EnumPersistentPlayerDataReason.Login);
-		login.wz = _clientId;
+		login.senderId = _clientId;
 		connectionManager.SendToAllConnectedClients(NetworkNotificationType.ClientsInfo, login);
 	}
 
@@ -726,7 +726,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		if (_exceptThisEntityId != EntityBase.NextEntityId)
 		{
-			_package.wz = _exceptThisEntityId;
+			_package.senderId = _exceptThisEntityId;
 		}
 		connectionManager.SendToAllConnectedClients(NetworkNotificationType.BlocksChanged, _package);
 	}
@@ -829,7 +829,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 		if (!_bOnlyLocal)
 		{
 			NetPackage_SimpleRPC package = new NetPackage_SimpleRPC(_entityId, _type);
-			package.wz = _entityId;
+			package.senderId = _entityId;
 			connectionManager.SendToOthers(NetworkNotificationType.Effects, package);
 		}
 	}
@@ -852,7 +852,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		ItemActionEffectsClient(_entityId, _slotIdx, _actionIdx, _firingState, _startPos, _direction);
 		NetPackage_ItemActionEffects package = new NetPackage_ItemActionEffects(_entityId, _slotIdx, _actionIdx, (ItemActionFiringState)_firingState, _startPos, _direction);
-		package.wz = _entityId;
+		package.senderId = _entityId;
 		connectionManager.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
 	}
 
@@ -872,7 +872,7 @@ public class GameManager : MonoBehaviour, IGameManager, INetConnectionCallbacks,
 	{
 		SpawnParticleEffect(_pe, false, _entityId);
 		NetPackage_ParticleEffect package = new NetPackage_ParticleEffect(_pe, _entityId);
-		package.wz = _entityId;
+		package.senderId = _entityId;
 		connectionManager.SendToAllConnectedClients(NetworkNotificationType.Effects, package);
 	}
 

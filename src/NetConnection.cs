@@ -227,7 +227,7 @@ public class NetConnection
 				foreach(Package package in packagesToSend)
 				{
 					//make sure that the package is only send to the remote client and not back to the sender
-					if (package.wz == EntityBase.NextEntityId || package.wz != id)
+					if (package.senderId == EntityBase.NextEntityId || package.senderId != id)
 					{
 						package.Write(writer);
 						numToSend++;

@@ -12,7 +12,7 @@ public abstract class Package
   /// The id of the connection the package came in on; -1 (EntityBase.NextEntityId) for one made
   /// here. A connection sends no package back to where it came from.
   /// </summary>
-  public int wz = EntityBase.NextEntityId;
+  public int senderId = EntityBase.NextEntityId;
 
   protected static Dictionary<PackageType, Type> m_PackageTypeToClass = new Dictionary<PackageType, Type>();
   protected int channel;
@@ -73,7 +73,7 @@ public abstract class Package
   /// </summary>
   public void __n7b21986ea82750fe3b683820(int _id)
   {
-    this.wz = _id;
+    this.senderId = _id;
   }
 
   public virtual void SetChannel(int _channel)
