@@ -151,7 +151,7 @@ public class NetConnection
 					//read package
 					PackageType packageId	= Package.ReadPackageType(reader);
 					Package package			= Package.CreatePackage(packageId);
-					package.__n7b21986ea82750fe3b683820(id);
+					package.SetSenderId(id);
 					package.Read(reader);
 					
 					//DoWork

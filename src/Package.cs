@@ -71,7 +71,7 @@ public abstract class Package
   /// <summary>
   /// Stamps the id of the connection the package came in on.
   /// </summary>
-  public void __n7b21986ea82750fe3b683820(int _id)
+  public void SetSenderId(int _id)
   {
     this.senderId = _id;
   }
