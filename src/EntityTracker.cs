@@ -62,13 +62,13 @@ public class EntityTracker
 			}
 	}
 	
-	public void TrackEntity(EntityBase _entity, int par2, int par3)
+	public void TrackEntity(EntityBase _entity, int _trackingRange, int _updateFrequency)
 	{
-		TrackEntity(_entity, par2, par3, false);
+		TrackEntity(_entity, _trackingRange, _updateFrequency, false);
 	}
 
 	
-	public void TrackEntity(EntityBase _entity, int par2, int par3, bool par4)
+	public void TrackEntity(EntityBase _entity, int _trackingRange, int _updateFrequency, bool _sendVelocity)
 	{
 		// do not add the same entity twice
 		if (entriesById.ContainsKey(_entity.EntityId))
@@ -77,18 +77,18 @@ public class EntityTracker
 		}
 		else
 		{
-			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, par2, par3, par4);
+			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, _trackingRange, _updateFrequency, _sendVelocity);
 			trackedEntries.Add(entitytrackerentry);
 			entriesById.Put(_entity.EntityId, entitytrackerentry);
 			entitytrackerentry.UpdateAllViewers(world.Players);
 		}
 	}
 	
-	public void UntrackEntity(EntityBase par1Entity)
+	public void UntrackEntity(EntityBase _entity)
 	{
-		if (par1Entity is EntityPlayer)
+		if (_entity is EntityPlayer)
 		{
-			EntityPlayer player = (EntityPlayer) par1Entity;
+			EntityPlayer player = (EntityPlayer) _entity;
 
 			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 			{
@@ -96,7 +96,7 @@ public class EntityTracker
 			}
 		}
 
-		EntityTrackerEntry entitytrackerentry1 = (EntityTrackerEntry)entriesById.Remove(par1Entity.EntityId);
+		EntityTrackerEntry entitytrackerentry1 = (EntityTrackerEntry)entriesById.Remove(_entity.EntityId);
 		
 		if (entitytrackerentry1 != null)
 		{
@@ -133,23 +133,23 @@ public class EntityTracker
 		}
 	}
 
-	public void SendToTrackers(int _entityId, int _excludePlayer, Package par2Packet)
+	public void SendToTrackers(int _entityId, int _excludePlayer, Package _package)
 	{
 		EntityTrackerEntry etEntry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 
 		if (etEntry != null)
 		{
-			etEntry.SendToViewers(par2Packet, _excludePlayer);
+			etEntry.SendToViewers(_package, _excludePlayer);
 		}
 	}
 	
-	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, Package par2Packet)
+	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, Package _package)
 	{
 		EntityTrackerEntry entitytrackerentry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 		
 		if (entitytrackerentry != null)
 		{
-			entitytrackerentry.SendToViewersAndSelf(par2Packet, _excludePlayer);
+			entitytrackerentry.SendToViewersAndSelf(_package, _excludePlayer);
 		}
 	}
 	

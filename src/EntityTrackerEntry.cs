@@ -53,7 +53,7 @@ public class EntityTrackerEntry
 	/// <summary>
 	/// Constructor for TrackerEntry
 	/// </summary>>
-	public EntityTrackerEntry(EntityBase _entity, int par2, int par3, bool par4)
+	public EntityTrackerEntry(EntityBase _entity, int _trackingRange, int _updateFrequency, bool _sendVelocity)
 	{
 		UpdateCounter = 0;
 		positionChecked = false;
@@ -61,9 +61,9 @@ public class EntityTrackerEntry
 		PositionChanged = false;
 		Viewers = new HashSet<EntityPlayer>();
 		TrackedEntity = _entity;
-		TrackingRange = par2;
-		UpdateFrequency = par3;						//sets how often to send updates..
-		sendVelocity = par4;
+		TrackingRange = _trackingRange;
+		UpdateFrequency = _updateFrequency;						//sets how often to send updates..
+		sendVelocity = _sendVelocity;
 		LastSentX = MathUtil.FloorToInt(_entity.PosX * 32.0);
 		LastSentY = MathUtil.FloorToInt(_entity.PosY * 32.0);
 		LastSentZ = MathUtil.FloorToInt(_entity.PosZ * 32.0);
