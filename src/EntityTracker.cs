@@ -27,14 +27,14 @@ public class EntityTracker
 	/// </summary>
 	IntObjectMap entriesById = new IntObjectMap();
 	
-	int trackingParameter;
+	int updateFrequency;
 	World world;
 
-	public EntityTracker(World _world, int _v)
+	public EntityTracker(World _world, int _updateFrequency)
 	{
 		trackedEntries = new HashSet<EntityTrackerEntry>();
 		world = _world;
-		trackingParameter = _v;
+		updateFrequency = _updateFrequency;
 	}
 	
 	public void TrackEntity(EntityBase _entity)
