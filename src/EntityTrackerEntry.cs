@@ -105,45 +105,45 @@ public class EntityTrackerEntry
 		
 		if (UpdateCounter++ % UpdateFrequency == 0 || TrackedEntity.VelocityChanged)
 		{
-			int i = MathUtil.FloorToInt(TrackedEntity.PosX * 32.0);
-			int j = MathUtil.FloorToInt(TrackedEntity.PosY * 32.0);
-			int k = MathUtil.FloorToInt(TrackedEntity.PosZ * 32.0);
-			int l = MathUtil.FloorToInt(TrackedEntity.RotationYaw * 256.0F / 360.0F);
-			int i1 = MathUtil.FloorToInt(TrackedEntity.RotationPitch * 256.0F / 360.0F);
-			int j1 = i - LastSentX;
-			int k1 = j - LastSentY;
-			int l1 = k - LastSentZ;
-			Package packet297 = null;
-			bool flag = (Mathf.Abs(j1) >= 2) || (Mathf.Abs(k1) >= 2) || (Mathf.Abs(l1) >= 2);
-			bool flag1 = (Mathf.Abs(l - LastSentYaw) >= 4) || (Mathf.Abs(i1 - LastSentPitch) >= 4);
+			int x = MathUtil.FloorToInt(TrackedEntity.PosX * 32.0);
+			int y = MathUtil.FloorToInt(TrackedEntity.PosY * 32.0);
+			int z = MathUtil.FloorToInt(TrackedEntity.PosZ * 32.0);
+			int yaw = MathUtil.FloorToInt(TrackedEntity.RotationYaw * 256.0F / 360.0F);
+			int pitch = MathUtil.FloorToInt(TrackedEntity.RotationPitch * 256.0F / 360.0F);
+			int dx = x - LastSentX;
+			int dy = y - LastSentY;
+			int dz = z - LastSentZ;
+			Package package = null;
+			bool moved = (Mathf.Abs(dx) >= 2) || (Mathf.Abs(dy) >= 2) || (Mathf.Abs(dz) >= 2);
+			bool rotated = (Mathf.Abs(yaw - LastSentYaw) >= 4) || (Mathf.Abs(pitch - LastSentPitch) >= 4);
 			
-			if (j1 < -128 || j1 >= 128 || k1 < -128 || k1 >= 128 || l1 < -128 || l1 >= 128 || forceTeleportCounter > 400)
+			if (dx < -128 || dx >= 128 || dy < -128 || dy >= 128 || dz < -128 || dz >= 128 || forceTeleportCounter > 400)
 			{
 				forceTeleportCounter = 0;
-				packet297 = new NetPackage_EntityTeleport(TrackedEntity);
+				package = new NetPackage_EntityTeleport(TrackedEntity);
 			}
-            else if (flag && flag1)
+            else if (moved && rotated)
             {
-                packet297 = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(j1, k1, l1), new Vector3i(i1, l, 0), TrackedEntity.OnGround);
+                package = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(dx, dy, dz), new Vector3i(pitch, yaw, 0), TrackedEntity.OnGround);
             }
-            else if (flag)
+            else if (moved)
             {
-                packet297 = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(j1, k1, l1), new Vector3i(i1, l, 0), TrackedEntity.OnGround);
+                package = new NetPackage_EntityRelPosAndRot(TrackedEntity.EntityId, new Vector3i(dx, dy, dz), new Vector3i(pitch, yaw, 0), TrackedEntity.OnGround);
             }
-            else if (flag1)
+            else if (rotated)
             {
-                packet297 = new NetPackage_EntityRotation(TrackedEntity.EntityId, new Vector3i(i1, l, 0));
+                package = new NetPackage_EntityRotation(TrackedEntity.EntityId, new Vector3i(pitch, yaw, 0));
             }
 
 			if (sendVelocity)
 			{
-				double d2 = TrackedEntity.MotionX - LastMotionX;
-				double d = TrackedEntity.MotionY - LastMotionY;
-				double d1 = TrackedEntity.MotionZ - LastMotionZ;
-				double d3 = 0.02D;
-				double d4 = d2 * d2 + d * d + d1 * d1;
+				double motionDX = TrackedEntity.MotionX - LastMotionX;
+				double motionDY = TrackedEntity.MotionY - LastMotionY;
+				double motionDZ = TrackedEntity.MotionZ - LastMotionZ;
+				double minChange = 0.02D;
+				double changeSqr = motionDX * motionDX + motionDY * motionDY + motionDZ * motionDZ;
 				
-				if (d4 > d3 * d3 || (d4 > 0.0D && TrackedEntity.MotionX == 0.0D && TrackedEntity.MotionY == 0.0D && TrackedEntity.MotionZ == 0.0D))
+				if (changeSqr > minChange * minChange || (changeSqr > 0.0D && TrackedEntity.MotionX == 0.0D && TrackedEntity.MotionY == 0.0D && TrackedEntity.MotionZ == 0.0D))
 				{
 					LastMotionX = TrackedEntity.MotionX;
 					LastMotionY = TrackedEntity.MotionY;
@@ -152,9 +152,9 @@ public class EntityTrackerEntry
 				}
 			}
 
-			if (packet297 != null)
+			if (package != null)
 			{
-				SendToViewers(packet297, -1);
+				SendToViewers(package, -1);
 			}
 
 			//player server-client dirty
@@ -167,24 +167,24 @@ public class EntityTrackerEntry
 				((LivingEntity)TrackedEntity).bPlayerStatsChanged = false;
 			}
 			
-			int j2 = MathUtil.FloorToInt(TrackedEntity.GetMovementSpeed() * 256.0F / 360.0F);
+			int bodyYaw = MathUtil.FloorToInt(TrackedEntity.GetMovementSpeed() * 256.0F / 360.0F);
 			
-			if (Mathf.Abs(j2 - lastSentBodyYaw) >= 4)
+			if (Mathf.Abs(bodyYaw - lastSentBodyYaw) >= 4)
 			{
-				lastSentBodyYaw = j2;
+				lastSentBodyYaw = bodyYaw;
 			}
 
-			if (flag)
+			if (moved)
 			{
-				LastSentX = i;
-				LastSentY = j;
-				LastSentZ = k;
+				LastSentX = x;
+				LastSentY = y;
+				LastSentZ = z;
 			}
 			
-			if (flag1)
+			if (rotated)
 			{
-				LastSentYaw = l;
-				LastSentPitch = i1;
+				LastSentYaw = yaw;
+				LastSentPitch = pitch;
 			}
 		}
 
