@@ -96,18 +96,18 @@ public class EntityTracker
 			}
 		}
 
-		EntityTrackerEntry entitytrackerentry1 = (EntityTrackerEntry)entriesById.Remove(_entity.EntityId);
+		EntityTrackerEntry entry = (EntityTrackerEntry)entriesById.Remove(_entity.EntityId);
 		
-		if (entitytrackerentry1 != null)
+		if (entry != null)
 		{
-			trackedEntries.Remove(entitytrackerentry1);
-			entitytrackerentry1.NotifyDestroyed();
+			trackedEntries.Remove(entry);
+			entry.NotifyDestroyed();
 		}
 	}
 
 	public void UpdateTrackers()
 	{
-		List<EntityPlayer> arraylist = new List<EntityPlayer>();
+		List<EntityPlayer> movedPlayers = new List<EntityPlayer>();
 
 		foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 		{
@@ -115,19 +115,19 @@ public class EntityTracker
 			
 			if (entitytrackerentry.PositionChanged && entitytrackerentry.TrackedEntity is EntityPlayer)
 			{
-				arraylist.Add((EntityPlayer)entitytrackerentry.TrackedEntity);
+				movedPlayers.Add((EntityPlayer)entitytrackerentry.TrackedEntity);
 			}
 		}
 		
-		for (int j = 0; j < arraylist.Count; j++)
+		for (int j = 0; j < movedPlayers.Count; j++)
 		{
-			EntityPlayer entityplayer = (EntityPlayer)arraylist[j];
+			EntityPlayer entityplayer = (EntityPlayer)movedPlayers[j];
 			
-			foreach (EntityTrackerEntry entitytrackerentry3 in trackedEntries)
+			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 			{
-				if (entitytrackerentry3.TrackedEntity != entityplayer)
+				if (entitytrackerentry.TrackedEntity != entityplayer)
 				{
-					entitytrackerentry3.UpdateViewer(entityplayer);
+					entitytrackerentry.UpdateViewer(entityplayer);
 				}
 			}
 		}
