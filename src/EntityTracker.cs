@@ -121,7 +121,7 @@ public class EntityTracker
 		
 		for (int j = 0; j < movedPlayers.Count; j++)
 		{
-			EntityPlayer entityplayer = (EntityPlayer)movedPlayers[j];
+			EntityPlayer entityplayer = movedPlayers[j];
 			
 			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 			{

@@ -246,7 +246,7 @@ public class EntityTrackerEntry
 		double d = _entityPlayer.PosX - (double)(LastSentX / 32);
 		double d1 = _entityPlayer.PosZ - (double)(LastSentZ / 32);
 		
-		if (d >= (double)(-TrackingRange) && d <= (double)TrackingRange && d1 >= (double)(-TrackingRange) && d1 <= (double)TrackingRange)
+		if (d >= -TrackingRange && d <= TrackingRange && d1 >= -TrackingRange && d1 <= TrackingRange)
 		{
 			if (!Viewers.Contains(_entityPlayer))
 			{

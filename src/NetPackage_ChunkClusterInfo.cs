@@ -28,10 +28,10 @@ public class NetPackage_ChunkClusterInfo : Package
 
 	public override void Read(BinaryReader _br)
 	{
-		this.clusterIdx = (int)_br.ReadUInt16();
+		this.clusterIdx = _br.ReadUInt16();
 		this.clusterName = _br.ReadString();
-		this.blockSize = (int)_br.ReadUInt16();
-		this.layerMappingId = (int)_br.ReadByte();
+		this.blockSize = _br.ReadUInt16();
+		this.layerMappingId = _br.ReadByte();
 		this.chunkMinPos = new Vector2i(_br.ReadInt32(), _br.ReadInt32());
 		this.chunkMaxPos = new Vector2i(_br.ReadInt32(), _br.ReadInt32());
 		this.variableSize = _br.ReadBoolean();

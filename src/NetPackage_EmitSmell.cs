@@ -24,7 +24,7 @@ public class NetPackage_EmitSmell : Package
 
 	public override void Read(System.IO.BinaryReader _reader)
 	{
-		this.entityId = (int)_reader.ReadInt32();
+		this.entityId = _reader.ReadInt32();
 		this.smellName = _reader.ReadString();
 		// An empty string on the wire stands for a null smell name, so Process skips emitting when
 		// none was sent.
@@ -40,7 +40,7 @@ public class NetPackage_EmitSmell : Package
 		_writer.Write(this.entityId);
 		// A null name is written as an empty string because BinaryWriter cannot write null; Read
 		// turns it back into null.
-		_writer.Write((string)(this.smellName ?? string.Empty));
+		_writer.Write(this.smellName ?? string.Empty);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)

@@ -25,7 +25,7 @@ public class NetPackage_EntityLookAt : Package
 	public override void Read(BinaryReader _reader)
 	{
         entityId = _reader.ReadInt32();
-        lookAtPosition = new Vector3((float)_reader.ReadInt32(), (float)_reader.ReadInt32(), (float)_reader.ReadInt32());
+        lookAtPosition = new Vector3(_reader.ReadInt32(), _reader.ReadInt32(), _reader.ReadInt32());
 	}
 
 	public override void Write(BinaryWriter _writer)

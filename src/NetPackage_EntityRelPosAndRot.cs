@@ -50,7 +50,7 @@ public class NetPackage_EntityRelPosAndRot : NetPackage_EntityRotation
 		{
 			entity.serverPos += changeAmount;
 			Vector3 _vector = entity.serverPos.ToVector3() / 32f;
-			Vector3 _angle = new Vector3((float)(rot.x * 360) / 256f, (float)(rot.y * 360) / 256f, (float)(rot.z * 360) / 256f);
+			Vector3 _angle = new Vector3(rot.x * 360 / 256f, rot.y * 360 / 256f, rot.z * 360 / 256f);
 			entity.SetPosAndRotFromNetwork(_vector.x, _vector.y, _vector.z, _angle.y, _angle.x, 3);
 			entity.OnGround = onGround;
 		}

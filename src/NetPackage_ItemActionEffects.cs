@@ -63,10 +63,10 @@ public class NetPackage_ItemActionEffects : Package
 		}
 		if (!_world.IsRemote())
 		{
-			_world.GetGameManager().ItemActionEffectsServer(this.entityId, (int)this.slotIdx, (int)this.actionIdx, (int)this.firingState, this.startPos, this.direction);
+			_world.GetGameManager().ItemActionEffectsServer(this.entityId, this.slotIdx, this.actionIdx, (int)this.firingState, this.startPos, this.direction);
 			return;
 		}
-		_world.GetGameManager().ItemActionEffectsClient(this.entityId, (int)this.slotIdx, (int)this.actionIdx, (int)this.firingState, this.startPos, this.direction);
+		_world.GetGameManager().ItemActionEffectsClient(this.entityId, this.slotIdx, this.actionIdx, (int)this.firingState, this.startPos, this.direction);
 	}
 
 	public override int GetEstimatedPackageSize()

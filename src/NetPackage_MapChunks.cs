@@ -24,7 +24,7 @@ public class NetPackage_MapChunks : Package
 		this.entityId = _reader.ReadInt32();
 		this.chunks = new List<int>();
 		this.mapPieces = new List<ushort[]>();
-		int num = (int)_reader.ReadUInt16();
+		int num = _reader.ReadUInt16();
 		for (int i = 0; i < num; i++)
 		{
 			this.chunks.Add(_reader.ReadInt32());

@@ -22,7 +22,7 @@ public class NetPackage_TEUnlockServer : Package
 
 	public override void Read(BinaryReader _br)
 	{
-		this.clrIdx = (int)_br.ReadUInt16();
+		this.clrIdx = _br.ReadUInt16();
 		this.x = _br.ReadInt32();
 		this.y = _br.ReadInt32();
 		this.z = _br.ReadInt32();
