@@ -49,9 +49,9 @@ public class NetPackage_EntityRelPosAndRot : NetPackage_EntityRotation
 		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.EntityId)))
 		{
 			entity.serverPos += changeAmount;
-			Vector3 _vector = entity.serverPos.ToVector3() / 32f;
-			Vector3 _angle = new Vector3(rot.x * 360 / 256f, rot.y * 360 / 256f, rot.z * 360 / 256f);
-			entity.SetPosAndRotFromNetwork(_vector.x, _vector.y, _vector.z, _angle.y, _angle.x, 3);
+			Vector3 pos = entity.serverPos.ToVector3() / 32f;
+			Vector3 angles = new Vector3(rot.x * 360 / 256f, rot.y * 360 / 256f, rot.z * 360 / 256f);
+			entity.SetPosAndRotFromNetwork(pos.x, pos.y, pos.z, angles.y, angles.x, 3);
 			entity.OnGround = onGround;
 		}
 	}

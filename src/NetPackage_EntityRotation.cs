@@ -46,8 +46,8 @@ public class NetPackage_EntityRotation : Package
 		EntityBase entity = _world.GetEntity(entityId);
 		if (!(entity == null) && (!(entity.AttachedEntities != null) || !(_world.GetLocalPlayerId() == entity.AttachedEntities.EntityId)))
 		{
-			Vector3 _rot = new Vector3(rot.x * 360 / 256f, rot.y * 360 / 256f, rot.z * 360 / 256f);
-			entity.SetRotFromNetwork(_rot.y, _rot.x, 3);
+			Vector3 angles = new Vector3(rot.x * 360 / 256f, rot.y * 360 / 256f, rot.z * 360 / 256f);
+			entity.SetRotFromNetwork(angles.y, angles.x, 3);
 		}
 	}
 

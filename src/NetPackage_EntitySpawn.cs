@@ -37,8 +37,8 @@ public class NetPackage_EntitySpawn : Package
 		{
 			return;
 		}
-		EntityBase _entity = EntityFactory.CreateEntity(_world, es);
-		_world.SpawnEntityInWorld(_entity, true);
+		EntityBase entity = EntityFactory.CreateEntity(_world, es);
+		_world.SpawnEntityInWorld(entity, true);
 	}
 
 	public override int GetEstimatedPackageSize()
