@@ -243,10 +243,10 @@ public class EntityTrackerEntry
 			return;
 		}
 		
-		double d = _entityPlayer.PosX - (double)(LastSentX / 32);
-		double d1 = _entityPlayer.PosZ - (double)(LastSentZ / 32);
+		double dx = _entityPlayer.PosX - (double)(LastSentX / 32);
+		double dz = _entityPlayer.PosZ - (double)(LastSentZ / 32);
 		
-		if (d >= -TrackingRange && d <= TrackingRange && d1 >= -TrackingRange && d1 <= TrackingRange)
+		if (dx >= -TrackingRange && dx <= TrackingRange && dz >= -TrackingRange && dz <= TrackingRange)
 		{
 			if (!Viewers.Contains(_entityPlayer))
 			{
