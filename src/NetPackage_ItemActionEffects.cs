@@ -28,8 +28,8 @@ public class NetPackage_ItemActionEffects : Package
 		this.slotIdx = _reader.ReadByte();
 		this.actionIdx = _reader.ReadByte();
 		this.firingState = (ItemActionFiringState)_reader.ReadByte();
-		bool flag = _reader.ReadBoolean();
-		if (flag)
+		bool hasRay = _reader.ReadBoolean();
+		if (hasRay)
 		{
 			this.startPos = StreamUtils.ReadVector3(_reader);
 			this.direction = StreamUtils.ReadVector3(_reader);
@@ -46,9 +46,9 @@ public class NetPackage_ItemActionEffects : Package
 		_writer.Write(this.slotIdx);
 		_writer.Write(this.actionIdx);
 		_writer.Write((byte)this.firingState);
-		bool flag = !this.startPos.Equals(Vector3.zero) || !this.direction.Equals(Vector3.zero);
-		_writer.Write(flag);
-		if (flag)
+		bool hasRay = !this.startPos.Equals(Vector3.zero) || !this.direction.Equals(Vector3.zero);
+		_writer.Write(hasRay);
+		if (hasRay)
 		{
 			StreamUtils.Write(_writer, this.startPos);
 			StreamUtils.Write(_writer, this.direction);
