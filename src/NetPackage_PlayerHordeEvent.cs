@@ -21,8 +21,7 @@ public class NetPackage_PlayerHordeEvent : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		int num = (int)_reader.ReadByte();
-		this.hordeEvent = (AIDirector.HordeEvent)num;
+		this.hordeEvent = (AIDirector.HordeEvent)_reader.ReadByte();
 		this.position.x = _reader.ReadSingle();
 		this.position.y = _reader.ReadSingle();
 		this.position.z = _reader.ReadSingle();

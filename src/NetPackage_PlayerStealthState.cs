@@ -24,11 +24,9 @@ public class NetPackage_PlayerStealthState : Package
 
 	public override void Read(System.IO.BinaryReader _reader)
 	{
-		int num = (int)_reader.ReadByte();
-		int num1 = (int)_reader.ReadByte();
 		// Each value travels as one byte, so enum values above 255 would be truncated on write.
-		this.state = (AIDirector.StealthState)num;
-		this.reason = (AIDirector.StealthReason)num1;
+		this.state = (AIDirector.StealthState)_reader.ReadByte();
+		this.reason = (AIDirector.StealthReason)_reader.ReadByte();
 	}
 
 	public override void Write(System.IO.BinaryWriter _writer)

@@ -34,8 +34,7 @@ public class NetPackage_RecipesList : Package
 		base.Write(_writer);
 		CraftingManager.Recipe[] allRecipes = CraftingManager.GetAllRecipes();
 		_writer.Write(allRecipes.Length);
-		CraftingManager.Recipe[] array = allRecipes;
-		foreach (CraftingManager.Recipe recipe in array)
+		foreach (CraftingManager.Recipe recipe in allRecipes)
 		{
 			recipe.Write(_writer);
 		}
