@@ -15,11 +15,11 @@ public class EntityTracker
 	
 	private List<TrackingInfo> trackingInfos = new List<TrackingInfo>()
 	{
-		new TrackingInfo(typeof(EntityPlayer),		System.Int32.MaxValue, 3, true),
-		new TrackingInfo(typeof(EntityHumanoid),	80,3, true),
-		new TrackingInfo(typeof(EntityItem),			64,3, true),
-		new TrackingInfo(typeof(EntityFallingBlock),	64,3, true),
-		new TrackingInfo(typeof(EntityStag),	80,3, true),	
+		new TrackingInfo(typeof(EntityPlayer),		System.Int32.MaxValue, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityHumanoid),	80, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityItem),			64, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityFallingBlock),	64, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityStag),	80, DefaultUpdateFrequency, true),	
 	};
 	
 	/// <summary>
