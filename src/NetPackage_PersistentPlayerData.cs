@@ -10,7 +10,7 @@ public class NetPackage_PersistentPlayerData : Package
 	{
 		this.ppData = ppData;
 		this.reason = reason;
-		this.playerId2 = otherPlayerID;
+		this.otherPlayerId = otherPlayerID;
 	}
 
 	public override PackageType GetPackageType()
@@ -28,7 +28,7 @@ public class NetPackage_PersistentPlayerData : Package
 		case EnumPersistentPlayerDataReason.ACL_DeclinedInvite:
 		case EnumPersistentPlayerDataReason.ACL_Removed:
 			this.playerId = _reader.ReadString();
-			this.playerId2 = _reader.ReadString();
+			this.otherPlayerId = _reader.ReadString();
 			break;
 		case EnumPersistentPlayerDataReason.Login:
 		case EnumPersistentPlayerDataReason.New:
@@ -48,7 +48,7 @@ public class NetPackage_PersistentPlayerData : Package
 		case EnumPersistentPlayerDataReason.ACL_DeclinedInvite:
 		case EnumPersistentPlayerDataReason.ACL_Removed:
 			_writer.Write(this.ppData.PlayerId);
-			_writer.Write(this.playerId2);
+			_writer.Write(this.otherPlayerId);
 			break;
 		case EnumPersistentPlayerDataReason.Login:
 		case EnumPersistentPlayerDataReason.New:
@@ -64,7 +64,7 @@ public class NetPackage_PersistentPlayerData : Package
 			_netConnectionCallback.PersistentPlayerLogin(this.ppData);
 			return;
 		}
-		_netConnectionCallback.PersistentPlayerEvent(this.playerId, this.playerId2, this.reason);
+		_netConnectionCallback.PersistentPlayerEvent(this.playerId, this.otherPlayerId, this.reason);
 	}
 
 	public override int GetEstimatedPackageSize()
@@ -78,5 +78,5 @@ public class NetPackage_PersistentPlayerData : Package
 
 	private string playerId;
 
-	private string playerId2;
+	private string otherPlayerId;
 }
