@@ -10,8 +10,8 @@ public class EntityTeleportPacket : Package
 	public float PosX;
 	public float PosY;
 	public float PosZ;
-	public float Yaw;
 	public float Pitch;
+	public float Yaw;
 	public bool OnGround;
 
 	public EntityTeleportPacket()
@@ -25,8 +25,8 @@ public class EntityTeleportPacket : Package
 		PosX = _entity.PosX;
 		PosY = _entity.PosY;
 		PosZ = _entity.PosZ;
-		Yaw = _entity.RotationPitch;
-		Pitch = _entity.RotationYaw;
+		Pitch = _entity.RotationPitch;
+		Yaw = _entity.RotationYaw;
 		OnGround = _entity.OnGround;
 	}
 	
@@ -41,8 +41,8 @@ public class EntityTeleportPacket : Package
 		PosX = _reader.ReadSingle();
 		PosY = _reader.ReadSingle();
 		PosZ = _reader.ReadSingle();
-		Yaw = _reader.ReadSingle();
 		Pitch = _reader.ReadSingle();
+		Yaw = _reader.ReadSingle();
 		OnGround = _reader.ReadBoolean();
 	}
 	
@@ -53,8 +53,8 @@ public class EntityTeleportPacket : Package
 		_writer.Write(PosX);
 		_writer.Write(PosY);
 		_writer.Write(PosZ);
-		_writer.Write(Yaw);
 		_writer.Write(Pitch);
+		_writer.Write(Yaw);
 		_writer.Write(OnGround);
 	}
 	
@@ -69,7 +69,7 @@ public class EntityTeleportPacket : Package
 			entity.serverPos.z = MathUtil.FloorToInt(PosZ*32);
 
 			entity.setPosition(PosX, PosY, PosZ);
-			entity.setRotation(Pitch, Yaw);
+			entity.setRotation(Yaw, Pitch);
 			entity.OnGround = OnGround;
 
 			//remove the delay after forcefull sync of position
