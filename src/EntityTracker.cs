@@ -15,11 +15,11 @@ public class EntityTracker
 	
 	private List<TrackingInfo> trackingInfos = new List<TrackingInfo>()
 	{
-		new TrackingInfo(typeof(EntityPlayer),		System.Int32.MaxValue, 3, true),
-		new TrackingInfo(typeof(EntityHumanoid),	80,3, true),
-		new TrackingInfo(typeof(EntityItem),			64,3, true),
-		new TrackingInfo(typeof(EntityFallingBlock),	64,3, true),
-		new TrackingInfo(typeof(EntityStag),	80,3, true),	
+		new TrackingInfo(typeof(EntityPlayer),		System.Int32.MaxValue, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityHumanoid),	80, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityItem),			64, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityFallingBlock),	64, DefaultUpdateFrequency, true),
+		new TrackingInfo(typeof(EntityStag),	80, DefaultUpdateFrequency, true),	
 	};
 	
 	/// <summary>
@@ -27,14 +27,14 @@ public class EntityTracker
 	/// </summary>
 	IntObjectMap entriesById = new IntObjectMap();
 	
-	int trackingParameter;
+	int updateFrequency;
 	World world;
 
-	public EntityTracker(World _world, int _v)
+	public EntityTracker(World _world, int _updateFrequency)
 	{
 		trackedEntries = new HashSet<EntityTrackerEntry>();
 		world = _world;
-		trackingParameter = _v;
+		updateFrequency = _updateFrequency;
 	}
 	
 	public void TrackEntity(EntityBase _entity)
@@ -62,13 +62,13 @@ public class EntityTracker
 			}
 	}
 	
-	public void TrackEntity(EntityBase _entity, int par2, int par3)
+	public void TrackEntity(EntityBase _entity, int _trackingRange, int _updateFrequency)
 	{
-		TrackEntity(_entity, par2, par3, false);
+		TrackEntity(_entity, _trackingRange, _updateFrequency, false);
 	}
 
 	
-	public void TrackEntity(EntityBase _entity, int par2, int par3, bool par4)
+	public void TrackEntity(EntityBase _entity, int _trackingRange, int _updateFrequency, bool _sendVelocity)
 	{
 		// do not add the same entity twice
 		if (entriesById.ContainsKey(_entity.EntityId))
@@ -77,18 +77,18 @@ public class EntityTracker
 		}
 		else
 		{
-			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, par2, par3, par4);
+			EntityTrackerEntry entitytrackerentry = new EntityTrackerEntry(_entity, _trackingRange, _updateFrequency, _sendVelocity);
 			trackedEntries.Add(entitytrackerentry);
 			entriesById.Put(_entity.EntityId, entitytrackerentry);
 			entitytrackerentry.UpdateAllViewers(world.Players);
 		}
 	}
 	
-	public void UntrackEntity(EntityBase par1Entity)
+	public void UntrackEntity(EntityBase _entity)
 	{
-		if (par1Entity is EntityPlayer)
+		if (_entity is EntityPlayer)
 		{
-			EntityPlayer player = (EntityPlayer) par1Entity;
+			EntityPlayer player = (EntityPlayer) _entity;
 
 			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 			{
@@ -96,18 +96,18 @@ public class EntityTracker
 			}
 		}
 
-		EntityTrackerEntry entitytrackerentry1 = (EntityTrackerEntry)entriesById.Remove(par1Entity.EntityId);
+		EntityTrackerEntry entry = (EntityTrackerEntry)entriesById.Remove(_entity.EntityId);
 		
-		if (entitytrackerentry1 != null)
+		if (entry != null)
 		{
-			trackedEntries.Remove(entitytrackerentry1);
-			entitytrackerentry1.NotifyDestroyed();
+			trackedEntries.Remove(entry);
+			entry.NotifyDestroyed();
 		}
 	}
 
 	public void UpdateTrackers()
 	{
-		List<EntityPlayer> arraylist = new List<EntityPlayer>();
+		List<EntityPlayer> movedPlayers = new List<EntityPlayer>();
 
 		foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 		{
@@ -115,41 +115,41 @@ public class EntityTracker
 			
 			if (entitytrackerentry.PositionChanged && entitytrackerentry.TrackedEntity is EntityPlayer)
 			{
-				arraylist.Add((EntityPlayer)entitytrackerentry.TrackedEntity);
+				movedPlayers.Add((EntityPlayer)entitytrackerentry.TrackedEntity);
 			}
 		}
 		
-		for (int j = 0; j < arraylist.Count; j++)
+		for (int j = 0; j < movedPlayers.Count; j++)
 		{
-			EntityPlayer entityplayer = (EntityPlayer)arraylist[j];
+			EntityPlayer entityplayer = movedPlayers[j];
 			
-			foreach (EntityTrackerEntry entitytrackerentry3 in trackedEntries)
+			foreach (EntityTrackerEntry entitytrackerentry in trackedEntries)
 			{
-				if (entitytrackerentry3.TrackedEntity != entityplayer)
+				if (entitytrackerentry.TrackedEntity != entityplayer)
 				{
-					entitytrackerentry3.UpdateViewer(entityplayer);
+					entitytrackerentry.UpdateViewer(entityplayer);
 				}
 			}
 		}
 	}
 
-	public void SendToTrackers(int _entityId, int _excludePlayer, Package par2Packet)
+	public void SendToTrackers(int _entityId, int _excludePlayer, Package _package)
 	{
 		EntityTrackerEntry etEntry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 
 		if (etEntry != null)
 		{
-			etEntry.SendToViewers(par2Packet, _excludePlayer);
+			etEntry.SendToViewers(_package, _excludePlayer);
 		}
 	}
 	
-	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, Package par2Packet)
+	public void SendToTrackersAndSelf(int _entityId, int _excludePlayer, Package _package)
 	{
 		EntityTrackerEntry entitytrackerentry = (EntityTrackerEntry)entriesById.Lookup(_entityId);
 		
 		if (entitytrackerentry != null)
 		{
-			entitytrackerentry.SendToViewersAndSelf(par2Packet, _excludePlayer);
+			entitytrackerentry.SendToViewersAndSelf(_package, _excludePlayer);
 		}
 	}
 	

@@ -151,7 +151,7 @@ public class NetConnection
 					//read package
 					PackageType packageId	= Package.ReadPackageType(reader);
 					Package package			= Package.CreatePackage(packageId);
-					package.__n7b21986ea82750fe3b683820(id);
+					package.SetSenderId(id);
 					package.Read(reader);
 					
 					//DoWork
@@ -227,7 +227,7 @@ public class NetConnection
 				foreach(Package package in packagesToSend)
 				{
 					//make sure that the package is only send to the remote client and not back to the sender
-					if (package.wz == EntityBase.NoEntityId || package.wz != id)
+					if (package.senderId == EntityBase.NoEntityId || package.senderId != id)
 					{
 						package.Write(writer);
 						numToSend++;

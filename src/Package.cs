@@ -12,7 +12,7 @@ public abstract class Package
   /// The id of the connection the package came in on; -1 (EntityBase.NoEntityId) for one made
   /// here. A connection sends no package back to where it came from.
   /// </summary>
-  public int wz = EntityBase.NoEntityId;
+  public int senderId = EntityBase.NoEntityId;
 
   protected static Dictionary<PackageType, Type> m_PackageTypeToClass = new Dictionary<PackageType, Type>();
   protected int channel;
@@ -56,7 +56,7 @@ public abstract class Package
       Package.m_PackageTypeToClass.Add(PackageType.ConfigFile, typeof (NetPackage_ConfigFile));
       Package.m_PackageTypeToClass.Add(PackageType.MapChunks, typeof (NetPackage_MapChunks));
       Package.m_PackageTypeToClass.Add(PackageType.ParticleEffect, typeof (NetPackage_ParticleEffect));
-      Package.m_PackageTypeToClass.Add(PackageType.ItemInstance, typeof (C25AA));
+      Package.m_PackageTypeToClass.Add(PackageType.ItemInstance, typeof (NetPackage_ItemInstance));
       Package.m_PackageTypeToClass.Add(PackageType.SkyManager, typeof (PackageSkyManager));
       Package.m_PackageTypeToClass.Add(PackageType.GameWorldStateSync, typeof (NetPackageGameWorldStateSync));
     }
@@ -71,9 +71,9 @@ public abstract class Package
   /// <summary>
   /// Stamps the id of the connection the package came in on.
   /// </summary>
-  public void __n7b21986ea82750fe3b683820(int _id)
+  public void SetSenderId(int _id)
   {
-    this.wz = _id;
+    this.senderId = _id;
   }
 
   public virtual void SetChannel(int _channel)

@@ -1,11 +1,11 @@
 public partial class PackageSkyManager : Package {
-	private hw gcy;
+	private SkyManager skyManager;
 
 	public PackageSkyManager() {
 	}
 
-	public PackageSkyManager(hw _bi) {
-		gcy = _bi;
+	public PackageSkyManager(SkyManager _skyManager) {
+		skyManager = _skyManager;
 	}
 
 	public override PackageType GetPackageType() {
@@ -13,22 +13,22 @@ public partial class PackageSkyManager : Package {
 	}
 
 	public override void Read(System.IO.BinaryReader _reader) {
-		// Deserializes into the instance held by hw.gda, not a new object.
-		gcy = hw.gda;
-		gcy.B2AAA(_reader);
+		// Deserializes into the instance held by SkyManager.Instance, not a new object.
+		skyManager = SkyManager.Instance;
+		skyManager.Read(_reader);
 	}
 
 	public override void Write(System.IO.BinaryWriter _writer) {
 		// The base fields are written before the sky payload.
 		base.Write(_writer);
-		gcy.gdo(_writer);
+		skyManager.Write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback) {
 		if (_world == null) {
 			return;
 		}
-		_world.skyManager = gcy;
+		_world.skyManager = skyManager;
 	}
 
 	public override int GetEstimatedPackageSize() {

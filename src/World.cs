@@ -63,9 +63,9 @@ public class World : Chunk2
 	/// <summary>
 	/// The quest item and the sky's state, as the server sends them.
 	/// </summary>
-	public ii questItem;
+	public ItemInstance questItem;
 
-	public hw skyManager;
+	public SkyManager skyManager;
 
 	public World(GameManager _gameManager, WorldChunkCache _chunkCache, IGameStateManager _gameStateManager, bool _bEditor)
 	{

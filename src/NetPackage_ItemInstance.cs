@@ -1,16 +1,16 @@
 using System.IO;
 
-public partial class C25AA : Package
+public partial class NetPackage_ItemInstance : Package
 {
-	private ii iinst;
+	private ItemInstance itemInstance;
 
-	public C25AA()
+	public NetPackage_ItemInstance()
 	{
 	}
 
-	public C25AA(ii _bi)
+	public NetPackage_ItemInstance(ItemInstance _itemInstance)
 	{
-		this.iinst = _bi;
+		this.itemInstance = _itemInstance;
 	}
 
 	public override PackageType GetPackageType()
@@ -20,15 +20,15 @@ public partial class C25AA : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		this.iinst = ii.Empty;
-		this.iinst.read(_reader);
+		this.itemInstance = ItemInstance.Empty;
+		this.itemInstance.read(_reader);
 	}
 
 	public override void Write(BinaryWriter _writer)
 	{
 		// Base data is written before the item's own fields.
 		base.Write(_writer);
-		this.iinst.write(_writer);
+		this.itemInstance.write(_writer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -38,7 +38,7 @@ public partial class C25AA : Package
 		{
 			return;
 		}
-		_world.questItem = this.iinst;
+		_world.questItem = this.itemInstance;
 	}
 
 	public override int GetEstimatedPackageSize()
