@@ -322,23 +322,23 @@ public class World : Chunk2
 	/// A path for the entity to the block, or to where it gets nearest, found by PathFinder over
 	/// the chunks within _distance; null when it gets no nearer.
 	/// </summary>
-	public PathFollower CreatePathTo(EntityBase _entity, int _x, int _y, int _z, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
+	public PathFollower CreatePathTo(EntityBase _entity, int _x, int _y, int _z, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
 	{
-		return PathFinderFor(_entity, _distance, _isWoodenDoorAllowed, _isMovementBlockAllowed, _isPathingInWater, _canEntityDrown).CreatePathTo(_entity, _x, _y, _z, _distance);
+		return PathFinderFor(_entity, _distance, _isWoodenDoorAllowed, _isMovementBlockAllowed, _avoidsWater, _canEntityDrown).CreatePathTo(_entity, _x, _y, _z, _distance);
 	}
 
-	public PathFollower CreatePathTo(EntityBase _entity, EntityBase _target, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
+	public PathFollower CreatePathTo(EntityBase _entity, EntityBase _target, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
 	{
-		return PathFinderFor(_entity, _distance, _isWoodenDoorAllowed, _isMovementBlockAllowed, _isPathingInWater, _canEntityDrown).CreatePathTo(_entity, _target, _distance);
+		return PathFinderFor(_entity, _distance, _isWoodenDoorAllowed, _isMovementBlockAllowed, _avoidsWater, _canEntityDrown).CreatePathTo(_entity, _target, _distance);
 	}
 
-	private PathFinder PathFinderFor(EntityBase _entity, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _isPathingInWater, bool _canEntityDrown)
+	private PathFinder PathFinderFor(EntityBase _entity, float _distance, bool _isWoodenDoorAllowed, bool _isMovementBlockAllowed, bool _avoidsWater, bool _canEntityDrown)
 	{
 		int range = (int)_distance + 8;
 		Vector3i pos = _entity.GetBlockPosition();
 		ChunkBlockCache cache = new ChunkBlockCache(((pos.x + range) >> 4) - ((pos.x - range) >> 4) + 1);
 		cache.Init(this, pos.x - range, pos.y - range, pos.z - range, pos.x + range, pos.y + range, pos.z + range);
-		return new PathFinder(cache, _isWoodenDoorAllowed, _isMovementBlockAllowed, _isPathingInWater, _canEntityDrown);
+		return new PathFinder(cache, _isWoodenDoorAllowed, _isMovementBlockAllowed, _avoidsWater, _canEntityDrown);
 	}
 
 	/// <summary>
