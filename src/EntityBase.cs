@@ -589,7 +589,7 @@ public class EntityBase : MonoBehaviour {
         // the eye.
         double _eyePos = (double)PosY + (double)getEyeHeight();
         int _x = MathUtil.FloorToInt(PosX);
-        int _y = MathUtil.FloorToInt(MathUtil.FloorToInt(_eyePos));
+        int _y = MathUtil.FloorToInt(_eyePos);
         int _z = MathUtil.FloorToInt(PosZ);
         int _material1 = GameWorld.GetBlock(_x, _y, _z).Type;
 
