@@ -1,23 +1,23 @@
 using UnityEngine;
 
-public class RagdollActivator : MonoBehaviour
+public class clskinetify : MonoBehaviour
 {
-    public Transform sourceBody;
+    public Transform varsource;
 
     /// <summary>
     /// Makes every child rigidbody non-kinematic so the ragdoll falls under physics.
     /// </summary>
-    public void EnableRagdoll()
+    public void metgodriven()
     {
         Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody body in bodies)
         {
             body.isKinematic = false;
         }
-        // The source body gets one upward velocity change of 1 unit/s, however many bodies.
-        if(sourceBody!=null && sourceBody.GetComponent<Rigidbody>() != null)
+        // The varsource body gets one upward velocity change of 1 unit/s, however many bodies.
+        if(varsource!=null && varsource.GetComponent<Rigidbody>() != null)
         {
-            sourceBody.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
+            varsource.GetComponent<Rigidbody>().AddForce(Vector3.up, ForceMode.VelocityChange);
         }
     }
 }
